@@ -1,0 +1,89 @@
+/*
+ * Places a marker sprite at the screen point three units above a tracked unit, kept 18 pixels
+ * inside every edge so it stays visible when the unit is off screen, and hides it while no unit is
+ * set or the unit's object is inactive, dropping that reference.
+ */
+using UnityEngine;
+
+public class AttatchUIToEdge : MonoBehaviour 
+{
+	public UnitCreep target;
+	
+	float x;
+	float y;
+	
+	UISprite s;
+	bool suc = true;
+
+
+	/// <summary>
+	/// Needs Start to have cached s first; a non-null target passed before then throws.
+	/// </summary>
+	public void SetTarget(UnitCreep t)
+	{
+		target = t;
+
+		if (t)
+		{
+			s.enabled = true;
+		}
+	}
+
+	void Start()
+	{
+		s = GetComponent<UISprite>();
+	}
+	
+	void Update()
+	{
+
+		if (target == null)
+		{
+			s.enabled = false;
+			return;
+		}
+		//目标已挂
+		if (target.thisObj.activeInHierarchy == false)
+		{
+			target = null;
+			s.enabled = false;
+			return;
+		}
+
+		s.enabled = true;
+		
+		if(Camera.main == null || UICamera.currentCamera == null) return;
+		
+		Vector3 v = Camera.main.WorldToViewportPoint(target.thisT.position + Vector3.up * 3);
+		Vector3 ret = UICamera.currentCamera.ViewportToScreenPoint(v);
+		
+		float scale = 1;
+		
+		x = ret.x - (Screen.width / 2);
+		y = ret.y - (Screen.height / 2);
+		
+		
+		//右边
+		if(x > Screen.width / 2 - 18)
+		{
+			x = Screen.width / 2 - 18;
+		}
+		
+		if(x < -Screen.width / 2 + 18)
+		{
+			x = -Screen.width / 2 + 18;
+		}
+		
+		if(y > Screen.height / 2 - 18)
+		{
+			y = Screen.height / 2 - 18;
+		}
+		
+		if(y < -Screen.height / 2 + 18)
+		{
+			y = -Screen.height / 2 + 18;
+		}
+		
+		this.transform.localPosition = new Vector3(x, y, 0);
+	}
+}

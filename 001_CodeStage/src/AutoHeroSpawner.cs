@@ -1,0 +1,184 @@
+using UnityEngine;
+using System.Collections;
+
+public class AutoHeroSpawner : MonoBehaviour
+{
+    int OrgHeroID;
+    public int heroID;
+    public GameObject[]  HeroList;
+    public int avtSlotID;
+	public int[] skillLevel;
+	
+    GameObject[] Avts;
+    
+    public string[] heroAvt;
+    UISlider LifeBar;
+    
+    public Transform spawnPoint;
+    UISprite Reborn;
+    GameObject SelecterHero;
+    GameObject SelecterGhost;
+    
+    UnitHero myHero;
+    int killnum;
+	
+	string obj="Hero";
+	string[] m_heroName=new string[]{"Liubang","Fankuai","Chenping","Zhangliang"};
+	
+	bool blockHero=false;
+	bool RemoveHeroAfterKill =false;
+	float RebornTime;
+	public float rebornTime = 10.0f;
+    void Init()//load playerData here
+    {
+        killnum=0;
+        OrgHeroID =heroID;
+        if(heroID != -1 &&heroID == PlayerData.GetInstance().lastChoosenHeroID)
+        {
+            blockHero = true;   //blocking switch by slot 
+        }
+		obj+=(avtSlotID+1);
+    }
+	IEnumerator Start()
+	{
+        yield return null;
+        Init();     
+        if(blockHero)
+			yield break;
+        yield return null;
+        Avts = GameMainUI2.Instance.heroAvt;
+        
+        if(GameControl.gameMode == _GameMode.EAG)
+		{
+			OrgHeroID = -1;
+		}
+        SpawnHero();
+    }
+    public void SpawnHero()
+    {
+        if(OrgHeroID >= 0)
+        {
+            Avts[avtSlotID].SetActive(true);
+            Avts[avtSlotID].transform.Find(obj+"/Avt").GetComponent<UISprite>().spriteName = heroAvt[OrgHeroID];
+            LifeBar = Avts[avtSlotID].transform.Find("Slider").GetComponent<UISlider>();
+            Reborn = Avts[avtSlotID].transform.Find(obj+"/Black").GetComponent<UISprite>();
+            SelecterHero = Avts[avtSlotID].transform.Find(obj+"/Select").gameObject;
+            SetHeroAvt(false);
+        }
+        else
+            return;
+        if(myHero == null)
+        {
+            GameObject go = ObjectPoolManager.Spawn(HeroList[OrgHeroID],spawnPoint.position, spawnPoint.rotation);
+            
+            myHero = go.GetComponent<UnitHero>();
+            StartCoroutine("SetSkillLevel");
+        }
+        else
+        {
+            ObjectPoolManager.Spawn(HeroList[OrgHeroID],spawnPoint.position, spawnPoint.rotation);
+        }
+        myHero.mHeroController.lastHoldPos = spawnPoint.position;
+
+        SelecterGhost = myHero.transform.Find("Select").gameObject;
+
+        RemoveHeroAfterKill=false;
+    }
+    
+    void Update()
+    {
+        if(myHero != null)
+        {
+            if(myHero.IsDead() &&!RemoveHeroAfterKill)
+            {
+				spawnPoint.position=myHero.bodyCenter.position;
+                RemoveHeroAfterKill = true;
+                
+                RebornTime = rebornTime;
+                Invoke("SpawnHero", rebornTime);
+				killnum++;
+				if(GameControl.gameMode == _GameMode.Boss)
+				{
+				    GameMainUI2.Instance.ShowBossKill(killnum);
+				}
+            }
+            LifeBar.sliderValue = myHero.HPAttribute.currentHP / myHero.HPAttribute.totalHP;
+            SelecterGhost.SetActive(myHero.isSelected);
+            SelecterHero.SetActive(myHero.isSelected);
+            if(RebornTime > 0)
+            {
+                Reborn.fillAmount = 1.0f -((rebornTime - RebornTime) / rebornTime);
+                if(Reborn.fillAmount <= 0.01f)
+                    Reborn.fillAmount = 0; 
+                RebornTime -= Time.deltaTime;
+
+            }
+        }
+        
+    }
+	public void SelectHeroByClickBt()
+	{
+		if(myHero != null && !myHero.IsDead())//only select if hero alive
+		{
+            myHero.mHeroController.SelectHeroByClickBt();
+        }
+		if(OrgHeroID < 0)
+		{
+			GameMainUI2.Instance.ShowHeroSelector(true);
+		}
+	}
+	public void CenterHero()
+	{
+		if(myHero != null && !myHero.IsDead() && myHero.isSelected)
+		{
+			GameObject centerObj = GameObject.FindGameObjectWithTag("CamCenter");
+			if(centerObj != null)
+			{
+				centerObj.transform.position = myHero.transform.position;
+			}
+		}
+	}
+	public void UnSelectHero()
+	{
+		if(myHero != null && !myHero.IsDead() )
+		{
+            myHero.isSelected = false;
+        } 
+	}
+	void SetHeroAvt(bool isGhost)
+	{
+        
+		if(isGhost== true)
+		{
+            Avts[avtSlotID].transform.Find(obj+"/Avt").GetComponent<UISprite>().color = Color.gray;
+        }
+		else
+		{
+            Avts[avtSlotID].transform.Find(obj+"/Avt").GetComponent<UISprite>().color = Color.white;
+        }
+	}
+	public void AddHero(int id)
+	{
+		heroID = id;
+		OrgHeroID = heroID;
+		SpawnHero();
+	}
+	IEnumerator SetSkillLevel()
+	{
+        yield return null;
+        yield return null;
+		if(OrgHeroID > 0)
+		{
+			if(PlayerData.GetInstance().isGuid[OrgHeroID] == 0)
+			{
+				if(skillLevel != null && skillLevel.Length > 0 )
+					myHero.GetComponent<UnitHeroSkill>().SetSkillLevel(skillLevel);
+			}
+			if(PlayerData.GetInstance().isGuid[OrgHeroID] == 1)
+			{
+				myHero.GetComponent<UnitHeroSkill>().SetSkillLevel(PlayerData.GetInstance().heroSkillKeySave[m_heroName[OrgHeroID]]);
+			}
+		}
+		
+	}
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class BaikeLockManager : MonoBehaviour
+{
+    public static BaikeLockManager Instance;
+
+    public TextAsset tAsset;
+
+    Dictionary<int, BaiKeItem> m_DB;
+
+    string fileName;
+
+    OOFormArray ooArray;
+	
+    void Awake()
+    {
+        Instance = this;
+    }
+    // Use this for initialization
+    void Start ()
+    {
+        fileName = Application.persistentDataPath + "/Baike.txt";
+        if (!System.IO.File.Exists(fileName))
+        {
+            ooArray = OOFormArray.ReadFromTextAsset(tAsset);
+            ooArray.SaveFormFile(fileName);
+        }
+
+        if (m_DB == null)
+        {
+            m_DB = new Dictionary<int, BaiKeItem>();
+            ooArray = OOFormArray.ReadFromFile(fileName);
+
+            for (int i = 1; i < ooArray.RowCount; i++)
+            {
+                BaiKeItem baikeitem = new BaiKeItem();
+                ooArray.SetCurrentRow(i);
+                baikeitem.ID = i;
+                baikeitem.img = ooArray.GetString(0);
+                baikeitem.imgOutside = ooArray.GetString(1);
+                baikeitem.introduction = ooArray.GetString(2);
+                baikeitem.name = ooArray.GetString(3);
+                baikeitem.hp = ooArray.GetInt("HP");
+                baikeitem.attack = ooArray.GetInt(5);
+                baikeitem.battak = ooArray.GetInt("attack");
+                baikeitem.arange = ooArray.GetInt(7);
+                baikeitem.lastRewardType = ooArray.GetString(8);
+                baikeitem.moveSpeed = ooArray.GetFloat("moveSpeed");
+                baikeitem.locked = ooArray.GetBool("locked");
+                if (ooArray.GetString("remind1") != null)
+                {
+                    baikeitem.remind1 = ooArray.GetString("remind1");
+                }
+                if (ooArray.GetString("remind2") != null)
+                {
+                    baikeitem.remind2 = ooArray.GetString("remind2");
+                }
+                m_DB[i] = baikeitem;
+            }
+        }
+    }
+
+    internal void UnlockBaike(int id)
+    {
+        ooArray.SetBool(false, "locked", id);
+        ooArray.SaveFormFile(fileName);
+    }
+
+    internal BaiKeItem ReturnEnemyid(string id)
+    {
+        for (int i = 1; i <= m_DB.Count; i++)
+        {
+            if (m_DB[i].img.Equals(id))
+            {
+                return m_DB[i];
+            }
+        }
+        return null;
+    }
+}

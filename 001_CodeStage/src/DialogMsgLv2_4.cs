@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Collections;
+
+public class DialogMsgLv2_4 : MonoBehaviour {
+
+	public string bonusStr;
+	public USSequencer xzSeq;
+
+	float oldTimeScale = 1.0f;
+
+	IEnumerator Start(){
+		yield return 0;
+
+		if(SpawnManager.inst != null){
+			SpawnManager.onWaveClearedE += OnSpawnWaveFinished;
+		}
+	}
+
+	void OnSpawnWaveFinished(int index){
+		if(index == 0){
+            GameMainUI2.inst.ForceSpeedToNormal();
+
+            Camera.main.GetComponent<MouseOrbit>().SetCameraTargetPos(new Vector3(3.7f, 0, 9.2f));
+            Camera.main.GetComponent<MouseOrbit>().SetCameraDis(30);
+
+            xzSeq.Play();
+		}
+	}
+
+    void DestroyAllTower()
+    {
+        GameObject[] towers = GameObject.FindGameObjectsWithTag("Ally");
+        foreach (GameObject tower in towers)
+        {
+            tower.GetComponent<UnitTower>().ApplyDamage(10000, UnitTower.DamageType.SKILL, null);
+        }
+
+        DialogUniversal.inst.StartDialogByID(1);
+    }
+
+    void FinishStory()
+    {
+        xzSeq.Play();
+    }
+}

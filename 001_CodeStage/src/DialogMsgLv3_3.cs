@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+public class DialogMsgLv3_3 : MonoBehaviour {
+
+    public UnitTower[] gjs;
+
+	float oldTimeScale = 1.0f;
+
+	IEnumerator Start(){
+		yield return 0;
+		
+		if(SpawnManager.inst != null){
+			SpawnManager.onWaveStartSpawnE += OnSpawnWaveStart;
+		}
+	}
+	
+	void OnSpawnWaveStart(int index){
+        if (index == 3)
+        {
+            foreach (UnitTower gj in gjs)
+            {
+                gj.gameObject.SetActive(true);
+                gj.InitTower(-1, false);
+            }
+            Time.timeScale = 0.2f;
+            Camera.main.GetComponent<MouseOrbit>().SetCameraTargetPos(new Vector3(3.7f, 0, 9.2f));
+            Camera.main.GetComponent<MouseOrbit>().SetCameraDis(30);
+            DialogUniversal.inst.canSkip = false;
+            DialogUniversal.inst.StartDialogByID(1);
+        }
+	}
+
+	void FinishStory(){
+		GameMainUI2.inst.ForceSpeedToNormal();
+    }
+}

@@ -1,0 +1,342 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+
+public class DialogUIManager : MonoBehaviour {
+	
+	public bool autoStart = true;
+	public float updateInterval = 0.5f;
+	
+	public TextAsset tAsset;
+	public UIPanel uiPanel;
+	
+	private int nowD = 1;
+	private double lastInterval;
+	
+	public Transform leftSide;
+	public Transform rightSide;
+	
+	public GameObject[] switchObjWithStory;
+	public GameObject subTitleObj;
+	
+	public static DialogUIManager Instance;
+	
+	private Dictionary<int, DialogInfo> infos;
+	private bool isTyping = false;
+	
+	private UISprite titleSprite;
+	private UILabel nameLable;
+	private UILabel contentLable;
+	private UIButton clostBt;
+	
+	private int currentWord = 0;
+	
+	private bool cshowingDialog = true;
+	public bool IsShowing {
+		get {
+			return cshowingDialog;
+		}	
+	}
+	
+	void Awake(){
+		Instance = this;
+		if(autoStart){
+			
+			StartDialog();
+			
+		}else{
+			
+			ClosePanelOnly();
+			
+		}
+	}
+	
+	public void StartDialog(){
+		cshowingDialog = true;
+		uiPanel.gameObject.SetActive(true);
+		Transform titleTransform = uiPanel.transform.Find("headtitle");
+		titleSprite = titleTransform.GetComponent<UISprite>();
+		
+		Transform nameTransform =uiPanel.transform.Find("name");
+		nameLable=nameTransform.GetComponent<UILabel>();
+		
+		Transform contentTransform =uiPanel.transform.Find("content");
+		contentLable=contentTransform.GetComponent<UILabel>();
+		
+		if(tAsset!=null){
+			
+			if(GameControl.GameMode == _GameMode.GameRuning){
+				cshowingDialog = true;	
+			}
+			
+			//Check Dialog content data
+			if(infos==null){
+				infos = new Dictionary<int, DialogInfo>();
+				OOFormArray OOF = OOFormArray.ReadFromTextAsset(tAsset);
+				for(int i=1;i<OOF.ctx;i++){
+					OOF.SetCurrentRow(i);
+					DialogInfo di = new DialogInfo(){	ID 		= i, 
+														pic		= OOF.GetString(0),
+														content	= OOF.GetString(2), 
+														isLeft 	= (OOF.GetInt("Side")==0)?true:false,
+														name 	= OOF.GetString(1)
+													};
+					infos[i]=di;
+				}
+			}
+			nowD = 1;
+			StartCoroutine("StartD");
+		}	
+	}
+	
+	IEnumerator StartD(){
+		yield return new WaitForSeconds(1.2f);
+		if(cshowingDialog){
+			PlayDialogByID(1);	
+		}else{
+			CloseDialog();	
+		}
+		
+	}
+	
+	public void PlayDialogByID(int i){
+		cshowingDialog = true;
+		HideUIExceptStory();
+		
+		isTyping = true;
+		uiPanel.gameObject.SetActive(true);
+		
+		nowD = i;
+		currentWord = 0;
+		//Check Dialog content data
+		if(!infos.ContainsKey(i)){
+			return;
+		}
+		if(infos[i]==null){
+			return;	
+		}
+		
+		if(infos[i].content==string.Empty){
+			Debug.Log("no record");
+			return;	
+		}
+		
+		if(infos[i].isLeft){
+			titleSprite.transform.localPosition=leftSide.localPosition;
+			nameLable.transform.localPosition=leftSide.localPosition+ new Vector3(100,50,0);
+		}else{
+			titleSprite.transform.localPosition=rightSide.localPosition;
+			nameLable.transform.localPosition=rightSide.localPosition+ new Vector3(-150,50,0);
+		}
+			
+		titleSprite.spriteName=infos[i].pic;
+		nameLable.text=infos[i].name;
+		lastInterval = Time.realtimeSinceStartup;
+		titleSprite.MakePixelPerfect();
+		
+	}
+	
+	
+	public void PlayNextDialog(){
+	
+		if(nowD<infos.Count){
+			if(isTyping){
+				if(ParseColor(infos[nowD].content).Equals(contentLable.text)){
+					contentLable.text=string.Empty;
+					isTyping = false;
+					nowD++;
+					PlayDialogByID(nowD);
+				}else{
+					isTyping = false;
+					contentLable.text=ParseColor(infos[nowD].content);
+				}
+				
+			}else{
+				titleSprite.spriteName=string.Empty;
+				contentLable.text=string.Empty;
+				nowD++;
+				PlayDialogByID(nowD);
+			}
+		}else{
+			if(!ParseColor(infos[nowD].content).Equals(contentLable.text)){
+				contentLable.text=ParseColor(infos[nowD].content);
+				isTyping=false;
+			}else{
+				CloseDialog();
+			}
+		}
+	}
+	
+	public void CloseDialogBT(){
+		CloseDialog();
+		SoundManager.PlaySFX(SoundManager.Load("clickItem"));
+	}
+	
+	
+	public void PlayNextDialogBT(){
+		PlayNextDialog();
+		SoundManager.PlaySFX(SoundManager.Load("clickItem"));
+	}
+	
+	public void CloseDialog(){
+		cshowingDialog = false;
+		isTyping = false;
+		ShowAllHideStory();
+		
+		StartCoroutine(ActiveEAGSkill());
+		
+		
+		uiPanel.gameObject.SetActive(false);
+	}
+	
+	public void ClosePanelOnly(){
+		cshowingDialog = false;
+		uiPanel.gameObject.SetActive(false);	
+	}
+	
+	void LateUpdate () {
+		
+		if(cshowingDialog==false){
+			return;	
+		}
+		
+		if(isTyping){
+			if(Time.realtimeSinceStartup > (lastInterval+updateInterval)){
+				if((currentWord)<infos[nowD].content.Length){
+					if(infos[nowD].content.Substring(currentWord,1).Equals("R")){
+						contentLable.text+="[ff0000]";	
+					}
+					else if(infos[nowD].content.Substring(currentWord,1).Equals("W")){
+						contentLable.text+="[330000]";	
+					}else{
+						contentLable.text+=infos[nowD].content.Substring(currentWord,1);
+					}
+					currentWord++;
+				}
+				lastInterval = Time.realtimeSinceStartup;
+			}		
+		}
+		
+		if(nowD>infos.Count){
+			if(!ParseColor(infos[nowD].content).Equals(contentLable.text)){
+				contentLable.text=ParseColor(infos[nowD].content);
+				isTyping=false;
+			}
+			else
+			{
+					CloseDialog();
+			}
+		}
+	}
+	
+	IEnumerator ActiveEAGSkill(){
+		yield return new WaitForSeconds(1.0f);
+		switchObjWithStory[0].SetActive(true);
+		if(GameControl.GameMode != _GameMode.EAG)
+		{
+			if(BigMapUI.nowD==1&&PlayerData.PlayerD.Guide[0]==0){
+				//do nothing
+			}else{
+				ActiveAllSkillBar();
+				yield return null;
+			}
+		}else{
+			GameObject sMagic1 = switchObjWithStory[0].transform.Find("MagicPanel/BMagic1").gameObject;
+			GameObject sMagic2 = switchObjWithStory[0].transform.Find("MagicPanel/BMagic2").gameObject;
+			GameObject sMagic3 = switchObjWithStory[0].transform.Find("MagicPanel/SMagic1").gameObject;
+			GameObject sMagic4 = switchObjWithStory[0].transform.Find("MagicPanel/SMagic2").gameObject;
+			GameObject sMagic5 = switchObjWithStory[0].transform.Find("MagicPanel/SMagic3").gameObject;
+			
+			sMagic1.SetActive(false);
+			sMagic2.SetActive(false);
+			sMagic3.SetActive(((PlayerData.PlayerD.RankLevel==2)&&(PlayerData.PlayerD.EAGStarCount[2]==3)));
+			sMagic4.SetActive(((PlayerData.PlayerD.RankLevel>=1)&&(PlayerData.PlayerD.EAGStarCount[1]==3)));
+			sMagic5.SetActive(false);
+			
+			//shift three special skill
+			sMagic3.transform.localPosition = new Vector3(-430,45,0);
+			sMagic4.transform.localPosition = new Vector3(-330,45,0);
+			sMagic5.transform.localPosition = new Vector3(-230,45,0);
+			
+		}
+		
+	}
+	
+	void ActiveAllSkillBar(){
+		switchObjWithStory[0].transform.Find("MagicPanel/BMagic1").gameObject.SetActive(true);
+		switchObjWithStory[0].transform.Find("MagicPanel/BMagic2").gameObject.SetActive(true);
+		switchObjWithStory[0].transform.Find("MagicPanel/SMagic1").gameObject.SetActive(true);
+		switchObjWithStory[0].transform.Find("MagicPanel/SMagic2").gameObject.SetActive(true);
+		switchObjWithStory[0].transform.Find("MagicPanel/SMagic3").gameObject.SetActive(true);
+		GameMainUI2.Instance.ShowExtraWin(0);
+	}
+	
+	public void HideUIExceptStory(){
+		foreach(GameObject obj in switchObjWithStory){
+			obj.SetActive(false);	
+		}
+	}
+	
+	public void ShowAllHideStory(){
+		
+		foreach(GameObject obj in switchObjWithStory){
+			if(obj!=null){
+				obj.SetActive(true);	
+			}
+		}
+		ShowAllSpawnBt();
+		
+		if(GameMainUI2.Instance.EnableTowerPanel !=null){
+			Invoke("ShowNewTower",1.5f);
+		}
+	}
+	
+	public void ShowAllSpawnBt(){
+		foreach(GameObject obj in SpawnManager.Instance.AllSpawnButton){
+			if(obj!=null){
+				obj.SetActive(true);	
+			}
+		}
+	}
+	
+	public void CreateSubTite(){
+		if(GameControl.GameMode == _GameMode.GameRuning){
+			if(subTitleObj!=null){
+				if(FadeAnim.aFadeAnim!=null){
+					GameObject sta = (GameObject)Instantiate(subTitleObj);
+					sta.transform.parent = GameMainUI2.Instance.subTitleParent.transform;
+					sta.GetComponent<UISprite>().spriteName="SubTitle"+BigMapUI.nowD;
+					sta.GetComponent<UISprite>().MakePixelPerfect();
+				}
+			}
+		}
+	}
+	
+	public void ShowNewTower(){
+		if(Time.timeScale==0){
+			return;	
+		}
+		GameCircleMenu.Instance.ClearAllButtons();
+		GameCircleMenu.Instance.menu.showCircleButton = false;
+		GameMainUI2.Instance.EnableTowerPanel.SetActive(true);	
+	}
+	
+	string ParseColor(string str){
+		if(str==string.Empty){
+			return string.Empty;	
+		}
+		string txt=string.Empty;
+		for(int i=0;i<str.Length;i++){
+			if(str.Substring(i,1).Equals("R")){
+				txt+="[ff0000]";	
+			}
+			else if(str.Substring(i,1).Equals("W")){
+				txt+="[330000]";	
+			}else{
+				txt+=str.Substring(i,1);
+			}
+		}
+		
+		return txt;
+	}
+}

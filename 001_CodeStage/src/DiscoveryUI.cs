@@ -1,0 +1,213 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class DiscoveryUI : MonoBehaviour {
+	
+	public GameObject infoPanel;
+	public UISprite bigAvt;
+	public UILabel detailLabel;
+	public UILabel info1;
+	public UILabel info2;
+	
+	public static DiscoveryUI instance;
+	
+	public UIGrid grid;
+	public UIButton[] buttons;
+	
+	private int BS;
+	
+	public string[] levelNewUnits;
+	Dictionary<UIButton,BaiKeItem> bDict=new Dictionary<UIButton,BaiKeItem>();
+	
+	Dictionary<int,List<BaiKeItem>>
+	levelEnemys=new Dictionary<int,List<BaiKeItem>>();
+	
+	private float timeScale=1;
+	
+	void ShowInfo(GameObject sender){
+		if(FadeAnim.instance.isFadeMoving){return;}
+		if(Time.timeScale==0){return;}
+		if(GameControl.instance.state==_GameState.Ended){return;}
+		if(DynamicMovieCameraManager.instance.cinematicMovieIsPlaying){return;}
+		
+		timeScale=Time.timeScale;
+		
+		GameCircleMenu.instance.ClearAllButtons();
+		GameCircleMenu.instance.menu.isActive=false;
+		infoPanel.SetActive(true);
+		
+		infoPanel.transform.Find("Panel").GetComponent<iTweenEvent>().Play();
+		SoundManager.PlaySFX(SoundManager.Load("winShow"));
+		
+		UIButton u=sender.GetComponent<UIButton>();
+		
+		if(bDict.ContainsKey(u)){
+			BaiKeItem e=bDict[u];
+			bigAvt.spriteName=e.bigAvatar;
+			bigAvt.MakePixelPerfect();
+			detailLabel.text=e.detail;
+			info1.text=e.info1;
+			info2.text=e.info2;
+		}
+		
+		u.gameObject.SetActive(false);
+		grid.Reposition();
+		
+		Time.timeScale=0;
+	}
+	
+	void CloseByTime(){
+		foreach(UIButton u in buttons){
+			if(u.gameObject.activeInHierarchy){
+				u.gameObject.SetActive(false);
+				grid.Reposition();
+				break;
+			}
+		}
+	}
+	
+	void CloseInfo(){
+		Time.timeScale=timeScale;
+		infoPanel.SetActive(false);
+		SoundManager.PlaySFX(SoundManager.Load("clickItem"));
+	}
+	
+	public void ForceHideInfo(){
+		if(infoPanel.activeInHierarchy){
+			CloseInfo();	
+		}
+	}
+	
+	void Awake(){
+		instance=this;	
+	}
+	
+	IEnumerator Start(){
+		yield return null;
+		if(GameControl.instance.state==_GameState.Running){
+			AddUnits();
+		}
+	}
+	
+	public void AddUnits(){
+		
+		if(BigMapUI.selectLevel-1<0){
+			return;	
+		}
+		
+		string a=levelNewUnits[BigMapUI.selectLevel-1];
+		
+		string[] sp=a.Split(',');
+		foreach(string btA in sp){
+			string[] spA=btA.Split('-');
+			
+			string[] item=spA[1].Split('+');
+			List<BaiKeItem>
+			baikeItem=new List<BaiKeItem>();
+			
+			foreach(string h in item){
+				if(h!=string.Empty){
+					BaiKeItem s=BaikeLockManager.instance.ReturnEnemyid(h);
+					if(s!=null){
+						baikeItem.Add(s);
+					}
+				}
+			}
+			
+			levelEnemys.Add(int.Parse(spA[0]),baikeItem);
+			
+		}
+		
+	}
+	
+	void OnEnable(){
+		SpawnManager.onWaveStartSpawnE+=OnSpawnWave;
+		SpawnManager.onWaveStartSpawnE+=OnSpawnWaveMusicChange;
+	}
+	
+	void OnDisable(){
+		SpawnManager.onWaveStartSpawnE-=OnSpawnWave;
+		SpawnManager.onWaveStartSpawnE-=OnSpawnWaveMusicChange;
+	}
+	
+	void OnSpawnWave(int i){
+		if(LevelDetailUI.selectMode==1){
+			if(LevelDetailUI.difficulty!=2){
+				return;
+			}
+		}else{
+			if(LevelDetailUI.difficulty!=1){
+				return;
+			}
+		}
+		
+		if(GameControl.instance.state==_GameState.Running){
+			int a=i-1;
+			if(levelEnemys.ContainsKey(a)){
+				foreach(BaiKeItem ee in levelEnemys[a]){
+					buttons[BS].gameObject.SetActive(true);
+					buttons[BS].transform.Find("avt").GetComponent<UISprite>().spriteName=ee.littleAvatar;
+					if(!bDict.ContainsKey(buttons[BS])){
+						bDict.Add(buttons[BS],ee);
+					}else{
+						bDict[buttons[BS]]=ee;	
+					}
+					BaikeLockManager.instance.UnlockBaike(ee.body);
+					SoundManager.PlaySFX(SoundManager.Load("clickItem"));
+					grid.Reposition();
+					BS++;
+				}
+			}
+		}
+	}
+	
+	void ClickSmallBt(GameObject sender){
+		
+	}
+	
+	void OnSpawnWaveMusicChange(int w){
+		
+		if(GameControl.instance.state==_GameState.Running){
+			w=w-1;
+			
+			switch(BigMapUI.selectLevel){
+			case 3:
+				if(w==SpawnManager.instance.waves.Length){
+					SoundManager.PlayConnection("BigBoss");	
+				}
+				break;
+			case 7:
+				if(w==SpawnManager.instance.waves.Length){
+					SoundManager.PlayConnection("BigBoss");	
+				}
+				break;
+			case 10:
+				if(w==SpawnManager.instance.waves.Length){
+					SoundManager.PlayConnection("BigBoss");	
+				}
+				break;
+			case 12:
+				if(w==SpawnManager.instance.waves.Length){
+					SoundManager.PlayConnection("BigBoss");	
+				}
+				break;
+				
+			case 14:
+				if(w==SpawnManager.instance.waves.Length){
+					SoundManager.PlayConnection("BigBoss");	
+				}
+				break;
+				
+			case 15:
+				if(w==SpawnManager.instance.waves.Length){
+					SoundManager.PlayConnection("BigBoss");	
+				}
+				break;
+			}
+			
+		}
+		
+	}
+	
+}

@@ -1,0 +1,21 @@
+/*
+ * Hooks for the intro sequence: play the uSequencer, fade to LevelDetail, or advance the universal
+ * dialog.
+ */
+using UnityEngine;
+
+public class StoryControl : MonoBehaviour {
+	public USSequencer intro;
+	
+	void StartIntro () {
+		intro.Play();
+	}
+	
+	void ToNextLevel(){
+		FadeAnim.Instance.FadeAnimToScene("LevelDetail");
+	}
+	
+	void ShowNextDialog(){
+		DialogUniversal.Instance.StartNextDialog();
+	}
+}

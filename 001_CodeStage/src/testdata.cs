@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class testdata : MonoBehaviour {
+	
+	public AchievementManager achievementManager;
+		
+}
