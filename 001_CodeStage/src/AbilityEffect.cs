@@ -6,9 +6,6 @@
  */
 using UnityEngine;
 using System.Xml.Serialization;
-using Tsvio.Unity.AssetsPlus;
-using Tsvio.Unity.AssetsPlus.ExtensionMethods;
-using Tsvio.Unity.TowerDefenseFramework;
 
 [System.Serializable]
 public class AbilityEffect

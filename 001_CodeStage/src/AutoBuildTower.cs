@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using System.Collections;
-using Tsvio.Unity.TowerDefenseFramework;
 
 public class AutoBuildTower : MonoBehaviour {
 

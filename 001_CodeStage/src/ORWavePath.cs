@@ -5,12 +5,6 @@
  */
 using UnityEngine;
 
-public enum ORWaveFunction
-{
-    Cos,
-    Sin
-}
-
 public class ORWavePath : ORPath
 {
 
