@@ -23,6 +23,6 @@ public class GoToScene : MonoBehaviour {
 				msgObj.SendMessage(msgSend, SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		FadeAnim.instance.FadeAnimToScene (ToScene);
+		FadeAnim.Instance.FadeAnimToScene (ToScene);
 	}
 }

@@ -244,6 +244,12 @@ namespace UnityEngine
 		public int particleCount;
 
 		public void Play() { isPlaying = true; isPaused = false; }
+
+		public void Play(bool withChildren)
+		{
+			foreach(ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
+				p.Play();
+		}
 		public void Stop() { isPlaying = false; isPaused = false; }
 		public void Pause() { isPaused = true; }
 		public void Clear() { particleCount = 0; }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's immediate-mode GUI. Nothing is drawn: what a frame's OnGUI
 // shows is kept in GUI.shown (texts and texture names) for a run to read, and a button answers true
-// when the host has pressed a button of that text (Host.pressedButtons).
+// when the host has pressed a button of that text (Host.pressedButtons); a slider, when the host
+// has dragged it (Host.sliderDrags).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -106,9 +107,15 @@ namespace UnityEngine
 			GUI.shown.Add(text);
 		}
 
-		// Sliders are not dragged here: the value stays as it is.
+		internal static int sliders;
+
+		// The slider answers the value the host dragged it to (Host.sliderDrags, by its order in the
+		// frame), else the value it was given.
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
 		{
+			float dragged;
+			if(Host.sliderDrags.TryGetValue(sliders++, out dragged))
+				value = dragged;
 			return Mathf.Clamp(value, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue));
 		}
 	}

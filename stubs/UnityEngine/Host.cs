@@ -26,6 +26,9 @@ namespace UnityEngine
 		/// <summary>Labels of GUI buttons that answer true when drawn in the next frame.</summary>
 		public static readonly HashSet<string> pressedButtons = new HashSet<string>();
 
+		/// <summary>Values that the GUILayout sliders drawn in the next frame answer, by their order.</summary>
+		public static readonly Dictionary<int, float> sliderDrags = new Dictionary<int, float>();
+
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 
@@ -54,13 +57,18 @@ namespace UnityEngine
 			ForEach<MonoBehaviour>(b => Messages.Find(b.GetType(), "FixedUpdate"), CallFixed);
 			ForEach<MonoBehaviour>(b => true, RunStart);
 			Call("Update");
-			ForEach<MonoBehaviour>(b => true, b => b.RunInvokes(), true);
+			// Invokes fire on inactive objects too, as in the engine.
+			foreach(MonoBehaviour b in objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+				if(b.awoken && !b.destroyed)
+					b.RunInvokes();
 			ForEach<MonoBehaviour>(b => true, b => b.RunCoroutines(false), true);
 			ForEach<Animation>(a => true, a => a.Advance(Time.deltaTime));
 			Call("LateUpdate");
 			GUI.shown.Clear();
+			GUILayout.sliders = 0;
 			Call("OnGUI");
 			pressedButtons.Clear();
+			sliderDrags.Clear();
 			ForEach<MonoBehaviour>(b => true, b => b.RunCoroutines(true), true);
 			EndOfFrame();
 			inFrame = false;
@@ -110,6 +118,7 @@ namespace UnityEngine
 			scenes.Clear();
 			resources.Clear();
 			pressedButtons.Clear();
+			sliderDrags.Clear();
 			levelToLoad = null;
 			inFrame = false;
 			Time.Reset();

@@ -107,6 +107,11 @@ namespace UnityEngine
 				obj.DestroyNow();
 		}
 
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		{
+			DestroyImmediate(obj);
+		}
+
 		internal virtual void DestroyNow()
 		{
 			destroyed = true;
