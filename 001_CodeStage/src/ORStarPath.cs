@@ -101,11 +101,11 @@ public class ORStarPath : ORPolygonPath
             AddPoint(new ORPoint(newPoint));
 
         }
-        AddPoint(new ORPoint(controlPoints[0].transform.position));
+        AddPoint(new ORPoint(controlPoints[0].wPosition));
 
         // All edges of the star are equal, so the first edge times 2 * arms is the perimeter:
         // radius 1, ratio 0.5 and 3 arms give 0.866 * 6 = 5.196.
-        m_pathLength = ((controlPoints[1].transform.position - controlPoints[0].transform.position).magnitude * arms * 2);
+        m_pathLength = ((controlPoints[1].wPosition - controlPoints[0].wPosition).magnitude * arms * 2);
     }
 
 
