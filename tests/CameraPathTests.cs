@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -49,5 +51,60 @@ public class CameraPathTests
 		for (int i = 0; i < 3; i++)
 			Near(at[i], spline.PointOnPath(i / 2f), 0.0001f);
 		Assert.InRange(spline.PathLength(), 2 * Mathf.Sqrt(50), 16f);
+	}
+
+	[Fact]
+	public void NavigationMovesFacesWrapsOrStopsAndFiresEachEventOnce()
+	{
+		Host.Reset();
+		ORPolygonPath line = Make<ORPolygonPath>("line");
+		line.AddPoint(new ORPoint(Vector3.zero));
+		line.AddPoint(new ORPoint(new Vector3(10, 0, 0)));
+		Transform target = new GameObject("target").transform;
+		target.position = new Vector3(5, 0, 10);
+		Transform camera = new GameObject("camera").transform;
+
+		// Once over 1 s, moving a camera that faces along the path, with a cue halfway.
+		ORNavigation once = Make<ORNavigation>("once");
+		once.path = line;
+		once.cameraTransform = camera;
+		once.movementMode = ORMovementMode.Duration;
+		once.lookMode = ORLookMode.OrientToPath;
+		once.cuePoints.Add(new ORCuePoint(0.5f));
+		once.listeners.Add(Make<NavigationManager>("log").gameObject);
+		// Looping at 10 units a second, moving itself and facing the target.
+		ORNavigation loop = Make<ORNavigation>("loop");
+		loop.path = line;
+		loop.speed = 10f;
+		loop.wrapMode = ORNavigationWrapMode.Loop;
+		loop.lookMode = ORLookMode.Target;
+		loop.transformTarget = target;
+
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			once.Play();
+			loop.Play();
+			Near(Vector3.zero, camera.position);
+			Host.Run(0.5f);
+			Near(new Vector3(5, 0, 0), camera.position);
+			Near(Vector3.right, camera.forward);
+			Near(new Vector3(5, 0, 0), loop.transform.position);
+			Host.Run(1f);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Equal(new Vector3(10, 0, 0), camera.position);
+		Near(new Vector3(5, 0, 0), loop.transform.position);
+		Near(Vector3.forward, loop.transform.forward);
+		string text = log.ToString();
+		Assert.Single(Regex.Matches(text, "Navigation will start: once"));
+		Assert.Single(Regex.Matches(text, "CuePoint 0 for navigation 'once' fired at 0\\.5"));
+		Assert.Single(Regex.Matches(text, "Navigation did end: once"));
+		Assert.DoesNotMatch("loop", text);
 	}
 }
