@@ -104,13 +104,13 @@ public class DynamicMovieCamera : MonoBehaviour {
     }
     public void OnCuePoint(ORCuePointParams p)
     {
-        if (p.ID == 0)
+        if (p.cuepointIdx == 0)
         {
             // Cue 0 starts slow motion at 15% speed, and cue 1 returns to normal. Other IDs are
             // ignored.
             Time.timeScale = 0.15f;
         }
-        if (p.ID == 1)
+        if (p.cuepointIdx == 1)
         {
             Time.timeScale = 1;
         }
