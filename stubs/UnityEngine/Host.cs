@@ -109,10 +109,15 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears time, input, scenes and resources, for tests.</summary>
 		public static void Reset()
 		{
-			foreach(GameObject go in objects.ToList())
-				if(go.transform.parent == null)
-					go.DestroyNow();
+			// The old world is dropped without messages, as if the engine had been restarted.
+			foreach(GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach(Component c in go.components)
+					c.destroyed = true;
+			}
 			objects.Clear();
+			Physics.touching.Clear();
 			destroyQueue.Clear();
 			pendingDestroys.Clear();
 			scenes.Clear();

@@ -189,7 +189,7 @@ namespace UnityEngine
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = -1;
-		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		static IEnumerable<Collider> All(int mask)
 		{
