@@ -25,6 +25,12 @@ namespace UnityEngine
 		{
 			get { return Encoding.UTF8.GetString(bytes); }
 		}
+
+		// The engine gives a text asset's text as its string form.
+		public override string ToString()
+		{
+			return text;
+		}
 	}
 
 	public class Texture : Object
