@@ -362,6 +362,14 @@ public class PlayerData : MonoBehaviour {
     /// Set in Awake; the last PlayerData to wake replaces any earlier one.
     /// </summary>
     public static PlayerData instance;
+    /// <summary>
+    /// The instance, the gems, the skill points and the skill items under the names that
+    /// AchievementManager pays its rewards into.
+    /// </summary>
+    public static PlayerData ࢽ { get { return instance; } }
+    public ObscuredInt bvq { get { return gems; } set { gems = value; } }
+    public ObscuredInt ࢆ { get { return skillPoint; } set { skillPoint = value; } }
+    public Dictionary<string, ObscuredInt> bvv { get { return plSkillItem; } }
 	Tsvio plData;
 	string fileUrl;
 	TextAsset defaultData;

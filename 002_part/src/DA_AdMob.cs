@@ -13,6 +13,10 @@ public class DA_AdMob : MonoBehaviour
     public static bool waitForAd = true;
     public static bool showNotification = true;
     public static int soundIndex = 1;
+    /// <summary>
+    /// PlayerData clears it when the save comes from another device; nothing else reads or sets it.
+    /// </summary>
+    public static bool m_init = false;
 
     private IEnumerator Start()
     {
