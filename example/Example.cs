@@ -13,7 +13,7 @@ public static class Example
 		AddScenes();
 		Application.LoadLevel("MainTitle");
 		Host.Run(1f);
-		Console.WriteLine("Scene: " + Application.loadedLevelName);
+		Console.WriteLine("Scene: " + Application.loadedLevelName + ", gems: " + PlayerData.instance.gems + ", level: " + PlayerData.instance.currentLevel);
 		Host.Click(new Vector2(Screen.width / 2, Screen.height / 2));
 		Host.Run(1f);
 		Console.WriteLine("Scene: " + Application.loadedLevelName);
@@ -36,7 +36,22 @@ public static class Example
 	{
 		if(FadeAnim.Instance == null)
 			BuildFade();
+		BuildPlayerData();
 		new GameObject("ClickToStart").AddComponent<ClickToScene>();
+	}
+
+	/// <summary>The save: the default in the "PlayerData" data file, under the key "game-common-data",
+	/// kept in PlayerPrefs as "DTP".</summary>
+	public static PlayerData BuildPlayerData()
+	{
+		GameObject go = new GameObject("PlayerData");
+		go.SetActive(false);
+		PlayerData data = go.AddComponent<PlayerData>();
+		data.tasset = Resources.Load<TextAsset>("PlayerData");
+		data.commondata = "game-common-data";
+		data.DTP = "DTP";
+		go.SetActive(true);
+		return data;
 	}
 
 	static void BuildStory()

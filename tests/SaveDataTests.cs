@@ -9,7 +9,7 @@ using Xunit;
 // persistent folder of its own.
 public class SaveDataTests : IDisposable
 {
-	const string CommonData = "ChuHanCommonData";
+	const string CommonData = "game-common-data";
 	readonly string folder = Path.Combine(Path.GetTempPath(), "save-tests-" + Guid.NewGuid().ToString("N"));
 	readonly string oldFolder = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
 
@@ -29,10 +29,7 @@ public class SaveDataTests : IDisposable
 	// As the scene holds it: the default save in tasset, the key and the PlayerPrefs entry set.
 	static PlayerData StartPlayerData()
 	{
-		PlayerData data = new GameObject("PlayerData").AddComponent<PlayerData>();
-		data.tasset = Resources.Load<TextAsset>("PlayerData");
-		data.commondata = CommonData;
-		data.DTP = "DTP";
+		PlayerData data = Example.BuildPlayerData();
 		Host.Frame();
 		return data;
 	}
