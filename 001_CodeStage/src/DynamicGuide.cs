@@ -108,7 +108,7 @@ public class DynamicGuide : MonoBehaviour {
         SpawnManager.Instance.AllSpawnButton[0].transform.Find("Circle").gameObject.GetComponent< TweenAlpha>().enabled =true;
 	    SpawnManager.Instance.spawnProgress = 1f;
 		
-		NGUINotify.Instance.AddNotify(initHint);
+		NGUINotify.instance.AddNotify(initHint);
 	    cameraCenter.position = new Vector3(10,0,-5);
 	    Camera.main.GetComponent<MouseOrbit>().SetCameraDis(50);
 	    Camera.main.GetComponent<MouseOrbit>().ClampCamera();

@@ -1158,7 +1158,7 @@ public class GameMainUI2 : MonoBehaviour
         int checkNum = (int)PlayerData.Instance.CurrentTutorial;
         if (checkNum <= 2)
         {
-			NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
             return;
         }
 
@@ -1194,7 +1194,7 @@ public class GameMainUI2 : MonoBehaviour
         int checkNum = (int)PlayerData.Instance.CurrentTutorial;
         if (checkNum <= 2)
         {
-			NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
             return;
         }
 
@@ -1230,7 +1230,7 @@ public class GameMainUI2 : MonoBehaviour
         int checkNum = (int)PlayerData.Instance.CurrentTutorial;
         if (checkNum <= 2)
         {
-			NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
             return;
         }
 

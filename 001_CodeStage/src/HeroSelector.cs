@@ -131,13 +131,13 @@ public class HeroSelector : MonoBehaviour {
                 }
                 PlayerData.instance.m_GemNum = (int)PlayerData.instance.m_GemNum - 80 * hgems;
                 GameMainUI2.Instance.ShowHeroSelector(false);
-                NGUINotify.other.AddNotify(Msgs[0]);
+                NGUINotify.instance.AddNotify(Msgs[0]);
                 GameMainUI2.Instance.UpdateGemsText();
             }
             else
             {
                 GameMainUI2.Instance.ShowSmallShop(true);
-                NGUINotify.other.AddNotify(Msgs[1]);
+                NGUINotify.instance.AddNotify(Msgs[1]);
             }
         }
     }

@@ -147,7 +147,7 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator RestoreHP(SkillItem item) {
 		atk.FiringSkill = true;
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[9]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[9]);
 		
 		atk.animRoot.PlayAnim(item.name);
 						
@@ -187,7 +187,7 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator FlyerDown(SkillItem item) {
 		atk.FiringSkill = true;
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[10]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[10]);
 		
 		atk.animRoot.PlayAnim(item.name);
 						
@@ -266,7 +266,7 @@ public class UnitHeroSkill : MonoBehaviour {
 			float[] eff = new float[] {1f, 2f, 3f, 5f};
 			if(Random.Range(0f, 1f) < 0.25f) {
 				bossUnit.ForceStun(eff[item.skillLevel]);
-				NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[11]);
+				NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[11]);
 			}
 		}
 		
@@ -293,7 +293,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		position = currUnit.rotateTrans.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[12]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[12]);
 		
 		atk.animRoot.PlayAnim(item.name);
 						
@@ -340,7 +340,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		position = currUnit.rotateTrans.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[13]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[13]);
 		atk.animRoot.PlayAnim(item.name);
 		yield return new WaitForSeconds(0.3f);
 		
@@ -390,7 +390,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		position = currUnit.rotateTrans.position;
 		atk.FiringSkill = true;
 		
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[14]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[14]);
 		atk.animRoot.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
@@ -470,7 +470,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		}
 		if(shieldedUnits.Count > 0) {
 			StartCoroutine(ShieldRestore(shieldedUnits.ToArray(), oldArmors.ToArray()));
-			NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[15]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[15]);
 		}
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
@@ -517,7 +517,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		atk.damage += dmgs[item.skillLevel];
 		atk.animRoot.transform.Find("dmgUp").renderer.enabled = true;
 		StartCoroutine(CheckDamageUpFinish(item));
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[16]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[16]);
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
 		if(ex > 0) {
@@ -594,7 +594,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		if(weakenedUnits.Count > 0) {
 			StartCoroutine(ShieldRestore2(weakenedUnits.ToArray(), oldArmors.ToArray()));
 		}
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[17]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[17]);
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
 		if(ex > 0) {
@@ -661,7 +661,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		if(towers.Count > 0) {
 			StartCoroutine(TowerDmgRestore(towers.ToArray(), towerLevels.ToArray(), oldDamages.ToArray(), item.skillLevel));
 		}
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[18]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[18]);
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
 		if(ex > 0) {
@@ -699,7 +699,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		position = currUnit.rotateTrans.position;
 		atk.FiringSkill = true;
 		
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[19]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[19]);
 		atk.animRoot.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
@@ -757,7 +757,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		position = currUnit.rotateTrans.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[20]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[20]);
 		
 		atk.animRoot.PlayAnim(item.name);
 						
@@ -804,7 +804,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		position = currUnit.rotateTrans.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[21]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[21]);
 		
 		atk.animRoot.PlayAnim(item.name);
 						
@@ -872,13 +872,13 @@ public class UnitHeroSkill : MonoBehaviour {
 				UnitHUDText unitHUD = atk.target.GetComponent<UnitHUDText>();
 				if(unitHUD) {
 					unitHUD.SetYellowText(ScreenSkillManager.Instance.messageItems[37]);
-					NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[22]);
+					NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[22]);
 				}
 			} else {
-				NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[23]);
+				NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[23]);
 			}
 		} else {
-			NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[23]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[23]);
 		}
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
@@ -919,9 +919,9 @@ public class UnitHeroSkill : MonoBehaviour {
 		// damage 
 		if(atk.target) {
 			atk.target.ApplyDamage(10000f, 0, atk.animRoot);
-			NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[24]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[24]);
 		} else {
-			NGUINotify.Instance.AddNotify(ScreenSkillManager.Instance.messageItems[25]);	
+			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[25]);	
 		}
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
