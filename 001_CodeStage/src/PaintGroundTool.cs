@@ -25,16 +25,16 @@ public class PaintGroundTool : MonoBehaviour {
 	}
 	public void PaintRandom(Vector3 pos)
 	{
-		PaintOnce(pos);
+				
 	}
 	
 	public void PaintBloodTrail(Vector3 pos){
-		PaintOnce(pos);
+		
 	}
 
     public void PaintFireBallDecal(Vector3 pos)
     {
-        PaintOnce(pos);
+        
     }
 
 
