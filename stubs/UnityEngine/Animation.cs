@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
@@ -16,8 +16,6 @@ namespace UnityEngine
 		public float time;
 		public string functionName;
 		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
 		public Object objectReferenceParameter;
 	}
 
@@ -25,7 +23,6 @@ namespace UnityEngine
 	{
 		public float length = 1f;
 		public WrapMode wrapMode;
-		public float frameRate = 60f;
 		[NonSerialized] List<AnimationEvent> clipEvents = new List<AnimationEvent>();
 
 		public AnimationEvent[] events
@@ -114,17 +111,6 @@ namespace UnityEngine
 			States.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode });
 		}
 
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = this[name];
-			return s == null ? null : s.clip;
-		}
-
-		public int GetClipCount()
-		{
-			return States.Count;
-		}
-
 		public bool Play()
 		{
 			return clip != null && Play(clip.name);
@@ -133,11 +119,6 @@ namespace UnityEngine
 		public bool Play(string name)
 		{
 			return Play(name, PlayMode.StopSameLayer);
-		}
-
-		public bool Play(PlayMode mode)
-		{
-			return clip != null && Play(clip.name, mode);
 		}
 
 		public bool Play(string name, PlayMode mode)
@@ -185,12 +166,6 @@ namespace UnityEngine
 		{
 			s.enabled = false;
 			s.time = 0f;
-		}
-
-		public void Rewind()
-		{
-			foreach(AnimationState s in States)
-				s.time = 0f;
 		}
 
 		internal override void OnEngineEnable()
