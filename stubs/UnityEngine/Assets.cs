@@ -16,11 +16,6 @@ namespace UnityEngine
 
 		public TextAsset() { }
 
-		public TextAsset(string text)
-		{
-			bytes = Encoding.UTF8.GetBytes(text);
-		}
-
 		public string text
 		{
 			get { return Encoding.UTF8.GetString(bytes); }
@@ -39,7 +34,7 @@ namespace UnityEngine
 		public int height = 1;
 	}
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture2D : Texture
 	{
@@ -61,11 +56,6 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y)
 		{
 			return pixels[y * width + x];
-		}
-
-		public void SetPixel(int x, int y, Color c)
-		{
-			pixels[y * width + x] = c;
 		}
 
 		// Nothing has been drawn on the screen here, so the pixels read are the cleared screen's.
@@ -141,13 +131,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name)
-		{
-			return new Shader { name = name };
-		}
-	}
+	public class Shader : Object { }
 
 	public class Material : Object
 	{
@@ -172,12 +156,6 @@ namespace UnityEngine
 		}
 
 		public void SetVector(string property, Vector4 v) { properties[property] = v; }
-		public Vector4 GetVector(string property) { object v; return properties.TryGetValue(property, out v) ? (Vector4)v : Vector4.zero; }
-		public void SetColor(string property, Color c) { if(property == "_Color") color = c; else properties[property] = c; }
-		public Color GetColor(string property) { object v; return property == "_Color" ? color : properties.TryGetValue(property, out v) ? (Color)v : Color.clear; }
-		public void SetFloat(string property, float f) { properties[property] = f; }
-		public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) ? (float)v : 0f; }
-		public void SetTextureOffset(string property, Vector2 offset) { if(property == "_MainTex") mainTextureOffset = offset; else properties[property + "_ST"] = offset; }
 	}
 
 	public class Renderer : Component
@@ -207,36 +185,14 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class SkinnedMeshRenderer : Renderer { }
-
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0];
-		public Vector3[] normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
-		public Color[] colors = new Color[0];
-		public int[] triangles = new int[0];
 		public bool dynamic;
 
 		public void MarkDynamic()
 		{
 			dynamic = true;
 		}
-
-		public void Clear()
-		{
-			vertices = new Vector3[0];
-			normals = new Vector3[0];
-			uv = new Vector2[0];
-			colors = new Color[0];
-			triangles = new int[0];
-		}
-	}
-
-	public class MeshFilter : Component
-	{
-		public Mesh mesh;
-		public Mesh sharedMesh;
 	}
 
 	public class ParticleSystem : Component
@@ -244,7 +200,6 @@ namespace UnityEngine
 		public float duration = 5f;
 		public Color startColor = Color.white;
 		public bool enableEmission = true;
-		public bool loop = true;
 		public bool isPlaying;
 		public bool isPaused;
 		public int particleCount;
@@ -261,11 +216,7 @@ namespace UnityEngine
 		public void Clear() { particleCount = 0; }
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-	}
+	public class Light : Behaviour { }
 
 	public class AudioClip : Object
 	{
@@ -276,31 +227,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
-		public bool loop;
-		public bool mute;
 		public bool isPlaying;
-		public AudioClip lastOneShot;
 
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
-
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)Activator.CreateInstance(typeof(T), true);
-		}
-	}
+	public class ScriptableObject : Object { }
 
 	public static class Resources
 	{
@@ -401,13 +334,9 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 	}
 }
