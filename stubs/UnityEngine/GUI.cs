@@ -6,13 +6,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperCenter }
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal, Bold }
 
 	public class GUIStyleState
 	{
-		public Color textColor = Color.black;
 		public Texture2D background;
 	}
 
@@ -23,19 +22,12 @@ namespace UnityEngine
 		public GUIStyleState active = new GUIStyleState();
 		public TextAnchor alignment;
 		public FontStyle fontStyle;
-		public int fontSize;
-		public bool wordWrap;
 	}
 
 	public class GUIContent
 	{
 		public string text;
 		public string tooltip;
-
-		public GUIContent(string text)
-		{
-			this.text = text;
-		}
 
 		public GUIContent(string text, string tooltip)
 		{
@@ -51,12 +43,7 @@ namespace UnityEngine
 		public string text = "";
 	}
 
-	public class GUITexture : Behaviour
-	{
-		public Texture texture;
-		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Rect pixelInset;
-	}
+	public class GUITexture : Behaviour { }
 
 	public static class GUI
 	{
