@@ -101,11 +101,6 @@ namespace UnityEngine
 			Frame();
 		}
 
-		public static void KeyDown(KeyCode key)
-		{
-			Input.keysQueued.Add(key);
-		}
-
 		/// <summary>Destroys every object and clears time, input, scenes and resources, for tests.</summary>
 		public static void Reset()
 		{
@@ -235,14 +230,8 @@ namespace UnityEngine
 		public static float unscaledDeltaTime;
 		public static float realtimeSinceStartup;
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount;
 		internal static float timeSinceLevelLoadStart;
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time - timeSinceLevelLoadStart; }
-		}
 
 		internal static void Reset()
 		{
@@ -256,15 +245,14 @@ namespace UnityEngine
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	public enum ThreadPriority { Low, BelowNormal, Normal, High }
+	public enum ThreadPriority { Low, BelowNormal, Normal }
 
-	public enum SystemLanguage { Chinese, English, Japanese, Korean, French, German, Spanish, Russian, Unknown }
+	public enum SystemLanguage { Chinese, English }
 
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone;
 		public float progress;
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Application
@@ -355,12 +343,6 @@ namespace UnityEngine
 	{
 		public static int width = 1280;
 		public static int height = 720;
-
-		public static void SetResolution(int w, int h, bool fullscreen)
-		{
-			width = w;
-			height = h;
-		}
 	}
 
 	public static class SystemInfo
@@ -394,16 +376,6 @@ namespace UnityEngine
 		public static void LogError(object message)
 		{
 			Console.WriteLine("Error: " + message);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
-		}
-
-		public static void LogException(Exception e)
-		{
-			Console.WriteLine("Exception: " + e);
 		}
 	}
 }
