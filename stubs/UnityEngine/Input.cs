@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Escape, Space, Return, Menu, Home, Back = Escape }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -67,11 +67,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button)
 		{
 			return up[button];
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return held[button];
 		}
 
 		public static bool GetKeyDown(KeyCode key)
