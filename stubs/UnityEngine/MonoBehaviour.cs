@@ -20,8 +20,6 @@ namespace UnityEngine
 
 	public class WaitForEndOfFrame : YieldInstruction { }
 
-	public class WaitForFixedUpdate : YieldInstruction { }
-
 	public class Coroutine : YieldInstruction
 	{
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -96,7 +94,6 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
 		[NonSerialized] internal List<Invocation> invokes = new List<Invocation>();
-		public bool useGUILayout = true;
 
 		internal class Invocation
 		{
@@ -119,11 +116,6 @@ namespace UnityEngine
 				return null;
 			}
 			return Start((IEnumerator)Messages.Call(this, m, value), methodName);
-		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
-		{
-			return StartCoroutine(routine);
 		}
 
 		Coroutine Start(IEnumerator routine, string methodName)
@@ -179,21 +171,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			invokes.Add(new Invocation { method = methodName, at = Time.time + time, repeat = repeatRate });
-		}
-
-		public void CancelInvoke()
-		{
-			invokes.Clear();
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			invokes.RemoveAll(i => i.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return invokes.Any(i => i.method == methodName);
 		}
 
 		internal void RunInvokes()
