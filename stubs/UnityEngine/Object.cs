@@ -9,7 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum HideFlags { HideInHierarchy = 1, HideInInspector = 2 }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -28,11 +28,6 @@ namespace UnityEngine
 		}
 
 		public HideFlags hideFlags;
-
-		public int GetInstanceID()
-		{
-			return id;
-		}
 
 		public static implicit operator bool(Object o)
 		{
@@ -129,11 +124,6 @@ namespace UnityEngine
 			return FindObjectsOfType(type).FirstOrDefault();
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
@@ -155,12 +145,6 @@ namespace UnityEngine
 
 	public class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max) { }
-	}
-
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
@@ -170,15 +154,6 @@ namespace UnityEngine
 		{
 			this.type = type;
 		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName) { }
 	}
 
 	public class GameObject : Object
@@ -192,12 +167,6 @@ namespace UnityEngine
 		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, true) { }
-
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach(Type t in components)
-				AddComponent(t);
-		}
 
 		internal GameObject(string name, bool register)
 		{
@@ -250,11 +219,6 @@ namespace UnityEngine
 				t.gameObject.SetActive(state);
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public Component AddComponent(Type type)
 		{
 			foreach(RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -284,11 +248,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return (T)(object)GetComponent(typeof(T));
-		}
-
-		public Component GetComponent(string type)
-		{
-			return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
 		}
 
 		public Component[] GetComponents(Type type)
@@ -339,25 +298,6 @@ namespace UnityEngine
 			SendMessage(methodName, null, options);
 		}
 
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach(Transform t in transform.SelfAndDescendants())
-				if(t.gameObject.activeInHierarchy)
-					any |= Messages.Send(t.gameObject, methodName, parameter, true);
-			if(!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for(Transform t = transform; t != null; t = t.parent)
-				any |= Messages.Send(t.gameObject, methodName, value, true);
-			if(!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-		}
-
 		public static GameObject Find(string name)
 		{
 			if(name.Contains("/"))
@@ -375,11 +315,6 @@ namespace UnityEngine
 			return Host.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			return Host.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
@@ -395,10 +330,7 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		internal override void DestroyNow()
 		{
@@ -450,19 +382,9 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return owner.tag == tag;
-		}
-
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -470,29 +392,11 @@ namespace UnityEngine
 			owner.SendMessage(methodName, value, options);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessageUpwards(methodName, value, options);
-		}
-
 		public Renderer renderer { get { return owner.renderer; } }
 		public Collider collider { get { return owner.collider; } }
 		public Animation animation { get { return owner.animation; } }
 		public Camera camera { get { return owner.camera; } }
-		public AudioSource audio { get { return owner.audio; } }
-		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-		public Light light { get { return owner.light; } }
 
 		internal override void DestroyNow()
 		{
@@ -525,11 +429,6 @@ namespace UnityEngine
 				if(owner != null && owner.activeInHierarchy && awoken)
 					Lifecycle.Message(this, value ? "OnEnable" : "OnDisable");
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return isEnabled && owner.activeInHierarchy; }
 		}
 	}
 
