@@ -27,12 +27,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody : Component
-	{
-		public bool isKinematic;
-		public bool useGravity = true;
-		public Vector3 velocity;
-	}
+	public class Rigidbody : Component { }
 
 	public abstract class Collider : Component
 	{
@@ -220,11 +215,6 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return SphereCastAll(ray, 0f, distance, layerMask);
-		}
-
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			RaycastHit[] hits = SphereCastAll(ray, radius, distance, layerMask);
@@ -308,7 +298,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public int cullingMask = -1;
-		public float depth;
 
 		public static Camera main
 		{
@@ -350,16 +339,6 @@ namespace UnityEngine
 		public Vector3 ScreenToViewportPoint(Vector3 s)
 		{
 			return new Vector3((s.x - rect.x * Screen.width) / pixelWidth, (s.y - rect.y * Screen.height) / pixelHeight, s.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			return ViewportToScreenPoint(WorldToViewportPoint(p));
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 s)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(s));
 		}
 
 		public Ray ViewportPointToRay(Vector3 v)
