@@ -216,8 +216,6 @@ namespace UnityEngine
 		public void Clear() { particleCount = 0; }
 	}
 
-	public class Light : Behaviour { }
-
 	public class AudioClip : Object
 	{
 		public float length;

@@ -155,8 +155,6 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
-
 		public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0f);
 		public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
 
