@@ -1,6 +1,6 @@
 // Stand-in for NGUI's controls: UIButton, UIButtonMessage, UICheckbox, UISlider and UIInput.
-// Clicks and presses come as the messages NGUI sends to the object under the finger (OnClick,
-// OnPress, OnHover, OnDoubleClick); the host sends them with gameObject.SendMessage.
+// Clicks come as the message NGUI sends to the object under the finger (OnClick); the host sends
+// it with gameObject.SendMessage.
 using UnityEngine;
 
 /// <summary>A button: while disabled it shows its widget in disabledColor, enabled again in the
@@ -31,11 +31,11 @@ public class UIButton : MonoBehaviour
 	}
 }
 
-/// <summary>Forwards a click (or the other trigger chosen) to target.SendMessage(functionName,
-/// gameObject) while it is enabled.</summary>
+/// <summary>Forwards a click to target.SendMessage(functionName, gameObject) while it is
+/// enabled.</summary>
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick }
 
 	public GameObject target;
 	public string functionName;
@@ -44,24 +44,6 @@ public class UIButtonMessage : MonoBehaviour
 	void OnClick()
 	{
 		if(trigger == Trigger.OnClick)
-			Send();
-	}
-
-	void OnDoubleClick()
-	{
-		if(trigger == Trigger.OnDoubleClick)
-			Send();
-	}
-
-	void OnHover(bool isOver)
-	{
-		if(trigger == (isOver ? Trigger.OnMouseOver : Trigger.OnMouseOut))
-			Send();
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if(trigger == (isPressed ? Trigger.OnPress : Trigger.OnRelease))
 			Send();
 	}
 
@@ -82,11 +64,6 @@ public class UICheckbox : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	bool isOn;
-
-	public bool isChecked
-	{
-		get { return isOn; }
-	}
 
 	void Start()
 	{
