@@ -101,6 +101,11 @@ namespace UnityEngine
 			Frame();
 		}
 
+		public static void KeyDown(KeyCode key)
+		{
+			Input.keysQueued.Add(key);
+		}
+
 		/// <summary>Destroys every object and clears time, input, scenes and resources, for tests.</summary>
 		public static void Reset()
 		{
