@@ -6,23 +6,14 @@
  */
 public class AchievementItem
 {
-	/// <summary>From the record's "name" node.</summary>
 	public string ࡵ;
-	/// <summary>From "description".</summary>
 	public string ࢣ;
-	/// <summary>First value of "reward": gem, skillpoint, skill3, skill4 or skill5.</summary>
 	public string ࣀ;
-	/// <summary>Second value of "reward".</summary>
 	public short nd;
-	/// <summary>From "aUISpriteName".</summary>
 	public string ng;
-	/// <summary>From "locked"; true until earned.</summary>
 	public bool ࡽ;
-	/// <summary>From "gotReward".</summary>
 	public bool ne;
-	/// <summary>From "currentProgress".</summary>
 	public int nf;
-	/// <summary>From "maxProgress".</summary>
 	public int ࠋ;
 
 	/// <summary>

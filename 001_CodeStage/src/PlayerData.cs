@@ -363,8 +363,7 @@ public class PlayerData : MonoBehaviour {
     /// </summary>
     public static PlayerData instance;
     /// <summary>
-    /// The instance, the gems, the skill points and the skill items under the names that
-    /// AchievementManager pays its rewards into.
+    /// Read and written by AchievementManager when it pays a reward.
     /// </summary>
     public static PlayerData ࢽ { get { return instance; } }
     public ObscuredInt bvq { get { return gems; } set { gems = value; } }

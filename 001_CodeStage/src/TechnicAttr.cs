@@ -16,7 +16,7 @@ public class TechnicAttr
 	public ObscuredInt[] m_price;
 
 	/// <summary>
-	/// The levels bought, under the name UseTechnic reads them by.
+	/// Read by UseTechnic.
 	/// </summary>
 	public ObscuredInt ࠅ
 	{
