@@ -46,7 +46,6 @@ namespace UnityEngine
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += step;
-			Time.frameCount++;
 			Input.BeginFrame();
 			foreach(var p in pendingDestroys.Where(p => p.Key <= Time.time).ToList())
 			{
@@ -54,22 +53,22 @@ namespace UnityEngine
 				Object.Destroy(p.Value);
 			}
 			Physics.Step();
-			ForEach<MonoBehaviour>(b => Messages.Find(b.GetType(), "FixedUpdate"), CallFixed);
-			ForEach<MonoBehaviour>(b => true, RunStart);
+			Call("FixedUpdate");
+			ForEach<MonoBehaviour>(RunStart);
 			Call("Update");
 			// Invokes fire on inactive objects too, as in the engine.
 			foreach(MonoBehaviour b in objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
 				if(b.awoken && !b.destroyed)
 					b.RunInvokes();
-			ForEach<MonoBehaviour>(b => true, b => b.RunCoroutines(false), true);
-			ForEach<Animation>(a => true, a => a.Advance(Time.deltaTime));
+			ForEach<MonoBehaviour>(b => b.RunCoroutines(false), true);
+			ForEach<Animation>(a => a.Advance(Time.deltaTime));
 			Call("LateUpdate");
 			GUI.shown.Clear();
 			GUILayout.sliders = 0;
 			Call("OnGUI");
 			pressedButtons.Clear();
 			sliderDrags.Clear();
-			ForEach<MonoBehaviour>(b => true, b => b.RunCoroutines(true), true);
+			ForEach<MonoBehaviour>(b => b.RunCoroutines(true), true);
 			EndOfFrame();
 			inFrame = false;
 		}
@@ -138,11 +137,6 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 		}
 
-		static void CallFixed(MonoBehaviour b)
-		{
-			Messages.Call(b, Messages.Find(b.GetType(), "FixedUpdate"), null);
-		}
-
 		static void RunStart(MonoBehaviour b)
 		{
 			if(b.started)
@@ -153,15 +147,18 @@ namespace UnityEngine
 
 		static void Call(string message)
 		{
-			ForEach<MonoBehaviour>(b => Messages.Find(b.GetType(), message) != null, b =>
+			ForEach<MonoBehaviour>(b =>
 			{
+				var m = Messages.Find(b.GetType(), message);
+				if(m == null)
+					return;
 				RunStart(b);
 				if(b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
-					Messages.Call(b, Messages.Find(b.GetType(), message), null);
+					Messages.Call(b, m, null);
 			});
 		}
 
-		static void ForEach<T>(Func<T, object> filter, Action<T> act, bool evenDisabled = false) where T : Component
+		static void ForEach<T>(Action<T> act, bool evenDisabled = false) where T : Component
 		{
 			foreach(GameObject go in objects.ToList())
 			{
@@ -173,9 +170,6 @@ namespace UnityEngine
 					if(t == null || t.destroyed || !t.awoken || !go.activeInHierarchy)
 						continue;
 					if(!evenDisabled && t is Behaviour && !((Behaviour)(Component)t).enabled)
-						continue;
-					object f = filter(t);
-					if(f == null || false.Equals(f))
 						continue;
 					act(t);
 				}
@@ -219,7 +213,6 @@ namespace UnityEngine
 			int index = scenes.FindIndex(s => s.Key == name);
 			Application.loadedLevel = index;
 			Application.loadedLevelName = name;
-			Time.timeSinceLevelLoadStart = Time.time;
 			List<GameObject> kept = objects.ToList();
 			scenes[index].Value();
 			foreach(GameObject go in kept)
@@ -235,14 +228,11 @@ namespace UnityEngine
 		public static float unscaledDeltaTime;
 		public static float realtimeSinceStartup;
 		public static float timeScale = 1f;
-		public static int frameCount;
-		internal static float timeSinceLevelLoadStart;
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoadStart = 0f;
+			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
 			timeScale = 1f;
-			frameCount = 0;
 		}
 	}
 
