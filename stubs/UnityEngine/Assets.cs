@@ -66,6 +66,8 @@ namespace UnityEngine
 					pixels[(destY + y) * width + destX + x] = Color.black;
 		}
 
+		// The engine uploads the pixels to the graphics card here; this host has none, and reads
+		// the pixels where they are.
 		public void Apply() { }
 
 		// An uncompressed PNG of the pixels.
@@ -299,7 +301,7 @@ namespace UnityEngine
 					continue;
 				string key = Unescape(p[0]);
 				string v = Unescape(p[2]);
-				values[key] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[1] == "f" ? (object)float.Parse(v, CultureInfo.InvariantCulture) : v;
+				values[key] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
 			}
 		}
 
@@ -326,7 +328,7 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			var lines = Values.Select(kv => Escape(kv.Key) + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
+			var lines = Values.Select(kv => Escape(kv.Key) + "\t" + (kv.Value is int ? "i" : "s") + "\t"
 				+ Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
 			File.WriteAllLines(FilePath, lines);
 		}
