@@ -356,7 +356,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool awoken;
 		[NonSerialized] internal bool started;
 
-		internal virtual void OnEngineAwake() { }
 		internal virtual void OnEngineEnable() { }
 
 		public GameObject gameObject
@@ -506,7 +505,6 @@ namespace UnityEngine
 			if(!c.awoken)
 			{
 				c.awoken = true;
-				c.OnEngineAwake();
 				Message(c, "Awake");
 			}
 			if(c.destroyed || !c.owner.activeInHierarchy)
