@@ -119,6 +119,7 @@ public class FirstScreenTests
 		group.objs = new[] { member };
 		group.waitTime = 0f;
 		Host.Frame();
+		Assert.False(member.activeSelf);
 		Host.Frame();
 		Assert.True(member.activeSelf);
 		Host.Run(0.4f);

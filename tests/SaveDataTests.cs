@@ -114,12 +114,18 @@ public class SaveDataTests : IDisposable
 		ObscuredString.SetNewCryptoKey("k2");
 		ObscuredDouble d2 = d;
 		d2++;
+		ObscuredInt i2 = i;
+		i2++;
+		ObscuredLong l2 = l;
+		l2--;
 		ObscuredString s2 = "Liubang";
 
 		Assert.Equal(1234, (int)i);
 		Assert.Equal(9000000000L, (long)l);
 		Assert.Equal(2.5, (double)d);
 		Assert.Equal(3.5, (double)d2);
+		Assert.Equal(1235, (int)i2);
+		Assert.Equal(8999999999L, (long)l2);
 		Assert.Equal("Zhangliang", (string)s);
 		Assert.True(s2 == "Liubang");
 		ObscuredInt.SetNewCryptoKey(444444);

@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<float, Object>> pendingDestroys = new List<KeyValuePair<float, Object>>();
 		internal static string levelToLoad;
 		internal static bool inFrame;
+		internal static int frame;
 
 		/// <summary>Seconds of real time one frame takes; scaled by Time.timeScale for game time.</summary>
 		public static float step = 1f / 30f;
@@ -42,6 +43,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			inFrame = true;
+			frame++;
 			Time.unscaledDeltaTime = step;
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;

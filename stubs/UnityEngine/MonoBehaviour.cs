@@ -29,6 +29,7 @@ namespace UnityEngine
 		internal float waitUntil = -1f;
 		internal bool waitEndOfFrame;
 		internal object waitOn;
+		internal int yieldFrame = -1;
 
 		// Runs the routine until it yields something that has to be waited for.
 		internal void Advance(bool endOfFrame)
@@ -36,6 +37,9 @@ namespace UnityEngine
 			if(done)
 				return;
 			if(waitEndOfFrame != endOfFrame)
+				return;
+			// What yielded in this frame (null, or seconds) resumes in a later one, as in the engine.
+			if(!endOfFrame && yieldFrame == Host.frame)
 				return;
 			if(waitUntil >= 0f && Time.time < waitUntil)
 				return;
@@ -53,6 +57,7 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
+				yieldFrame = Host.frame;
 				if(y is WaitForSeconds)
 				{
 					waitUntil = Time.time + ((WaitForSeconds)y).seconds;

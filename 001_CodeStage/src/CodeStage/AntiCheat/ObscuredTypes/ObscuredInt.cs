@@ -166,6 +166,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			// Decodes, adds one and scrambles the result again; in the default unchecked context
 			// int.MaxValue wraps to int.MinValue.
 			Inp.hiddenValue2 = EncryptDecrypt(Inp.InternalEncryptDecrypt() + 1);
+			Inp.hiddenValue = Key;
 			// Inp is a copy of the operand, so the updated copy is what the caller receives.
 			return Inp;
 		}
@@ -175,6 +176,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			// Same as ++ but subtracting one; int.MinValue wraps to int.MaxValue in the default
 			// unchecked context.
 			Inp.hiddenValue2 = EncryptDecrypt(Inp.InternalEncryptDecrypt() - 1);
+			Inp.hiddenValue = Key;
 			return Inp;
 		}
 		#endregion

@@ -168,6 +168,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             // Decodes, adds 1L and scrambles the sum again; long.MaxValue wraps to long.MinValue
             // in the default unchecked context.
             Inp.hiddenValue2 = EncryptDecrypt(Inp.InternalEncryptDecrypt() + 1L);
+            Inp.hiddenValue = Key;
             // The struct arrives by value, so the changed copy is returned rather than the
             // caller's variable being edited in place.
             return Inp;
@@ -178,6 +179,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             // Mirror of ++: it decodes, subtracts 1L and scrambles again; long.MinValue wraps to
             // long.MaxValue.
             Inp.hiddenValue2 = EncryptDecrypt(Inp.InternalEncryptDecrypt() - 1L);
+            Inp.hiddenValue = Key;
             return Inp;
         }
         #endregion
