@@ -30,6 +30,91 @@ public static class Example
 		Host.AddScene("MainTitle", BuildTitle);
 		Host.AddScene("Story", BuildStory);
 		Host.AddScene("WorldMap", () => new GameObject("WorldMapRoot"));
+		Host.AddScene("Level1_1", BuildBattle);
+	}
+
+	// The prefabs of the battle scene, as its inspector holds them (inactive, spawned from the pool).
+	public static PathTD BattlePath;
+	public static PlatformTD BattlePlatform;
+	public static UnitCreep BattleCreep;
+	public static UnitTower BattleTower;
+	public static GroundTrap BattleTrap;
+
+	/// <summary>A battle: the save, the score keeper (20 lives, 300 money) with the technics, a path of
+	/// three waypoints, a build platform beside it, and the prefabs of an arrow tower with its arrow, a
+	/// creep (50 HP, speed 2, worth 10) and a ground trap.</summary>
+	public static void BuildBattle()
+	{
+		BuildPlayerData();
+		GameObject control = new GameObject("GameControl");
+		control.AddComponent<GameControl>().playerLife = 20;
+		control.AddComponent<ResourceManager>().startMoney = 300;
+		TechnicManager technic = control.AddComponent<TechnicManager>();
+		technic.ArrowTech = Technics();
+		technic.CannonTech = Technics();
+		technic.MagicTech = Technics();
+		technic.BarrackTech = Technics();
+
+		BattlePath = new GameObject("Path").AddComponent<PathTD>();
+		BattlePath.ࡉ = new[] { Point(0, 0), Point(20, 0), Point(20, 20) };
+		BattlePlatform = new GameObject("Platform").AddComponent<PlatformTD>();
+		BattlePlatform.transform.position = new Vector3(10, 0, 4);
+		BattlePlatform.gameObject.AddComponent<BoxCollider>();
+
+		GameObject arrow = Prefab("Arrow");
+		arrow.AddComponent<ShootObject>();
+		GameObject tower = Prefab("ArrowTower");
+		BattleTower = tower.AddComponent<UnitTower>();
+		BattleTower.towerClass = _TowerClass.Arrow;
+		BattleTower.baseStat = new TowerStat { cost = new[] { 70 }, damage = 10, cooldown = 1, range = 8 };
+		BattleTower.turretObject = new GameObject("Turret").transform;
+		BattleTower.turretObject.parent = tower.transform;
+		BattleTower.shootPoint = BattleTower.turretObject;
+		BattleTower.shootObject = arrow;
+
+		GameObject creep = Prefab("Creep");
+		creep.tag = "Enemy";
+		creep.AddComponent<SphereCollider>();
+		creep.AddComponent<Rigidbody>();
+		BattleCreep = creep.AddComponent<UnitCreep>();
+		BattleCreep.moveSpeed = 2;
+		BattleCreep.HPAttribute.fullHPDefault = 50;
+		BattleCreep.value = new[] { 10 };
+		BattleCreep.animationBody = creep;
+		BattleCreep.animationMove = new AnimationClip { name = "walk", length = 1f, wrapMode = WrapMode.Loop };
+		BattleCreep.animationDead = new AnimationClip { name = "die", length = 0.5f };
+
+		GameObject trap = Prefab("GroundTrap");
+		trap.AddComponent<SphereCollider>().isTrigger = true;
+		Animation trapAnimation = trap.AddComponent<Animation>();
+		BattleTrap = trap.AddComponent<GroundTrap>();
+		BattleTrap.open = new AnimationClip { name = "open" };
+		BattleTrap.close = new AnimationClip { name = "close" };
+		trapAnimation.AddClip(BattleTrap.open, "open");
+		trapAnimation.AddClip(BattleTrap.close, "close");
+		BattleTrap.trapA = new AudioClip { name = "trap" };
+	}
+
+	static TechnicItem[] Technics()
+	{
+		TechnicItem[] items = new TechnicItem[5];
+		for(int i = 0; i < items.Length; i++)
+			items[i] = new TechnicItem { level = i + 1 };
+		return items;
+	}
+
+	static Transform Point(float x, float z)
+	{
+		Transform point = new GameObject("Waypoint").transform;
+		point.position = new Vector3(x, 0, z);
+		return point;
+	}
+
+	static GameObject Prefab(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
 	}
 
 	static void BuildTitle()

@@ -48,7 +48,7 @@ public class AutoHeroSpawner : MonoBehaviour
         yield return null;
         Avts = GameMainUI2.Instance.heroAvt;
         
-        if(GameControl.gameMode == _GameMode.EAG)
+        if(GameControl.ࡡ == _GameMode.EAG)
 		{
 			OrgHeroID = -1;
 		}
@@ -97,7 +97,7 @@ public class AutoHeroSpawner : MonoBehaviour
                 RebornTime = rebornTime;
                 Invoke("SpawnHero", rebornTime);
 				killnum++;
-				if(GameControl.gameMode == _GameMode.Boss)
+				if(GameControl.ࡡ == _GameMode.Boss)
 				{
 				    GameMainUI2.Instance.ShowBossKill(killnum);
 				}

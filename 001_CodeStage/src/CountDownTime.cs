@@ -52,7 +52,7 @@ public class CountDownTime : MonoBehaviour
     {
         yield return null;
         yield return null;
-        while (GameControl.State == _GameState.Idle)
+        while (GameControl.gameState == _GameState.Idle)
             yield return null;
 
 		_handle.Paused = false;
@@ -62,7 +62,7 @@ public class CountDownTime : MonoBehaviour
     private void Update()
     {
         //Nếu game đã kết thúc => hủy countdown
-        if (isCountDownTimer && GameControl.State == _GameState.Ended)
+        if (isCountDownTimer && GameControl.gameState == _GameState.Ended)
         {
             if (_handle.Active)
                 CancelAll();
@@ -94,7 +94,7 @@ public class CountDownTime : MonoBehaviour
 			//sau 0.5s thì trừ 20 điểm mạng của User
             vp_Timer.In(0.5f, () =>
             {
-                GameControl.Instance.OnDeductLife(20);
+                GameControl.instance.OnDeductLife(20);
             }, _handleCountdown);
         }, _handle);
     }

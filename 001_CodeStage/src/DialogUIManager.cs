@@ -65,7 +65,7 @@ public class DialogUIManager : MonoBehaviour {
 		
 		if(tAsset!=null){
 			
-			if(GameControl.GameMode == _GameMode.GameRuning){
+			if(GameControl.ࡡ == _GameMode.GameRuning){
 				cshowingDialog = true;	
 			}
 			
@@ -232,7 +232,7 @@ public class DialogUIManager : MonoBehaviour {
 	IEnumerator ActiveEAGSkill(){
 		yield return new WaitForSeconds(1.0f);
 		switchObjWithStory[0].SetActive(true);
-		if(GameControl.GameMode != _GameMode.EAG)
+		if(GameControl.ࡡ != _GameMode.EAG)
 		{
 			if(BigMapUI.nowD==1&&PlayerData.PlayerD.Guide[0]==0){
 				//do nothing
@@ -300,7 +300,7 @@ public class DialogUIManager : MonoBehaviour {
 	}
 	
 	public void CreateSubTite(){
-		if(GameControl.GameMode == _GameMode.GameRuning){
+		if(GameControl.ࡡ == _GameMode.GameRuning){
 			if(subTitleObj!=null){
 				if(FadeAnim.aFadeAnim!=null){
 					GameObject sta = (GameObject)Instantiate(subTitleObj);

@@ -324,7 +324,7 @@ public class DialogUniversal : MonoBehaviour {
 		if(switchObjWithStory.Length>0)
 		{
 			switchObjWithStory[0].SetActive(true);
-			if(GameControl.GameMode != _GameMode.EAG)
+			if(GameControl.ࡡ != _GameMode.EAG)
 			{
 				ActiveAllSkillBar();
 				yield return 1;
@@ -400,7 +400,7 @@ public class DialogUniversal : MonoBehaviour {
 	}
 	
 	public void CreateSubTite(){
-		if(GameControl.GameMode == _GameMode.GameRuning){
+		if(GameControl.ࡡ == _GameMode.GameRuning){
 			if(subTitleObj!=null){
 				if(FadeAnim.aFadeAnim!=null){
 					GameObject sta = (GameObject)Instantiate(subTitleObj);

@@ -28,7 +28,7 @@ public class DiscoveryUI : MonoBehaviour {
 	void ShowInfo(GameObject sender){
 		if(FadeAnim.instance.isFadeMoving){return;}
 		if(Time.timeScale==0){return;}
-		if(GameControl.instance.state==_GameState.Ended){return;}
+		if(GameControl.gameState==_GameState.Ended){return;}
 		if(DynamicMovieCameraManager.instance.cinematicMovieIsPlaying){return;}
 		
 		timeScale=Time.timeScale;
@@ -85,7 +85,7 @@ public class DiscoveryUI : MonoBehaviour {
 	
 	IEnumerator Start(){
 		yield return null;
-		if(GameControl.instance.state==_GameState.Running){
+		if(GameControl.gameState==_GameState.Started){
 			AddUnits();
 		}
 	}
@@ -142,7 +142,7 @@ public class DiscoveryUI : MonoBehaviour {
 			}
 		}
 		
-		if(GameControl.instance.state==_GameState.Running){
+		if(GameControl.gameState==_GameState.Started){
 			int a=i-1;
 			if(levelEnemys.ContainsKey(a)){
 				foreach(BaiKeItem ee in levelEnemys[a]){
@@ -168,7 +168,7 @@ public class DiscoveryUI : MonoBehaviour {
 	
 	void OnSpawnWaveMusicChange(int w){
 		
-		if(GameControl.instance.state==_GameState.Running){
+		if(GameControl.gameState==_GameState.Started){
 			w=w-1;
 			
 			switch(BigMapUI.selectLevel){

@@ -335,7 +335,7 @@ public class GameCircleMenu : MonoBehaviour {
    }
 
    void DealWithUpdateLock(UnitTower tower, ref CircularMenuButton bt, ref Texture2D buttonTex, int cachelevel){
-      if(tower.towerClass==_TowerClass.Archer){
+      if(tower.towerClass==_TowerClass.Arrow){
          if(LevelConfiger.instance.ArrowLock[cachelevel]==1){
             buttonTex=lockedTex;
             bt.needConfirm=false;
@@ -375,7 +375,7 @@ public class GameCircleMenu : MonoBehaviour {
    }
 
    void DealWithTowerLocks(UnitTower tower, CircularMenuButton bt, ref Texture2D texture){
-      if(tower.towerClass==_TowerClass.Archer){
+      if(tower.towerClass==_TowerClass.Arrow){
          if(LevelConfiger.instance.ArrowLock[0]==1){
             texture=lockedTex;
             bt.needConfirm=false;

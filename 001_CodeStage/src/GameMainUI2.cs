@@ -189,7 +189,7 @@ public class GameMainUI2 : MonoBehaviour
     {
         if (DynamicMovieCameraManager.Instance.IsMoving)
             return;
-        if (GameControl.CurrentGameState == _GameState.Ended)
+        if (GameControl.gameState == _GameState.Ended)
             return;
         if (CircularMenu.Instance.mouseOverButtons)
             return;
@@ -227,7 +227,7 @@ public class GameMainUI2 : MonoBehaviour
     {
         if (DynamicMovieCameraManager.Instance.IsMoving)
             return;
-        if (GameControl.CurrentGameState == _GameState.Ended)
+        if (GameControl.gameState == _GameState.Ended)
             return;
         if (CircularMenu.Instance.mouseOverButtons)
             return;
@@ -254,7 +254,7 @@ public class GameMainUI2 : MonoBehaviour
     {
         if (DynamicMovieCameraManager.Instance.IsMoving)
             return;
-        if (GameControl.CurrentGameState == _GameState.Ended)
+        if (GameControl.gameState == _GameState.Ended)
             return;
         if (CircularMenu.Instance.mouseOverButtons)
             return;
@@ -296,7 +296,7 @@ public class GameMainUI2 : MonoBehaviour
     {
         if (DynamicMovieCameraManager.Instance.IsMoving)
             return;
-        if (GameControl.CurrentGameState == _GameState.Ended)
+        if (GameControl.gameState == _GameState.Ended)
             return;
         if (CircularMenu.Instance.mouseOverButtons)
             return;
@@ -522,7 +522,7 @@ public class GameMainUI2 : MonoBehaviour
 
     void GameOverUI(bool win)
     {
-        if (GameControl.CurrentGameState == _GameState.Ended)
+        if (GameControl.gameState == _GameState.Ended)
             return;
 
         ForceSpeedToNormal();
@@ -544,7 +544,7 @@ public class GameMainUI2 : MonoBehaviour
             if (GameControl.GetPlayerLife() == 0 && !winPanel.activeInHierarchy)
             {
                 failPanel.SetActive(true);
-                GameControl.CurrentGameState = _GameState.Ended;
+                GameControl.gameState = _GameState.Ended;
                 failPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
                 if ((int)PlayerData.Instance.CurrentSceneIndex < 3)
                 {
@@ -567,8 +567,8 @@ public class GameMainUI2 : MonoBehaviour
                 {
                     pauseMenu.SetActive(false);
 
-                    if ((int)GameControl.CurrentGameMode == (int)_GameMode.Story
-                        || GameControl.CurrentGameMode == _GameMode.EAG)
+                    if ((int)GameControl.ࡡ == (int)_GameMode.Story
+                        || GameControl.ࡡ == _GameMode.EAG)
                     {
                         winPanel.SetActive(true);
                         winPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
@@ -583,7 +583,7 @@ public class GameMainUI2 : MonoBehaviour
 
                         WinCamera(true);
                     }
-                    if ((int)GameControl.CurrentGameMode == (int)_GameMode.Boss)
+                    if ((int)GameControl.ࡡ == (int)_GameMode.Boss)
                     {
                         winBossPanel.SetActive(true);
                         winBossPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
@@ -595,7 +595,7 @@ public class GameMainUI2 : MonoBehaviour
 
                     }
 
-                    GameControl.CurrentGameState = _GameState.Ended;
+                    GameControl.gameState = _GameState.Ended;
 
                     MonoSingleton<AudioManager>.Instance.PlaySound(winSfx, Vector3.zero);
                     SoundManager.StopMusic();
@@ -607,7 +607,7 @@ public class GameMainUI2 : MonoBehaviour
             if (!winPanel.activeInHierarchy)
             {
                 failPanel.SetActive(true);
-                GameControl.CurrentGameState = _GameState.Ended;
+                GameControl.gameState = _GameState.Ended;
                 failPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
                 if ((int)PlayerData.Instance.CurrentSceneIndex < 3)
                 {
@@ -651,7 +651,7 @@ public class GameMainUI2 : MonoBehaviour
         dieLabel.text = GameMainUI2.FailedCount.ToString();
         escapeLabel.text = GameMainUI2.OperateCount.ToString();
 
-        if((int)GameControl.CurrentGameMode==(int)_GameMode.Story)
+        if((int)GameControl.ࡡ==(int)_GameMode.Story)
         {
             if (GameControl.GetPlayerLife() > 10 && GameControl.GetPlayerLife() <= 17)
             {
@@ -690,7 +690,7 @@ public class GameMainUI2 : MonoBehaviour
             }
             CaculateRemainStars();
         }
-        if (GameControl.CurrentGameMode == _GameMode.EAG)
+        if (GameControl.ࡡ == _GameMode.EAG)
         {
             if (GameControl.GetPlayerLife() >= 6 && GameControl.GetPlayerLife() <= 15)
             {
@@ -990,7 +990,7 @@ public class GameMainUI2 : MonoBehaviour
 
     void ShowBossBonus()
     {
-        if(GameControl.CurrentGameMode==_GameMode.Boss)
+        if(GameControl.ࡡ==_GameMode.Boss)
         {
             speedBt.SetActive(false);
             if((int)BigMapUI.CurrentBossIndex>=1 && (int)BigMapUI.CurrentBossIndex<6)

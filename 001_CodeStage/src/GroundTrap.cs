@@ -69,7 +69,7 @@ public class GroundTrap : MonoBehaviour {
 
 					// Creeps with 150 hp or less, the amount of damage dealt below, are first
 					// moved onto the trap.
-					if(tempUnit.HPAttribute.hp<=150)
+					if(tempUnit.HPAttribute.current<=150)
 					{
 						tempUnit.transform.position=transform.position;
 					}

@@ -369,6 +369,7 @@ public class PlayerData : MonoBehaviour {
     public ObscuredInt bvq { get { return gems; } set { gems = value; } }
     public ObscuredInt ࢆ { get { return skillPoint; } set { skillPoint = value; } }
     public Dictionary<string, ObscuredInt> bvv { get { return plSkillItem; } }
+    public Dictionary<string, TechnicAttr> bvx { get { return plTechnic; } }
 	Tsvio plData;
 	string fileUrl;
 	TextAsset defaultData;

@@ -53,7 +53,7 @@ public class PlayerHeroManager : MonoBehaviour
 		newHeroID = PlayerData.Instance.selectHeroId;
 		
 		avtSlot = GameMainUI2.Instance.heroAvt;
-		if(GameControl.gameMode==_GameMode.EAG)
+		if(GameControl.ࡡ==_GameMode.EAG)
 			newHeroID=-1;
 		
 		if(NoHeroLevel)
@@ -134,7 +134,7 @@ public class PlayerHeroManager : MonoBehaviour
 				
 				heroSoulCountAdd++;
 				
-				if(GameControl.gameMode==_GameMode.Boss)
+				if(GameControl.ࡡ==_GameMode.Boss)
 				{
 					GameMainUI2.Instance.ShowBossKill(heroSoulCountAdd);
 				}

@@ -50,7 +50,7 @@ public class ScreenSkillItem {
 		Collider[] colliders = Physics.OverlapSphere(pos, r, mask);				
 		foreach(Collider col in colliders){
 			Unit unit = col.gameObject.GetComponent(typeof(Unit)) as Unit;				
-			if(modType==_ModifierType.flat){
+			if(modType==_ModifierType.value){
 				unit.ApplyDamage(damage, dType);
 			}
 			if(modType==_ModifierType.percentage){

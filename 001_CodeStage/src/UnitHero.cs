@@ -832,7 +832,7 @@ public class UnitHero : Unit{
 		if(type==_ModifierType.percentage){
 			armorReductionPercentage=amount;
 		}
-		else if(type==_ModifierType.point){
+		else if(type==_ModifierType.value){
 			armorReductionPoint=amount;
 		}
 		
@@ -898,7 +898,7 @@ public class UnitHero : Unit{
 		if(creep==null)	return false;
 		if(creep.unitAttribute==null)	return false;
 		
-		if(creep.unitAttribute.targetMode==_TargetMode.Both)	return true;
+		if(creep.unitAttribute.targetMode==_TargetMode.Hybrid)	return true;
 		
 		if(creep.unitAttribute.targetMode==_TargetMode.Air && flying)	return true;
 		if(creep.unitAttribute.targetMode==_TargetMode.Ground && !flying)	return true;

@@ -513,7 +513,7 @@ public class UnitHeroAttack : MonoBehaviour
 	public LayerMask GetTargetMask()
 	{
 		LayerMask result = 1;
-		if (this.targetMode == _TargetMode.All)
+		if (this.targetMode == _TargetMode.Hybrid)
 		{
 			LayerMask mask = 1 << LayerManager.LayerCreep();
 			LayerMask mask2 = 1 << LayerManager.LayerCreepF();
@@ -537,7 +537,7 @@ public class UnitHeroAttack : MonoBehaviour
 	private LayerMask GetSupportTargetMask()
 	{
 		LayerMask result = 1;
-		if (this.targetMode == _TargetMode.All)
+		if (this.targetMode == _TargetMode.Hybrid)
 		{
 			LayerMask mask = 1 << LayerManager.LayerHero();
 			LayerMask mask2 = 1 << LayerManager.LayerHeroF();
@@ -680,7 +680,7 @@ public class UnitHeroAttack : MonoBehaviour
 	
 	private IEnumerator SupportRoutine()
 	{
-		this.buff.buffID = this.thisUnit.GetUnitID();
+		this.buff.ID = this.thisUnit.GetUnitID();
 		LayerMask layerMask = this.GetSupportTargetMask();
 		while (true)
 		{
@@ -696,7 +696,7 @@ public class UnitHeroAttack : MonoBehaviour
 				{
 					if (!inRange.Contains(this.buffedTargets[i]))
 					{
-						this.buffedTargets[i].gameObject.GetComponent<UnitHero>().UnBuff(this.buff.buffID);
+						this.buffedTargets[i].gameObject.GetComponent<UnitHero>().UnBuff(this.buff.ID);
 						this.buffedTargets.RemoveAt(i);
 						i--;
 					}

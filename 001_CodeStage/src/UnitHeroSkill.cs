@@ -647,7 +647,7 @@ public class UnitHeroSkill : MonoBehaviour {
 				towers.Add(tower);
 				oldDamages.Add(tower.GetDamage());
 				towerLevels.Add(tower.GetLevel());
-				if(tower.towerClass == _TowerClass.Archer) {
+				if(tower.towerClass == _TowerClass.Arrow) {
 					tower.AddDamage(archerDmgs[item.skillLevel]);
 				}
 				if(tower.towerClass == _TowerClass.Magic) {
@@ -681,7 +681,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		for (int i = 0; i < towers.Length; i++) {
 			// an upgraded tower has already lost the bonus
 			if(towers[i] != null && towerLevels[i] == towers[i].GetLevel()) {
-				if(towers[i].towerClass == _TowerClass.Archer) {
+				if(towers[i].towerClass == _TowerClass.Arrow) {
 					towers[i].AddDamage(-archerDmgs[skillLevel]);
 				}
 				if(towers[i].towerClass == _TowerClass.Magic) {

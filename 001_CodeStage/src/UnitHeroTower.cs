@@ -394,15 +394,15 @@ public class UnitHeroTower : UnitTower {
 	
 	public LayerMask GetTargetMask () {
  		LayerMask tempLayerMask = 1;
-		if(targetMode == UnitTower._TargetMode.AirAndGround){
+		if(targetMode == _TargetMode.Hybrid){
 			LayerMask mask = 1 << LayerManager.LayerCreep();
 			LayerMask mask2 = 1 << LayerManager.LayerCreepF();
 			tempLayerMask = mask | mask2;
 		}
-		else if(targetMode == UnitTower._TargetMode.Air){
+		else if(targetMode == _TargetMode.Air){
 			tempLayerMask = 1 << LayerManager.LayerCreepF();
 		}
-		else if (targetMode == UnitTower._TargetMode.Ground){
+		else if (targetMode == _TargetMode.Ground){
 			tempLayerMask = 1 << LayerManager.LayerCreep();
 		}
 		return tempLayerMask;

@@ -66,7 +66,7 @@ public class TechnicManager : MonoBehaviour
         if (GameControl.ࡡ == _GameMode.EAG)
             return 0;
 
-        if (tower.towerClass == _TowerClass.Archer && ArrowTech[0].UnLocked)
+        if (tower.towerClass == _TowerClass.Arrow && ArrowTech[0].UnLocked)
         {
             return 0.15f;
         }
@@ -81,7 +81,7 @@ public class TechnicManager : MonoBehaviour
         if (GameControl.ࡡ == _GameMode.EAG)
             return 0;
 
-        if (tower.towerClass == _TowerClass.Archer && ArrowTech[1].UnLocked)
+        if (tower.towerClass == _TowerClass.Arrow && ArrowTech[1].UnLocked)
         {
             return tower.GetSimpleDamage() * 0.17f;
         }
@@ -107,7 +107,7 @@ public class TechnicManager : MonoBehaviour
         if (GameControl.ࡡ == _GameMode.EAG)
             return 0;
 
-        if (tower.towerClass == _TowerClass.Archer)
+        if (tower.towerClass == _TowerClass.Arrow)
         {
             if (ArrowTech[3].UnLocked)
                 return 1.3f;
@@ -150,7 +150,7 @@ public class TechnicManager : MonoBehaviour
         if (GameControl.ࡡ == _GameMode.EAG)
             return 1.0f;
 
-        if (tower.towerClass == _TowerClass.Archer && ArrowTech[4].UnLocked)
+        if (tower.towerClass == _TowerClass.Arrow && ArrowTech[4].UnLocked)
         {
             return 0.85f;
         }

@@ -15,6 +15,7 @@ public enum _AbilityEffects
     AOEBoost,
     AOERepair,
     AOEShield,
+    Buff,
 }
 
 /** Determines whether to target Units or allied Units.

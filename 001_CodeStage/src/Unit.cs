@@ -1,0 +1,264 @@
+/*
+ * The base of every unit in battle (creeps, towers, heroes and soldiers): hit points, armour, move
+ * speed and what slows it, the states that stop a unit (stunned, hit back, hit up into the air),
+ * damage and its effects, and death. A subclass registers itself with SetSubClassInt so that the
+ * base can hand on what only that kind of unit does, such as a creep's death and its reward.
+ * Timed states keep the game time at which they end, so a frame that runs Update twice (as the
+ * barracks do) does not wear them off faster.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Unit : MonoBehaviour{
+	
+	public delegate void DeadHandler(int unitID);
+	public static event DeadHandler onDeadE;
+	
+	public HPAttribute HPAttribute=new HPAttribute();
+	
+	//armour types 0-3 are physical armour and 4-7 magic armour of rising level, as the encyclopedia sorts them
+	public int armorType=-1;
+	//0 physical, 1 magic
+	public int damageType;
+	public float armorReductionPercentage;
+	public float armorReductionPoint;
+	
+	public float turnSpeed=10f;
+	public float currentMoveSpeed;
+	protected float mSM=1f;
+	
+	public PathTD pathTD;
+	public int WPCounter;
+	
+	public bool dead;
+	public bool scored;
+	public bool stunned;
+	
+	public Transform cachedTransform;
+	
+	private UnitCreep unitC;
+	
+	private float stunnedUntil;
+	private float slowFactor;
+	private float slowUntil;
+	private float hitBackUntil;
+	private Vector3 hitBackDir;
+	private float hitFlyStart;
+	private float hitFlyUntil;
+	private float hitFlyBaseY;
+	
+	//speed of a hit back, and height of a hit up into the air
+	private const float hitMoveSpeed=4f;
+	private const float hitFlyHeight=2f;
+	
+	public virtual void Awake(){
+		cachedTransform=transform;
+		HPAttribute.full=HPAttribute.fullHPDefault;
+		HPAttribute.current=HPAttribute.full;
+	}
+	
+	public virtual void Start(){
+	}
+	
+	public virtual void Update(){
+		if(stunned && Time.time>=stunnedUntil){
+			stunned=false;
+		}
+		
+		if(Time.time<hitBackUntil){
+			cachedTransform.Translate(hitBackDir*hitMoveSpeed*Time.deltaTime, Space.World);
+		}
+		
+		if(hitFlyUntil>0){
+			Vector3 pos=cachedTransform.position;
+			if(Time.time<hitFlyUntil){
+				float t=(Time.time-hitFlyStart)/(hitFlyUntil-hitFlyStart);
+				pos.y=hitFlyBaseY+4*hitFlyHeight*t*(1-t);
+			}
+			else{
+				pos.y=hitFlyBaseY;
+				hitFlyUntil=0;
+			}
+			cachedTransform.position=pos;
+		}
+	}
+	
+	public void SetSubClassInt(UnitCreep unit){ unitC=unit; }
+	
+	public void Init(){
+		dead=false;
+		scored=false;
+		stunned=false;
+		HPAttribute.current=HPAttribute.full;
+		stunnedUntil=slowUntil=hitBackUntil=hitFlyUntil=0;
+		WPCounter=0;
+	}
+	
+	public void SetWPCounter(int i){
+		WPCounter=i;
+	}
+	
+	public bool IsDead(){
+		return dead;
+	}
+	
+	public void GainHP(float val){
+		HPAttribute.GainHP(val);
+	}
+	
+	public virtual bool MoveToPoint(Vector3 nextPoint){
+		float distance=Vector3.Distance(nextPoint, cachedTransform.position);
+		if(distance<0.15f) return true;
+		
+		if(GetMoveSpeed()>0){
+			Quaternion rotation=Quaternion.LookRotation(nextPoint-cachedTransform.position);
+			cachedTransform.rotation=Quaternion.Slerp(cachedTransform.rotation, rotation, turnSpeed*Time.deltaTime);
+		}
+		
+		Vector3 heading=(nextPoint-cachedTransform.position).normalized;
+		cachedTransform.Translate(heading*Mathf.Min(distance, GetMoveSpeed()*Time.deltaTime*mSM), Space.World);
+		return false;
+	}
+	
+	//the speed the unit walks at now: nothing while it is stunned or thrown, less while it is slowed
+	public float GetMoveSpeed(){
+		if(InUnNormalState()) return 0;
+		if(Time.time<slowUntil) return currentMoveSpeed*(1-slowFactor);
+		return currentMoveSpeed;
+	}
+	
+	public bool InUnNormalState(){
+		return stunned || Time.time<hitBackUntil || hitFlyUntil>0;
+	}
+	
+	//how far a unit has come along its path, used to pick the creep that is furthest on
+	public float GetDistanceMovedCreep(){
+		if(pathTD==null || WPCounter==0) return 0;
+		Transform[] wps=pathTD.ࡉ;
+		float distance=0;
+		for(int i=1; i<WPCounter && i<wps.Length; i++){
+			distance+=Vector3.Distance(wps[i-1].position, wps[i].position);
+		}
+		return distance+Vector3.Distance(wps[Mathf.Min(WPCounter, wps.Length)-1].position, cachedTransform.position);
+	}
+	
+	public void ApplyDamage(float dmg, int dmgType=0, Unit src=null){
+		if(dead) return;
+		
+		HPAttribute.current-=GetDamageTaken(dmg, dmgType);
+		if(HPAttribute.current<=0){
+			HPAttribute.current=0;
+			dead=true;
+			if(unitC!=null){
+				unitC.Dead(src);
+				if(onDeadE!=null) onDeadE(unitC.GetUnitID());
+			}
+		}
+	}
+	
+	//armour turns away a fifth of the damage of its own kind a level; a reduction lowers the level by
+	//points, or the share it turns away by a percentage
+	public float GetDamageTaken(float dmg, int dmgType){
+		if(armorType<0 || armorType>7 || armorType/4!=dmgType) return dmg;
+		float level=Mathf.Max(0, armorType%4-armorReductionPoint);
+		return dmg*(1-0.2f*level*(1-armorReductionPercentage));
+	}
+	
+	public virtual void ApplyStun(float duration){
+		stunnedUntil=Mathf.Max(stunnedUntil, Time.time+duration);
+		stunned=true;
+	}
+	
+	//a slow as strong as the one in force, or stronger, replaces it; a weaker one waits for it to wear off
+	public void ApplySlow(Slow slow){
+		if(Time.time<slowUntil && slow.slowFactor<slowFactor) return;
+		slowFactor=slow.slowFactor;
+		slowUntil=Time.time+slow.duration;
+	}
+	
+	public void ApplyDot(Dot dot, int dmgType){
+		StartCoroutine(DotRoutine(dot.damage, dot.interval, dot.duration, dmgType));
+	}
+	
+	IEnumerator DotRoutine(float damage, float interval, float duration, int dmgType){
+		int ticks=(int)(duration/interval+0.0001f);
+		for(int i=0; i<ticks && !dead; i++){
+			yield return new WaitForSeconds(interval);
+			ApplyDamage(damage, dmgType);
+		}
+	}
+	
+	//pushes the unit straight away from the source for the duration; turnToSource turns it to face the source
+	public void ApplyHitBack(float duration, Unit source, bool turnToSource=true){
+		if(dead || source==null) return;
+		hitBackDir=cachedTransform.position-source.transform.position;
+		hitBackDir.y=0;
+		hitBackDir=hitBackDir.normalized;
+		if(turnToSource && hitBackDir!=Vector3.zero) cachedTransform.rotation=Quaternion.LookRotation(-hitBackDir);
+		hitBackUntil=Time.time+duration;
+	}
+	
+	//throws the unit up into the air; it lands where it was when the duration is over
+	public void ApplyHitFly(float duration, Unit source){
+		if(dead) return;
+		if(hitFlyUntil==0) hitFlyBaseY=cachedTransform.position.y;
+		hitFlyStart=Time.time;
+		hitFlyUntil=Time.time+duration;
+	}
+}
+
+[System.Serializable]
+public class HPAttribute{
+	public float fullHPDefault=10;
+	public float full=10;
+	public float current=10;
+	
+	public void GainHP(float val){
+		current=Mathf.Min(full, current+val);
+	}
+}
+
+[System.Serializable]
+public class Slow{
+	//the share of the move speed taken away, 0.25 walks at three quarters
+	public float slowFactor;
+	public float duration;
+}
+
+[System.Serializable]
+public class Dot{
+	public float damage;
+	public float interval=1;
+	public float duration;
+	
+	public float GetTotalDamage(){
+		if(interval<=0) return 0;
+		return damage*(int)(duration/interval+0.0001f);
+	}
+}
+
+[System.Serializable]
+public class HitBack{
+	public float duration;
+	public bool AOE;
+	public float aoeRadius;
+	
+	public bool IsApplicable(){
+		return duration>0;
+	}
+}
+
+//a hit up into the air takes the same settings as a hit back
+[System.Serializable]
+public class HitFly : HitBack{
+}
+
+[System.Serializable]
+public class BuffStat{
+	public int ID;
+	public float damageBuff;
+	public float rangeBuff;
+	public float cooldownBuff;
+	public float regenHP;
+}
