@@ -22,6 +22,18 @@ public static class Example
 		Console.WriteLine("Hint: " + string.Join(" | ", GUI.shown.FindAll(s => Array.IndexOf(Hints, s) >= 0)));
 		Host.Run(1f);
 		Console.WriteLine("Scene: " + Application.loadedLevelName + ", fading: " + FadeAnim.isFading);
+		Application.LoadLevel("Level1_1");
+		Host.Run(31f);
+		PrintHud();
+		Host.Run(33f);
+		PrintHud();
+		Console.WriteLine("Won: " + GameMainUI2.Instance.winPanel.activeSelf);
+	}
+
+	static void PrintHud()
+	{
+		GameMainUI2 hud = GameMainUI2.Instance;
+		Console.WriteLine("Scene: " + Application.loadedLevelName + ", life " + hud.heartLabel.text + ", money " + hud.moneyLabel.text + ", wave " + hud.waveLabel.text);
 	}
 
 	/// <summary>The scenes in build order; the title is index 0.</summary>
@@ -40,12 +52,21 @@ public static class Example
 	public static UnitTower BattleTower;
 	public static GroundTrap BattleTrap;
 
-	/// <summary>A battle: the save, the score keeper (20 lives, 300 money) with the technics, a path of
-	/// three waypoints, a build platform beside it, and the prefabs of an arrow tower with its arrow, a
-	/// creep (50 HP, speed 2, worth 10) and a ground trap.</summary>
+	/// <summary>A battle: the save, the camera, the score keeper (20 lives, 300 money) with the technics,
+	/// the level's settings (waves come by themselves after 30 s), a path of three waypoints, a build
+	/// platform beside it, the spawn manager with two small waves, the screen skills, the ring menu, the
+	/// HUD, and the prefabs of an arrow tower with its arrow, a creep (50 HP, speed 2, worth 10), a
+	/// ground trap and a spawn button.</summary>
 	public static void BuildBattle()
 	{
 		BuildPlayerData();
+		GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.transform.position = new Vector3(10, 30, -10);
+		camera.transform.rotation = Quaternion.Euler(60, 0, 0);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<MouseOrbit>().target = new GameObject("CamCenter") { tag = "CamCenter" }.transform;
+		camera.AddComponent<TouchCamera>();
+
 		GameObject control = new GameObject("GameControl");
 		control.AddComponent<GameControl>().playerLife = 20;
 		control.AddComponent<ResourceManager>().startMoney = 300;
@@ -54,6 +75,13 @@ public static class Example
 		technic.CannonTech = Technics();
 		technic.MagicTech = Technics();
 		technic.BarrackTech = Technics();
+		control.AddComponent<UI>();
+		LevelConfiger config = control.AddComponent<LevelConfiger>();
+		config.AutoSpawnTime = 30;
+		config.ArrowLock = new int[7];
+		config.PaoLock = new int[7];
+		config.MagicLock = new int[7];
+		config.BarrackLock = new int[7];
 
 		BattlePath = new GameObject("Path").AddComponent<PathTD>();
 		BattlePath.ࡉ = new[] { Point(0, 0), Point(20, 0), Point(20, 20) };
@@ -70,7 +98,9 @@ public static class Example
 		BattleTower.turretObject = new GameObject("Turret").transform;
 		BattleTower.turretObject.parent = tower.transform;
 		BattleTower.shootPoint = BattleTower.turretObject;
+		BattleTower.towerPos = BattleTower.turretObject;
 		BattleTower.shootObject = arrow;
+		control.AddComponent<BuildManager>().towers = new[] { BattleTower };
 
 		GameObject creep = Prefab("Creep");
 		creep.tag = "Enemy";
@@ -93,6 +123,96 @@ public static class Example
 		trapAnimation.AddClip(BattleTrap.open, "open");
 		trapAnimation.AddClip(BattleTrap.close, "close");
 		BattleTrap.trapA = new AudioClip { name = "trap" };
+
+		GameObject hud = new GameObject("UI Root");
+		hud.AddComponent<UICamera>();
+		NGUINotify notify = Widget<NGUINotify>("Notify", hud);
+		notify.grid = Widget<UIGrid>("Grid", notify.gameObject);
+		notify.labels = new[] { Widget<UILabel>("Message", notify.grid.gameObject) };
+		notify.labels[0].gameObject.AddComponent<TweenColor>();
+
+		GameObject spawnButton = Prefab("SpawnButton");
+		spawnButton.AddComponent<SpawnButton>();
+		spawnButton.AddComponent<AttatchUITo3D>();
+		Widget<UISprite>("bg", spawnButton);
+		Widget<UISprite>("Circle", spawnButton);
+		Widget<UILabel>("Label", spawnButton);
+		GameObject button = Widget<UIButton>("Button", spawnButton).gameObject;
+		button.AddComponent<UIButtonMessage>().functionName = "OnButtonClick";
+		button.AddComponent<iTweenEvent>();
+		Widget<UISprite>("Background", button);
+		SpawnManager spawn = new GameObject("SpawnManager").AddComponent<SpawnManager>();
+		spawn.defaultPath = BattlePath;
+		spawn.SpawnButtonPrefab = spawnButton;
+		spawn.SpawnButtonParent = hud.transform;
+		spawn.waves = new[] { Wave(3, 20), Wave(2, 30) };
+
+		ScreenSkillManager skills = new GameObject("ScreenSkill").AddComponent<ScreenSkillManager>();
+		skills.items = new ScreenSkillItem[5];
+		skills.cdCircles = new UISprite[5];
+		skills.icons = new GameObject[5];
+		for(int i = 0; i < 5; i++)
+		{
+			skills.items[i] = new ScreenSkillItem { id = i, cooldown = 10, buffPrefabs = new GameObject[0] };
+			skills.cdCircles[i] = Widget<UISprite>("Circle" + i, hud);
+			skills.icons[i] = Widget<UISprite>("Icon" + i, skills.cdCircles[i].gameObject).gameObject;
+		}
+		skills.messageItems = new string[40];
+
+		CircularMenu menu = Widget<CircularMenu>("CircularMenu", hud);
+		menu.menuCategories.Add(new CircularMenuCategory(menu));
+		Widget<GameCircleMenu>("GameCircleMenu", hud).menu = menu;
+
+		GameMainUI2 main = Widget<GameMainUI2>("GameMainUI2", hud);
+		main.heartLabel = Widget<UILabel>("Heart", hud);
+		main.moneyLabel = Widget<UILabel>("Money", hud);
+		main.waveLabel = Widget<UILabel>("Wave", hud);
+		main.speedLabel = Widget<UILabel>("Speed", Widget<UISprite>("SpeedButton", hud).gameObject);
+		Widget<UISprite>("Cir", main.speedLabel.transform.parent.gameObject);
+		Widget<UISprite>("Background", main.speedLabel.transform.parent.gameObject);
+		main.skillPanel = Widget<UIPanel>("SkillPanel", hud).gameObject;
+		main.subTitleParent = Widget<UIPanel>("SubTitles", hud).gameObject;
+		main.pauseMenu = Panel("PauseMenu", hud);
+		main.winPanel = Panel("WinPanel", hud);
+		main.failPanel = Panel("FailPanel", hud);
+		Widget<UIButton>("ShopButton", main.failPanel.transform.Find("Parent").gameObject);
+		Widget<UISprite>("Spark", main.failPanel.transform.Find("Parent").gameObject);
+		main.winBonusPanel = Panel("WinBonusPanel", hud);
+		Widget<UILabel>("No", main.winBonusPanel);
+		main.bigStar = Widget<UISprite>("BigStar", main.winPanel).gameObject;
+		main.starLeft = Widget<UISprite>("StarLeft", main.winPanel).gameObject;
+		main.starRight = Widget<UISprite>("StarRight", main.winPanel).gameObject;
+		main.killLabel = Widget<UILabel>("Kill", main.winPanel);
+		main.dieLabel = Widget<UILabel>("Die", main.winPanel);
+		main.escapeLabel = Widget<UILabel>("Escape", main.winPanel);
+		main.btShop = Widget<UISprite>("Shop", Widget<UIButton>("ShopButton", main.winPanel).gameObject);
+		main.btTech = Widget<UISprite>("Tech", Widget<UIButton>("TechButton", main.winPanel).gameObject);
+		main.btHero = Widget<UISprite>("Hero", Widget<UIButton>("HeroButton", main.winPanel).gameObject);
+		main.trapLabel = Widget<UILabel>("Trap", hud);
+		main.eleckLabel = Widget<UILabel>("Eleck", hud);
+		main.stormLabel = Widget<UILabel>("Storm", hud);
+		main.gemText = Widget<UILabel>("Gems", hud);
+	}
+
+	static Wave Wave(int count, int gain)
+	{
+		return new Wave { subWaves = new[] { new SubWave { unit = BattleCreep.gameObject, count = count, interval = 1 } }, waveInterval = 5, resourceGain = new[] { gain } };
+	}
+
+	// A pop-up panel, shut, whose "Parent" plays its opening tween.
+	static GameObject Panel(string name, GameObject parent)
+	{
+		GameObject panel = Widget<UIPanel>(name, parent).gameObject;
+		Widget<iTweenEvent>("Parent", panel);
+		panel.SetActive(false);
+		return panel;
+	}
+
+	static T Widget<T>(string name, GameObject parent) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go.AddComponent<T>();
 	}
 
 	static TechnicItem[] Technics()

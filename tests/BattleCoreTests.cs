@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -5,10 +6,18 @@ public class BattleCoreTests
 {
 	static int gameOvers;
 	static bool lastWin;
+	static readonly List<string> waveEvents = new List<string>();
 
 	static BattleCoreTests()
 	{
 		GameControl.onGameOverE += win => { gameOvers++; lastWin = win; };
+		SpawnManager.onWaveStartSpawnE += id => waveEvents.Add("start " + id);
+		SpawnManager.onWaveClearedE += id => waveEvents.Add("cleared " + id);
+	}
+
+	static int Creeps()
+	{
+		return GameObject.FindGameObjectsWithTag("Enemy").Length;
 	}
 
 	// The battle as the start builds it, one frame in (the save and the technics read).
@@ -203,5 +212,61 @@ public class BattleCoreTests
 		tower.Sell();
 		Assert.Equal(356, ResourceManager.GetMoney());
 		Assert.False(tower.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WavesComeFromThePoolAtTheirIntervalsOneAfterTheOther()
+	{
+		Battle();
+		waveEvents.Clear();
+		Assert.Equal(0, SpawnManager.GetCurrentWaveID());
+		Assert.Equal(2, SpawnManager.GetTotalWaveCount());
+		SpawnManager.Spawn();
+		Host.Frame();
+		Assert.Equal(1, SpawnManager.GetCurrentWaveID());
+		Assert.Equal(new[] { "start 1" }, waveEvents);
+		Assert.Equal(1, Creeps());
+		Host.Run(2.1f);
+		Assert.Equal(3, Creeps());
+		Host.Run(3f);
+		Assert.InRange(SpawnManager.instance.spawnProgress, 0.3f, 0.8f);
+		Host.Run(3f);
+		Assert.Equal(2, SpawnManager.GetCurrentWaveID());
+		Assert.Equal(new[] { "start 1", "start 2" }, waveEvents);
+		Host.Run(1.1f);
+		Assert.Equal(5, Creeps());
+		Host.Run(15f);
+		Assert.Equal("cleared 0", waveEvents[2]);
+		Assert.Equal(320, ResourceManager.GetMoney());
+	}
+
+	[Fact]
+	public void ClearingEveryWaveWithLifeLeftWinsTheGame()
+	{
+		Battle();
+		int before = gameOvers;
+		SpawnManager.Spawn();
+		SpawnManager.Spawn();
+		Host.Run(24f);
+		Assert.Equal(15, GameControl.GetPlayerLife());
+		Assert.Equal(before + 1, gameOvers);
+		Assert.True(lastWin);
+	}
+
+	[Fact]
+	public void TheStartsBattleLevelPlaysItsFirstWaveWithTheHudFollowing()
+	{
+		Battle();
+		GameMainUI2 hud = GameMainUI2.Instance;
+		Assert.Equal("20/20", hud.heartLabel.text);
+		Assert.Equal("300", hud.moneyLabel.text);
+		Assert.Equal("0/2", hud.waveLabel.text);
+		Host.Run(30.5f);
+		Assert.Equal("1/2", hud.waveLabel.text);
+		Assert.Equal(1, Creeps());
+		Host.Run(22f);
+		Assert.Equal("17/20", hud.heartLabel.text);
+		Assert.Equal("320", hud.moneyLabel.text);
+		Assert.Equal("2/2", hud.waveLabel.text);
 	}
 }

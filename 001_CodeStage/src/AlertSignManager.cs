@@ -5,7 +5,7 @@ public class AlertSignManager : MonoBehaviour {
     AttatchUIToEdge[] ats;
 	// Use this for initialization
 	void Start () {
-        ats = GameMainUI2.inst.alertSign.GetComponentsInChildren<AttatchUIToEdge>();
+        ats = GameMainUI2.Instance.alertSign.GetComponentsInChildren<AttatchUIToEdge>();
 	}
 	
 	// Update is called once per frame

@@ -33,7 +33,7 @@ public class AutoHeroSpawner : MonoBehaviour
     {
         killnum=0;
         OrgHeroID =heroID;
-        if(heroID != -1 &&heroID == PlayerData.GetInstance().lastChoosenHeroID)
+        if(heroID != -1 &&heroID == PlayerData.instance.selectedHero)
         {
             blockHero = true;   //blocking switch by slot 
         }
@@ -78,7 +78,7 @@ public class AutoHeroSpawner : MonoBehaviour
         {
             ObjectPoolManager.Spawn(HeroList[OrgHeroID],spawnPoint.position, spawnPoint.rotation);
         }
-        myHero.mHeroController.lastHoldPos = spawnPoint.position;
+        myHero.PS.lastHoldPos = spawnPoint.position;
 
         SelecterGhost = myHero.transform.Find("Select").gameObject;
 
@@ -91,7 +91,7 @@ public class AutoHeroSpawner : MonoBehaviour
         {
             if(myHero.IsDead() &&!RemoveHeroAfterKill)
             {
-				spawnPoint.position=myHero.bodyCenter.position;
+				spawnPoint.position=myHero.cachedTransform.position;
                 RemoveHeroAfterKill = true;
                 
                 RebornTime = rebornTime;
@@ -102,9 +102,9 @@ public class AutoHeroSpawner : MonoBehaviour
 				    GameMainUI2.Instance.ShowBossKill(killnum);
 				}
             }
-            LifeBar.sliderValue = myHero.HPAttribute.currentHP / myHero.HPAttribute.totalHP;
-            SelecterGhost.SetActive(myHero.isSelected);
-            SelecterHero.SetActive(myHero.isSelected);
+            LifeBar.sliderValue = myHero.HPAttribute.current / myHero.HPAttribute.full;
+            SelecterGhost.SetActive(myHero.selected);
+            SelecterHero.SetActive(myHero.selected);
             if(RebornTime > 0)
             {
                 Reborn.fillAmount = 1.0f -((rebornTime - RebornTime) / rebornTime);
@@ -120,7 +120,7 @@ public class AutoHeroSpawner : MonoBehaviour
 	{
 		if(myHero != null && !myHero.IsDead())//only select if hero alive
 		{
-            myHero.mHeroController.SelectHeroByClickBt();
+            myHero.PS.SelectHeroByClickBt();
         }
 		if(OrgHeroID < 0)
 		{
@@ -129,7 +129,7 @@ public class AutoHeroSpawner : MonoBehaviour
 	}
 	public void CenterHero()
 	{
-		if(myHero != null && !myHero.IsDead() && myHero.isSelected)
+		if(myHero != null && !myHero.IsDead() && myHero.selected)
 		{
 			GameObject centerObj = GameObject.FindGameObjectWithTag("CamCenter");
 			if(centerObj != null)
@@ -142,7 +142,7 @@ public class AutoHeroSpawner : MonoBehaviour
 	{
 		if(myHero != null && !myHero.IsDead() )
 		{
-            myHero.isSelected = false;
+            myHero.selected = false;
         } 
 	}
 	void SetHeroAvt(bool isGhost)
@@ -169,14 +169,14 @@ public class AutoHeroSpawner : MonoBehaviour
         yield return null;
 		if(OrgHeroID > 0)
 		{
-			if(PlayerData.GetInstance().isGuid[OrgHeroID] == 0)
+			if(PlayerData.instance.unlocked_heros[OrgHeroID] == 0)
 			{
 				if(skillLevel != null && skillLevel.Length > 0 )
 					myHero.GetComponent<UnitHeroSkill>().SetSkillLevel(skillLevel);
 			}
-			if(PlayerData.GetInstance().isGuid[OrgHeroID] == 1)
+			if(PlayerData.instance.unlocked_heros[OrgHeroID] == 1)
 			{
-				myHero.GetComponent<UnitHeroSkill>().SetSkillLevel(PlayerData.GetInstance().heroSkillKeySave[m_heroName[OrgHeroID]]);
+				myHero.GetComponent<UnitHeroSkill>().SetSkillLevel(PlayerData.instance.plHero[m_heroName[OrgHeroID]]);
 			}
 		}
 		

@@ -30,46 +30,46 @@ public class AutoLevelSpawner : MonoBehaviour
 	public void AutoLevelWaves()
 	{
 		int k = 0;
-		if(SpawnManager.Instance != null)
+		if(SpawnManager.instance != null)
 		{
-			SpawnManager.Instance.waves = new Wave[waveCount];
-			for(int i = 0; i < SpawnManager.Instance.waves.Length; i++)
+			SpawnManager.instance.waves = new Wave[waveCount];
+			for(int i = 0; i < SpawnManager.instance.waves.Length; i++)
 			{
-				SpawnManager.Instance.waves[i] = new Wave();
-				SpawnManager.Instance.waves[i].waveNum = k;
+				SpawnManager.instance.waves[i] = new Wave();
+				SpawnManager.instance.waves[i].waveIndex = k;
 				
 				//Random Generate SubWave
-				SpawnManager.Instance.waves[i].subWaves = new SubWave[Random.Range(maxSubWaveCount[0],maxSubWaveCount[1])];
+				SpawnManager.instance.waves[i].subWaves = new SubWave[Random.Range(maxSubWaveCount[0],maxSubWaveCount[1])];
 				
 				int c = 0;
 				
-				for(int j = 0; j < SpawnManager.Instance.waves[i].subWaves.Length; j++)
+				for(int j = 0; j < SpawnManager.instance.waves[i].subWaves.Length; j++)
 				{
-					SpawnManager.Instance.waves[i].subWaves[j] = new SubWave();
+					SpawnManager.instance.waves[i].subWaves[j] = new SubWave();
 					//1. Random Generate Unit
-					SpawnManager.Instance.waves[i].subWaves[j].unit = Creeps[Random.Range(0,Creeps.Length)];
-					SpawnManager.Instance.waves[i].subWaves[j].SetUnitComponent();
+					SpawnManager.instance.waves[i].subWaves[j].unit = Creeps[Random.Range(0,Creeps.Length)];
+					SpawnManager.instance.waves[i].subWaves[j].SetUnitComponent();
 					
 					//Random Generate UnitSpawnInterval
-					SpawnManager.Instance.waves[i].subWaves[j].interval = Random.Range(subUnitInterval[0],subUnitInterval[1]);
+					SpawnManager.instance.waves[i].subWaves[j].interval = Random.Range(subUnitInterval[0],subUnitInterval[1]);
 					
 					//Random Generate UnitAmount
-					SpawnManager.Instance.waves[i].subWaves[j].count = Random.Range(subWaveUnitCount[0],subWaveUnitCount[1]);
+					SpawnManager.instance.waves[i].subWaves[j].count = Random.Range(subWaveUnitCount[0],subWaveUnitCount[1]);
 					
 					//Random find Path
-					SpawnManager.Instance.waves[i].subWaves[j].path = paths[Random.Range(0,paths.Length)];
+					SpawnManager.instance.waves[i].subWaves[j].path = paths[Random.Range(0,paths.Length)];
 					
 					if(incrSBDelay == false)
 					{
 						//2. Random Generate intervalWaveSpawn
 						if(c != 0)
-							SpawnManager.Instance.waves[i].subWaves[j].delay = Random.Range(subWaveDelay[0], subWaveDelay[1]);
+							SpawnManager.instance.waves[i].subWaves[j].delay = Random.Range(subWaveDelay[0], subWaveDelay[1]);
 					}
 					else
 					{
 						//2. Incremental IntervalWaveSpawn
 						if(c != 0)
-							SpawnManager.Instance.waves[i].subWaves[j].delay = subWaveDelay[0] + ((c+1)*subDelayIncr);
+							SpawnManager.instance.waves[i].subWaves[j].delay = subWaveDelay[0] + ((c+1)*subDelayIncr);
 					}
 					c++;
 				}

@@ -37,8 +37,8 @@ public class AutoRegUser : MonoBehaviour {
 		
 		if(!ObscuredPrefs.HasKey("_DAU_Created_"))
 		{//new device, no records, create account	     	
-			CBManager.Instance.OnCreateUser+= OnCreateUser; //set callback - only needed once
-			CBManager.Instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) , "123", "123");
+			CBManager.instance.OnCreateUser+= OnCreateUser; //set callback - only needed once
+			CBManager.instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) , "123", "123", new Hashtable());
 			//checks the remote app version
 			StartCoroutine("Check");
 		}
@@ -46,14 +46,14 @@ public class AutoRegUser : MonoBehaviour {
 		{
 			if(ObscuredPrefs.GetInt("_DAU_Created_")!=1)
 			{//new device, no records, create account			   
-			   CBManager.Instance.OnCreateUser+= OnCreateUser; //set callback - only needed once
-			   CBManager.Instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) , "123", "123");
+			   CBManager.instance.OnCreateUser+= OnCreateUser; //set callback - only needed once
+			   CBManager.instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) , "123", "123", new Hashtable());
 			   //checks the remote app version
 			   StartCoroutine("Check");
 			}
 			else
 			{// device already has played, login			    
-			   CBManager.Instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n),"123");			 
+			   CBManager.instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n),"123");			 
 			   //checks the remote app version
 			   StartCoroutine("Check");
 			   yield break;
@@ -90,15 +90,15 @@ public class AutoRegUser : MonoBehaviour {
 	// USER CREATED!!
 	void OnCreateUser(CBUser usr , string create_msg)
 	{		
-		//flag player as being set up so they don't have to do CBManager.Instance.CreateUser() on every subsequent app start
+		//flag player as being set up so they don't have to do CBManager.instance.CreateUser() on every subsequent app start
 		ObscuredPrefs.SetInt("_DAU_Created_",1);		
 		
 		// Now log the user in.
-		CBManager.Instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) ,"123");	
+		CBManager.instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) ,"123");	
 	}		
 
 	void OnDisable()
 	{
-		CBManager.Instance.OnCreateUser-= OnCreateUser; //remove callback
+		CBManager.instance.OnCreateUser-= OnCreateUser; //remove callback
 	}
 }

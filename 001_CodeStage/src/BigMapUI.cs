@@ -7,6 +7,8 @@ public class BigMapUI : MonoBehaviour {
 
 	public static string  CurrentLevel = string.Empty;
 	public static int PressLevelId = -1;
+	//1 once the intro comic has been played (ComicUI); the first battle's guide and the new-tower panel check it
+	public static int version;
 	public AudioClip clickA;
 	public GameObject bkHint;
 	public GameObject shopHint;
@@ -50,26 +52,26 @@ public class BigMapUI : MonoBehaviour {
 		
 		//当前的flag
 		for(int i=1;i<=15;i++){
-			if((int)PlayerData.Instance.LevelCount>=i){
+			if((int)PlayerData.instance.currentLevel>=i){
 				GameObject t=transform.Find("MainPanel").Find("Level"+i+"/Cloud").gameObject;
 				t.SetActive(false);
 			}
 		}
 		
 		if(PressLevelId<0){
-			if((int)PlayerData.Instance.LevelCount>15){
-				PlayerData.Instance.LevelCount=15;
+			if((int)PlayerData.instance.currentLevel>15){
+				PlayerData.instance.currentLevel=15;
 			}
 			
-			if((int)PlayerData.Instance.LevelCount<1){
-				PlayerData.Instance.LevelCount=1;
+			if((int)PlayerData.instance.currentLevel<1){
+				PlayerData.instance.currentLevel=1;
 			}
 			
-			PlayerData.Instance.LevelCountOld=PlayerData.Instance.LevelCount;
+			PlayerData.instance.lastLv=PlayerData.instance.currentLevel;
 		}
 		
 		//level 1,2
-		if((int)PlayerData.Instance.LevelCount==1){
+		if((int)PlayerData.instance.currentLevel==1){
 			shopBt.spriteName="ShopBtW";
 			techBt.spriteName="TechnicBtW";
 			heroBt.spriteName="HerobTW";
@@ -78,7 +80,7 @@ public class BigMapUI : MonoBehaviour {
 			Destroy(techBt.transform.parent.GetComponent<GoToScene>());
 		}
 		
-		if((int)PlayerData.Instance.LevelCount==2){
+		if((int)PlayerData.instance.currentLevel==2){
 			shopBt.spriteName="ShopBtW";
 			heroBt.spriteName="HerobTW";
 			Destroy(shopBt.transform.parent.GetComponent<GoToScene>());
@@ -86,7 +88,7 @@ public class BigMapUI : MonoBehaviour {
 		}
 		
 			
-		DA_AdMob.count=(int)PlayerData.Instance.LevelCount;
+		DA_AdMob.count=(int)PlayerData.instance.currentLevel;
 		
 		JumpToView();
 		CaculateRemainStars();	
@@ -100,10 +102,10 @@ public class BigMapUI : MonoBehaviour {
 		//a、计算已经获取的星
 		int tempS=0;
 		for(int i=1;i<=15;i++){
-			ObscuredInt[] tempA=PlayerData.Instance.LevelStars["Level"+i];
+			ObscuredInt[] tempA=PlayerData.instance.plLevelItem["Level"+i];
 			for(int j=0;j<6;j++){
 				
-				int s=(int)(PlayerData.Instance.LevelStars["Level"+i][j]);
+				int s=(int)(PlayerData.instance.plLevelItem["Level"+i][j]);
 				if(s<0){
 					s=0;
 				}
@@ -115,23 +117,23 @@ public class BigMapUI : MonoBehaviour {
 		
 		//b、计算用过的星
 		int used=0;
-		TechnicAttr tt0=PlayerData.Instance.TechDic["jianta"];
-		TechnicAttr tt1=PlayerData.Instance.TechDic["pao"];
-		TechnicAttr tt2=PlayerData.Instance.TechDic["mofata"];
-		TechnicAttr tt3=PlayerData.Instance.TechDic["bingying"];
+		TechnicAttr tt0=PlayerData.instance.plTechnic["jianta"];
+		TechnicAttr tt1=PlayerData.instance.plTechnic["pao"];
+		TechnicAttr tt2=PlayerData.instance.plTechnic["mofata"];
+		TechnicAttr tt3=PlayerData.instance.plTechnic["bingying"];
 		
-		foreach (var item in PlayerData.Instance.TechDic)
+		foreach (var item in PlayerData.instance.plTechnic)
 		{
-			if((int)item.Value.current>0){
-				for(int i=0;i<(int)item.Value.current;i++){
-					used+=(int)item.Value.TechPrice[i];
+			if((int)item.Value.m_index>0){
+				for(int i=0;i<(int)item.Value.m_index;i++){
+					used+=(int)item.Value.m_price[i];
 				}
 			}
 		}
 		
-		PlayerData.Instance.NoBoughtTech=tempS-used;
+		PlayerData.instance.remainStar=tempS-used;
 		
-		PlayerData.Instance.SavePlayerData();
+		PlayerData.instance.SavePlayerData();
 	}
 
 	//大地图上第一次弹出可以点击大气球开始提示是否要关闭该提示窗口
@@ -139,22 +141,22 @@ public class BigMapUI : MonoBehaviour {
 		bigGuide.SetActive(false);
 		techGuide.SetActive(true);
 		techGuide.transform.Find("TechBt/Hint").gameObject.SetActive(true);
-		techGuide.transform.Find("TechBt/Hint/BKNo").GetComponent<UILabel>().text=PlayerData.Instance.NoBoughtTech.ToString();
+		techGuide.transform.Find("TechBt/Hint/BKNo").GetComponent<UILabel>().text=PlayerData.instance.remainStar.ToString();
 	}
 
 	void DealWithGuide(){
-		if ((int)PlayerData.Instance.LevelCount == 2) {
-			if(PlayerData.Instance.Guide[1]==0){
+		if ((int)PlayerData.instance.currentLevel == 2) {
+			if(PlayerData.instance.Guide[1]==0){
 				bigGuide.SetActive(true);
 			}
-		} else if ((int)PlayerData.Instance.LevelCount == 3) {
-			if(PlayerData.Instance.Guide[3]==0){
+		} else if ((int)PlayerData.instance.currentLevel == 3) {
+			if(PlayerData.instance.Guide[3]==0){
 				shopGuide.SetActive(true);				
 				shopGuide.transform.Find("ShopBt/Hint").gameObject.SetActive(true);
 				shopGuide.transform.Find("ShopBt/Hint/BKNo").GetComponent<UILabel>().text="1";
 			}
 
-			if(PlayerData.Instance.Guide[3]==1 && PlayerData.Instance.Guide[2]==0){
+			if(PlayerData.instance.Guide[3]==1 && PlayerData.instance.Guide[2]==0){
 				heroGuide.SetActive(true);										
 				heroGuide.transform.Find("HeroBt/Hint").gameObject.SetActive(true);
 				heroGuide.transform.Find("HeroBt/NewHero").gameObject.SetActive(true);
@@ -168,48 +170,48 @@ public class BigMapUI : MonoBehaviour {
 
 	//根据已经解锁的关卡数移动地图到相应的位置
 	void JumpToView() {
-		if ((int)PlayerData.Instance.LevelCountOld <= 3) {
+		if ((int)PlayerData.instance.lastLv <= 3) {
 			transform.Find("MainPanel").localPosition=new Vector3(155,-40,1000);
 		} 
 		
-		if ((int)PlayerData.Instance.LevelCountOld >= 4 && (int)PlayerData.Instance.LevelCountOld <= 5) {
+		if ((int)PlayerData.instance.lastLv >= 4 && (int)PlayerData.instance.lastLv <= 5) {
 			transform.Find("MainPanel").localPosition=new Vector3(-22,161,1000);			
 		}
 
-		if ((int)PlayerData.Instance.LevelCountOld >= 6 && (int)PlayerData.Instance.LevelCountOld <= 7) {
+		if ((int)PlayerData.instance.lastLv >= 6 && (int)PlayerData.instance.lastLv <= 7) {
 			transform.Find("MainPanel").localPosition=new Vector3(-220,-155,1000);
 		}
 
-		if ((int)PlayerData.Instance.LevelCountOld >= 8 && (int)PlayerData.Instance.LevelCountOld <= 10) {
+		if ((int)PlayerData.instance.lastLv >= 8 && (int)PlayerData.instance.lastLv <= 10) {
 			transform.Find("MainPanel").localPosition=new Vector3(-400,110,1000);
 		}
 
-		if ((int)PlayerData.Instance.LevelCountOld >= 11 && (int)PlayerData.Instance.LevelCountOld <= 13) {
+		if ((int)PlayerData.instance.lastLv >= 11 && (int)PlayerData.instance.lastLv <= 13) {
 			transform.Find("MainPanel").localPosition=new Vector3(-400,378,1000);
 		}
 
-		if ((int)PlayerData.Instance.LevelCountOld == 14) {
+		if ((int)PlayerData.instance.lastLv == 14) {
 			transform.Find("MainPanel").localPosition=new Vector3(145,448,1000);
 		}
 
-		if ((int)PlayerData.Instance.LevelCountOld == 15) {
+		if ((int)PlayerData.instance.lastLv == 15) {
 			transform.Find("MainPanel").localPosition=new Vector3(-108,500,1000);
 		}
 	}
 
 	//提示哪些UI需要点击
 	void ShowHint() {
-		if ((int)PlayerData.Instance.NoBoughtTech > 0 && !IsGuideShow() ) {
+		if ((int)PlayerData.instance.remainStar > 0 && !IsGuideShow() ) {
 			techHint.SetActive(true);
-			techHint.transform.Find("BKNo").GetComponent<UILabel>().text=PlayerData.Instance.NoBoughtTech.ToString();
+			techHint.transform.Find("BKNo").GetComponent<UILabel>().text=PlayerData.instance.remainStar.ToString();
 		}
 		
-		if ((int)PlayerData.Instance.BoughtHeroNew > 0 && !IsGuideShow()) {
+		if ((int)PlayerData.instance.BoughtHeroNew > 0 && !IsGuideShow()) {
 			heroHint.SetActive(true);
 			heroHint.transform.Find("BKNo").GetComponent<UILabel>().text="!";
 		}
 
-		if ((int)PlayerData.Instance.LevelCount >= 3 && !IsGuideShow()) {
+		if ((int)PlayerData.instance.currentLevel >= 3 && !IsGuideShow()) {
 			shopHint.SetActive(true);
 			shopHint.transform.Find("BKNo").GetComponent<UILabel>().text="1";
 		}
@@ -217,11 +219,11 @@ public class BigMapUI : MonoBehaviour {
 	
 	//显示已经解锁的关卡和星星
 	void ShowStars() {
-		for (int i = 1; i <= (int)PlayerData.Instance.LevelCount; i++) {
+		for (int i = 1; i <= (int)PlayerData.instance.currentLevel; i++) {
 			Transform tt = transform.Find("MainPanel/Level" + i).Find("Points");;
 			tt.gameObject.SetActive(true);
 
-			ObscuredInt[] levelPoints = PlayerData.Instance.LevelStars["Level" + i];
+			ObscuredInt[] levelPoints = PlayerData.instance.plLevelItem["Level" + i];
 			int starCount =0;
 			foreach (var item in levelPoints)
 			{
@@ -252,7 +254,7 @@ public class BigMapUI : MonoBehaviour {
 					vv.Find("flag"+ss).gameObject.SetActive(true);
 				}
 			} else {
-				if (i == (int)PlayerData.Instance.LevelCount && !IsGuideShow()) {
+				if (i == (int)PlayerData.instance.currentLevel && !IsGuideShow()) {
 					tt.Find("arrow").gameObject.SetActive(true);
 				}
 			}
@@ -270,7 +272,7 @@ public class BigMapUI : MonoBehaviour {
 		CurrentLevel = b.name;
 		PressLevelId = int.Parse(b.name.Replace("Level", string.Empty));
 		
-		if ((int)PlayerData.Instance.LevelCount < PressLevelId) { //没解锁
+		if ((int)PlayerData.instance.currentLevel < PressLevelId) { //没解锁
 			return;
 		}
 		
@@ -280,40 +282,40 @@ public class BigMapUI : MonoBehaviour {
 	
 	//是否静音背景音乐btn
 	void PressMusicBt() {
-		GameMainUI2.mutedMusic = !GameMainUI2.mutedMusic;
+		GameMainUI2.BGM_LOCK = !GameMainUI2.BGM_LOCK;
 		
-		if (GameMainUI2.mutedMusic) {
+		if (GameMainUI2.BGM_LOCK) {
 			PlayerPrefs.SetInt("_DA_BGM_", 1);
 		} else {
 			PlayerPrefs.SetInt("_DA_BGM_", 0);
 		}
 		
-		SoundManager.MuteMusic(GameMainUI2.mutedMusic);
-		crossBGM.SetActive(GameMainUI2.mutedMusic);
+		SoundManager.MuteMusic(GameMainUI2.BGM_LOCK);
+		crossBGM.SetActive(GameMainUI2.BGM_LOCK);
 	}
 	
 	//是否静音音效btn
 	void PressSFXBt() {
-		GameMainUI2.mutedSFX = !GameMainUI2.mutedSFX;
+		GameMainUI2.SFX_LOCK = !GameMainUI2.SFX_LOCK;
 		
-		if (GameMainUI2.mutedSFX) {
+		if (GameMainUI2.SFX_LOCK) {
 			PlayerPrefs.SetInt("_DA_SFX_", 1);
 		} else {
 			PlayerPrefs.SetInt("_DA_SFX_", 0);
 		}
 		
-		SoundManager.MuteSFX(GameMainUI2.mutedSFX);
-		crossSFX.SetActive(GameMainUI2.mutedSFX);
+		SoundManager.MuteSFX(GameMainUI2.SFX_LOCK);
+		crossSFX.SetActive(GameMainUI2.SFX_LOCK);
 	}
 	
 	//mute music and sfx
 	IEnumerator SoundCheck(){
 		yield return null;
-		crossSFX.SetActive(GameMainUI2.mutedSFX);
-		crossBGM.SetActive(GameMainUI2.mutedMusic);
+		crossSFX.SetActive(GameMainUI2.SFX_LOCK);
+		crossBGM.SetActive(GameMainUI2.BGM_LOCK);
 		
-		SoundManager.MuteSFX(GameMainUI2.mutedSFX);
-		SoundManager.MuteMusic(GameMainUI2.mutedMusic);
+		SoundManager.MuteSFX(GameMainUI2.SFX_LOCK);
+		SoundManager.MuteMusic(GameMainUI2.BGM_LOCK);
 	}
 	
 	//game gift code
@@ -375,13 +377,13 @@ public class BigMapUI : MonoBehaviour {
 				wwwInfo.text=msgInfo[8]+p+msgInfo[9];
 				SoundManager.PlaySFX(SoundManager.Load("getBonus"));
 				if(p>0){
-					PlayerData.Instance.ExchgGem+=p;
-					PlayerData.Instance.SavePlayerData();
+					PlayerData.instance.gems+=p;
+					PlayerData.instance.SavePlayerData();
 
-					if(Input.GetMouseButtonDown(1) && CBManager.Instance.LogEnable)
+					if(Input.GetMouseButtonDown(1) && CBManager.instance.LogEnable)
 					{
-						CBManager.Instance.RCBLogger.DebugLog[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")]="GC:"+p;
-						CBManager.Instance.RCBLogger.Update();
+						CBManager.instance.RCBLogger.CustomData[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")]="GC:"+p;
+						CBManager.instance.RCBLogger.Update();
 					}
 				}
 			}else{

@@ -42,8 +42,8 @@ public class BossShowCamera : MonoBehaviour
         {
             AudioManager.PlaySound(sfx);
         }
-        DiscoveryUI.Instance.ForceHideInfo();
-		DynamicMovieCameraManager.Instance.StartBossMovieCamera(_unit,true,titlePrefab,duration,effectDelay,effectLen,effectPeek);
+        DiscoveryUI.instance.ForceHideInfo();
+		DynamicMovieCameraManager.instance.StartBossMovieCamera(_unit,true,titlePrefab,duration,effectDelay,effectLen,effectPeek);
         yield return new WaitForSeconds(2f);
 		GameMainUI2.Instance.ShowBoss();
 	}

@@ -50,6 +50,6 @@ public class CBAchievement
 
     public void Progress(int progress)
     {
-        CBManager.Instance.AchievementProgress(this, progress);
+        CBManager.instance.AchievementProgress(this, progress);
     }
 }

@@ -53,11 +53,11 @@ public class CBInventory
 
     public void Update()
     {
-        CBManager.Instance.UpdateInventory(this);
+        CBManager.instance.UpdateInventory(this);
     }
 
     public void Remove()
     {
-        CBManager.Instance.RemoveInventory(this);
+        CBManager.instance.RemoveInventory(this);
     }
 }

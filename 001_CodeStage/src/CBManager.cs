@@ -8,6 +8,15 @@ public class CBManager : MonoBehaviour
     public string urlRootStage;
     public bool useStage;
     public bool logDebugInfo;
+    /// <summary>
+    /// Whether purchases and gem codes are written to RCBLogger and saved to the service.
+    /// </summary>
+    public bool LogEnable;
+    /// <summary>
+    /// The record of purchases and gem codes (time "yyyy-MM-dd HH:mm:ss" to value) in its CustomData;
+    /// its Update() saves it to inventory.php as an inventory item of the logged-in user.
+    /// </summary>
+    public CBInventory RCBLogger = new CBInventory() { Name = "RCBLogger" };
 
     private static CBManager _instance;
     private CBUser _user;
@@ -390,7 +399,7 @@ public class CBManager : MonoBehaviour
     {
         WWWForm form = CreateForm();
         form.AddField("action", "highscore");
-        form.AddField("IdLeaderboard", leaderboard.ID.ToString());
+        form.AddField("IdLeaderboard", leaderboard.Id.ToString());
         form.AddField("Interval", ((int)interval).ToString());
         form.AddField("Page", page.ToString());
 
@@ -406,7 +415,7 @@ public class CBManager : MonoBehaviour
         WWWForm form = CreateForm();
         form.AddField("action", "highscore_account");
         form.AddField("Id", user.ID.ToString());
-        form.AddField("IdLeaderboard", leaderboard.ID.ToString());
+        form.AddField("IdLeaderboard", leaderboard.Id.ToString());
         form.AddField("Interval", ((int)interval).ToString());
 
         string url = GetUrl("leaderboards.php");
@@ -435,7 +444,7 @@ public class CBManager : MonoBehaviour
     {
         WWWForm form = CreateForm();
         form.AddField("action", "score");
-        form.AddField("IdLeaderboard", leaderboard.ID.ToString());
+        form.AddField("IdLeaderboard", leaderboard.Id.ToString());
         form.AddField("Score", score);
 
         string url = GetUrl("leaderboards.php");
@@ -513,7 +522,7 @@ public class CBManager : MonoBehaviour
     {
         WWWForm form = CreateForm();
         form.AddField("action", "progress");
-        form.AddField("IdAchievement", achievement.ID.ToString());
+        form.AddField("IdAchievement", achievement.Id.ToString());
         form.AddField("Progress", progress);
 
         string url = GetUrl("achievements.php");
@@ -557,7 +566,7 @@ public class CBManager : MonoBehaviour
                     {
                         T achievement = new T();
                         achievement.fromJson(MiniJsonExtensions.toJson(result));
-                        if(achievement.ID > 0)
+                        if(achievement.Id > 0)
                         {
                             achievements.Add(achievement);
                         }
@@ -794,7 +803,7 @@ public class CBManager : MonoBehaviour
         }
         WWWForm form = CreateForm();
         form.AddField("action", "save");
-        form.AddField("Id", inventory.ID.ToString());
+        form.AddField("Id", inventory.Id.ToString());
         form.AddField("Name", inventory.Name);
         form.AddField("Quantity", inventory.Quantity.ToString());
         form.AddField("CustomData", MiniJsonExtensions.toJson(inventory.CustomData));
@@ -835,7 +844,7 @@ public class CBManager : MonoBehaviour
         }
         WWWForm form = CreateForm();
         form.AddField("action", "delete");
-        form.AddField("Id", inventory.ID.ToString());
+        form.AddField("Id", inventory.Id.ToString());
         string url = GetUrl("inventory.php");
         CallWebservice(url, form, (string data, string error) =>
             {

@@ -15,8 +15,8 @@ public class ComicUI : MonoBehaviour {
 	bool finished = false;
 	IEnumerator Start () {
 		yield return new WaitForSeconds(0.3f);
-		PlayerData.Data.Guide[5] = 1;
-		PlayerData.Data.SavePlayerData();
+		PlayerData.instance.Guide[5] = 1;
+		PlayerData.instance.SavePlayerData();
 	}
 
 	void Update () {

@@ -14,7 +14,7 @@ public class DialogMsgLv1 : MonoBehaviour {
 	
 	IEnumerator Start(){
 		yield return 0;
-		if(SpawnManager.inst != null){
+		if(SpawnManager.instance != null){
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveFinished;
 		}
 	}
@@ -25,7 +25,7 @@ public class DialogMsgLv1 : MonoBehaviour {
         {
             Camera.main.GetComponent<MouseOrbit>().SetCameraDis(24);
             Camera.main.GetComponent<MouseOrbit>().SetCameraTargetPos(new Vector3(10, 0, -4));
-            GameMainUI2.inst.ForceSpeedToNormal();
+            GameMainUI2.Instance.ForceSpeedToNormal();
             StartCoroutine("StartShake");
         }
 	}
@@ -45,9 +45,9 @@ public class DialogMsgLv1 : MonoBehaviour {
         fankuai.gameObject.SetActive(true);
         chenping.gameObject.SetActive(true);
         Time.timeScale = 0.2f;
-        DialogUniversal.inst.sendMessageStart = false;
-        DialogUniversal.inst.canSkip = false;
-        DialogUniversal.inst.StartDialogByID( 2 );
+        DialogUniversal.Instance.sendMessageStart = false;
+        DialogUniversal.Instance.canSkip = false;
+        DialogUniversal.Instance.StartDialogByID( 2 );
     }
 
     void FinishStory()
@@ -59,6 +59,6 @@ public class DialogMsgLv1 : MonoBehaviour {
 	    fankuai.control.MoveHeroTo(initPos[1]);
 	    chenping.control.MoveHeroTo(initPos[0]);
 
-	    GameMainUI2.inst.ForceSpeedToNormal();
+	    GameMainUI2.Instance.ForceSpeedToNormal();
     }
 }

@@ -10,14 +10,14 @@ public class DialogMsgLv2 : MonoBehaviour {
 	
 	IEnumerator Start(){
 		yield return 0;
-		if(SpawnManager.inst != null){
+		if(SpawnManager.instance != null){
 			SpawnManager.onWaveClearedE += OnSpawnWaveFinished;
 		}
 	}
 
     void OnDisable()
     {
-        if (SpawnManager.inst != null)
+        if (SpawnManager.instance != null)
         {
             SpawnManager.onWaveClearedE -= OnSpawnWaveFinished;
         }
@@ -30,9 +30,9 @@ public class DialogMsgLv2 : MonoBehaviour {
             Camera.main.GetComponent<MouseOrbit>().SetCameraDis(30);
             Camera.main.GetComponent<MouseOrbit>().SetCameraTargetPos(new Vector3(2.5f, 0, 12));
 
-            DialogUniversal.inst.sendMessageStart = false;
-			DialogUniversal.inst.canSkip = true;
-			DialogUniversal.inst.StartDialogByID(1);
+            DialogUniversal.Instance.sendMessageStart = false;
+			DialogUniversal.Instance.canSkip = true;
+			DialogUniversal.Instance.StartDialogByID(1);
 			
 		}
 		
@@ -43,9 +43,9 @@ public class DialogMsgLv2 : MonoBehaviour {
 			Camera.main.GetComponent<MouseOrbit>().SetCameraDis(30);
 			Camera.main.GetComponent<MouseOrbit>().SetCameraTargetPos(new Vector3(9, 0, 12));
 			
-			DialogUniversal.inst.sendMessageStart = false;
-			DialogUniversal.inst.canSkip = false;
-			DialogUniversal.inst.StartDialogByID(2);
+			DialogUniversal.Instance.sendMessageStart = false;
+			DialogUniversal.Instance.canSkip = false;
+			DialogUniversal.Instance.StartDialogByID(2);
 		}
 	}
 

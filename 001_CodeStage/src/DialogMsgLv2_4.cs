@@ -11,14 +11,14 @@ public class DialogMsgLv2_4 : MonoBehaviour {
 	IEnumerator Start(){
 		yield return 0;
 
-		if(SpawnManager.inst != null){
+		if(SpawnManager.instance != null){
 			SpawnManager.onWaveClearedE += OnSpawnWaveFinished;
 		}
 	}
 
 	void OnSpawnWaveFinished(int index){
 		if(index == 0){
-            GameMainUI2.inst.ForceSpeedToNormal();
+            GameMainUI2.Instance.ForceSpeedToNormal();
 
             Camera.main.GetComponent<MouseOrbit>().SetCameraTargetPos(new Vector3(3.7f, 0, 9.2f));
             Camera.main.GetComponent<MouseOrbit>().SetCameraDis(30);
@@ -35,7 +35,7 @@ public class DialogMsgLv2_4 : MonoBehaviour {
             tower.GetComponent<UnitTower>().ApplyDamage(10000, UnitTower.DamageType.SKILL, null);
         }
 
-        DialogUniversal.inst.StartDialogByID(1);
+        DialogUniversal.Instance.StartDialogByID(1);
     }
 
     void FinishStory()

@@ -11,7 +11,7 @@ public class DialogMsgLv2_xzShow : MonoBehaviour {
     {
         yield return 0;
 
-        if (SpawnManager.inst != null)
+        if (SpawnManager.instance != null)
         {
             SpawnManager.onWaveStartSpawnE += OnSpawnWaveStart;
         }
@@ -33,8 +33,8 @@ public class DialogMsgLv2_xzShow : MonoBehaviour {
         yield return new WaitForSeconds(1.0f);
         xzObj.SetActive(true);
         yield return new WaitForSeconds(1.0f);
-        DialogUniversal.inst.canSkip = false;
-        DialogUniversal.inst.StartDialogByID(0);
+        DialogUniversal.Instance.canSkip = false;
+        DialogUniversal.Instance.StartDialogByID(0);
 
         Time.timeScale = 0.1f;
         xzPar.Play();
@@ -44,6 +44,6 @@ public class DialogMsgLv2_xzShow : MonoBehaviour {
 
     void FinishStory()
     {
-        GameMainUI2.inst.ForceSpeedToNormal();
+        GameMainUI2.Instance.ForceSpeedToNormal();
     }
 }

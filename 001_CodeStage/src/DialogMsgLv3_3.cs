@@ -10,7 +10,7 @@ public class DialogMsgLv3_3 : MonoBehaviour {
 	IEnumerator Start(){
 		yield return 0;
 		
-		if(SpawnManager.inst != null){
+		if(SpawnManager.instance != null){
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveStart;
 		}
 	}
@@ -26,12 +26,12 @@ public class DialogMsgLv3_3 : MonoBehaviour {
             Time.timeScale = 0.2f;
             Camera.main.GetComponent<MouseOrbit>().SetCameraTargetPos(new Vector3(3.7f, 0, 9.2f));
             Camera.main.GetComponent<MouseOrbit>().SetCameraDis(30);
-            DialogUniversal.inst.canSkip = false;
-            DialogUniversal.inst.StartDialogByID(1);
+            DialogUniversal.Instance.canSkip = false;
+            DialogUniversal.Instance.StartDialogByID(1);
         }
 	}
 
 	void FinishStory(){
-		GameMainUI2.inst.ForceSpeedToNormal();
+		GameMainUI2.Instance.ForceSpeedToNormal();
     }
 }

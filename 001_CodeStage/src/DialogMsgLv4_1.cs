@@ -11,7 +11,7 @@ public class DialogMsgLv4_1 : MonoBehaviour {
 	IEnumerator Start(){
 		yield return 0;
 		
-		if(SpawnManager.inst != null){
+		if(SpawnManager.instance != null){
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveFinished;
 		}
 	}
@@ -33,7 +33,7 @@ public class DialogMsgLv4_1 : MonoBehaviour {
         lvzhi.SetActive(false);
 
         yield return new WaitForSeconds(3.0f);
-        DialogUniversal.inst.StartDialogByID(0);
+        DialogUniversal.Instance.StartDialogByID(0);
     }
 
     void FinishStory()

@@ -10,7 +10,7 @@ public class DialogMsgLv6_1 : MonoBehaviour {
 	IEnumerator Start(){
 		yield return 0;
 		
-		if(SpawnManager.inst != null){
+		if(SpawnManager.instance != null){
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveFinished;
 		}
 	}
@@ -24,6 +24,6 @@ public class DialogMsgLv6_1 : MonoBehaviour {
 	}
 
 	void FinishStory(){
-		GameMainUI2.inst.ForceSpeedToNormal();
+		GameMainUI2.Instance.ForceSpeedToNormal();
     }
 }

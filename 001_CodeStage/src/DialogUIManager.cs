@@ -65,7 +65,7 @@ public class DialogUIManager : MonoBehaviour {
 		
 		if(tAsset!=null){
 			
-			if(GameControl.ࡡ == _GameMode.GameRuning){
+			if(GameControl.ࡡ == _GameMode.Classic){
 				cshowingDialog = true;	
 			}
 			
@@ -73,13 +73,13 @@ public class DialogUIManager : MonoBehaviour {
 			if(infos==null){
 				infos = new Dictionary<int, DialogInfo>();
 				OOFormArray OOF = OOFormArray.ReadFromTextAsset(tAsset);
-				for(int i=1;i<OOF.ctx;i++){
+				for(int i=1;i<OOF.RowCount;i++){
 					OOF.SetCurrentRow(i);
-					DialogInfo di = new DialogInfo(){	ID 		= i, 
-														pic		= OOF.GetString(0),
-														content	= OOF.GetString(2), 
+					DialogInfo di = new DialogInfo(){	id 		= i, 
+														portrait	= OOF.GetString(0),
+														text	= OOF.GetString(2), 
 														isLeft 	= (OOF.GetInt("Side")==0)?true:false,
-														name 	= OOF.GetString(1)
+														speaker 	= OOF.GetString(1)
 													};
 					infos[i]=di;
 				}
@@ -116,7 +116,7 @@ public class DialogUIManager : MonoBehaviour {
 			return;	
 		}
 		
-		if(infos[i].content==string.Empty){
+		if(infos[i].text==string.Empty){
 			Debug.Log("no record");
 			return;	
 		}
@@ -129,8 +129,8 @@ public class DialogUIManager : MonoBehaviour {
 			nameLable.transform.localPosition=rightSide.localPosition+ new Vector3(-150,50,0);
 		}
 			
-		titleSprite.spriteName=infos[i].pic;
-		nameLable.text=infos[i].name;
+		titleSprite.spriteName=infos[i].portrait;
+		nameLable.text=infos[i].speaker;
 		lastInterval = Time.realtimeSinceStartup;
 		titleSprite.MakePixelPerfect();
 		
@@ -141,14 +141,14 @@ public class DialogUIManager : MonoBehaviour {
 	
 		if(nowD<infos.Count){
 			if(isTyping){
-				if(ParseColor(infos[nowD].content).Equals(contentLable.text)){
+				if(ParseColor(infos[nowD].text).Equals(contentLable.text)){
 					contentLable.text=string.Empty;
 					isTyping = false;
 					nowD++;
 					PlayDialogByID(nowD);
 				}else{
 					isTyping = false;
-					contentLable.text=ParseColor(infos[nowD].content);
+					contentLable.text=ParseColor(infos[nowD].text);
 				}
 				
 			}else{
@@ -158,8 +158,8 @@ public class DialogUIManager : MonoBehaviour {
 				PlayDialogByID(nowD);
 			}
 		}else{
-			if(!ParseColor(infos[nowD].content).Equals(contentLable.text)){
-				contentLable.text=ParseColor(infos[nowD].content);
+			if(!ParseColor(infos[nowD].text).Equals(contentLable.text)){
+				contentLable.text=ParseColor(infos[nowD].text);
 				isTyping=false;
 			}else{
 				CloseDialog();
@@ -202,14 +202,14 @@ public class DialogUIManager : MonoBehaviour {
 		
 		if(isTyping){
 			if(Time.realtimeSinceStartup > (lastInterval+updateInterval)){
-				if((currentWord)<infos[nowD].content.Length){
-					if(infos[nowD].content.Substring(currentWord,1).Equals("R")){
+				if((currentWord)<infos[nowD].text.Length){
+					if(infos[nowD].text.Substring(currentWord,1).Equals("R")){
 						contentLable.text+="[ff0000]";	
 					}
-					else if(infos[nowD].content.Substring(currentWord,1).Equals("W")){
+					else if(infos[nowD].text.Substring(currentWord,1).Equals("W")){
 						contentLable.text+="[330000]";	
 					}else{
-						contentLable.text+=infos[nowD].content.Substring(currentWord,1);
+						contentLable.text+=infos[nowD].text.Substring(currentWord,1);
 					}
 					currentWord++;
 				}
@@ -218,8 +218,8 @@ public class DialogUIManager : MonoBehaviour {
 		}
 		
 		if(nowD>infos.Count){
-			if(!ParseColor(infos[nowD].content).Equals(contentLable.text)){
-				contentLable.text=ParseColor(infos[nowD].content);
+			if(!ParseColor(infos[nowD].text).Equals(contentLable.text)){
+				contentLable.text=ParseColor(infos[nowD].text);
 				isTyping=false;
 			}
 			else
@@ -234,7 +234,7 @@ public class DialogUIManager : MonoBehaviour {
 		switchObjWithStory[0].SetActive(true);
 		if(GameControl.ࡡ != _GameMode.EAG)
 		{
-			if(BigMapUI.nowD==1&&PlayerData.PlayerD.Guide[0]==0){
+			if(BigMapUI.PressLevelId==1&&PlayerData.instance.Guide[0]==0){
 				//do nothing
 			}else{
 				ActiveAllSkillBar();
@@ -249,8 +249,8 @@ public class DialogUIManager : MonoBehaviour {
 			
 			sMagic1.SetActive(false);
 			sMagic2.SetActive(false);
-			sMagic3.SetActive(((PlayerData.PlayerD.RankLevel==2)&&(PlayerData.PlayerD.EAGStarCount[2]==3)));
-			sMagic4.SetActive(((PlayerData.PlayerD.RankLevel>=1)&&(PlayerData.PlayerD.EAGStarCount[1]==3)));
+			sMagic3.SetActive(((PlayerData.instance.RankLevel==2)&&(PlayerData.instance.EAGNumber[2]==3)));
+			sMagic4.SetActive(((PlayerData.instance.RankLevel>=1)&&(PlayerData.instance.EAGNumber[1]==3)));
 			sMagic5.SetActive(false);
 			
 			//shift three special skill
@@ -292,7 +292,7 @@ public class DialogUIManager : MonoBehaviour {
 	}
 	
 	public void ShowAllSpawnBt(){
-		foreach(GameObject obj in SpawnManager.Instance.AllSpawnButton){
+		foreach(GameObject obj in SpawnManager.instance.AllSpawnButton){
 			if(obj!=null){
 				obj.SetActive(true);	
 			}
@@ -300,12 +300,12 @@ public class DialogUIManager : MonoBehaviour {
 	}
 	
 	public void CreateSubTite(){
-		if(GameControl.ࡡ == _GameMode.GameRuning){
+		if(GameControl.ࡡ == _GameMode.Classic){
 			if(subTitleObj!=null){
-				if(FadeAnim.aFadeAnim!=null){
+				if(FadeAnim.Instance!=null){
 					GameObject sta = (GameObject)Instantiate(subTitleObj);
 					sta.transform.parent = GameMainUI2.Instance.subTitleParent.transform;
-					sta.GetComponent<UISprite>().spriteName="SubTitle"+BigMapUI.nowD;
+					sta.GetComponent<UISprite>().spriteName="SubTitle"+BigMapUI.PressLevelId;
 					sta.GetComponent<UISprite>().MakePixelPerfect();
 				}
 			}
@@ -316,8 +316,8 @@ public class DialogUIManager : MonoBehaviour {
 		if(Time.timeScale==0){
 			return;	
 		}
-		GameCircleMenu.Instance.ClearAllButtons();
-		GameCircleMenu.Instance.menu.showCircleButton = false;
+		GameCircleMenu.instance.ClearAllButtons();
+		GameCircleMenu.instance.menu.enabled = false;
 		GameMainUI2.Instance.EnableTowerPanel.SetActive(true);	
 	}
 	

@@ -69,9 +69,9 @@ public class DialogUniversal : MonoBehaviour {
 	}
 	
 	public void StartNextDialog(){
-		if(GameCircleMenu.Instance){
-			GameCircleMenu.Instance.ClearAllButtons();
-			GameCircleMenu.Instance.menu.showCircleButton = false;
+		if(GameCircleMenu.instance){
+			GameCircleMenu.instance.ClearAllButtons();
+			GameCircleMenu.instance.menu.enabled = false;
 		}
 		
 		cshowingDialog = true;
@@ -95,13 +95,13 @@ public class DialogUniversal : MonoBehaviour {
 			//Check Dialog content data
 				infos = new Dictionary<int, DialogInfo>();
 				OOFormArray OOF = OOFormArray.ReadFromTextAsset(tAsset[nowAsset]);
-				for(int i=1;i<OOF.ctx;i++){
+				for(int i=1;i<OOF.RowCount;i++){
 					OOF.SetCurrentRow(i);
-					DialogInfo di = new DialogInfo(){	ID 		= i, 
-														pic		= OOF.GetString(0),
-														content	= OOF.GetString(2), 
+					DialogInfo di = new DialogInfo(){	id 		= i, 
+														portrait	= OOF.GetString(0),
+														text	= OOF.GetString(2), 
 														isLeft 	= (OOF.GetInt("Side")==0)?true:false,
-														name 	= OOF.GetString(1),
+														speaker 	= OOF.GetString(1),
 														message = OOF.GetString("Message")
 													};
 					infos[i]=di;
@@ -113,9 +113,9 @@ public class DialogUniversal : MonoBehaviour {
 	
 	public void StartDialogByID(int assetID)
 	{
-		if(GameCircleMenu.Instance){
-			GameCircleMenu.Instance.ClearAllButtons();
-			GameCircleMenu.Instance.menu.showCircleButton = false;
+		if(GameCircleMenu.instance){
+			GameCircleMenu.instance.ClearAllButtons();
+			GameCircleMenu.instance.menu.enabled = false;
 		}
 		
 		nowAsset = assetID;
@@ -139,13 +139,13 @@ public class DialogUniversal : MonoBehaviour {
 			//Check Dialog content data
 				infos = new Dictionary<int, DialogInfo>();
 				OOFormArray OOF = OOFormArray.ReadFromTextAsset(tAsset[nowAsset]);
-				for(int i=1;i<OOF.ctx;i++){
+				for(int i=1;i<OOF.RowCount;i++){
 					OOF.SetCurrentRow(i);
-					DialogInfo di = new DialogInfo(){	ID 		= i, 
-														pic		= OOF.GetString(0),
-														content	= OOF.GetString(2), 
+					DialogInfo di = new DialogInfo(){	id 		= i, 
+														portrait	= OOF.GetString(0),
+														text	= OOF.GetString(2), 
 														isLeft 	= (OOF.GetInt("Side")==0)?true:false,
-														name 	= OOF.GetString(1),
+														speaker 	= OOF.GetString(1),
 														message = OOF.GetString("Message")
 													};
 					infos[i]=di;
@@ -181,7 +181,7 @@ public class DialogUniversal : MonoBehaviour {
 			return;	
 		}
 		
-		if(infos[i].content==string.Empty){
+		if(infos[i].text==string.Empty){
 			Debug.Log("no record");
 			return;	
 		}
@@ -194,8 +194,8 @@ public class DialogUniversal : MonoBehaviour {
 			nameLable.transform.localPosition=rightSide.localPosition+ new Vector3(-150,50,0);
 		}
 			
-		titleSprite.spriteName=infos[i].pic;
-		nameLable.text=infos[i].name;
+		titleSprite.spriteName=infos[i].portrait;
+		nameLable.text=infos[i].speaker;
 		lastInterval = Time.realtimeSinceStartup;
 		titleSprite.MakePixelPerfect();
 		
@@ -214,14 +214,14 @@ public class DialogUniversal : MonoBehaviour {
 		
 		if(nowD<infos.Count){
 			if(isTyping){
-				if(ParseColor(infos[nowD].content).Equals(contentLable.text)){
+				if(ParseColor(infos[nowD].text).Equals(contentLable.text)){
 					contentLable.text=string.Empty;
 					isTyping = false;
 					nowD++;
 					PlayDialogByID(nowD);
 				}else{
 					isTyping = false;
-					contentLable.text=ParseColor(infos[nowD].content);
+					contentLable.text=ParseColor(infos[nowD].text);
 				}
 				
 			}else{
@@ -232,8 +232,8 @@ public class DialogUniversal : MonoBehaviour {
 			}
 		}else{
 			//can't automatic close
-			if(!ParseColor(infos[nowD].content).Equals(contentLable.text)){
-				contentLable.text=ParseColor(infos[nowD].content);
+			if(!ParseColor(infos[nowD].text).Equals(contentLable.text)){
+				contentLable.text=ParseColor(infos[nowD].text);
 				isTyping=false;
 			}else{
 				CloseDialog();
@@ -292,14 +292,14 @@ public class DialogUniversal : MonoBehaviour {
 		
 		if(isTyping){
 			if(Time.realtimeSinceStartup > (lastInterval+updateInterval)){
-				if((currentWord)<infos[nowD].content.Length){
-					if(infos[nowD].content.Substring(currentWord,1).Equals("R")){
+				if((currentWord)<infos[nowD].text.Length){
+					if(infos[nowD].text.Substring(currentWord,1).Equals("R")){
 						contentLable.text+="[ff0000]";	
 					}
-					else if(infos[nowD].content.Substring(currentWord,1).Equals("W")){
+					else if(infos[nowD].text.Substring(currentWord,1).Equals("W")){
 						contentLable.text+="[330000]";	
 					}else{
-						contentLable.text+=infos[nowD].content.Substring(currentWord,1);
+						contentLable.text+=infos[nowD].text.Substring(currentWord,1);
 					}
 					currentWord++;
 				}
@@ -308,8 +308,8 @@ public class DialogUniversal : MonoBehaviour {
 		}
 		
 		if(nowD>infos.Count){
-			if(!ParseColor(infos[nowD].content).Equals(contentLable.text)){
-				contentLable.text=ParseColor(infos[nowD].content);
+			if(!ParseColor(infos[nowD].text).Equals(contentLable.text)){
+				contentLable.text=ParseColor(infos[nowD].text);
 				isTyping=false;
 			}
 			else
@@ -339,8 +339,8 @@ public class DialogUniversal : MonoBehaviour {
 				
 				sMagic1.SetActive(false);
 				sMagic2.SetActive(false);
-				sMagic3.SetActive(((PlayerData.PlayerD.RankLevel==2)&&(PlayerData.PlayerD.EAGStarCount[2]==3)));
-				sMagic4.SetActive(((PlayerData.PlayerD.RankLevel>=1)&&(PlayerData.PlayerD.EAGStarCount[1]==3)));
+				sMagic3.SetActive(((PlayerData.instance.RankLevel==2)&&(PlayerData.instance.EAGNumber[2]==3)));
+				sMagic4.SetActive(((PlayerData.instance.RankLevel>=1)&&(PlayerData.instance.EAGNumber[1]==3)));
 				sMagic5.SetActive(false);
 				
 				//shift three special skill
@@ -369,9 +369,9 @@ public class DialogUniversal : MonoBehaviour {
 			obj.SetActive(false);	
 		}
 		
-		if(SpawnManager.Instance!=null)
+		if(SpawnManager.instance!=null)
 		{
-			foreach(GameObject obj in SpawnManager.Instance.AllSpawnButton){
+			foreach(GameObject obj in SpawnManager.instance.AllSpawnButton){
 				if(obj!=null){
 					obj.SetActive(false);	
 				}
@@ -389,9 +389,9 @@ public class DialogUniversal : MonoBehaviour {
 	}
 	
 	public void ShowAllSpawnBt(){
-		if(SpawnManager.Instance!=null)
+		if(SpawnManager.instance!=null)
 		{
-			foreach(GameObject obj in SpawnManager.Instance.AllSpawnButton){
+			foreach(GameObject obj in SpawnManager.instance.AllSpawnButton){
 				if(obj!=null){
 					obj.SetActive(true);	
 				}
@@ -400,12 +400,12 @@ public class DialogUniversal : MonoBehaviour {
 	}
 	
 	public void CreateSubTite(){
-		if(GameControl.ࡡ == _GameMode.GameRuning){
+		if(GameControl.ࡡ == _GameMode.Classic){
 			if(subTitleObj!=null){
-				if(FadeAnim.aFadeAnim!=null){
+				if(FadeAnim.Instance!=null){
 					GameObject sta = (GameObject)Instantiate(subTitleObj);
 					sta.transform.parent = GameMainUI2.Instance.subTitleParent.transform;
-					sta.GetComponent<UISprite>().spriteName="SubTitle"+BigMapUI.nowD;
+					sta.GetComponent<UISprite>().spriteName="SubTitle"+BigMapUI.PressLevelId;
 					sta.GetComponent<UISprite>().MakePixelPerfect();
 				}
 			}

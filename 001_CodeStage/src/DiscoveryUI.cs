@@ -26,15 +26,15 @@ public class DiscoveryUI : MonoBehaviour {
 	private float timeScale=1;
 	
 	void ShowInfo(GameObject sender){
-		if(FadeAnim.instance.isFadeMoving){return;}
+		if(FadeAnim.Instance.isFadeMoving){return;}
 		if(Time.timeScale==0){return;}
 		if(GameControl.gameState==_GameState.Ended){return;}
-		if(DynamicMovieCameraManager.instance.cinematicMovieIsPlaying){return;}
+		if(DynamicMovieCameraManager.instance.PlayingMovie){return;}
 		
 		timeScale=Time.timeScale;
 		
 		GameCircleMenu.instance.ClearAllButtons();
-		GameCircleMenu.instance.menu.isActive=false;
+		GameCircleMenu.instance.menu.enabled=false;
 		infoPanel.SetActive(true);
 		
 		infoPanel.transform.Find("Panel").GetComponent<iTweenEvent>().Play();
@@ -92,11 +92,11 @@ public class DiscoveryUI : MonoBehaviour {
 	
 	public void AddUnits(){
 		
-		if(BigMapUI.selectLevel-1<0){
+		if(BigMapUI.PressLevelId-1<0){
 			return;	
 		}
 		
-		string a=levelNewUnits[BigMapUI.selectLevel-1];
+		string a=levelNewUnits[BigMapUI.PressLevelId-1];
 		
 		string[] sp=a.Split(',');
 		foreach(string btA in sp){
@@ -108,7 +108,7 @@ public class DiscoveryUI : MonoBehaviour {
 			
 			foreach(string h in item){
 				if(h!=string.Empty){
-					BaiKeItem s=BaikeLockManager.instance.ReturnEnemyid(h);
+					BaiKeItem s=BaikeLockManager.Instance.ReturnEnemyid(h);
 					if(s!=null){
 						baikeItem.Add(s);
 					}
@@ -153,7 +153,7 @@ public class DiscoveryUI : MonoBehaviour {
 					}else{
 						bDict[buttons[BS]]=ee;	
 					}
-					BaikeLockManager.instance.UnlockBaike(ee.body);
+					BaikeLockManager.Instance.UnlockBaike(ee.body);
 					SoundManager.PlaySFX(SoundManager.Load("clickItem"));
 					grid.Reposition();
 					BS++;
@@ -171,7 +171,7 @@ public class DiscoveryUI : MonoBehaviour {
 		if(GameControl.gameState==_GameState.Started){
 			w=w-1;
 			
-			switch(BigMapUI.selectLevel){
+			switch(BigMapUI.PressLevelId){
 			case 3:
 				if(w==SpawnManager.instance.waves.Length){
 					SoundManager.PlayConnection("BigBoss");	

@@ -1,7 +1,7 @@
 /*
  * Runs the first level's tutorial as one long coroutine. It waits for the intro dialog to close,
  * hides most of the HUD, then unlocks one control at a time and moves on by polling game state:
- * the circle menu opening, an "Ally"-tagged object, the spawn count, the skill manager's change
+ * the circle menu opening, an "Ally"-tagged object, the spawn count, the skill manager's casting
  * flag and Time.timeScale. WaitSkill1 and WaitSkill2 each guide one skill and share the skillDone
  * flags and the saved road colour with Start, which decides after a fixed 5 s window what to undo.
  * The last step writes Guide[0] = 1 and saves player data.
@@ -39,7 +39,7 @@ public class DynamicGuide : MonoBehaviour {
 	
 	public string initHint;
 	/// <summary>
-	/// Set by WaitSkill1 and WaitSkill2 once ScreenSkillManager reports _changeDone. Start reads
+	/// Set by WaitSkill1 and WaitSkill2 once ScreenSkillManager reports a skill armed. Start reads
 	/// them after each 5 s window to choose between stopping the helper and resetting the road.
 	/// </summary>
 	bool skillDone = false;
@@ -50,7 +50,7 @@ public class DynamicGuide : MonoBehaviour {
 	/// yields break before any UI is touched or any progress is saved.
 	/// </summary>
 	IEnumerator Start () {
-		if(PlayerData.Data.Guide[0]!=0){
+		if(PlayerData.instance.Guide[0]!=0){
 			DialogUIManager.Instance.StartDialog();
 		}else if(BigMapUI.version==1){
 			DialogUIManager.Instance.StartDialog();
@@ -72,7 +72,7 @@ public class DynamicGuide : MonoBehaviour {
 	    }
 		SkillBar.SetActive(false);
 		TopRightBar.SetActive(false);
-		SpawnManager.Instance.AllSpawnButton[0].SetActive(false);
+		SpawnManager.instance.AllSpawnButton[0].SetActive(false);
 		yield return 0;
 		yield return new WaitForSeconds(0.5f);
 		
@@ -88,7 +88,7 @@ public class DynamicGuide : MonoBehaviour {
 		
 		this.arrowPoint.SetActive(true);
 		
-		while(!CircularMenu.Instance._opened ){
+		while(!CircularMenu.instance.enabled ){
 			yield return 0;	
 		}
 		GameCircleMenu.instance.cat.buttonList[1].hilight = Color.yellow;
@@ -103,17 +103,17 @@ public class DynamicGuide : MonoBehaviour {
 		yield return new WaitForSeconds(1.5f);
 
 		//出招成功
-	    SpawnManager.Instance.AllSpawnButton[0].SetActive(true);
-	    SpawnManager.Instance.AllSpawnButton[0].transform.Find("Circle").gameObject.SetActive(true);
-        SpawnManager.Instance.AllSpawnButton[0].transform.Find("Circle").gameObject.GetComponent< TweenAlpha>().enabled =true;
-	    SpawnManager.Instance.spawnProgress = 1f;
+	    SpawnManager.instance.AllSpawnButton[0].SetActive(true);
+	    SpawnManager.instance.AllSpawnButton[0].transform.Find("Circle").gameObject.SetActive(true);
+        SpawnManager.instance.AllSpawnButton[0].transform.Find("Circle").gameObject.GetComponent< TweenAlpha>().enabled =true;
+	    SpawnManager.instance.spawnProgress = 1f;
 		
 		NGUINotify.instance.AddNotify(initHint);
 	    cameraCenter.position = new Vector3(10,0,-5);
 	    Camera.main.GetComponent<MouseOrbit>().SetCameraDis(50);
 	    Camera.main.GetComponent<MouseOrbit>().ClampCamera();
 		// The spawn lesson is over once selfCount reaches at least 1.
-		while(SpawnManager.Instance.selfCount<1){
+		while(SpawnManager.instance.selfCount<1){
 			yield return 0;
 		}
 
@@ -198,16 +198,16 @@ public class DynamicGuide : MonoBehaviour {
 		
 		
 		// Reached only after all steps, so a tutorial left midway keeps Guide[0] unchanged.
-		PlayerData.Data.Guide[0] = 1;
-		PlayerData.Data.SavePlayerData();
+		PlayerData.instance.Guide[0] = 1;
+		PlayerData.instance.SavePlayerData();
 	}
 	
 	/// <summary>
-	/// Waits for the first skill change, then centres the camera and plays the road tween with
+	/// Waits until the first skill is armed, then centres the camera and plays the road tween with
 	/// arrowRoad shown until the skill effect appears.
 	/// </summary>
 	IEnumerator WaitSkill1 () {
-	    while(!ScreenSkillManager.Instance._changeDone) {
+	    while(!ScreenSkillManager.instance.isCasting) {
 	        yield return 0;
 		}
 	    skillDone = true;
@@ -248,7 +248,7 @@ public class DynamicGuide : MonoBehaviour {
 	    Skills[1].transform.Find("Arrow").gameObject.SetActive(true);
 	    Skills[1].transform.Find("glow").gameObject.SetActive(true);
 		
-	    while(!ScreenSkillManager.Instance._changeDone) {
+	    while(!ScreenSkillManager.instance.isCasting) {
 	         yield return 0;
 		}
 	    skillDone2 = true;

@@ -87,10 +87,10 @@ public class DynamicMovieCamera : MonoBehaviour {
         camera.cullingMask = ~(1 << LayerManager.LayerMisc() | 1 << LayerManager.LayerOverlay() | LayerManager.LayerMiscUIOverlay() | 1 << LayerManager.LayerNGUI());
         // Adds layer 0 back to the mask after the exclusions above.
         camera.cullingMask = camera.cullingMask | 1 << 0;
-        GameMainUI2.instance.bossShowHideObjs[0].SetActive(false);
-        GameMainUI2.instance.bossShowHideObjs[1].SetActive(false);
-        GameMainUI2.instance.bossShowHideObjs[2].SetActive(false);
-        GameMainUI2.instance.bossShowHideObjs[3].SetActive(false);
+        GameMainUI2.Instance.bossShowHideObjs[0].SetActive(false);
+        GameMainUI2.Instance.bossShowHideObjs[1].SetActive(false);
+        GameMainUI2.Instance.bossShowHideObjs[2].SetActive(false);
+        GameMainUI2.Instance.bossShowHideObjs[3].SetActive(false);
         if (!overlayCamera)
         {
             // Looks up the overlay camera on the first navigation only and keeps it for OnDisable.

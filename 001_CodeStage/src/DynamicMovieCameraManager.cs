@@ -220,11 +220,11 @@ public class DynamicMovieCameraManager : MonoBehaviour {
     {
         this.PlayingMovie = false;
         
-        GameMainUI2.instance.bossShowHideObjs[0].SetActive(true);
-        GameMainUI2.instance.bossShowHideObjs[1].SetActive(true);
-        GameMainUI2.instance.bossShowHideObjs[2].SetActive(true);
-        GameMainUI2.instance.bossShowHideObjs[3].SetActive(true);
-        GameMainUI2.instance.ForceSpeedToNormal();
+        GameMainUI2.Instance.bossShowHideObjs[0].SetActive(true);
+        GameMainUI2.Instance.bossShowHideObjs[1].SetActive(true);
+        GameMainUI2.Instance.bossShowHideObjs[2].SetActive(true);
+        GameMainUI2.Instance.bossShowHideObjs[3].SetActive(true);
+        GameMainUI2.Instance.ForceSpeedToNormal();
         
 
         if (this.dynamicCamera)

@@ -26,12 +26,12 @@ public class EnableTowerUI : MonoBehaviour {
     
 	    if(Time.timeScale==0f)
 		    return;
-	    if (DynamicMovieCameraManager.Instance._movieRunning) 
+	    if (DynamicMovieCameraManager.instance.PlayingMovie) 
 		   return;
 		
   
 		GameCircleMenu.instance.ClearAllButtons();
-		GameCircleMenu.instance.menu._opened = false;
+		GameCircleMenu.instance.menu.enabled = false;
         SoundManager.PlaySFX(SoundManager.Load("winShow"));
 		
 		if(levelToActive){

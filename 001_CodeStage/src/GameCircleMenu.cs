@@ -48,7 +48,7 @@ public class GameCircleMenu : MonoBehaviour {
 
       StartCoroutine("DynamicRefreshMenu");
 
-      buildCap=(int)PlayerData.instance.buildcap;
+      buildCap=(int)PlayerData.instance.currentLevel;
 	}
 
    IEnumerator DynamicRefreshMenu(){
@@ -125,7 +125,7 @@ public class GameCircleMenu : MonoBehaviour {
             case "U":
                Texture2D tempTex=null;
                if(!tower.IsLevelCapped()){
-                  if(GameControl.GetResourceVal(_ResourceType.Gold)>=tower.GetCost()[0]){
+                  if(ResourceManager.GetMoney()>=tower.GetCost()[0]){
                      bt.canPress=true;
                      tempTex=upgradeTex;
                   }else{
@@ -190,7 +190,7 @@ public class GameCircleMenu : MonoBehaviour {
             int lev=int.Parse(bt.name.Split(new char[]{'+'})[1]);
 
             Texture2D levelTex=null;
-            if(GameControl.GetResourceVal(_ResourceType.Gold)>=tower.GetSpeicfyLevelCost(lev)[0]){
+            if(ResourceManager.GetMoney()>=tower.GetSpeicfyLevelCost(lev)[0]){
                levelTex=tower.GetCurrentStat().overrideLevelActiveTex[chindex];
                bt.canPress=true;
             }else{
@@ -236,7 +236,7 @@ public class GameCircleMenu : MonoBehaviour {
             case "U":
                Texture2D tempTex=null;
                if(!selectedTower.IsLevelCapped()){
-                  if(GameControl.GetResourceVal(_ResourceType.Gold)>=selectedTower.GetCost()[0]){
+                  if(ResourceManager.GetMoney()>=selectedTower.GetCost()[0]){
                      bt.canPress=true;
                      tempTex=upgradeTex;
                   }else{
@@ -302,7 +302,7 @@ public class GameCircleMenu : MonoBehaviour {
             int lev=int.Parse(bt.name.Split(new char[]{'+'})[1]);
 
             Texture2D levelTex=null;
-            if(GameControl.GetResourceVal(_ResourceType.Gold)>=selectedTower.GetSpeicfyLevelCost(lev)[0]){
+            if(ResourceManager.GetMoney()>=selectedTower.GetSpeicfyLevelCost(lev)[0]){
                levelTex=selectedTower.GetCurrentStat().overrideLevelActiveTex[chindex];
                bt.canPress=true;
             }else{
@@ -336,7 +336,7 @@ public class GameCircleMenu : MonoBehaviour {
 
    void DealWithUpdateLock(UnitTower tower, ref CircularMenuButton bt, ref Texture2D buttonTex, int cachelevel){
       if(tower.towerClass==_TowerClass.Arrow){
-         if(LevelConfiger.instance.ArrowLock[cachelevel]==1){
+         if(LevelConfiger.Instance.ArrowLock[cachelevel]==1){
             buttonTex=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -344,7 +344,7 @@ public class GameCircleMenu : MonoBehaviour {
       }
       
       if(tower.towerClass==_TowerClass.Cannon){
-         if(LevelConfiger.instance.PaoLock[cachelevel]==1){
+         if(LevelConfiger.Instance.PaoLock[cachelevel]==1){
             buttonTex=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -352,7 +352,7 @@ public class GameCircleMenu : MonoBehaviour {
       }
       
       if(tower.towerClass==_TowerClass.Magic){
-         if(LevelConfiger.instance.MagicLock[cachelevel]==1){
+         if(LevelConfiger.Instance.MagicLock[cachelevel]==1){
             buttonTex=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -360,7 +360,7 @@ public class GameCircleMenu : MonoBehaviour {
       }
       
       if(tower.towerClass==_TowerClass.Barrack){
-         if(LevelConfiger.instance.BarrackLock[cachelevel]==1){
+         if(LevelConfiger.Instance.BarrackLock[cachelevel]==1){
             buttonTex=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -376,7 +376,7 @@ public class GameCircleMenu : MonoBehaviour {
 
    void DealWithTowerLocks(UnitTower tower, CircularMenuButton bt, ref Texture2D texture){
       if(tower.towerClass==_TowerClass.Arrow){
-         if(LevelConfiger.instance.ArrowLock[0]==1){
+         if(LevelConfiger.Instance.ArrowLock[0]==1){
             texture=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -384,7 +384,7 @@ public class GameCircleMenu : MonoBehaviour {
       }
       
       if(tower.towerClass==_TowerClass.Cannon){
-         if(LevelConfiger.instance.PaoLock[0]==1){
+         if(LevelConfiger.Instance.PaoLock[0]==1){
             texture=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -392,7 +392,7 @@ public class GameCircleMenu : MonoBehaviour {
       }
       
       if(tower.towerClass==_TowerClass.Magic){
-         if(LevelConfiger.instance.MagicLock[0]==1){
+         if(LevelConfiger.Instance.MagicLock[0]==1){
             texture=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -400,7 +400,7 @@ public class GameCircleMenu : MonoBehaviour {
       }
       
       if(tower.towerClass==_TowerClass.Barrack){
-         if(LevelConfiger.instance.BarrackLock[0]==1){
+         if(LevelConfiger.Instance.BarrackLock[0]==1){
             texture=lockedTex;
             bt.needConfirm=false;
             bt.canPress=false;
@@ -465,7 +465,7 @@ public class GameCircleMenu : MonoBehaviour {
 
          Texture2D icon=null;
 
-         if(GameControl.GetResourceVal(_ResourceType.Gold)>= tower.GetCost()[0]){
+         if(ResourceManager.GetMoney()>= tower.GetCost()[0]){
             icon=(tower.icon as Texture2D);
             bt.canPress=true;
          }else{
@@ -507,7 +507,7 @@ public class GameCircleMenu : MonoBehaviour {
 
          Texture2D icon=null;
          
-         if(GameControl.GetResourceVal(_ResourceType.Gold)>= tower.GetCost()[0]){
+         if(ResourceManager.GetMoney()>= tower.GetCost()[0]){
             icon=(tower.icon as Texture2D);
             bt.canPress=true;
          }else{
@@ -618,17 +618,17 @@ public class GameCircleMenu : MonoBehaviour {
    }
 
    public bool showingBuildMenu(){
-      return menu.isActive&&showingBuilMenu;
+      return menu.enabled&&showingBuilMenu;
    }
    
    public bool showingTowerMenu(){
-      return menu.isActive&&showingMenu;
+      return menu.enabled&&showingMenu;
    }
 
    void ShowSmallShop(){
       if(buildCap>=3){
-         if(GameMainUI2.instance!=null){
-            GameMainUI2.instance.ShowUnlockShop(true);
+         if(GameMainUI2.Instance!=null){
+            GameMainUI2.Instance.ShowUnlockShop(true);
          }
       }else{
          NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[38]);
@@ -658,8 +658,8 @@ public class GameCircleMenu : MonoBehaviour {
 
    void R(){
       if(selectedTower is UnitHeroTower){
-         UnitHeroTower.selectedHero=selectedTower as UnitHeroTower;
-         UnitHeroTower.setTargetPoint=true;
+         UnitHeroTower.clickedTowerInGame=selectedTower as UnitHeroTower;
+         UnitHeroTower.isSettingRallyPoint=true;
 
          UI.DisplayMessage(ScreenSkillManager.instance.messageItems[6]);
       }

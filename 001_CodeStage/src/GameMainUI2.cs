@@ -130,23 +130,23 @@ public class GameMainUI2 : MonoBehaviour
 
     public void ReadSkillCount()
     {
-        ScreenSkillManager.Instance.skillCount = new ObscuredInt[3] { PlayerData.Instance.skillCount["trap"], PlayerData.Instance.skillCount["eleck"], PlayerData.Instance.skillCount["storm"] };
+        ScreenSkillManager.instance.itemsCount = new ObscuredInt[3] { PlayerData.instance.plSkillItem["trap"], PlayerData.instance.plSkillItem["eleck"], PlayerData.instance.plSkillItem["storm"] };
         
         
-		trapLabel.text = ScreenSkillManager.Instance.skillCount[0].ToString();
-		eleckLabel.text = ScreenSkillManager.Instance.skillCount[1].ToString();
-		stormLabel.text = ScreenSkillManager.Instance.skillCount[2].ToString();
+		trapLabel.text = ScreenSkillManager.instance.itemsCount[0].ToString();
+		eleckLabel.text = ScreenSkillManager.instance.itemsCount[1].ToString();
+		stormLabel.text = ScreenSkillManager.instance.itemsCount[2].ToString();
 		
-		if((int)ScreenSkillManager.Instance.skillCount[0]<1)
+		if((int)ScreenSkillManager.instance.itemsCount[0]<1)
 		{
             trapLabel.text = "+";			
 		}
 		
-		if((int)ScreenSkillManager.Instance.skillCount[1]<1)
+		if((int)ScreenSkillManager.instance.itemsCount[1]<1)
 		{
             eleckLabel.text = "+";
 		}
-		if((int)ScreenSkillManager.Instance.skillCount[2]<1)
+		if((int)ScreenSkillManager.instance.itemsCount[2]<1)
 		{
             stormLabel.text = "+";
 		}
@@ -187,11 +187,11 @@ public class GameMainUI2 : MonoBehaviour
 
     public void OnPauseClick()
     {
-        if (DynamicMovieCameraManager.Instance.IsMoving)
+        if (DynamicMovieCameraManager.instance.PlayingMovie)
             return;
         if (GameControl.gameState == _GameState.Ended)
             return;
-        if (CircularMenu.Instance.mouseOverButtons)
+        if (CircularMenu.instance.mouseOverButtons)
             return;
 
         if (Time.timeScale == 0f)
@@ -207,8 +207,8 @@ public class GameMainUI2 : MonoBehaviour
         {
             sfxCheck.startsChecked = !SFX_LOCK;
             bgmCheck.startsChecked = !BGM_LOCK;
-            GameCircleMenu.Instance.ClearAllButtons();
-            GameCircleMenu.Instance.menu.IsOpen = false;
+            GameCircleMenu.instance.ClearAllButtons();
+            GameCircleMenu.instance.menu.enabled = false;
 
             pauseMenu.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
         }
@@ -216,20 +216,20 @@ public class GameMainUI2 : MonoBehaviour
         {
 
         }
-        if (CountDownTime.Instance && CountDownTime.Instance.gameObject.activeInHierarchy)
+        if (CountDownTime.c && CountDownTime.c.gameObject.activeInHierarchy)
         {
-            CountDownTime.Instance.PausedTime(IsPause);
+            CountDownTime.c.PausedTime(IsPause);
         }
-        UI.ui.TogglePause();
+        UI.instance.TogglePause();
     }
 
     private void ForcePause()
     {
-        if (DynamicMovieCameraManager.Instance.IsMoving)
+        if (DynamicMovieCameraManager.instance.PlayingMovie)
             return;
         if (GameControl.gameState == _GameState.Ended)
             return;
-        if (CircularMenu.Instance.mouseOverButtons)
+        if (CircularMenu.instance.mouseOverButtons)
             return;
 
         if (Time.timeScale == 0f)
@@ -242,21 +242,21 @@ public class GameMainUI2 : MonoBehaviour
 
         sfxCheck.startsChecked = !SFX_LOCK;
         bgmCheck.startsChecked = !BGM_LOCK;
-        GameCircleMenu.Instance.ClearAllButtons();
-        GameCircleMenu.Instance.menu.IsOpen = false;
+        GameCircleMenu.instance.ClearAllButtons();
+        GameCircleMenu.instance.menu.enabled = false;
 
         pauseMenu.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
 
-        UI.ui.TogglePause();
+        UI.instance.TogglePause();
     }
 
     private void ForcePause(string message)
     {
-        if (DynamicMovieCameraManager.Instance.IsMoving)
+        if (DynamicMovieCameraManager.instance.PlayingMovie)
             return;
         if (GameControl.gameState == _GameState.Ended)
             return;
-        if (CircularMenu.Instance.mouseOverButtons)
+        if (CircularMenu.instance.mouseOverButtons)
             return;
 
         if (Time.timeScale == 0f)
@@ -269,12 +269,12 @@ public class GameMainUI2 : MonoBehaviour
 
         sfxCheck.startsChecked = !SFX_LOCK;
         bgmCheck.startsChecked = !BGM_LOCK;
-        GameCircleMenu.Instance.ClearAllButtons();
-        GameCircleMenu.Instance.menu.IsOpen = false;
+        GameCircleMenu.instance.ClearAllButtons();
+        GameCircleMenu.instance.menu.enabled = false;
 
         pauseMenu.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
 
-        UI.ui.TogglePause();
+        UI.instance.TogglePause();
     }
 
     public void ClosePauseMenu()
@@ -282,11 +282,11 @@ public class GameMainUI2 : MonoBehaviour
         IsPause = false;
         pauseMenu.SetActive(false);
 
-        if (CountDownTime.Instance && CountDownTime.Instance.gameObject.activeInHierarchy)
+        if (CountDownTime.c && CountDownTime.c.gameObject.activeInHierarchy)
         {
-            CountDownTime.Instance.PausedTime(IsPause);
+            CountDownTime.c.PausedTime(IsPause);
         }
-        UI.ui.TogglePause();
+        UI.instance.TogglePause();
 
         SoundManager.PlaySFX(SoundManager.Load("clickItem"));
 
@@ -294,11 +294,11 @@ public class GameMainUI2 : MonoBehaviour
 
     public void OnSpeedClick()
     {
-        if (DynamicMovieCameraManager.Instance.IsMoving)
+        if (DynamicMovieCameraManager.instance.PlayingMovie)
             return;
         if (GameControl.gameState == _GameState.Ended)
             return;
-        if (CircularMenu.Instance.mouseOverButtons)
+        if (CircularMenu.instance.mouseOverButtons)
             return;
 
         if (IsPause)
@@ -395,7 +395,7 @@ public class GameMainUI2 : MonoBehaviour
                 if (unit is UnitTower)
                 {
                     UnitTower ut = unit as UnitTower;
-                    hpLabel.text = ((int)ut.HPAttribute.CurrentHP).ToString();
+                    hpLabel.text = ((int)ut.HPAttribute.current).ToString();
                     atkLabel.text = ((int)ut.GetDamage()).ToString();
                     spdLabel.text = "X";
                     shieldLabel.text = "X";
@@ -403,7 +403,7 @@ public class GameMainUI2 : MonoBehaviour
                 if (unit is UnitCreep)
                 {
                     UnitCreep uc = unit as UnitCreep;
-                    hpLabel.text = ((int)uc.HPAttribute.CurrentHP).ToString();
+                    hpLabel.text = ((int)uc.HPAttribute.current).ToString();
                     UnitCreepAttack uca = uc.GetComponent<UnitCreepAttack>();
                     if (uca != null)
                     {
@@ -419,7 +419,7 @@ public class GameMainUI2 : MonoBehaviour
                 if (unit is UnitHero)
                 {
                     UnitHero uh = unit as UnitHero;
-                    hpLabel.text = ((int)uh.HPAttribute.CurrentHP).ToString();
+                    hpLabel.text = ((int)uh.HPAttribute.current).ToString();
                     UnitHeroAttack uha = uh.GetComponent<UnitHeroAttack>();
                     if (uha != null)
                     {
@@ -469,7 +469,7 @@ public class GameMainUI2 : MonoBehaviour
     IEnumerator WaitOneFrameGo()
     {
         yield return null;
-        HeroSelector.heroIndex = 1;
+        HeroSelector.id = 1;
         if (PlayerHeroManager.Instance)
         {
             PlayerHeroManager.Instance.SelectHeroByClickBt();
@@ -485,17 +485,17 @@ public class GameMainUI2 : MonoBehaviour
         yield return null;
         if (_go.name == "Hero2")
         {
-            HeroSelector.heroIndex = 2;
+            HeroSelector.id = 2;
             PlayerHeroManager.Instance.GetComponents<AutoHeroSpawner>()[0].CenterHero();
         }
         if (_go.name == "Hero3")
         {
-            HeroSelector.heroIndex = 3;
+            HeroSelector.id = 3;
             PlayerHeroManager.Instance.GetComponents<AutoHeroSpawner>()[1].CenterHero();
         }
         if (_go.name == "Hero4")
         {
-            HeroSelector.heroIndex = 4;
+            HeroSelector.id = 4;
             PlayerHeroManager.Instance.GetComponents<AutoHeroSpawner>()[2].CenterHero();
         }
 
@@ -535,8 +535,8 @@ public class GameMainUI2 : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
         skillPanel.SetActive(false);
-        GameCircleMenu.Instance.ClearAllButtons();
-        CircularMenu.Instance.IsOpen = false;
+        GameCircleMenu.instance.ClearAllButtons();
+        CircularMenu.instance.enabled = false;
 
         if (isWin)
         {
@@ -546,7 +546,7 @@ public class GameMainUI2 : MonoBehaviour
                 failPanel.SetActive(true);
                 GameControl.gameState = _GameState.Ended;
                 failPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
-                if ((int)PlayerData.Instance.CurrentSceneIndex < 3)
+                if ((int)PlayerData.instance.currentLevel < 3)
                 {
                     failPanel.transform.Find("Parent/ShopButton").gameObject.SetActive(false);
                     failPanel.transform.Find("Parent/Spark").gameObject.SetActive(false);
@@ -559,7 +559,7 @@ public class GameMainUI2 : MonoBehaviour
                     DialogUniversal.Instance.CloseDialogPanel();
                 }
 
-                MonoSingleton<AudioManager>.Instance.PlaySound(failSfx, Vector3.zero);
+                AudioManager.PlaySound(failSfx, Vector3.zero);
             }
             else
             {
@@ -567,14 +567,14 @@ public class GameMainUI2 : MonoBehaviour
                 {
                     pauseMenu.SetActive(false);
 
-                    if ((int)GameControl.ࡡ == (int)_GameMode.Story
+                    if ((int)GameControl.ࡡ == (int)_GameMode.Classic
                         || GameControl.ࡡ == _GameMode.EAG)
                     {
                         winPanel.SetActive(true);
                         winPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
                         DealWithSmallBt();
                         CaculateStars();
-                        if ((int)LevelDetailUI.CurrentGameMode == (int)_GameMode.EAG && LevelDetailUI.EAGLevelIndex == 6)
+                        if ((int)GameControl.ࡡ == (int)_GameMode.EAG && LevelDetailUI.currentIndex == 6)
                         {
                             winPanel.transform.Find("Parent/ContinueButton/Background").GetComponent<UISprite>().spriteName = "next2";
                             winPanel.transform.Find("Parent/vicText").GetComponent<UISprite>().spriteName = "vicText2";
@@ -588,7 +588,7 @@ public class GameMainUI2 : MonoBehaviour
                         winBossPanel.SetActive(true);
                         winBossPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
                         CaculateWinBossCount();
-                        if ((int)LevelDetailUI.CurrentBossLevelIndex == 15)
+                        if ((int)LevelDetailUI.currentLevel == 15)
                         {
                             winBossPanel.transform.Find("Parent/ContinueButton/Background").GetComponent<UISprite>().spriteName = "next2";
                         }
@@ -597,7 +597,7 @@ public class GameMainUI2 : MonoBehaviour
 
                     GameControl.gameState = _GameState.Ended;
 
-                    MonoSingleton<AudioManager>.Instance.PlaySound(winSfx, Vector3.zero);
+                    AudioManager.PlaySound(winSfx, Vector3.zero);
                     SoundManager.StopMusic();
                 }
             }
@@ -609,7 +609,7 @@ public class GameMainUI2 : MonoBehaviour
                 failPanel.SetActive(true);
                 GameControl.gameState = _GameState.Ended;
                 failPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
-                if ((int)PlayerData.Instance.CurrentSceneIndex < 3)
+                if ((int)PlayerData.instance.currentLevel < 3)
                 {
                     failPanel.transform.Find("Parent/ShopButton").gameObject.SetActive(false);
                     failPanel.transform.Find("Parent/Spark").gameObject.SetActive(false);
@@ -617,7 +617,7 @@ public class GameMainUI2 : MonoBehaviour
 
                 WinCamera(false);
 
-                MonoSingleton<AudioManager>.Instance.PlaySound(failSfx, Vector3.zero);
+                AudioManager.PlaySound(failSfx, Vector3.zero);
                 SoundManager.StopMusic();
             }
         }
@@ -625,7 +625,7 @@ public class GameMainUI2 : MonoBehaviour
 
     void DealWithSmallBt()
     {
-        if((int)PlayerData.Instance.CurrentSceneIndex==1)
+        if((int)PlayerData.instance.currentLevel==1)
         {
             btShop.spriteName = "ShopBtW";
             btTech.spriteName = "TechnicBtW";
@@ -634,7 +634,7 @@ public class GameMainUI2 : MonoBehaviour
             Destroy(btTech.transform.parent.GetComponent<GoToScene>());
             Destroy(btHero.transform.parent.GetComponent<GoToScene>());
         }
-        if((int)PlayerData.Instance.CurrentSceneIndex==2)
+        if((int)PlayerData.instance.currentLevel==2)
         {
             btShop.spriteName = "ShopBtW";
             btHero.spriteName = "HerobTW";
@@ -651,7 +651,7 @@ public class GameMainUI2 : MonoBehaviour
         dieLabel.text = GameMainUI2.FailedCount.ToString();
         escapeLabel.text = GameMainUI2.OperateCount.ToString();
 
-        if((int)GameControl.ࡡ==(int)_GameMode.Story)
+        if((int)GameControl.ࡡ==(int)_GameMode.Classic)
         {
             if (GameControl.GetPlayerLife() > 10 && GameControl.GetPlayerLife() <= 17)
             {
@@ -671,7 +671,7 @@ public class GameMainUI2 : MonoBehaviour
                 starCount = 3;
             }
             int rescueNum=0;
-            if(LevelDetailUI.CountTimes>1f)
+            if(LevelDetailUI.hardModeGemMult>1f)
             {
                 rescueNum=1;
             }
@@ -680,13 +680,13 @@ public class GameMainUI2 : MonoBehaviour
             if ((int)DiaWinCount > 0)
             {
                 winBonusPanel.SetActive(true);
-                winBonusPanel.transform.Find("No").GetComponent<UILabel>().text = "x " + (DiaWinCount + LevelDetailUI.FirstPlayBonus);
+                winBonusPanel.transform.Find("No").GetComponent<UILabel>().text = "x " + (DiaWinCount + LevelDetailUI.tempGemNo);
 
-                PlayerData.Instance.gems+=(DiaWinCount+LevelDetailUI.FirstPlayBonus);
+                PlayerData.instance.gems+=(DiaWinCount+LevelDetailUI.tempGemNo);
             }
-            if((int)LevelDetailUI.BonusGems>0)
+            if((int)LevelDetailUI.tempSkillNo>0)
             {
-                PlayerData.Instance.gold+=LevelDetailUI.BonusGems;
+                PlayerData.instance.skillPoint+=LevelDetailUI.tempSkillNo;
             }
             CaculateRemainStars();
         }
@@ -713,7 +713,7 @@ public class GameMainUI2 : MonoBehaviour
             {
                 winBonusPanel.SetActive(true);
                 winBonusPanel.transform.Find("No").GetComponent<UILabel>().text = "x " + DiaWinCount;
-                PlayerData.Instance.gems += DiaWinCount;
+                PlayerData.instance.gems += DiaWinCount;
             }
 
             LevelDetailUI.FinishCurrentLevel(starCount);
@@ -728,20 +728,20 @@ public class GameMainUI2 : MonoBehaviour
         float min = passTime / 60;
         float miao = min - (int)min;
 
-        string passStr = ((int)min).ToString() + ScreenSkillManager.Instance.messageItems[26]+" " + ((int)(miao * 60)).ToString()
-            +" "+ScreenSkillManager.Instance.messageItems[27]+ "!";
+        string passStr = ((int)min).ToString() + ScreenSkillManager.instance.messageItems[26]+" " + ((int)(miao * 60)).ToString()
+            +" "+ScreenSkillManager.instance.messageItems[27]+ "!";
         timeCostLabel.text = passStr;
 
-        int bossWinCount = (int)PlayerData.Instance.winCount["Level" + BigMapUI.CurrentBossIndex][3];
+        int bossWinCount = (int)PlayerData.instance.plCountItem["Level" + LevelDetailUI.currentLevel][3];
         bossWinCount++;
 
         winCountLabel.text = bossWinCount.ToString();
 
-        PlayerData.Instance.winCount["Level" + BigMapUI.CurrentBossIndex][3] = bossWinCount;
+        PlayerData.instance.plCountItem["Level" + LevelDetailUI.currentLevel][3] = bossWinCount;
 
         CaculateBonus(bossWinCount);
 
-        PlayerData.Instance.SavePlayerData();
+        PlayerData.instance.SavePlayerData();
 
     }
 
@@ -750,7 +750,7 @@ public class GameMainUI2 : MonoBehaviour
         string bonusStr="";
         int bonusNum=0;
 
-        switch(BigMapUI.CurrentBossIndex)
+        switch(LevelDetailUI.currentLevel)
         {
             case 1:
             case 2:
@@ -760,47 +760,47 @@ public class GameMainUI2 : MonoBehaviour
                 switch(winCount)
                 {
                     case 1:
-                        PlayerData.Instance.gems+=5;
+                        PlayerData.instance.gems+=5;
                         bonusStr="gem";
                         bonusNum=5;
                         break;
                     case 5:
-                        PlayerData.Instance.gems+=15;
+                        PlayerData.instance.gems+=15;
                         bonusStr="gem";
                         bonusNum=15;
                         break;
                     case 15:
-                        PlayerData.Instance.gems+=45;
+                        PlayerData.instance.gems+=45;
                         bonusStr="gem";
                         bonusNum=50;
                         break;
                     case 30:
-                        PlayerData.Instance.gems+=90;
+                        PlayerData.instance.gems+=90;
                         bonusStr="gem";
                         bonusNum=100;
                         break;
                     case 45:
-                        PlayerData.Instance.gems+=150;
+                        PlayerData.instance.gems+=150;
                         bonusStr="gem";
                         bonusNum=180;
                         break;
                     case 60:
-                        PlayerData.Instance.gems+=180;
+                        PlayerData.instance.gems+=180;
                         bonusStr="gem";
                         bonusNum=270;
                         break;
                     case 75:
-                        PlayerData.Instance.gems+=220;
+                        PlayerData.instance.gems+=220;
                         bonusStr="gem";
                         bonusNum=350;
                         break;
                     case 90:
-                        PlayerData.Instance.gems+=300;
+                        PlayerData.instance.gems+=300;
                         bonusStr="gem";
                         bonusNum=500;
                         break;
                     case 200:
-                        PlayerData.Instance.gems+=900;
+                        PlayerData.instance.gems+=900;
                         bonusStr="gem";
                         bonusNum=1000;
                         break;
@@ -819,47 +819,47 @@ public class GameMainUI2 : MonoBehaviour
                 switch(winCount)
                 {
                     case 1:
-                        PlayerData.Instance.gems+=5;
+                        PlayerData.instance.gems+=5;
                         bonusStr="gem";
                         bonusNum=5;
                         break;
                     case 5:
-                        PlayerData.Instance.gems+=15;
+                        PlayerData.instance.gems+=15;
                         bonusStr="gem";
                         bonusNum=15;
                         break;
                     case 15:
-                        PlayerData.Instance.gems+=50;
+                        PlayerData.instance.gems+=50;
                         bonusStr="gem";
                         bonusNum=50;
                         break;
                     case 30:
-                        PlayerData.Instance.gems+=90;
+                        PlayerData.instance.gems+=90;
                         bonusStr="gem";
                         bonusNum=100;
                         break;
                     case 45:
-                        PlayerData.Instance.gems+=160;
+                        PlayerData.instance.gems+=160;
                         bonusStr="gem";
                         bonusNum=180;
                         break;
                     case 60:
-                        PlayerData.Instance.gems+=200;
+                        PlayerData.instance.gems+=200;
                         bonusStr="gem";
                         bonusNum=270;
                         break;
                     case 75:
-                        PlayerData.Instance.gems+=300;
+                        PlayerData.instance.gems+=300;
                         bonusStr="gem";
                         bonusNum=350;
                         break;
                     case 90:
-                        PlayerData.Instance.gems+=400;
+                        PlayerData.instance.gems+=400;
                         bonusStr="gem";
                         bonusNum=500;
                         break;
                     case 200:
-                        PlayerData.Instance.gems+=1000;
+                        PlayerData.instance.gems+=1000;
                         bonusStr="gem";
                         bonusNum=1000;
                         break;
@@ -873,52 +873,52 @@ public class GameMainUI2 : MonoBehaviour
                 switch(winCount)
                 {
                     case 1:
-                        PlayerData.Instance.gems+=5;
+                        PlayerData.instance.gems+=5;
                         bonusStr="gem";
                         bonusNum=5;
                         break;
                     case 5:
-                        PlayerData.Instance.gems+=15;
+                        PlayerData.instance.gems+=15;
                         bonusStr="gem";
                         bonusNum=15;
                         break;
                     case 15:
-                        PlayerData.Instance.gems+=50;
+                        PlayerData.instance.gems+=50;
                         bonusStr="gem";
                         bonusNum=50;
                         break;
                     case 30:
-                        PlayerData.Instance.gems+=100;
+                        PlayerData.instance.gems+=100;
                         bonusStr="gem";
                         bonusNum=100;
                         break;
                     case 45:
-                        PlayerData.Instance.gems+=180;
+                        PlayerData.instance.gems+=180;
                         bonusStr="gem";
                         bonusNum=180;
                         break;
                     case 60:
-                        PlayerData.Instance.gems+=270;
+                        PlayerData.instance.gems+=270;
                         bonusStr="gem";
                         bonusNum=270;
                         break;
                     case 75:
-                        PlayerData.Instance.gems+=350;
+                        PlayerData.instance.gems+=350;
                         bonusStr="gem";
                         bonusNum=350;
                         break;
                     case 90:
-                        PlayerData.Instance.gems+=500;
+                        PlayerData.instance.gems+=500;
                         bonusStr="gem";
                         bonusNum=500;
                         break;
                     case 200:
-                        PlayerData.Instance.gems+=1000;
+                        PlayerData.instance.gems+=1000;
                         bonusStr="gem";
                         bonusNum=1000;
                         break;
                     case 300:
-                        PlayerData.Instance.gems+=3000;
+                        PlayerData.instance.gems+=3000;
                         bonusStr="gem";
                         bonusNum=3000;
                         break;
@@ -949,10 +949,10 @@ public class GameMainUI2 : MonoBehaviour
         int countStar=0;
         for(int i=1;i<=15;i++)
         {
-            ObscuredInt[] intAray=PlayerData.Instance.winCount["Level"+i];
+            ObscuredInt[] intAray=PlayerData.instance.plLevelItem["Level"+i];
             for(int j=0;j<6;j++)
             {
-                int count=(int)PlayerData.Instance.winCount["Level"+i][j];
+                int count=(int)PlayerData.instance.plLevelItem["Level"+i][j];
                 if(count<0)
                 {
                     count=0;
@@ -963,24 +963,24 @@ public class GameMainUI2 : MonoBehaviour
         countStar--;
 
         int techCost=0;
-        TechnicAttr t1=PlayerData.Instance.techInfo["jianta"];
-        TechnicAttr t2=PlayerData.Instance.techInfo["pao"];
-        TechnicAttr t3=PlayerData.Instance.techInfo["mofata"];
-        TechnicAttr t4=PlayerData.Instance.techInfo["bingying"];
-        foreach(var kv in PlayerData.Instance.techInfo)
+        TechnicAttr t1=PlayerData.instance.plTechnic["jianta"];
+        TechnicAttr t2=PlayerData.instance.plTechnic["pao"];
+        TechnicAttr t3=PlayerData.instance.plTechnic["mofata"];
+        TechnicAttr t4=PlayerData.instance.plTechnic["bingying"];
+        foreach(var kv in PlayerData.instance.plTechnic)
         {
-            if((int)kv.Value.forLevel>0)
+            if((int)kv.Value.m_index>0)
             {
-                for(int i=0;i<(int)kv.Value.forLevel;i++)
+                for(int i=0;i<(int)kv.Value.m_index;i++)
                 {
-                    techCost+=(int)kv.Value.cost[i];
+                    techCost+=(int)kv.Value.m_price[i];
                 }
             }
         }
 
 
-        PlayerData.Instance.diamond=countStar-techCost;
-        PlayerData.Instance.SavePlayerData();
+        PlayerData.instance.remainStar=countStar-techCost;
+        PlayerData.instance.SavePlayerData();
     }
 
     void OnDisable()
@@ -993,15 +993,15 @@ public class GameMainUI2 : MonoBehaviour
         if(GameControl.ࡡ==_GameMode.Boss)
         {
             speedBt.SetActive(false);
-            if((int)BigMapUI.CurrentBossIndex>=1 && (int)BigMapUI.CurrentBossIndex<6)
+            if((int)LevelDetailUI.currentLevel>=1 && (int)LevelDetailUI.currentLevel<6)
             {
                 showBonus[0].SetActive(true);
             }
-            if((int)BigMapUI.CurrentBossIndex>=6 && (int)BigMapUI.CurrentBossIndex<=12)
+            if((int)LevelDetailUI.currentLevel>=6 && (int)LevelDetailUI.currentLevel<=12)
             {
                 showBonus[1].SetActive(true);
             }
-            if((int)BigMapUI.CurrentBossIndex>=13 && (int)BigMapUI.CurrentBossIndex<=15)
+            if((int)LevelDetailUI.currentLevel>=13 && (int)LevelDetailUI.currentLevel<=15)
             {
                 showBonus[2].SetActive(true);
             }
@@ -1028,9 +1028,9 @@ public class GameMainUI2 : MonoBehaviour
 
     void HideAllSpawnBtLabel()
     {
-        foreach (GameObject go in SpawnManager.Instance.AllSpawnButton)
+        foreach (GameObject go in SpawnManager.instance.AllSpawnButton)
         {
-            go.GetComponent<SpawnButton>().IsCurrentOpen = false;
+            go.GetComponent<SpawnButton>().isActive = false;
 
             go.transform.Find("bg").gameObject.SetActive(false);
             go.transform.Find("Label").gameObject.SetActive(false);
@@ -1039,7 +1039,7 @@ public class GameMainUI2 : MonoBehaviour
 
     public void ShowLegalSave()
     {
-        legalSave.SetActive(PlayerData.HadChangedFile);
+        legalSave.SetActive(PlayerData.m_cheat);
     }
 
     public void ShowCross(Vector3 worldPos)
@@ -1057,7 +1057,7 @@ public class GameMainUI2 : MonoBehaviour
 
     private void WinCamera(bool All = true)
     {
-        Camera.main.GetComponent<TouchCamera>().CanTouch = false;
+        Camera.main.GetComponent<TouchCamera>().enabled = false;
         GameObject.FindGameObjectWithTag("CamCenter").transform.position = new Vector3(0, 0, 10);
         Camera.main.GetComponent<MouseOrbit>().SetCameraDis(50);
         Camera.main.GetComponent<MouseOrbit>().ClampCamera();
@@ -1151,20 +1151,20 @@ public class GameMainUI2 : MonoBehaviour
 
     public void ShowSmallShop(bool isOpen)
     {
-        if (DialogUniversal.Instance != null && DialogUniversal.Instance.isOpen)
+        if (DialogUniversal.Instance != null && DialogUniversal.Instance.IsShowing)
         {
             return;
         }
-        int checkNum = (int)PlayerData.Instance.CurrentTutorial;
+        int checkNum = (int)PlayerData.instance.currentLevel;
         if (checkNum <= 2)
         {
-			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[39]);
             return;
         }
 
-        ShopUI.ShopType = 1;
-        GameCircleMenu.Instance.ClearAllButtons();
-        GameCircleMenu.Instance.menu.IsOpen = false;
+        ShopUI.defaultPanelIndex = 1;
+        GameCircleMenu.instance.ClearAllButtons();
+        GameCircleMenu.instance.menu.enabled = false;
         if (isOpen)
         {
             if (smallShop.activeInHierarchy)//避免重复打开
@@ -1186,21 +1186,21 @@ public class GameMainUI2 : MonoBehaviour
 
     public void ShowUnlockShop(bool isOpen)
     {
-        if (DialogUniversal.Instance != null && DialogUniversal.Instance.isOpen)
+        if (DialogUniversal.Instance != null && DialogUniversal.Instance.IsShowing)
         {
             return;
         }
 
-        int checkNum = (int)PlayerData.Instance.CurrentTutorial;
+        int checkNum = (int)PlayerData.instance.currentLevel;
         if (checkNum <= 2)
         {
-			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[39]);
             return;
         }
 
-        ShopUI.ShopType = 3;
-        GameCircleMenu.Instance.ClearAllButtons();
-        GameCircleMenu.Instance.menu.IsOpen = false;
+        ShopUI.defaultPanelIndex = 3;
+        GameCircleMenu.instance.ClearAllButtons();
+        GameCircleMenu.instance.menu.enabled = false;
         if (isOpen)
         {
             if (smallShop.activeInHierarchy)//避免重复打开
@@ -1222,21 +1222,21 @@ public class GameMainUI2 : MonoBehaviour
 
     public void ShowToolShop(bool isOpen)
     {
-        if (DialogUniversal.Instance != null && DialogUniversal.Instance.isOpen)
+        if (DialogUniversal.Instance != null && DialogUniversal.Instance.IsShowing)
         {
             return;
         }
 
-        int checkNum = (int)PlayerData.Instance.CurrentTutorial;
+        int checkNum = (int)PlayerData.instance.currentLevel;
         if (checkNum <= 2)
         {
-			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[39]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[39]);
             return;
         }
 
-        ShopUI.ShopType = 2;
-        GameCircleMenu.Instance.ClearAllButtons();
-        GameCircleMenu.Instance.menu.IsOpen = false;
+        ShopUI.defaultPanelIndex = 2;
+        GameCircleMenu.instance.ClearAllButtons();
+        GameCircleMenu.instance.menu.enabled = false;
         if (isOpen)
         {
             if (smallShop.activeInHierarchy)//避免重复打开
@@ -1258,12 +1258,12 @@ public class GameMainUI2 : MonoBehaviour
 
     public void ShowHeroSelector(bool isOpen)
     {
-        if (DialogUniversal.Instance != null && DialogUniversal.Instance.isOpen)
+        if (DialogUniversal.Instance != null && DialogUniversal.Instance.IsShowing)
         {
             return;
         }
-        GameCircleMenu.Instance.ClearAllButtons();
-        GameCircleMenu.Instance.menu.IsOpen = false;
+        GameCircleMenu.instance.ClearAllButtons();
+        GameCircleMenu.instance.menu.enabled = false;
         if (isOpen)
         {
             if (heroSelector.activeInHierarchy)//避免重复打开
@@ -1287,15 +1287,15 @@ public class GameMainUI2 : MonoBehaviour
 
     public void UpdateGemsText()
     {
-        gemText.text = PlayerData.Instance.gems.ToString();
+        gemText.text = PlayerData.instance.gems.ToString();
     }
 
     public void ShowExtraWin(int cycleID)
     {
         if(Application.loadedLevel<8)
             return;
-        GameCircleMenu.Instance.ClearAllButtons();
-        GameCircleMenu.Instance.menu.IsOpen=false;
+        GameCircleMenu.instance.ClearAllButtons();
+        GameCircleMenu.instance.menu.enabled=false;
 
         if(cycleID==0)
         {
@@ -1365,27 +1365,27 @@ public class GameMainUI2 : MonoBehaviour
 
         if (cycleID == 0)
         {
-            PlayerData.Instance.gems += 1800;
-            PlayerData.Instance.skillCount["trap"] += 10;
-            PlayerData.Instance.skillCount["eleck"] += 10;
-            PlayerData.Instance.skillCount["storm"] += 10;
+            PlayerData.instance.gems += 1800;
+            PlayerData.instance.plSkillItem["trap"] += 10;
+            PlayerData.instance.plSkillItem["eleck"] += 10;
+            PlayerData.instance.plSkillItem["storm"] += 10;
             ReadSkillCount();
-            PlayerData.Instance.SavePlayerData();
-            if (CBManager.getCBInstance.hasCB == true)
+            PlayerData.instance.SavePlayerData();
+            if (CBManager.instance.LogEnable == true)
             {
-                CBManager.getCBInstance.PayDictionary.Data[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")] = "19";
-                CBManager.getCBInstance.PayDictionary.Update();
+                CBManager.instance.RCBLogger.CustomData[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")] = "19";
+                CBManager.instance.RCBLogger.Update();
             }
             ForceSpeedToNormal();
             startGiftWin.SetActive(false);
         }
         if (cycleID == 1)
         {
-            ScreenSkillManager.Instance.NoCDItem(0);
-            if (CBManager.getCBInstance.hasCB == true)
+            ScreenSkillManager.instance.NoCDItem(0);
+            if (CBManager.instance.LogEnable == true)
             {
-                CBManager.getCBInstance.PayDictionary.Data[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")] = "2";
-                CBManager.getCBInstance.PayDictionary.Update();
+                CBManager.instance.RCBLogger.CustomData[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")] = "2";
+                CBManager.instance.RCBLogger.Update();
             }
             ForceSpeedToNormal();
             noCDWin.SetActive(false);
@@ -1393,10 +1393,10 @@ public class GameMainUI2 : MonoBehaviour
         if (cycleID == 2)
         {
             GameControl.OnGainLife(6);
-            if (CBManager.getCBInstance.hasCB == true)
+            if (CBManager.instance.LogEnable == true)
             {
-                CBManager.getCBInstance.PayDictionary.Data[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")] = "3";
-                CBManager.getCBInstance.PayDictionary.Update();
+                CBManager.instance.RCBLogger.CustomData[DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")] = "3";
+                CBManager.instance.RCBLogger.Update();
             }
             ForceSpeedToNormal();
             recoverWin.SetActive(false);

@@ -14,9 +14,9 @@ public class HeroGuide : MonoBehaviour {
 
 	IEnumerator Start () {
 		GuideNo = 0;
-		if ((int)PlayerData.Instance.EraNo == 3 && PlayerData.Instance.Guide[2] == 0) {
-			PlayerData.Instance.Guide[2] = 1;
-			PlayerData.Instance.SavePlayerData ();
+		if ((int)PlayerData.instance.currentLevel == 3 && PlayerData.instance.Guide[2] == 0) {
+			PlayerData.instance.Guide[2] = 1;
+			PlayerData.instance.SavePlayerData ();
 			yield return null;
 			guide.SetActive (true);
 			hint[0].SetActive(true);

@@ -32,9 +32,9 @@ public class HeroSelector : MonoBehaviour {
     void OnEnable()
     {
         curps = ps;
-        if ((int)PlayerData.instance.m_SelectedHeroType > -1)
+        if ((int)PlayerData.instance.selectedHero > -1)
         {
-            curps[getPanelID((int)PlayerData.instance.m_SelectedHeroType)] = -1;
+            curps[getPanelID((int)PlayerData.instance.selectedHero)] = -1;
         }
         for (int i = 0; i < 3; i++)
         {
@@ -116,11 +116,11 @@ public class HeroSelector : MonoBehaviour {
         {
             // On success the panel closes and Msgs[0] is shown; otherwise the small shop opens
             // with Msgs[1]. Only the id 1 path marks the hero's slot as taken in curps.
-            if ((int)PlayerData.instance.m_GemNum >= 80 * hgems)
+            if ((int)PlayerData.instance.gems >= 80 * hgems)
             {
                 if (id == 1)
                 {
-                    PlayerHeroManager.instance.AddHero(heroid);
+                    PlayerHeroManager.Instance.AddHero(heroid);
 
                     curps[getPanelID(heroid)] = -1;
 
@@ -129,7 +129,7 @@ public class HeroSelector : MonoBehaviour {
                 {
                     heroManager.gameObject.GetComponents<AutoHeroSpawner>()[id-2].AddHero(heroid);
                 }
-                PlayerData.instance.m_GemNum = (int)PlayerData.instance.m_GemNum - 80 * hgems;
+                PlayerData.instance.gems = (int)PlayerData.instance.gems - 80 * hgems;
                 GameMainUI2.Instance.ShowHeroSelector(false);
                 NGUINotify.instance.AddNotify(Msgs[0]);
                 GameMainUI2.Instance.UpdateGemsText();

@@ -78,11 +78,11 @@ public class HeroUI : MonoBehaviour {
 	void Start () {
 		// Only heroes flagged 1 get their list button enabled; a flag of 0 leaves the button
 		// untouched.
-		for(int i=0;i<PlayerData.instance.m_UnLockedHeroFlag.Length;i++)
+		for(int i=0;i<PlayerData.instance.unlocked_heros.Length;i++)
 		{
-			if((int)PlayerData.instance.m_UnLockedHeroFlag[i]==0)
+			if((int)PlayerData.instance.unlocked_heros[i]==0)
 				continue;
-			if((int)PlayerData.instance.m_UnLockedHeroFlag[i]==1)
+			if((int)PlayerData.instance.unlocked_heros[i]==1)
 			{
 				transform.Find("Camera").Find("DragPanel").Find("Heros").Find("Item"+i).GetComponent<UIButtonMessage>().enabled=true;
 			}
@@ -90,27 +90,27 @@ public class HeroUI : MonoBehaviour {
         // Rows are filled in the enumeration order of m_HeroSkillsLevel's keys, and
         // SaveHeroSkillLevel walks the keys in that same order to write them back. The other
         // methods index rows by selectHeroId, so this order is what ties a row to a hero.
-        saveheroskill = new int[PlayerData.instance.m_HeroSkillsLevel.Keys.Count, 5];
+        saveheroskill = new int[PlayerData.instance.plHero.Keys.Count, 5];
         int index = 0;
-        foreach (string key in PlayerData.instance.m_HeroSkillsLevel.Keys)
+        foreach (string key in PlayerData.instance.plHero.Keys)
         {
             for (int i = 0; i < 5;i++ )
             {
-                saveheroskill[index,i] = (int)PlayerData.instance.m_HeroSkillsLevel[key][i];
+                saveheroskill[index,i] = (int)PlayerData.instance.plHero[key][i];
             }
             index++;
         }
-        heroskillpoint.text = PlayerData.instance.m_HeroSkillPoint.ToString();
+        heroskillpoint.text = PlayerData.instance.skillPoint.ToString();
 		
-        herotskillpoint=(int)PlayerData.instance.m_HeroSkillPoint;
+        herotskillpoint=(int)PlayerData.instance.skillPoint;
         // With no active hero (-1), the screen opens on hero 0.
-        if((int)PlayerData.instance.m_SelectedHeroType==-1)
+        if((int)PlayerData.instance.selectedHero==-1)
         {
             selectHeroId=0;
         }
         else
         {
-            selectHeroId = (int)PlayerData.instance.m_SelectedHeroType;
+            selectHeroId = (int)PlayerData.instance.selectedHero;
         }
         heroname.text = heroPanel[selectHeroId].name;
         heroblood.text = heroPanel[selectHeroId].blood.ToString();
@@ -129,18 +129,18 @@ public class HeroUI : MonoBehaviour {
         // A locked hero shows the goumaitubiao sprite. An unlocked hero shows general_unselect if
         // it is already the active one and general_select otherwise, which matches what
         // SetSelectedHero does on the next press.
-        saveheroselectid.spriteName = (int)PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] == 0 ? "goumaitubiao" : ((int)PlayerData.instance.m_SelectedHeroType == selectHeroId ? "general_unselect" : "general_select");
+        saveheroselectid.spriteName = (int)PlayerData.instance.unlocked_heros[selectHeroId] == 0 ? "goumaitubiao" : ((int)PlayerData.instance.selectedHero == selectHeroId ? "general_unselect" : "general_select");
 
         heroselectskill.spriteName = heroPanel[selectHeroId].skillsspritename[0];
         // The marker appears only when a hero is active, and sits at x = -255 + 135 * id, so hero
         // 2 is at 15.
-        if ((int)PlayerData.instance.m_SelectedHeroType != -1)
+        if ((int)PlayerData.instance.selectedHero != -1)
         {
             activeherofocus.SetActive(true);
-            activeherofocus.transform.localPosition = new Vector3(-255+135*(int)PlayerData.instance.m_SelectedHeroType,0,0);
+            activeherofocus.transform.localPosition = new Vector3(-255+135*(int)PlayerData.instance.selectedHero,0,0);
         }
         // The study button can be live only for an unlocked hero.
-        if ((int)PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] == 1)
+        if ((int)PlayerData.instance.unlocked_heros[selectHeroId] == 1)
         {
             CheckStudyBt();
         }
@@ -189,7 +189,7 @@ public class HeroUI : MonoBehaviour {
 		SoundManager.PlayCappedSFX(heroClick[selectHeroId], "heroClick"+selectHeroId);
         // The study button is worked out for the new hero, using the skill index carried over from
         // before.
-        if ((int)PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] == 1)
+        if ((int)PlayerData.instance.unlocked_heros[selectHeroId] == 1)
         {
             CheckStudyBt();
         }
@@ -212,7 +212,7 @@ public class HeroUI : MonoBehaviour {
         }
 
         heroselectskill.spriteName = heroPanel[selectHeroId].skillsspritename[0];
-        saveheroselectid.spriteName = (int)PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] == 0 ? "goumaitubiao" : ((int)PlayerData.instance.m_SelectedHeroType == selectHeroId ? "general_unselect" : "general_select");
+        saveheroselectid.spriteName = (int)PlayerData.instance.unlocked_heros[selectHeroId] == 0 ? "goumaitubiao" : ((int)PlayerData.instance.selectedHero == selectHeroId ? "general_unselect" : "general_select");
 
         // Moves the marker to the viewed hero's slot; whether the marker is visible is left to
         // Start and SetSelectedHero.
@@ -228,18 +228,18 @@ public class HeroUI : MonoBehaviour {
     /// </summary>
     public void SetSelectedHero()
     {
-        if ((int)PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] == 1)
+        if ((int)PlayerData.instance.unlocked_heros[selectHeroId] == 1)
         {
-            if ((int)PlayerData.instance.m_SelectedHeroType == selectHeroId)
+            if ((int)PlayerData.instance.selectedHero == selectHeroId)
             {
                 activeherofocus.SetActive(false);
-                PlayerData.instance.m_SelectedHeroType = -1;
+                PlayerData.instance.selectedHero = -1;
                 saveheroselectid.spriteName = "general_select";
 				SoundManager.PlayCappedSFX(resetA, "reset");
             }
             else
             {
-                PlayerData.instance.m_SelectedHeroType = selectHeroId;
+                PlayerData.instance.selectedHero = selectHeroId;
                 activeherofocus.SetActive(true);
                 activeherofocus.transform.localPosition = new Vector3(-255 + 135 * selectHeroId, 0, 0);
                 saveheroselectid.spriteName = "general_unselect";
@@ -248,10 +248,10 @@ public class HeroUI : MonoBehaviour {
         }
         else 
         {
-            if((int)PlayerData.instance.m_GemNum >= 69)
+            if((int)PlayerData.instance.gems >= 69)
             {
-                PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] = 1;
-                PlayerData.instance.m_GemNum = (int)PlayerData.instance.m_GemNum - 69;
+                PlayerData.instance.unlocked_heros[selectHeroId] = 1;
+                PlayerData.instance.gems = (int)PlayerData.instance.gems - 69;
                 PlayerData.instance.SavePlayerData();
                 saveheroselectid.spriteName = "general_select";
                 saveheroselectid.MakePixelPerfect();
@@ -273,7 +273,7 @@ public class HeroUI : MonoBehaviour {
         selectHeroSkillId = Convert.ToInt32(g.name.Substring(9));
         heroselectskill.spriteName = heroPanel[selectHeroId].skillsspritename[selectHeroSkillId];
         activefocus.transform.localPosition = new Vector3(10 + 92 * selectHeroSkillId, -81, 0);
-        if ((int)PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] == 1)
+        if ((int)PlayerData.instance.unlocked_heros[selectHeroId] == 1)
         {
             // Below level 4, the button is live only if the next level's cost fits the points
             // left; at level 4 it is always off.
@@ -351,7 +351,7 @@ public class HeroUI : MonoBehaviour {
     /// </summary>
     private void CheckStudyBt()
     {
-        if (saveheroskill[selectHeroId, selectHeroSkillId] < 4 && (int)PlayerData.instance.m_UnLockedHeroFlag[selectHeroId] == 1)
+        if (saveheroskill[selectHeroId, selectHeroSkillId] < 4 && (int)PlayerData.instance.unlocked_heros[selectHeroId] == 1)
         {
             if (skillCostPoint[saveheroskill[selectHeroId, selectHeroSkillId]] <= herotskillpoint)
             {
@@ -400,15 +400,15 @@ public class HeroUI : MonoBehaviour {
 		if (!FadeAnim.dichildVisible)
 		{
 	        int index = 0;
-	        foreach (string key in PlayerData.instance.m_HeroSkillsLevel.Keys)
+	        foreach (string key in PlayerData.instance.plHero.Keys)
 	        {
 	            for (int i = 0; i < 5; i++)
 	            {
-	                PlayerData.instance.m_HeroSkillsLevel[key][i] = saveheroskill[index,i];
+	                PlayerData.instance.plHero[key][i] = saveheroskill[index,i];
 	            }
 	            index++;
 	        }
-	        PlayerData.instance.m_HeroSkillPoint = herotskillpoint;
+	        PlayerData.instance.skillPoint = herotskillpoint;
 	        PlayerData.instance.SavePlayerData();
 			SoundManager.PlayCappedSFX(closeA, "clickMove");
 		}

@@ -36,17 +36,17 @@ public class CBLeaderboard
 
     public void Highscore(CBLeaderboardInterval interval, int top)
     {
-        CBManager.Instance.LeaderboardHighscore(this, interval, top);
+        CBManager.instance.LeaderboardHighscore(this, interval, top);
     }
 
     public void HighscoreForAccount(CBUser user, CBLeaderboardInterval interval)
     {
-        CBManager.Instance.LeaderboardHighscoreForAccount(this, interval, user);
+        CBManager.instance.LeaderboardHighscoreForAccount(this, interval, user);
     }
 
     public void Score(string scoreGuid)
     {
-        CBManager.Instance.LeaderboardScore(this, scoreGuid);
+        CBManager.instance.LeaderboardScore(this, scoreGuid);
     }
 }
 

@@ -63,16 +63,16 @@ public class LevelDetailUI : MonoBehaviour {
     public static ObscuredInt tempGemNo = 0;
     public static ObscuredInt tempSkillNo = 0;
 
-    public int selectMode;
+    public static int selectMode;
 
     public AudioClip audioClick;
     public AudioClip audioItem;
 
     private void Start () {
-        if (BigMapUI.selectMapNo > 0 && icon != null) {
-            if( BigMapUI.selectMapNo > 7 && BigMapUI.selectMapNo < 15) icon.atlas = world2;
+        if (BigMapUI.PressLevelId > 0 && icon != null) {
+            if( BigMapUI.PressLevelId > 7 && BigMapUI.PressLevelId < 15) icon.atlas = world2;
             else icon.atlas = world;
-            icon.spriteName = BigMapUI.selectMapNo.ToString();
+            icon.spriteName = BigMapUI.PressLevelId.ToString();
             icon.MakePixelPerfect();
         }
         ReadData();
@@ -86,15 +86,15 @@ public class LevelDetailUI : MonoBehaviour {
 
     private void InitSubMap()
     {
-        currentLevel = BigMapUI.selectMapNo;
+        currentLevel = BigMapUI.PressLevelId;
 
-        if (BigMapUI.selectMapNo == 1)
+        if (BigMapUI.PressLevelId == 1)
         {
             subMapPanel.Find("Grid/Map0").gameObject.SetActive(true);
             subMapPanel.Find("Grid/Map1").gameObject.SetActive(false);
             levelScene = "Intro";
 
-            if ((int)PlayerData.instance.levelProgress["Level1"][0] == 0)
+            if ((int)PlayerData.instance.plLevelItem["Level1"][0] == 0)
             {
                 subMapPanel.Find("Grid/Map0/frame").gameObject.SetActive(true);
                 fightBt.SetActive(false);
@@ -105,7 +105,7 @@ public class LevelDetailUI : MonoBehaviour {
 
             for (int i = 2; i <= 6; i++)
             {
-                if ((int)PlayerData.instance.levelProgress["Level1"][i - 1] == 0)
+                if ((int)PlayerData.instance.plLevelItem["Level1"][i - 1] == 0)
                 {
                     subMapPanel.Find("Grid/Map" + i + "/frame").gameObject.SetActive(true);
                     subMapPanel.Find("Grid/Map" + i + "/Lock").GetComponent<UISprite>().spriteName = "atk2";
@@ -113,10 +113,10 @@ public class LevelDetailUI : MonoBehaviour {
                     levelScene = "Level1_" + (i - 1);
                     currentIndex = i;
                 }
-                if ((int)PlayerData.instance.levelProgress["Level1"][i - 1] > 0)
+                if ((int)PlayerData.instance.plLevelItem["Level1"][i - 1] > 0)
                 {
                     subMapPanel.Find("Grid/Map" + i + "/Lock").gameObject.SetActive(false);
-                    for (int j = 0; j < (int)PlayerData.instance.levelProgress["Level1"][i - 1]; j++)
+                    for (int j = 0; j < (int)PlayerData.instance.plLevelItem["Level1"][i - 1]; j++)
                     {
                         subMapPanel.Find("Grid/Map" + i + "/Stars/Star" + (j + 1)).GetComponent<UISprite>().enabled = true;
                     }
@@ -141,23 +141,23 @@ public class LevelDetailUI : MonoBehaviour {
         {
             for (int i = 0; i < 6; i++)
             {
-                if ((int)PlayerData.instance.levelProgress["Level" + BigMapUI.selectMapNo][i] == 0)
+                if ((int)PlayerData.instance.plLevelItem["Level" + BigMapUI.PressLevelId][i] == 0)
                 {
                     subMapPanel.Find("Grid/Map" + (i + 1) + "/frame").gameObject.SetActive(true);
                     subMapPanel.Find("Grid/Map" + (i + 1) + "/Lock").GetComponent<UISprite>().spriteName = "atk2";
                     subMapPanel.Find("Grid/Map" + (i + 1) + "/Lock").GetComponent<UISprite>().transform.localScale = new Vector3(36, 36, 1);
-                    levelScene = "Level" + BigMapUI.selectMapNo + "_" + (i + 1);
+                    levelScene = "Level" + BigMapUI.PressLevelId + "_" + (i + 1);
                     currentIndex = i + 1;
                 }
-                if ((int)PlayerData.instance.levelProgress["Level" + BigMapUI.selectMapNo][i] > 0)
+                if ((int)PlayerData.instance.plLevelItem["Level" + BigMapUI.PressLevelId][i] > 0)
                 {
                     subMapPanel.Find("Grid/Map" + (i + 1) + "/Lock").gameObject.SetActive(false);
-                    for (int j = 0; j < (int)PlayerData.instance.levelProgress["Level" + BigMapUI.selectMapNo][i]; j++)
+                    for (int j = 0; j < (int)PlayerData.instance.plLevelItem["Level" + BigMapUI.PressLevelId][i]; j++)
                     {
                         subMapPanel.Find("Grid/Map" + (i + 1) + "/Stars/Star" + (j + 1)).GetComponent<UISprite>().enabled = true;
                     }
                     currentIndex = i + 1;
-                    levelScene = "Level" + BigMapUI.selectMapNo + "_" + (i + 1);
+                    levelScene = "Level" + BigMapUI.PressLevelId + "_" + (i + 1);
                 }
                 else
                 {
@@ -206,12 +206,12 @@ public class LevelDetailUI : MonoBehaviour {
     private void SetInfo()
     {
         info.text = string.Empty;
-        info.text = storyInfo[BigMapUI.selectMapNo - 1];
+        info.text = storyInfo[BigMapUI.PressLevelId - 1];
 
         tempGemNo = 0;
         tempSkillNo = 0;
 
-        if (BigMapUI.selectMapNo == 1)
+        if (BigMapUI.PressLevelId == 1)
         {
             if (currentIndex > 0)
             {
@@ -236,7 +236,7 @@ public class LevelDetailUI : MonoBehaviour {
                     modeLabels[currentIndex - 2].gameObject.SetActive(true);
                 }
 
-                if ((int)PlayerData.instance.levelBonusProgress["Level1"][currentIndex - 1] < 1)
+                if ((int)PlayerData.instance.plCountItem["Level1"][currentIndex - 1] < 1)
                 {
                     if (levelBonus[0].gemBonus[currentIndex - 1] > 0)
                     {
@@ -273,7 +273,7 @@ public class LevelDetailUI : MonoBehaviour {
                     modeLabels[currentIndex - 2].gameObject.SetActive(true);
                 }
 
-                if ((int)PlayerData.instance.levelBonusProgress["Level" + currentLevel][currentIndex - 1] < 1)
+                if ((int)PlayerData.instance.plCountItem["Level" + currentLevel][currentIndex - 1] < 1)
                 {
                     if (levelBonus[currentLevel - 1].gemBonus[currentIndex - 1] > 0)
                     {
@@ -317,13 +317,13 @@ public class LevelDetailUI : MonoBehaviour {
                 }
             } else {
                 unLocklabel.text = finishInfo;
-                if (BigMapUI.selectMapNo == 15) unLocklabel.text = gameFinishInfo;
+                if (BigMapUI.PressLevelId == 15) unLocklabel.text = gameFinishInfo;
             }
         }
 
         if ( bonusNormalInfo.activeInHierarchy ) {
             
-            if ((int)PlayerData.instance.levelBonusProgress["Level" + currentLevel][currentIndex - 1] < 1)
+            if ((int)PlayerData.instance.plCountItem["Level" + currentLevel][currentIndex - 1] < 1)
             {
                 if (levelBonus[currentLevel - 1].gemBonus[currentIndex - 1] > 0)
                 {
@@ -372,7 +372,7 @@ public class LevelDetailUI : MonoBehaviour {
 
     private void ReadData() 
     {
-        PlayerData.instance.selectMapNo = (ObscuredInt)BigMapUI.selectMapNo;
+        PlayerData.instance.lastLv = (ObscuredInt)BigMapUI.PressLevelId;
     }
 
     public void SelectMode(GameObject go) {
@@ -422,7 +422,7 @@ public class LevelDetailUI : MonoBehaviour {
 
         if (levelScene != string.Empty)
         {
-            FadeAnim.instance.FadeAnimToScene(levelScene);
+            FadeAnim.Instance.FadeAnimToScene(levelScene);
         }
     }
 
@@ -445,13 +445,13 @@ public class LevelDetailUI : MonoBehaviour {
     private void GotoStory()
     {
         levelScene = "Intro";
-        PlayerData.instance.levelProgress["Level1"][0] = 1;
-        if ((int)PlayerData.instance.levelProgress["Level1"][1] < 0)
+        PlayerData.instance.plLevelItem["Level1"][0] = 1;
+        if ((int)PlayerData.instance.plLevelItem["Level1"][1] < 0)
         {
-            PlayerData.instance.levelProgress["Level1"][1] = 0;
+            PlayerData.instance.plLevelItem["Level1"][1] = 0;
         }
         PlayerData.instance.SavePlayerData();
-        FadeAnim.instance.FadeAnimToScene(levelScene);
+        FadeAnim.Instance.FadeAnimToScene(levelScene);
     }
 
     private void SelectSubMapLevel(GameObject go)
@@ -460,8 +460,8 @@ public class LevelDetailUI : MonoBehaviour {
         string temp = GoName.Remove(0, 3);
         int num = System.Convert.ToInt32(temp);
 
-        currentLevel = BigMapUI.selectMapNo;
-        if ((int)PlayerData.instance.levelProgress["Level" + BigMapUI.selectMapNo][num - 1] < 0)
+        currentLevel = BigMapUI.PressLevelId;
+        if ((int)PlayerData.instance.plLevelItem["Level" + BigMapUI.PressLevelId][num - 1] < 0)
         {
             fightBt.SetActive(false);
         }
@@ -470,7 +470,7 @@ public class LevelDetailUI : MonoBehaviour {
             fightBt.SetActive(true);
         }
 
-        if (BigMapUI.selectMapNo == 1)
+        if (BigMapUI.PressLevelId == 1)
         {
             currentIndex = num;
             levelScene = "Level1_" + (num - 1);
@@ -478,7 +478,7 @@ public class LevelDetailUI : MonoBehaviour {
         else
         {
             currentIndex = num;
-            levelScene = "Level" + BigMapUI.selectMapNo + "_" + num;
+            levelScene = "Level" + BigMapUI.PressLevelId + "_" + num;
         }
 
         for (int i = 1; i < 7; i++)
@@ -493,33 +493,33 @@ public class LevelDetailUI : MonoBehaviour {
 
     public static void FinishCurrentLevel(int starNumber)
     {
-        GameMainUI2.returnScene = "WorldMap";
+        GameMainUI2.LevelName = "WorldMap";
 
         if (currentLevel > 0 && currentIndex > 0)
         {
-            if ((int)PlayerData.instance.levelProgress["Level" + currentLevel][currentIndex - 1] < starNumber)
+            if ((int)PlayerData.instance.plLevelItem["Level" + currentLevel][currentIndex - 1] < starNumber)
             {
-                PlayerData.instance.levelProgress["Level" + currentLevel][currentIndex - 1] = starNumber;
+                PlayerData.instance.plLevelItem["Level" + currentLevel][currentIndex - 1] = starNumber;
             }
 
             if (currentIndex + 1 <= 6)
             {
-                if ((int)PlayerData.instance.levelProgress["Level" + currentLevel][currentIndex] < 0)
+                if ((int)PlayerData.instance.plLevelItem["Level" + currentLevel][currentIndex] < 0)
                 {
-                    PlayerData.instance.levelProgress["Level" + currentLevel][currentIndex] = 0;
+                    PlayerData.instance.plLevelItem["Level" + currentLevel][currentIndex] = 0;
                 }
             }
 
-            PlayerData.instance.levelBonusProgress["Level" + currentLevel][currentIndex - 1]++;
+            PlayerData.instance.plCountItem["Level" + currentLevel][currentIndex - 1]++;
 
             if (currentLevel == 1)
             {
                 if (currentIndex == 2 || currentIndex == 6)
                 {
-                    GameMainUI2.returnScene = "WorldMap";
+                    GameMainUI2.LevelName = "WorldMap";
                 }
                 else {
-                    GameMainUI2.returnScene = "LevelDetail";
+                    GameMainUI2.LevelName = "LevelDetail";
                 }
 
                 if (currentIndex != 2) return;
@@ -527,31 +527,31 @@ public class LevelDetailUI : MonoBehaviour {
             else {
 
                 if (currentIndex == 3 || currentIndex == 6) {
-                    GameMainUI2.returnScene = "WorldMap";
+                    GameMainUI2.LevelName = "WorldMap";
                 } else {
-                    GameMainUI2.returnScene = "LevelDetail";
+                    GameMainUI2.LevelName = "LevelDetail";
                 }
 
                 if (currentIndex != 1) return;
             }
 
-            if (currentLevel < 15 && (int)PlayerData.instance.visitStory == currentLevel)
+            if (currentLevel < 15 && (int)PlayerData.instance.currentLevel == currentLevel)
             {
                 currentLevel++;
-                if ((int)PlayerData.instance.visitStory < 15)
+                if ((int)PlayerData.instance.currentLevel < 15)
                 {
-                    PlayerData.instance.visitStory++;
+                    PlayerData.instance.currentLevel++;
                 }
-                PlayerData.instance.selectMapNo = PlayerData.instance.visitStory;
-                PlayerData.instance.levelProgress["Level" + currentLevel][0] = 0;
+                PlayerData.instance.lastLv = PlayerData.instance.currentLevel;
+                PlayerData.instance.plLevelItem["Level" + currentLevel][0] = 0;
             }
 
             if (currentLevel == 7) {
-                PlayerData.instance.specialTower["SGT"] = true;
+                PlayerData.instance.plTower["SGT"] = true;
             }
 
             if (currentLevel == 12) {
-                PlayerData.instance.specialTower["SST"] = true;
+                PlayerData.instance.plTower["SST"] = true;
             }
         }
     }

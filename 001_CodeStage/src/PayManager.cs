@@ -1,6 +1,6 @@
 /*
  * Calls ShowPayUI on the current Android activity to open payment. When the result code is "0", it
- * sends the message named by sFunc to a tagged game object, or falls back to GameMainUI2.instance.
+ * sends the message named by sFunc to a tagged game object, or falls back to GameMainUI2.Instance.
  */
 using System;
 using UnityEngine;
@@ -56,7 +56,7 @@ public class PayManager : MonoBehaviour
                 }
                 // This runs only when objects with the tag exist but none has sTag in its name;
                 // with no tagged objects, nothing is notified.
-                GameMainUI2.instance.SendMessage(sFunc);
+                GameMainUI2.Instance.SendMessage(sFunc);
             }
         }
     }

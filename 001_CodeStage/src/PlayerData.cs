@@ -221,7 +221,35 @@ public class PlayerData : MonoBehaviour {
         }
         Guide = temp_int.ToArray();
 
+        // The default save has no node for these three yet: a missing node reads 0, and
+        // SavePlayerData adds it.
+        RankLevel = ReadAddedNode("RankLevel");
+        BoughtHeroNew = ReadAddedNode("BoughtHeroNew");
+        vipCount = ReadAddedNode("VipCount");
+
 	}
+
+    // The value of a node directly under PlayerUserData, or 0 when the save has no such node.
+    int ReadAddedNode(string name)
+    {
+        ElementList nodes;
+        if (!plData.rootElement["PlayerUserData"].children.TryGetValue(name, out nodes))
+        {
+            return 0;
+        }
+        return int.Parse(nodes[0].attr.array[0]);
+    }
+
+    // Writes a node directly under PlayerUserData, adding it at the end when the save has none.
+    void WriteAddedNode(string name, int value)
+    {
+        TsvElement parent = plData.rootElement["PlayerUserData"];
+        if (!parent.children.ContainsKey(name))
+        {
+            parent.Add(new TsvElement(name));
+        }
+        parent[name].attr.array = new string[] { value.ToString() };
+    }
 
     // 存储数据
     public bool SavePlayerData()
@@ -296,6 +324,9 @@ public class PlayerData : MonoBehaviour {
         {
             temp["PlayerUserData > Guide"].attr.array[i] = Guide[i].ToString();
         }
+        WriteAddedNode("RankLevel", RankLevel);
+        WriteAddedNode("BoughtHeroNew", BoughtHeroNew);
+        WriteAddedNode("VipCount", vipCount);
         // The whole tree is serialised from the root at depth 0.
         string outFile = plData.TreeToString(plData.rootElement, 0); //输出字符
 
@@ -357,6 +388,19 @@ public class PlayerData : MonoBehaviour {
 	public Dictionary<string, ObscuredInt[]> plCountItem;
 	public ObscuredInt[] EAGNumber;
 	public int[] Guide;
+    /// <summary>
+    /// The EAG rank reached, 0 to 2: the EAG skill bar shows a rank's special skill when this
+    /// reaches it and EAGNumber of that rank is 3. Saved as "RankLevel".
+    /// </summary>
+    public ObscuredInt RankLevel;
+    /// <summary>
+    /// Above 0, the world map puts "!" on the hero button. Saved as "BoughtHeroNew".
+    /// </summary>
+    public ObscuredInt BoughtHeroNew;
+    /// <summary>
+    /// Zeroed with the gems when TitleUI finds a save from another device. Saved as "VipCount".
+    /// </summary>
+    public ObscuredInt vipCount;
 
     /// <summary>
     /// Set in Awake; the last PlayerData to wake replaces any earlier one.
@@ -370,6 +414,7 @@ public class PlayerData : MonoBehaviour {
     public ObscuredInt ࢆ { get { return skillPoint; } set { skillPoint = value; } }
     public Dictionary<string, ObscuredInt> bvv { get { return plSkillItem; } }
     public Dictionary<string, TechnicAttr> bvx { get { return plTechnic; } }
+    public Dictionary<string, bool> ࡩ { get { return plTower; } }
 	Tsvio plData;
 	string fileUrl;
 	TextAsset defaultData;

@@ -50,7 +50,7 @@ public class PlayerHeroManager : MonoBehaviour
 	IEnumerator Start ()
 	{
 		//init hero type
-		newHeroID = PlayerData.Instance.selectHeroId;
+		newHeroID = PlayerData.instance.selectedHero;
 		
 		avtSlot = GameMainUI2.Instance.heroAvt;
 		if(GameControl.ࡡ==_GameMode.EAG)
@@ -108,7 +108,7 @@ public class PlayerHeroManager : MonoBehaviour
 				spawnPoint.rotation);
 		}
 		
-		heroUnit.heroMove.lastHoldPos = spawnPoint.position;
+		heroUnit.PS.lastHoldPos = spawnPoint.position;
 		
 		heroselectedObjById = heroUnit.transform.Find("Select").gameObject;
 		
@@ -125,7 +125,7 @@ public class PlayerHeroManager : MonoBehaviour
 			//spawn new hero
 			if(heroUnit.IsDead() && !IsRebornProccess)
 			{
-				spawnPoint.position = heroUnit.tr.position;
+				spawnPoint.position = heroUnit.cachedTransform.position;
 				IsRebornProccess=true;
 				
 				time=rebornTime;
@@ -140,12 +140,12 @@ public class PlayerHeroManager : MonoBehaviour
 				}
 			}
 			
-			HPSlider.sliderValue = heroUnit.HPAttribute.HP/heroUnit.HPAttribute.HPLimit;
+			HPSlider.sliderValue = heroUnit.HPAttribute.current/heroUnit.HPAttribute.full;
 			
 			
 			//select mask
-			heroSelectObj.SetActive(heroUnit.IsSelected);
-			heroselectedObjById.SetActive(heroUnit.IsSelected);
+			heroSelectObj.SetActive(heroUnit.selected);
+			heroselectedObjById.SetActive(heroUnit.selected);
 			
 			
 			//spawn mask
@@ -165,7 +165,7 @@ public class PlayerHeroManager : MonoBehaviour
 	{
 		if(heroUnit!=null && !heroUnit.IsDead())
 		{
-			heroUnit.heroMove.SelectHeroByClickBt();
+			heroUnit.PS.SelectHeroByClickBt();
 		}
 		
 		if(newHeroID<0)
@@ -174,7 +174,7 @@ public class PlayerHeroManager : MonoBehaviour
 	
 	public void CenterHero()
 	{
-		if(heroUnit!=null && !heroUnit.IsDead() && heroUnit.IsSelected)
+		if(heroUnit!=null && !heroUnit.IsDead() && heroUnit.selected)
 		{
 			GameObject CamObj = GameObject.FindGameObjectWithTag("CamCenter");
 			if(CamObj!=null)
@@ -187,7 +187,7 @@ public class PlayerHeroManager : MonoBehaviour
 	public void UnSelectHero()
 	{
 		if(heroUnit!=null && !heroUnit.IsDead()){
-			heroUnit.IsSelected = false;}
+			heroUnit.selected = false;}
 	}
 	
 	void SetHeroAvt(bool isBlack)
@@ -221,7 +221,7 @@ public class PlayerHeroManager : MonoBehaviour
 	{
 		if(heroUnit!=null)
 		{
-			heroUnit.IsSelected = false;
+			heroUnit.selected = false;
 		}
 		
 		AutoHeroSpawner[] autoHS = GetComponents<AutoHeroSpawner>();
@@ -244,13 +244,13 @@ public class PlayerHeroManager : MonoBehaviour
 		
 		if(newHeroID > 0)
 		{
-			if(PlayerData.Instance.heroNewList[newHeroID]==0)
+			if(PlayerData.instance.unlocked_heros[newHeroID]==0)
 			{
 				heroUnit.GetComponent<UnitHeroSkill>().SetSkillLevel(new int[]{1,1,1,1,1});
 			}
-			if(PlayerData.Instance.heroNewList[newHeroID]==1)
+			if(PlayerData.instance.unlocked_heros[newHeroID]==1)
 			{
-				heroUnit.GetComponent<UnitHeroSkill>().SetSkillLevel(PlayerData.Instance.heroSkillLevelList[heroName[newHeroID]]);
+				heroUnit.GetComponent<UnitHeroSkill>().SetSkillLevel(PlayerData.instance.plHero[heroName[newHeroID]]);
 			}
 		}
 	}

@@ -82,7 +82,7 @@ public class ReinForcePoint : MonoBehaviour
 							UnitHeroAttack unitHA = CloneObj.GetComponent<UnitHeroAttack>();
 							unitHA.Reinit();
 							unitHA.ReinForcePos = reinForcePos[spawnIndex];
-							unitHA.RFP = this;
+							unitHA.holdSupport = this;
 							
 							spawnList.Add(unitHA);
 							
@@ -181,11 +181,11 @@ public class ReinForcePoint : MonoBehaviour
 				if(spawnList.Count > i)
 					if (spawnList[i].gameObject.activeInHierarchy==true && 
 						Vector3.Distance(reinForcePos[i],spawnList[i].transform.position)>patrolRadius &&
-						spawnList[i].unitAttr.ForceMoving==false && 
-						spawnList[i].unitAttr.InUnNormalState()==false) {
+						spawnList[i].thisUnit.ForceMoving==false && 
+						spawnList[i].thisUnit.InUnNormalState()==false) {
 						//spawn distance = patrolRadius
 						
-						Vector3 dt = (spawnList[i].unitAttr.tr.position-reinForcePos[i]).normalized;
+						Vector3 dt = (spawnList[i].thisUnit.cachedTransform.position-reinForcePos[i]).normalized;
 						
 						dt.y = 0;
 						
@@ -231,7 +231,7 @@ public class ReinForcePoint : MonoBehaviour
 				foreach(Collider col in cols)
 				{
 					UnitCreep creep = col.GetComponent<UnitCreep>();
-					if(spawnCurrentNumber>0 && creep.TargetModeAvalible(spawnList[0].unitAttr))
+					if(spawnCurrentNumber>0 && creep.TargetModeAvalible(spawnList[0].thisUnit))
 					{
 						creepListInScene.Add(creep);
 					}
@@ -281,13 +281,13 @@ public class ReinForcePoint : MonoBehaviour
 			for(int i=0;i< spawnCurrentNumber;i++)
 			{
 
-				if(spawnList[i].unitAttr.ForceMoving==false)
+				if(spawnList[i].thisUnit.ForceMoving==false)
 				{
 					spawnList[i].target = autoSignTargets[i];
 					
 					if(autoSignTargets[i]!=null && autoSignTargets[i].atkAi!=null)
 					{
-						autoSignTargets[i].atkAi.SetTarget(spawnList[i].unitAttr);
+						autoSignTargets[i].atkAi.SetTarget(spawnList[i].thisUnit);
 					}
 				}
 			}
@@ -406,10 +406,10 @@ public class ReinForcePoint : MonoBehaviour
 		
 		for(int i=0;i<spawnList.Count;i++)
 		{
-			if(spawnList[i].unitAttr)
-			if(spawnList[i].unitAttr.gameObject.activeInHierarchy)
+			if(spawnList[i].thisUnit)
+			if(spawnList[i].thisUnit.gameObject.activeInHierarchy)
 			{
-				spawnList[i].unitAttr.UnSpawnSimple();
+				spawnList[i].thisUnit.UnSpawnSimple();
 			}
 		}
 		

@@ -96,7 +96,7 @@ public class ScreenSkillManager : MonoBehaviour {
 	            if (Physics.SphereCast(ray, 1, out hit, 1000f,  items[castingID].castLayer ))
 	            {
 					// Nothing is cast unless the armed item has been released.
-					if(items[castingID].isRelease)
+					if(items[castingID]._Crossed)
 					{
 						switch (castingID)
 						{
@@ -153,7 +153,7 @@ public class ScreenSkillManager : MonoBehaviour {
 						// Clearing these flags ends the armed state before the cost is taken and
 						// the item's CoolDown coroutine starts.
 						isCasting = false;
-						items[castingID].isRelease = false;
+						items[castingID]._Crossed = false;
 						items[castingID].avaliable = false;
 						
 						//Cost Item
@@ -200,24 +200,24 @@ public class ScreenSkillManager : MonoBehaviour {
 		case 2:
 			itemsCount[0] -=1 ;
 			if((int)itemsCount[0] >0 ) cdCircles[1].fillAmount =1 ;
-			PlayerData.instance.dItems["trap"]= itemsCount[0];
-			GameMainUI2.instance.trapLabel.text = itemsCount[0].ToString();
-			if((int)itemsCount[0] <1)GameMainUI2.instance.trapLabel.text = "+";
+			PlayerData.instance.plSkillItem["trap"]= itemsCount[0];
+			GameMainUI2.Instance.trapLabel.text = itemsCount[0].ToString();
+			if((int)itemsCount[0] <1)GameMainUI2.Instance.trapLabel.text = "+";
 			break ;
 			
 		case 3:
 			itemsCount[1] -=1 ;
 			if((int)itemsCount[1] >0 ) cdCircles[2].fillAmount =1 ;
-			PlayerData.instance.dItems["eleck"]= itemsCount[1];
-			GameMainUI2.instance.eleckLabel.text = itemsCount[1].ToString();
-			if((int)itemsCount[1] <1)GameMainUI2.instance.eleckLabel.text = "+";
+			PlayerData.instance.plSkillItem["eleck"]= itemsCount[1];
+			GameMainUI2.Instance.eleckLabel.text = itemsCount[1].ToString();
+			if((int)itemsCount[1] <1)GameMainUI2.Instance.eleckLabel.text = "+";
 			break ;
 		case 1:
 			itemsCount[2] -=1 ;
 			if((int)itemsCount[2] >0 ) cdCircles[3].fillAmount =1 ;
-			PlayerData.instance.dItems["storm"]= itemsCount[2];
-			GameMainUI2.instance.stormLabel.text = itemsCount[2].ToString();
-			if((int)itemsCount[2] <1)GameMainUI2.instance.stormLabel.text = "+";
+			PlayerData.instance.plSkillItem["storm"]= itemsCount[2];
+			GameMainUI2.Instance.stormLabel.text = itemsCount[2].ToString();
+			if((int)itemsCount[2] <1)GameMainUI2.Instance.stormLabel.text = "+";
 			break ;
 		}
 		
@@ -272,7 +272,7 @@ public class ScreenSkillManager : MonoBehaviour {
 	/// </summary>
 	public void ReSetAllItems(){
 		for(int i =0;i< items.Length;i++)
-			items[i].isRelease = false;
+			items[i]._Crossed = false;
 			
 	}
 	/// <summary>

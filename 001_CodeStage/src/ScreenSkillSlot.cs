@@ -41,7 +41,7 @@ public class ScreenSkillSlot : MonoBehaviour {
 		if(GameControl.gameState==_GameState.Ended)
 			return;
 		
-		if(DynamicMovieCameraManager.instance.busy)
+		if(DynamicMovieCameraManager.instance.PlayingMovie)
 			return;
 		
 		if(CircularMenu.instance.mouseOverButtons)
@@ -53,48 +53,48 @@ public class ScreenSkillSlot : MonoBehaviour {
 		
 		//Condition: skill magic1 is not available
 		if(go.name=="BMagic1" && !ScreenSkillManager.instance.items[0].avaliable){
-			GameMainUI2.instance.ShowExtraWin(1);
+			GameMainUI2.Instance.ShowExtraWin(1);
 			return;
 		}
 		
 		//Condition: Buy more item
-		if(go.name=="SMagic1" && ScreenSkillManager.instance.costResource[0]<1){
-			GameMainUI2.instance.ShowToolShop(true);
+		if(go.name=="SMagic1" && ScreenSkillManager.instance.itemsCount[0]<1){
+			GameMainUI2.Instance.ShowToolShop(true);
 			return;
 		}
-		if(go.name=="SMagic2" && ScreenSkillManager.instance.costResource[1]<1){
-			GameMainUI2.instance.ShowToolShop(true);
+		if(go.name=="SMagic2" && ScreenSkillManager.instance.itemsCount[1]<1){
+			GameMainUI2.Instance.ShowToolShop(true);
 			return;
 		}
-		if(go.name=="SMagic3" && ScreenSkillManager.instance.costResource[2]<1){
-			GameMainUI2.instance.ShowToolShop(true);
+		if(go.name=="SMagic3" && ScreenSkillManager.instance.itemsCount[2]<1){
+			GameMainUI2.Instance.ShowToolShop(true);
 			return;
 		}
 		
 		GameCircleMenu.instance.HideBuildMenu();
 		GameCircleMenu.instance.HideTowerMenu();
-		UnitHeroTower.HideConsole = false;
+		UnitHeroTower.isSettingRallyPoint = false;
 		
 		
-		if(skillID >=0 && ScreenSkillManager.instance.activeSkillID!=skillID && ScreenSkillManager.instance.activeSkillID>=0){
+		if(skillID >=0 && ScreenSkillManager.instance.castingID!=skillID && ScreenSkillManager.instance.castingID>=0){
 			//turn off cross of other slot
-			ScreenSkillManager.instance.items[ScreenSkillManager.instance.activeSkillID]._Crossed = false;
+			ScreenSkillManager.instance.items[ScreenSkillManager.instance.castingID]._Crossed = false;
 		}
 		
 		if(skillID >=0 && skillID < ScreenSkillManager.instance.items.Length){
 			if(ScreenSkillManager.instance.items[skillID].avaliable){
 				if(ScreenSkillManager.instance.items[skillID]._Crossed){
 					ScreenSkillManager.instance.items[skillID]._Crossed = false;
-					ScreenSkillManager.instance.activeSkillID = -1;
-					ScreenSkillManager.instance.showQualifiedRange = false;
-					ScreenSkillManager.instance.activeSkillSlot = null;
+					ScreenSkillManager.instance.castingID = -1;
+					ScreenSkillManager.instance.isCasting = false;
+					ScreenSkillManager.instance.slot = null;
 					
 					UI.DisplayMessage(ScreenSkillManager.instance.messageItems[2]);
 				}else{
 					ScreenSkillManager.instance.items[skillID]._Crossed = true;
-					ScreenSkillManager.instance.activeSkillID = skillID;
-					ScreenSkillManager.instance.showQualifiedRange = true;
-					ScreenSkillManager.instance.activeSkillSlot = this;
+					ScreenSkillManager.instance.castingID = skillID;
+					ScreenSkillManager.instance.isCasting = true;
+					ScreenSkillManager.instance.slot = this;
 					
 					GameCircleMenu.instance.HideBuildMenu();
 					GameCircleMenu.instance.HideTowerMenu();

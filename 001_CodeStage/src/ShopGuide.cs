@@ -17,10 +17,10 @@ public class ShopGuide : MonoBehaviour
     IEnumerator Start()
     {
         state = 0;
-		if((PlayerData.Instance.cur_level == 3)&&(PlayerData.Instance.Guide[3] == 0))
+		if((PlayerData.instance.currentLevel == 3)&&(PlayerData.instance.Guide[3] == 0))
 		{
-			PlayerData.Instance.Guide[3] = 1;
-			PlayerData.Instance.SavePlayerData();
+			PlayerData.instance.Guide[3] = 1;
+			PlayerData.instance.SavePlayerData();
             StartCoroutine("Guide5");
             yield return null;
             yield break;

@@ -28,6 +28,9 @@ public class SkillItem{
 	public bool useDeadHitBack;
 	//skillLevel pool
 	public int skillLevel;
+	//the level the player has learned, from 1; 0 for a skill not learned, which the hero does not
+	//cast. skillLevel counts the learned levels from 0.
+	public int learnedLevel;
 	public int skillBonus;
 	public int damageType;
 	
@@ -82,7 +85,7 @@ public class SkillItem{
 	 	
 	 	if(name == "FastSpeed" && skillLevel > 0){
 	 		float [] addHP = {50f, 150f, 200f, 300f};
-	 		owner.atk.unit.AddHP(addHP[skillLevel]);
+	 		owner.atk.thisUnit.AddHP(addHP[skillLevel]);
 	 	}
 	 	
 	 	// 冲刺    Promote   AttackUp

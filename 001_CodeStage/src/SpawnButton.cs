@@ -27,6 +27,11 @@ public class SpawnButton : MonoBehaviour
 	
 	public bool isActive = false ;
 	
+	// The entrance of the path the button calls a wave on, and the text of its label (the wave's creeps).
+	public Vector3 ࢣ { get { return spawnPosition ; } set { spawnPosition = value ; } }
+	
+	public string ࢯ ;
+	
 	void Awake ()
 	{
 		DisableSprite = transform.Find("Circle").gameObject ;
@@ -38,11 +43,11 @@ public class SpawnButton : MonoBehaviour
 		// Hidden first, then shown again once neither dialog instance reports being open; a
 		// missing instance counts as closed.
 		gameObject.SetActive(false);
-		while (DialogUIManager.instance && DialogUIManager.instance.ShowDialogOn)
+		while (DialogUIManager.Instance && DialogUIManager.Instance.IsShowing)
 		{
 			yield return null ;
 		}
-		while (DialogUniversal.instance && DialogUniversal.instance.isActive)
+		while (DialogUniversal.Instance && DialogUniversal.Instance.IsShowing)
 		{
 			yield return null ;
 		}

@@ -61,17 +61,17 @@ public class TechnicUI : MonoBehaviour {
         i = 0;
         // Row order follows the enumeration order of the sAttrs keys. The arrays hold exactly four
         // keys with five requirements each, so a fifth key would overflow currentTechnicTitle.
-        foreach (string key in PlayerData.instance.sAttrs.Keys)
+        foreach (string key in PlayerData.instance.plTechnic.Keys)
         {
             currentTechnicTitle[i] = key;
             for (j = 0; j < 5; j++)
             {
-                currentCosts[i, j] = (int)(PlayerData.instance.sAttrs[key].Requirement[j]);
+                currentCosts[i, j] = (int)(PlayerData.instance.plTechnic[key].m_price[j]);
             }
             i++;
         }
 
-        remainstars.text = PlayerData.instance.cRemainStars.ToString();
+        remainstars.text = PlayerData.instance.remainStar.ToString();
         //set info box with first technic's detail
         currentDetail1.text = currentTechnicDetail[0, 0].Substring(0, 5);
         currentDetail.text = currentTechnicDetail[0, 0].Substring(5);
@@ -87,7 +87,7 @@ public class TechnicUI : MonoBehaviour {
     /// <param name="target"></param>
 	public void SetCurrentItem(GameObject target)
     {
-        remainstars.text = PlayerData.instance.cRemainStars.ToString();
+        remainstars.text = PlayerData.instance.remainStar.ToString();
         currentTechnic.spriteName = target.transform.Find("Background").GetComponent<UISprite>().spriteName;
 
         // Cells are named "Item" plus a row digit and a column digit, so characters 4 and 5 hold
@@ -97,7 +97,7 @@ public class TechnicUI : MonoBehaviour {
 
         // Only the next unbought level (the column equal to the current Level) can be bought, and
         // only when the remaining stars cover its cost.
-        if (j == PlayerData.instance.sAttrs[currentTechnicTitle[i]].Level && currentCosts[i, j] <= PlayerData.instance.cRemainStars)
+        if (j == PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_index && currentCosts[i, j] <= PlayerData.instance.remainStar)
         {
             levelup.enabled = true;
         }
@@ -111,23 +111,23 @@ public class TechnicUI : MonoBehaviour {
 
         currentDetail1.text = currentTechnicDetail[i, j].Substring(0, 5);
         currentDetail.text = currentTechnicDetail[i, j].Substring(5);
-        currentcost.text = PlayerData.instance.sAttrs[currentTechnicTitle[i]].Requirement[j].ToString();
+        currentcost.text = PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_price[j].ToString();
         SoundManager.PlayCappedSFX(clickA, "clickItem");
     }
 
     public void LevelUp()
     {
-        if (j == PlayerData.instance.sAttrs[currentTechnicTitle[i]].Level && currentCosts[i, j] <= PlayerData.instance.cRemainStars)
+        if (j == PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_index && currentCosts[i, j] <= PlayerData.instance.remainStar)
         {
             // Charges the live Requirement value, while the check above compares against the
             // cached currentCosts.
-            ObscuredInt targetCost = PlayerData.instance.sAttrs[currentTechnicTitle[i]].Requirement[j];
-            PlayerData.instance.cRemainStars -= targetCost;
+            ObscuredInt targetCost = PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_price[j];
+            PlayerData.instance.remainStar -= targetCost;
 
             ObscuredInt incValue = 1;
-            PlayerData.instance.sAttrs[currentTechnicTitle[i]].Level += incValue;
+            PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_index += incValue;
 
-            remainstars.text = PlayerData.instance.cRemainStars.ToString();
+            remainstars.text = PlayerData.instance.remainStar.ToString();
             EnableItem();
 
             // Moves the selection to the next level, staying on column 4 after the last one;
@@ -135,7 +135,7 @@ public class TechnicUI : MonoBehaviour {
             if (j < 4) j++;
             // Sprite names are "tg70" + row + "0" + column, so row 1, column 4 gives "tg70104".
             currentTechnic.spriteName = "tg70" + (i + 1).ToString() + "0" + (j+ 1).ToString();
-            if (j == PlayerData.instance.sAttrs[currentTechnicTitle[i]].Level && currentCosts[i, j] <= PlayerData.instance.cRemainStars)
+            if (j == PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_index && currentCosts[i, j] <= PlayerData.instance.remainStar)
             {
                 levelup.enabled = true;
             }
@@ -146,7 +146,7 @@ public class TechnicUI : MonoBehaviour {
             currentDetail1.text = currentTechnicDetail[i, j].Substring(0, 5);
             currentDetail.text = currentTechnicDetail[i, j].Substring(5);
 
-            currentcost.text = PlayerData.instance.sAttrs[currentTechnicTitle[i]].Requirement[j].ToString();
+            currentcost.text = PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_price[j].ToString();
             // The string overload redoes the label, button and focus updates using the advanced j.
             SetCurrentItem("Item"+(i+1).ToString()+(j+1).ToString());
             SoundManager.PlayCappedSFX(upgradeA, "upgrade");
@@ -161,11 +161,11 @@ public class TechnicUI : MonoBehaviour {
 	{
 		for(int a=0; a<4; a++)
 		{
-			if((int)PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level<=5)
+			if((int)PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index<=5)
 			{
 				for(int b=0;b<5;b++)
 				{
-					if(b<PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level)
+					if(b<PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index)
 					{
 						// Bought cell: clickable and white, with its label and second sprite
 						// hidden and its third sprite shown. The child indexes depend on the
@@ -176,12 +176,12 @@ public class TechnicUI : MonoBehaviour {
 						transform.Find("Camera/Anchor2/Panel/UIGrid").Find("Item"+(a+1).ToString()+(b+1).ToString()).GetComponentsInChildren<UISprite>()[1].enabled = false;
 						transform.Find("Camera/Anchor2/Panel/UIGrid").Find("Item"+(a+1).ToString()+(b+1).ToString()).GetComponentsInChildren<UISprite>()[2].enabled = true;
 					}
-					else if(b==PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level)
+					else if(b==PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index)
 					{
 						// Here b equals Level, so Level is below 5 and the index is in range. The
 						// cell is white and clickable only when the stars cover its cached cost;
 						// otherwise it is gray, like a locked cell.
-						if(currentCosts[a,(int)PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level]<=PlayerData.instance.cRemainStars)
+						if(currentCosts[a,(int)PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index]<=PlayerData.instance.remainStar)
 						{
 							transform.Find("Camera/Anchor2/Panel/UIGrid").Find("Item"+(a+1).ToString()+(b+1).ToString()).GetComponent<UIButtonMessage>().enabled = true;
 							transform.Find("Camera/Anchor2/Panel/UIGrid").Find("Item"+(a+1).ToString()+(b+1).ToString()).GetComponentsInChildren<UISprite>()[0].color = Color.white;
@@ -197,7 +197,7 @@ public class TechnicUI : MonoBehaviour {
 							transform.Find("Camera/Anchor2/Panel/UIGrid").Find("Item"+(a+1).ToString()+(b+1).ToString()).GetComponentsInChildren<UISprite>()[2].enabled = false;
 						}
 					}
-					else if(b>PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level)
+					else if(b>PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index)
 					{
 						transform.Find("Camera/Anchor2/Panel/UIGrid").Find("Item"+(a+1).ToString()+(b+1).ToString()).GetComponentsInChildren<UISprite>()[0].color = Color.gray;
                         transform.Find("Camera/Anchor2/Panel/UIGrid").Find("Item" + (a + 1).ToString() + (b + 1).ToString()).GetComponentsInChildren<UILabel>()[0].enabled = true;//it means text
@@ -217,16 +217,16 @@ public class TechnicUI : MonoBehaviour {
     {
         for(int a=0;a<4;a++)
         {
-            if(PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level>0)
+            if(PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index>0)
             {
-                for(int b=0;b<PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level;b++)
+                for(int b=0;b<PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index;b++)
                 {
-                    PlayerData.instance.cRemainStars += currentCosts[a,b];
+                    PlayerData.instance.remainStar += currentCosts[a,b];
                 }
-                PlayerData.instance.sAttrs[currentTechnicTitle[a]].Level = 0;
+                PlayerData.instance.plTechnic[currentTechnicTitle[a]].m_index = 0;
             }
         }
-        remainstars.text = PlayerData.instance.cRemainStars.ToString();
+        remainstars.text = PlayerData.instance.remainStar.ToString();
         EnableItem();
         SetCurrentItem("Item11");
         SoundManager.PlayCappedSFX(resetA, "reset");
@@ -238,13 +238,13 @@ public class TechnicUI : MonoBehaviour {
 	/// </summary>
 	private void SetCurrentItem(String s)
     {
-        remainstars.text = PlayerData.instance.cRemainStars.ToString();
+        remainstars.text = PlayerData.instance.remainStar.ToString();
         currentTechnic.spriteName = "tg70"+s[4]+"0"+s[5];
 
         i = Convert.ToInt16(s[4].ToString()) - 1;
         j = Convert.ToInt16(s[5].ToString()) - 1;
 
-        if (j == PlayerData.instance.sAttrs[currentTechnicTitle[i]].Level && currentCosts[i, j] <= PlayerData.instance.cRemainStars)
+        if (j == PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_index && currentCosts[i, j] <= PlayerData.instance.remainStar)
         {
             levelup.enabled = true;
         }
@@ -257,7 +257,7 @@ public class TechnicUI : MonoBehaviour {
 
         currentDetail1.text = currentTechnicDetail[i, j].Substring(0, 5);
         currentDetail.text = currentTechnicDetail[i, j].Substring(5);
-        currentcost.text = PlayerData.instance.sAttrs[currentTechnicTitle[i]].Requirement[j].ToString();
+        currentcost.text = PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_price[j].ToString();
     }
 	
     /// <summary>
@@ -271,7 +271,7 @@ public class TechnicUI : MonoBehaviour {
             PlayerData.instance.SavePlayerData();
             SoundManager.PlayCappedSFX(closeA, "clickMove");
         }
-        FadeAnim.falanim.FadeAnimToScene("WorldMap");
+        FadeAnim.Instance.FadeAnimToScene("WorldMap");
     }
 
 }

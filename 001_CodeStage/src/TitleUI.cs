@@ -45,7 +45,7 @@ public class TitleUI : MonoBehaviour {
 		}else{
 			IsPaid=false;
 		}
-		if(FadeAnim.instance== null){
+		if(FadeAnim.Instance== null){
 			GameObject g = Instantiate(switchPrefab) as GameObject;
 			g.name = "SwitchControl";	
 		}
@@ -67,9 +67,9 @@ public class TitleUI : MonoBehaviour {
 		
 		
 		while(!checkFire.activeInHierarchy){yield return null;}
-		if(PlayerData.instance.isObscuredChanged){
+		if(PlayerData.m_cheat){
 			jbLabel.SetActive(true);
-			PlayerData.instance.gemCount=0;	
+			PlayerData.instance.gems=0;	
 			PlayerData.instance.vipCount=0;
 			PlayerData.instance.SavePlayerData();
 			jbLabel.GetComponent<UILabel>().text="检测到存档异常,宝石数据将重置!";
@@ -115,11 +115,11 @@ public class TitleUI : MonoBehaviour {
 		switch(obj.name)
 		{
 		case "BeginButton":
-			FadeAnim.instance.FadeAnimToScene("WorldMap");
+			FadeAnim.Instance.FadeAnimToScene("WorldMap");
 			break;
 		case "NewGame":
 			if(!isChecked){
-				FadeAnim.instance.FadeAnimToScene("WorldMap");	
+				FadeAnim.Instance.FadeAnimToScene("WorldMap");	
 			}else{
 				Application.OpenURL("http://games.example/Android");
 				StartCoroutine(WaitToQuit());
@@ -218,7 +218,7 @@ public class TitleUI : MonoBehaviour {
 				wwwInfo.text=msgInfo[8]+tempGNum+msgInfo[9];
 				SoundManager.PlaySFX(SoundManager.Load("getBonus"));
 				if(tempGNum>0){
-					PlayerData.instance.gemCount+=tempGNum;
+					PlayerData.instance.gems+=tempGNum;
 					PlayerData.instance.SavePlayerData();
 					IsPaid=true;
 					PlayerPrefs.SetInt(paidStr,1);

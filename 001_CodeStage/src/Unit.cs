@@ -2,7 +2,8 @@
  * The base of every unit in battle (creeps, towers, heroes and soldiers): hit points, armour, move
  * speed and what slows it, the states that stop a unit (stunned, hit back, hit up into the air),
  * damage and its effects, and death. A subclass registers itself with SetSubClassInt so that the
- * base can hand on what only that kind of unit does, such as a creep's death and its reward.
+ * base can hand on what only that kind of unit does, such as a creep's death and its reward, or a
+ * hero's being hit, stunned, unstunned and killed, which it shows with its own clips and effects.
  * Timed states keep the game time at which they end, so a frame that runs Update twice (as the
  * barracks do) does not wear them off faster.
  */
@@ -14,6 +15,9 @@ public class Unit : MonoBehaviour{
 	
 	public delegate void DeadHandler(int unitID);
 	public static event DeadHandler onDeadE;
+	
+	//the unit's name as the player reads it, as on the button that calls a wave
+	public string unitCName=string.Empty;
 	
 	public HPAttribute HPAttribute=new HPAttribute();
 	
@@ -30,14 +34,34 @@ public class Unit : MonoBehaviour{
 	
 	public PathTD pathTD;
 	public int WPCounter;
+	//the points walked in turn by a unit that walks a list of points (usePath) instead of pathTD
+	public List<Vector3> wayPoints=new List<Vector3>();
+	public bool usePath;
+	//set while the unit stands where it is (StopMoving) until ResumeMoving
+	public bool stopMoving;
+	private float stoppedMoveSpeed;
 	
 	public bool dead;
 	public bool scored;
 	public bool stunned;
+	//set while the unit plays an attack, while it plays being hit, and while it dashes at a target
+	public bool attacking;
+	public bool hitting;
+	public bool dashing;
+	//the death clip played, -1 for one picked at random
+	public int deathAniID=-1;
+	
+	//the unit that hit this one and that it fights first; a hit from a unit of higher
+	//beenAttackedPrio takes that place over
+	public Unit prioUnit;
+	public int beenAttackedPrio;
+	//how far the unit's body reaches from its centre: those that fight it stand at least that far off
+	public float beenAttackedRadious;
 	
 	public Transform cachedTransform;
 	
 	private UnitCreep unitC;
+	private UnitHero unitH;
 	
 	private float stunnedUntil;
 	private float slowFactor;
@@ -64,6 +88,7 @@ public class Unit : MonoBehaviour{
 	public virtual void Update(){
 		if(stunned && Time.time>=stunnedUntil){
 			stunned=false;
+			if(unitH!=null && !dead) unitH.Unstunned();
 		}
 		
 		if(Time.time<hitBackUntil){
@@ -85,11 +110,15 @@ public class Unit : MonoBehaviour{
 	}
 	
 	public void SetSubClassInt(UnitCreep unit){ unitC=unit; }
+	public void SetSubClassInt(UnitHero unit){ unitH=unit; }
 	
 	public void Init(){
 		dead=false;
 		scored=false;
 		stunned=false;
+		stopMoving=false;
+		attacking=hitting=dashing=false;
+		prioUnit=null;
 		HPAttribute.current=HPAttribute.full;
 		stunnedUntil=slowUntil=hitBackUntil=hitFlyUntil=0;
 		WPCounter=0;
@@ -132,6 +161,25 @@ public class Unit : MonoBehaviour{
 		return stunned || Time.time<hitBackUntil || hitFlyUntil>0;
 	}
 	
+	//the share of its move speed that the unit keeps under the slow in force, 1 when it is not slowed
+	public float GetSlowModifier(){
+		return Time.time<slowUntil ? 1-slowFactor : 1;
+	}
+	
+	//stands the unit where it is: it keeps its move speed aside until ResumeMoving gives it back
+	public void StopMoving(){
+		if(stopMoving) return;
+		stopMoving=true;
+		stoppedMoveSpeed=currentMoveSpeed;
+		currentMoveSpeed=0;
+	}
+	
+	public void ResumeMoving(){
+		if(!stopMoving) return;
+		stopMoving=false;
+		currentMoveSpeed=stoppedMoveSpeed;
+	}
+	
 	//how far a unit has come along its path, used to pick the creep that is furthest on
 	public float GetDistanceMovedCreep(){
 		if(pathTD==null || WPCounter==0) return 0;
@@ -149,12 +197,25 @@ public class Unit : MonoBehaviour{
 		HPAttribute.current-=GetDamageTaken(dmg, dmgType);
 		if(HPAttribute.current<=0){
 			HPAttribute.current=0;
+			//a hero marks itself dead as it plays its death
+			if(unitH!=null){
+				unitH.Dead();
+				return;
+			}
 			dead=true;
 			if(unitC!=null){
 				unitC.Dead(src);
 				if(onDeadE!=null) onDeadE(unitC.GetUnitID());
 			}
 		}
+		else if(unitH!=null){
+			unitH.PlayHit();
+		}
+	}
+	
+	//takes the given share of the unit's full hit points away as damage, 0.5 being half of them
+	public void ApplyDamagePercentage(float share){
+		ApplyDamage(HPAttribute.full*share);
 	}
 	
 	//armour turns away a fifth of the damage of its own kind a level; a reduction lowers the level by
@@ -167,6 +228,7 @@ public class Unit : MonoBehaviour{
 	
 	public virtual void ApplyStun(float duration){
 		stunnedUntil=Mathf.Max(stunnedUntil, Time.time+duration);
+		if(!stunned && !dead && unitH!=null) unitH.Stunned();
 		stunned=true;
 	}
 	

@@ -3,6 +3,7 @@
  * the player lifeCost lives when it reaches the end and goes back to the pool. Killed, it plays its
  * death, pays its value to the player (and the technic kill bonus when a tower killed it) and goes
  * back to the pool once the death has played. Bosses shrug off ordinary stuns; ForceStun stuns them.
+ * A creep with a UnitCreepAttack (atkAi) also fights heroes and soldiers: it stands while it fights.
  */
 using System.Collections;
 using UnityEngine;
@@ -16,6 +17,12 @@ public class UnitCreep : Unit{
 	public int lifeCost=1;
 	public int[] value=new int[1];
 	
+	//an aggressive creep goes for the heroes it sees by itself; another one fights only the hero or
+	//soldier that hits it or is sent at it
+	public bool Aggressive;
+	//the creep's attack on heroes and soldiers, null for a creep that does not fight them
+	[HideInInspector] public UnitCreepAttack atkAi;
+	
 	private int unitID;
 	public int GetUnitID(){	return unitID;	}
 	
@@ -28,6 +35,7 @@ public class UnitCreep : Unit{
 		base.Awake();
 		
 		SetSubClassInt(this);
+		atkAi=GetComponent<UnitCreepAttack>();
 		
 		if(animationBody!=null){
 			anim=animationBody.GetComponent<Animation>();
@@ -101,5 +109,17 @@ public class UnitCreep : Unit{
 	
 	public void ForceStun(float duration){
 		base.ApplyStun(duration);
+	}
+	
+	//whether the hero's attack reaches this creep: ground creeps, flyers or both, as its target mode says
+	public bool TargetModeAvalible(UnitHero hero){
+		if(hero==null || hero.PS==null)	return false;
+		
+		if(hero.PS.targetMode==_TargetMode.Hybrid)	return true;
+		
+		if(hero.PS.targetMode==_TargetMode.Air && flying)	return true;
+		if(hero.PS.targetMode==_TargetMode.Ground && !flying)	return true;
+		
+		return false;
 	}
 }

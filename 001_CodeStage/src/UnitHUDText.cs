@@ -10,7 +10,7 @@ public class UnitHUDText : MonoBehaviour {
 
     void Awake()
 	{
-        hudTextInst = NGUITools.AddChild(HUDRoot.go, LevelConfiger.AnimConfig.hudTextPrefab);
+        hudTextInst = NGUITools.AddChild(HUDRoot.go, LevelConfiger.Instance.hudTextPrefab);
         hudText = hudTextInst.GetComponent<HUDText>();
 
         followTarget = hudTextInst.GetComponent<UIFollowTarget>();
@@ -35,12 +35,12 @@ public class UnitHUDText : MonoBehaviour {
         yield return new WaitForSeconds(Random.Range(18, 30));
 
         if (speechType == 0) {
-            hudText.Add(LevelConfiger.AnimConfig.creepRandomSpeech[Random.Range(0, LevelConfiger.AnimConfig.creepRandomSpeech.Length)], Color.yellow, 0.1f);
+            hudText.Add(LevelConfiger.Instance.creepRandomSpeech[Random.Range(0, LevelConfiger.Instance.creepRandomSpeech.Length)], Color.yellow, 0.1f);
             followTarget.SetVisible(true);
         }
         
         if (speechType == 1) { 
-            hudText.Add(LevelConfiger.AnimConfig.heroRandomSpeech[Random.Range(0, LevelConfiger.AnimConfig.heroRandomSpeech.Length)], Color.white, 0.1f);
+            hudText.Add(LevelConfiger.Instance.heroRandomSpeech[Random.Range(0, LevelConfiger.Instance.heroRandomSpeech.Length)], Color.white, 0.1f);
             followTarget.SetVisible(true);
         }
 
@@ -62,7 +62,7 @@ public class UnitHUDText : MonoBehaviour {
 
     public void SetGemsText(string gemInfo)
     {
-        hudText.Add(gemInfo, GameMainUI2.mainUiInstance.gemColor, 0.1f);
+        hudText.Add(gemInfo, GameMainUI2.Instance.gemColor, 0.1f);
         followTarget.SetVisible(true);
     }
 }

@@ -38,6 +38,22 @@ public class UnitHero : Unit{
 	
 	public UnitHeroAttack PS;
 	
+	//set while the hero walks to the place it was sent to (its move target) and fights nothing
+	public bool ForceMoving;
+	//set once the player has tapped the hero, so that his next tap sends it; selectedHero is the hero tapped last
+	public bool selected;
+	public static UnitHero selectedHero;
+	//set while the hero faces a target within its reach
+	public bool canAttack;
+	//set when prioUnit has newly hit the hero, which then turns on it
+	public bool hasPrioTarget;
+	
+	//a hero that can dash covers the way to a far target at dashSpeed, then waits dashCooldown to dash again
+	public bool DashAble;
+	public float dashSpeed=12f;
+	public float dashCooldown=5f;
+	private float dashReadyTime;
+	
 	protected PathSection sectionPath;
 	protected int subPathID;
 	protected int subPathCounter;
@@ -57,8 +73,8 @@ public class UnitHero : Unit{
 		PS=gameObject.GetComponent<UnitHeroAttack>();
 		
 		
-		if(BASE.collider==null){
-			SphereCollider collider= BASE.AddComponent<SphereCollider>();
+		if(gameObject.collider==null){
+			SphereCollider collider= gameObject.AddComponent<SphereCollider>();
 			collider.center=new Vector3(0f, 0, 0);
 			collider.radius=0.25f; 
 		}
@@ -146,12 +162,12 @@ public class UnitHero : Unit{
 	public override void Start () {
 		if(!flying){
 			if(!notHeroLayer){
-				if(!userControl)	BASE.layer=LayerManager.LayerHero();
-				else				BASE.layer=LayerManager.LayerHeroUserControl();
+				if(!userControl)	gameObject.layer=LayerManager.LayerHero();
+				else				gameObject.layer=LayerManager.LayerHeroUserControl();
 			}
 		}
 		else{
-			BASE.layer=LayerManager.LayerHeroF();
+			gameObject.layer=LayerManager.LayerHeroF();
 		}
 		
 		base.Start();
@@ -169,6 +185,39 @@ public class UnitHero : Unit{
 	public void AddHP(float HP){
 		HPAttribute.full=HPAttribute.fullHPDefault+HP;
 		HPAttribute.current=HPAttribute.full;
+	}
+	
+	//raises the full hit points by the share (0.25 a quarter more) until it is set again, and heals the unit to them
+	public void SetFullHPTempByPercent(float percent){
+		HPAttribute.full=HPAttribute.fullHPDefault*(1f+percent);
+		HPAttribute.current=HPAttribute.full;
+	}
+	
+	public bool DashCoolingDown{
+		get{ return Time.time<dashReadyTime; }
+	}
+	
+	//dashes at the target until it reaches its body, unless the hero cannot dash now
+	public void ApplyDash(Unit target){
+		if(!DashAble || DashCoolingDown || dashing || target==null)	return;
+		dashReadyTime=Time.time+dashCooldown;
+		StartCoroutine(DashRoutine(target));
+	}
+	
+	IEnumerator DashRoutine(Unit target){
+		dashing=true;
+		PlayDash();
+		while(target!=null && target.gameObject.activeInHierarchy && !dead && !InUnNormalState()){
+			Vector3 point=target.cachedTransform.position;
+			point.y=cachedTransform.position.y;
+			float distance=Vector3.Distance(point, cachedTransform.position);
+			if(distance<=Mathf.Max(0.15f, target.beenAttackedRadious))	break;
+			
+			cachedTransform.rotation=Quaternion.LookRotation(point-cachedTransform.position);
+			cachedTransform.Translate((point-cachedTransform.position).normalized*Mathf.Min(distance, dashSpeed*Time.deltaTime), Space.World);
+			yield return null;
+		}
+		dashing=false;
 	}
 	
 	public void SetLifeCost(int i){
@@ -269,8 +318,8 @@ public class UnitHero : Unit{
 	
 	public void WarpBackToSpawnPoint(){
 		if(pathTD!=null){
-			transform.position=pathTD.WPs[0].position;
-			transform.rotation=pathTD.WPs[0].rotation;
+			transform.position=pathTD.ࡉ[0].position;
+			transform.rotation=pathTD.ࡉ[0].rotation;
 		}
 		else{
 			transform.position=wayPoints[0];
@@ -297,7 +346,7 @@ public class UnitHero : Unit{
 		float time=PlayDead();
 		if(gameObject.activeInHierarchy)	StartCoroutine(Unspawn(time));
 		
-		GameMainUI2.playerWin++;
+		GameMainUI2.FailedCount++;
 	}
 	
 	
@@ -337,7 +386,7 @@ public class UnitHero : Unit{
 		subPathID=sectionPath.GetPathID();
 		
 		Vector3 beginPos=transform.TransformPoint(0, 0, BuildManager.GetGridSize());
-		PathFinderTD.GetPath(beginPos, subPath[subPath.Count-1], sectionPath.PS.GetNodeGraph(), SetSubPath);
+		PathFinderTD.GetPath(beginPos, subPath[subPath.Count-1], sectionPath.Child.GetNodeGraph(), SetSubPath);
 	}
 	
 	public void SetSubPath(List<Vector3> newPath){
@@ -596,8 +645,8 @@ public class UnitHero : Unit{
 				PS.aniAttackTimeOffset=PS.aniAttackTimeOffsets[i];
 			}
 			
-			if(animationAttack.Length>1)	PS.attackSoundID=i;
-			else 							PS.attackSoundID=UnityEngine.Random.Range(0, PS.attackSound.Length);
+			if(animationAttack.Length>1)	PS.atkSoundIndex=i;
+			else 							PS.atkSoundIndex=UnityEngine.Random.Range(0, PS.attackSound.Length);
 			
 			StopCoroutine("WaitAttackTime");
 			StartCoroutine("WaitAttackTime", animationAttack[i].length / anim[animationAttack[i].name].speed );
@@ -851,8 +900,8 @@ public class UnitHero : Unit{
 	IEnumerator Unspawn(float duration){
 		if(PS!=null){
 			if(PS.moveTargetObj!=null)	PS.UnSpawnTargetObj();
-			if(PS.parentUnit!=null)			PS.parentUnit.RemoveUnSpawnUnit(PS);
-			if(PS.parentHero!=null)			PS.parentHero.RemoveUnSpawnUnit(PS);
+			if(PS.holdSupport!=null)			PS.holdSupport.RemoveUnSpawnUnit(PS);
+			if(PS.holdPosTarget!=null)			PS.holdPosTarget.RemoveUnSpawnUnit(PS);
 		}
 		
 		if(stunEffectObj!=null)	{
@@ -862,28 +911,28 @@ public class UnitHero : Unit{
 		
 		yield return new WaitForSeconds(duration);
 		
-		ObjectPoolManager.Unspawn(BASE);
+		ObjectPoolManager.Unspawn(gameObject);
 	}
 	
 	public void UnSpawnNow(){
 		if(PS!=null){
 			if(PS.moveTargetObj!=null)	PS.UnSpawnTargetObj();
-			if(PS.parentUnit!=null)			PS.parentUnit.RemoveUnSpawnUnit(PS);
-			if(PS.parentHero!=null)			PS.parentHero.RemoveUnSpawnUnit(PS);
+			if(PS.holdSupport!=null)			PS.holdSupport.RemoveUnSpawnUnit(PS);
+			if(PS.holdPosTarget!=null)			PS.holdPosTarget.RemoveUnSpawnUnit(PS);
 			
 			if(stunEffectObj!=null)	{
 				ObjectPoolManager.Unspawn(stunEffectObj);
 				stunEffectObj=null;
 			}
 		}
-		ObjectPoolManager.Unspawn(BASE);
+		ObjectPoolManager.Unspawn(gameObject);
 	}
 	
 	public void UnSpawnSimple(){
 		if(PS!=null){
 			if(PS.moveTargetObj!=null)	PS.UnSpawnTargetObj();
 		}
-		ObjectPoolManager.Unspawn(BASE);
+		ObjectPoolManager.Unspawn(gameObject);
 		
 		if(stunEffectObj!=null)	{
 			ObjectPoolManager.Unspawn(stunEffectObj);
@@ -896,12 +945,12 @@ public class UnitHero : Unit{
 	
 	public bool TargetModeAvalible(UnitCreep creep){
 		if(creep==null)	return false;
-		if(creep.unitAttribute==null)	return false;
+		if(creep.atkAi==null)	return false;
 		
-		if(creep.unitAttribute.targetMode==_TargetMode.Hybrid)	return true;
+		if(creep.atkAi.targetMode==_TargetMode.Hybrid)	return true;
 		
-		if(creep.unitAttribute.targetMode==_TargetMode.Air && flying)	return true;
-		if(creep.unitAttribute.targetMode==_TargetMode.Ground && !flying)	return true;
+		if(creep.atkAi.targetMode==_TargetMode.Air && flying)	return true;
+		if(creep.atkAi.targetMode==_TargetMode.Ground && !flying)	return true;
 		
 		return false;
 	}

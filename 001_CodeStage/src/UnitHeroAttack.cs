@@ -165,7 +165,7 @@ public class UnitHeroAttack : MonoBehaviour
 	private void Awake()
 	{
 		this.thisUnit = base.gameObject.GetComponent<UnitHero>();
-		this.thisUnit.heroAtk = this;
+		this.thisUnit.PS = this;
 		if (this.thisUnit == null)
 		{
 			return;
@@ -211,7 +211,7 @@ public class UnitHeroAttack : MonoBehaviour
 			return;
 		}
 		this.CheckTapOnHero();
-		if (this.type == _AttackHeroType.Melee)
+		if (this.type == _AttackHeroType.Attack)
 		{
 			if (this.target != null)
 			{
@@ -221,15 +221,15 @@ public class UnitHeroAttack : MonoBehaviour
 					{
 						float a = Mathf.Max(this.meleeAttackRange, this.target.beenAttackedRadious);
 						bool flag = false;
-						this.target_POS = this.target.cacheTransform.position;
-						this.target_POS.y = this.thisUnit.cacheTransform.position.y;
+						this.target_POS = this.target.cachedTransform.position;
+						this.target_POS.y = this.thisUnit.cachedTransform.position.y;
 						if (this.thisUnit.ForceMoving)
 						{
-							flag = (Vector3.Distance(this.thisUnit.cacheTransform.position, this.target_POS) >= 0.5f);
+							flag = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target_POS) >= 0.5f);
 						}
 						else
 						{
-							flag = (Vector3.Distance(this.thisUnit.cacheTransform.position, this.target_POS) >= a);
+							flag = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target_POS) >= a);
 						}
 						if (flag)
 						{
@@ -272,10 +272,10 @@ public class UnitHeroAttack : MonoBehaviour
 							bool flag2 = false;
 							if (!this.target.dashing)
 							{
-								Quaternion to = Quaternion.LookRotation(this.target.cacheTransform.position - this.thisUnit.cacheTransform.position);
+								Quaternion to = Quaternion.LookRotation(this.target.cachedTransform.position - this.thisUnit.cachedTransform.position);
 								to.eulerAngles = new Vector3(0f, to.eulerAngles.y, 0f);
-								this.thisUnit.cacheTransform.rotation = Quaternion.Slerp(this.thisUnit.cacheTransform.rotation, to, this.turnTargetSpeed * Time.deltaTime);
-								flag2 = (Quaternion.Angle(to, this.thisUnit.cacheTransform.rotation) <= 30f);
+								this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, to, this.turnTargetSpeed * Time.deltaTime);
+								flag2 = (Quaternion.Angle(to, this.thisUnit.cachedTransform.rotation) <= 30f);
 							}
 							this.thisUnit.StopMoving();
 							this.thisUnit.PlayIdle();
@@ -291,7 +291,7 @@ public class UnitHeroAttack : MonoBehaviour
 					{
 						LayerMask layerMask = this.GetTargetMask();
 						float num = Mathf.Max(this.meleeAttackRange, this.target.beenAttackedRadious);
-						if (Physics.Raycast(this.thisUnit.cacheTransform.position + new Vector3(0f, 1f, 0f), this.thisUnit.cacheTransform.forward, num, layerMask))
+						if (Physics.Raycast(this.thisUnit.cachedTransform.position + new Vector3(0f, 1f, 0f), this.thisUnit.cachedTransform.forward, num, layerMask))
 						{
 							if (this.state != UnitHeroAttack._MeleeState.Attacking)
 							{
@@ -310,7 +310,7 @@ public class UnitHeroAttack : MonoBehaviour
 				{
 					if (this.turretObject != null)
 					{
-						Quaternion quaternion = Quaternion.LookRotation(this.target.cacheTransform.position - this.thisUnit.cacheTransform.position);
+						Quaternion quaternion = Quaternion.LookRotation(this.target.cachedTransform.position - this.thisUnit.cachedTransform.position);
 						this.turretObject.rotation = Quaternion.Slerp(this.turretObject.rotation, quaternion, Time.deltaTime * 10f);
 						if (Quaternion.Angle(quaternion, this.turretObject.rotation) < 10f)
 						{
@@ -323,30 +323,30 @@ public class UnitHeroAttack : MonoBehaviour
 						}
 						if (this.attackMode == _AttackMode.StopNAttack)
 						{
-							Vector3 position = this.target.GetTargetT().position;
-							position.y = this.thisUnit.cacheTransform.position.y;
-							quaternion = Quaternion.LookRotation(position - this.thisUnit.cacheTransform.position);
-							this.thisUnit.cacheTransform.rotation = Quaternion.Slerp(this.thisUnit.cacheTransform.rotation, quaternion, 10f * Time.deltaTime);
+							Vector3 position = this.target.cachedTransform.position;
+							position.y = this.thisUnit.cachedTransform.position.y;
+							quaternion = Quaternion.LookRotation(position - this.thisUnit.cachedTransform.position);
+							this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, quaternion, 10f * Time.deltaTime);
 						}
 					}
 					else if (this.attackMode == _AttackMode.StopNAttack)
 					{
 						LayerMask layerMask = this.GetTargetMask();
 						float num = Mathf.Max(this.range, this.target.beenAttackedRadious);
-						bool flag3 = Physics.Raycast(this.thisUnit.cacheTransform.position + new Vector3(0f, 0.5f, 0f), this.thisUnit.cacheTransform.forward, num, layerMask);
+						bool flag3 = Physics.Raycast(this.thisUnit.cachedTransform.position + new Vector3(0f, 0.5f, 0f), this.thisUnit.cachedTransform.forward, num, layerMask);
 						bool flag4 = false;
 						if (this.thisUnit.ForceMoving)
 						{
-							flag4 = (Vector3.Distance(this.thisUnit.cacheTransform.position, this.target.cacheTransform.position) > 0.5f);
+							flag4 = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position) > 0.5f);
 						}
 						else
 						{
-							flag4 = (Vector3.Distance(this.thisUnit.cacheTransform.position, this.target.cacheTransform.position) > num);
+							flag4 = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position) > num);
 						}
 						if (!flag3 && flag4)
 						{
 							this.thisUnit.canAttack = false;
-							this.MoveToPoint(this.target.cacheTransform.position);
+							this.MoveToPoint(this.target.cachedTransform.position);
 							this.thisUnit.ResumeMoving();
 							this.thisUnit.PlayMove();
 						}
@@ -364,11 +364,11 @@ public class UnitHeroAttack : MonoBehaviour
 						}
 						this.thisUnit.StopMoving();
 						this.thisUnit.PlayIdle();
-						Vector3 position2 = this.target.GetTargetT().position;
-						position2.y = this.thisUnit.cacheTransform.position.y;
-						Quaternion quaternion2 = Quaternion.LookRotation(position2 - this.thisUnit.cacheTransform.position);
-						this.thisUnit.cacheTransform.rotation = Quaternion.Slerp(this.thisUnit.cacheTransform.rotation, quaternion2, this.turnTargetSpeed * Time.deltaTime);
-						if (Quaternion.Angle(this.thisUnit.cacheTransform.rotation, quaternion2) <= 10f)
+						Vector3 position2 = this.target.cachedTransform.position;
+						position2.y = this.thisUnit.cachedTransform.position.y;
+						Quaternion quaternion2 = Quaternion.LookRotation(position2 - this.thisUnit.cachedTransform.position);
+						this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, quaternion2, this.turnTargetSpeed * Time.deltaTime);
+						if (Quaternion.Angle(this.thisUnit.cachedTransform.rotation, quaternion2) <= 10f)
 						{
 							if (!this.inCooldown)
 							{
@@ -419,16 +419,16 @@ public class UnitHeroAttack : MonoBehaviour
 			return false;
 		}
 		point += this.thisUnit.dynamicOffset * this.ignoreAxis;
-		point.y = this.thisUnit.cacheTransform.position.y;
-		float num = Vector3.Distance(point, this.thisUnit.cacheTransform.position);
+		point.y = this.thisUnit.cachedTransform.position.y;
+		float num = Vector3.Distance(point, this.thisUnit.cachedTransform.position);
 		if (num < 0.15f)
 		{
 			return true;
 		}
-		Quaternion to = Quaternion.LookRotation(point - this.thisUnit.cacheTransform.position);
-		this.thisUnit.cacheTransform.rotation = Quaternion.Slerp(this.thisUnit.cacheTransform.rotation, to, this.turnTargetSpeed * Time.deltaTime);
-		Vector3 normalized = (point - this.thisUnit.cacheTransform.position).normalized;
-		this.thisUnit.cacheTransform.Translate(normalized * Mathf.Min(num, this.thisUnit.GetDefaultMoveSpeed() * Time.deltaTime * this.thisUnit.GetSlowModifier()), Space.World);
+		Quaternion to = Quaternion.LookRotation(point - this.thisUnit.cachedTransform.position);
+		this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, to, this.turnTargetSpeed * Time.deltaTime);
+		Vector3 normalized = (point - this.thisUnit.cachedTransform.position).normalized;
+		this.thisUnit.cachedTransform.Translate(normalized * Mathf.Min(num, this.thisUnit.moveSpeed * Time.deltaTime * this.thisUnit.GetSlowModifier()), Space.World);
 		return false;
 	}
 	
@@ -449,7 +449,7 @@ public class UnitHeroAttack : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		if (this.thisUnit.cacheTransform != null)
+		if (this.thisUnit.cachedTransform != null)
 		{
 			this.thisUnit.InitReset();
 			this.target = null;
@@ -466,7 +466,7 @@ public class UnitHeroAttack : MonoBehaviour
 			{
 				base.StartCoroutine("ScanForTarget");
 			}
-			if (this.type == _AttackHeroType.Melee)
+			if (this.type == _AttackHeroType.Attack)
 			{
 				base.StartCoroutine("AttackRoutine");
 			}
@@ -477,11 +477,23 @@ public class UnitHeroAttack : MonoBehaviour
 		}
 	}
 	
+	//readies a soldier just taken from the pool where it stands: it forgets the orders of its last
+	//life and holds this place
+	public void Reinit()
+	{
+		this.thisUnit.ForceMoving = false;
+		this.thisUnit.selected = false;
+		this.thisUnit.canAttack = false;
+		this.state = UnitHeroAttack._MeleeState.OutOfRange;
+		this.inCooldown = false;
+		this.lastHoldPos = base.transform.position;
+	}
+	
 	public void SetUserControl(bool controlling)
 	{
 		if (controlling)
 		{
-			this.thisUnit.controller.layer = 1 << LayerManager.LayerHeroUserControl();
+			this.thisUnit.gameObject.layer = 1 << LayerManager.LayerHeroUserControl();
 			if (this.forceMoveTarget == null)
 			{
 				this.SpawnTargetObj();
@@ -493,11 +505,11 @@ public class UnitHeroAttack : MonoBehaviour
 		{
 			if (!this.thisUnit.flying)
 			{
-				this.thisUnit.controller.layer = 1 << LayerManager.LayerHero();
+				this.thisUnit.gameObject.layer = 1 << LayerManager.LayerHero();
 			}
 			else
 			{
-				this.thisUnit.controller.layer = 1 << LayerManager.LayerHeroF();
+				this.thisUnit.gameObject.layer = 1 << LayerManager.LayerHeroF();
 			}
 			if (this.moveTargetObj != null)
 			{
@@ -568,7 +580,7 @@ public class UnitHeroAttack : MonoBehaviour
 		{
 			if (this.target == null)
 			{
-				if (this.thisUnit.HasStoppedMoving())
+				if (this.thisUnit.stopMoving)
 				{
 					this.thisUnit.PlayIdle();
 				}
@@ -582,7 +594,7 @@ public class UnitHeroAttack : MonoBehaviour
 					List<Unit> lifeUnits = GameControl.GetLifeUnit();
 					foreach (Unit unit in lifeUnits)
 					{
-						if (unit != null && unit.HPAttribute.current > 0f && Vector3.Distance(this.thisUnit.cacheTransform.position, unit.GetTargetT().position) <= this.range)
+						if (unit != null && unit.HPAttribute.current > 0f && Vector3.Distance(this.thisUnit.cachedTransform.position, unit.cachedTransform.position) <= this.range)
 						{
 							this.target = unit;
 							this.StopForAttack();
@@ -591,7 +603,7 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else if (this.targetArea == _TargetingA.AllAround)
 				{
-					Collider[] colliders = Physics.OverlapSphere(this.thisUnit.cacheTransform.position, this.range, layerMask);
+					Collider[] colliders = Physics.OverlapSphere(this.thisUnit.cachedTransform.position, this.range, layerMask);
 					if (colliders.Length > 0)
 					{
 						List<Collider> sorted = new List<Collider>();
@@ -610,11 +622,11 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else if (this.targetArea == _TargetingA.FrontalCone)
 				{
-					Collider[] colliders2 = Physics.OverlapSphere(this.thisUnit.cacheTransform.position, this.range, layerMask);
+					Collider[] colliders2 = Physics.OverlapSphere(this.thisUnit.cachedTransform.position, this.range, layerMask);
 					foreach (Collider col2 in colliders2)
 					{
-						Quaternion rotation = Quaternion.LookRotation(col2.transform.position - this.thisUnit.cacheTransform.position);
-						if (Quaternion.Angle(rotation, this.thisUnit.cacheTransform.rotation) < this.frontalConeAngle)
+						Quaternion rotation = Quaternion.LookRotation(col2.transform.position - this.thisUnit.cachedTransform.position);
+						if (Quaternion.Angle(rotation, this.thisUnit.cachedTransform.rotation) < this.frontalConeAngle)
 						{
 							Unit unit3 = col2.gameObject.GetComponent<Unit>();
 							if (unit3 != null && unit3.HPAttribute.current > 0f)
@@ -629,7 +641,7 @@ public class UnitHeroAttack : MonoBehaviour
 				else if (this.targetArea == _TargetingA.Obstacle)
 				{
 					RaycastHit hit;
-					if (Physics.Raycast(this.thisUnit.cacheTransform.position, this.thisUnit.cacheTransform.forward, out hit, this.range, layerMask))
+					if (Physics.Raycast(this.thisUnit.cachedTransform.position, this.thisUnit.cachedTransform.forward, out hit, this.range, layerMask))
 					{
 						Unit unit4 = hit.collider.gameObject.GetComponent<Unit>();
 						if (unit4 != null && unit4.HPAttribute.current > 0f)
@@ -642,14 +654,14 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 			else
 			{
-				float distance = Vector3.Distance(this.thisUnit.cacheTransform.position, this.target.cacheTransform.position);
+				float distance = Vector3.Distance(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position);
 				this.lastAttackRange = Mathf.Max(distance, this.thisUnit.beenAttackedRadious);
 				float maxRange = this.range;
 				if (this.attackMethod == _AttackMethod.Range)
 				{
 					maxRange *= 1.25f;
 				}
-				if (this.lastAttackRange > maxRange || this.target.HPAttribute.current <= 0f || !this.target.controller.active)
+				if (this.lastAttackRange > maxRange || this.target.HPAttribute.current <= 0f || !this.target.gameObject.active)
 				{
 					if (!this.thisUnit.ForceMoving)
 					{
@@ -684,9 +696,9 @@ public class UnitHeroAttack : MonoBehaviour
 		LayerMask layerMask = this.GetSupportTargetMask();
 		while (true)
 		{
-			if (!this.thisUnit.IsStunned() && !this.thisUnit.IsDead())
+			if (!this.thisUnit.stunned && !this.thisUnit.IsDead())
 			{
-				Collider[] colliders = Physics.OverlapSphere(this.thisUnit.cacheTransform.position, this.range, layerMask);
+				Collider[] colliders = Physics.OverlapSphere(this.thisUnit.cachedTransform.position, this.range, layerMask);
 				List<Collider> inRange = new List<Collider>();
 				foreach (Collider col in colliders)
 				{
@@ -723,7 +735,7 @@ public class UnitHeroAttack : MonoBehaviour
 		if (this.shootPos == null || this.shootPos.Length == 0)
 		{
 			this.shootPos = new Transform[1];
-			this.shootPos[0] = this.thisUnit.cacheTransform;
+			this.shootPos[0] = this.thisUnit.cachedTransform;
 		}
 		while (true)
 		{
@@ -731,17 +743,17 @@ public class UnitHeroAttack : MonoBehaviour
 			{
 				this.hero_Skill.FireMagic();
 			}
-			if (this.target != null && !this.thisUnit.IsStunned() && !this.thisUnit.IsDead() && this.inCooldown && this.thisUnit.canAttack && !this.thisUnit.ForceMoving && !this.thisUnit.attacking)
+			if (this.target != null && !this.thisUnit.stunned && !this.thisUnit.IsDead() && this.inCooldown && this.thisUnit.canAttack && !this.thisUnit.ForceMoving && !this.thisUnit.attacking)
 			{
 				if (this.FiringSkill)
 				{
-					yield return new WaitForSeconds(this.hero_Skill.fireDuration);
+					yield return new WaitForSeconds(this.hero_Skill.magicDur);
 				}
 				else
 				{
 					if (UnityEngine.Random.Range(0f, 1f) < this.sfxChance && this.playAtkFxAtStart && this.attackSound != null && this.atkSoundIndex < this.attackSound.Length)
 					{
-						AudioManager.PlaySound(this.attackSound[this.atkSoundIndex], this.thisUnit.cacheTransform.position);
+						AudioManager.PlaySound(this.attackSound[this.atkSoundIndex], this.thisUnit.cachedTransform.position);
 					}
 					if (this.thisUnit.PlayAttack())
 					{
@@ -777,7 +789,7 @@ public class UnitHeroAttack : MonoBehaviour
 						}
 						if (UnityEngine.Random.Range(0f, 1f) < this.sfxChance && !this.playAtkFxAtStart && this.attackSound != null && this.atkSoundIndex < this.attackSound.Length)
 						{
-							AudioManager.PlaySound(this.attackSound[this.atkSoundIndex], this.thisUnit.cacheTransform.position);
+							AudioManager.PlaySound(this.attackSound[this.atkSoundIndex], this.thisUnit.cachedTransform.position);
 						}
 					}
 					yield return new WaitForSeconds(this.cooldown - this.aniAttackTimeOffset);
@@ -827,7 +839,7 @@ public class UnitHeroAttack : MonoBehaviour
 		{
 			return;
 		}
-		if (t.controller.active)
+		if (t.gameObject.active)
 		{
 			if (this.damage > 0f)
 			{
@@ -836,7 +848,7 @@ public class UnitHeroAttack : MonoBehaviour
 				{
 					if (this.aoeRadius > 0f)
 					{
-						Collider[] array = Physics.OverlapSphere(t.cacheTransform.position, this.aoeRadius, this.GetTargetMask());
+						Collider[] array = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
 						Collider[] array2 = array;
 						int subUnits = 0;
 						while (subUnits < array2.Length)
@@ -854,7 +866,7 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else if (this.aoeRadius > 0f)
 				{
-					Collider[] array3 = Physics.OverlapSphere(t.cacheTransform.position, this.aoeRadius, this.GetTargetMask());
+					Collider[] array3 = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
 					Collider[] array4 = array3;
 					int subUnits = 0;
 					while (subUnits < array4.Length)
@@ -886,7 +898,7 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else
 				{
-					Collider[] array5 = Physics.OverlapSphere(this.target.cacheTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
+					Collider[] array5 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
 					Collider[] array6 = array5;
 					int subUnits = 0;
 					while (subUnits < array6.Length)
@@ -906,7 +918,7 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else
 				{
-					Collider[] array7 = Physics.OverlapSphere(this.target.cacheTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
+					Collider[] array7 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
 					Collider[] array8 = array7;
 					int subUnits = 0;
 					while (subUnits < array8.Length)
@@ -919,7 +931,7 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 			}
 			UnitCreep unitCreep = this.target as UnitCreep;
-			if (unitCreep.skillField != null)
+			if (unitCreep.atkAi != null)
 			{
 				if (this.target.prioUnit != this.thisUnit)
 				{
@@ -936,18 +948,18 @@ public class UnitHeroAttack : MonoBehaviour
 								this.target.prioUnit = this.thisUnit;
 								return;
 							}
-							if (!unitCreep.Aggressive && unitCreep.skillField && (this.target as UnitCreep).skillField.target == null)
+							if (!unitCreep.Aggressive && unitCreep.atkAi && (this.target as UnitCreep).atkAi.target == null)
 							{
 								this.target.prioUnit = this.thisUnit;
-								(this.target as UnitCreep).skillField.target = this.thisUnit;
+								(this.target as UnitCreep).atkAi.target = this.thisUnit;
 							}
 						}
 					}
 				}
-				else if (this.thisUnit.TargetModeAvalible(unitCreep) && !unitCreep.Aggressive && unitCreep.skillField && unitCreep.skillField.target == null)
+				else if (this.thisUnit.TargetModeAvalible(unitCreep) && !unitCreep.Aggressive && unitCreep.atkAi && unitCreep.atkAi.target == null)
 				{
 					this.target.prioUnit = this.thisUnit;
-					unitCreep.skillField.target = this.thisUnit;
+					unitCreep.atkAi.target = this.thisUnit;
 				}
 			}
 		}
@@ -964,7 +976,7 @@ public class UnitHeroAttack : MonoBehaviour
 			this.damageType = this.thisUnit.damageType;
 			if (this.aoeRadius > 0f)
 			{
-				Collider[] array = Physics.OverlapSphere(t.cacheTransform.position, this.aoeRadius, this.GetTargetMask());
+				Collider[] array = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
 				Collider[] array2 = array;
 				int subUnits = 0;
 				while (subUnits < array2.Length)
@@ -996,7 +1008,7 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 			else
 			{
-				Collider[] array3 = Physics.OverlapSphere(this.target.cacheTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
+				Collider[] array3 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
 				Collider[] array4 = array3;
 				int subUnits = 0;
 				while (subUnits < array4.Length)
@@ -1016,7 +1028,7 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 			else
 			{
-				Collider[] array5 = Physics.OverlapSphere(this.target.cacheTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
+				Collider[] array5 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
 				Collider[] array6 = array5;
 				int subUnits = 0;
 				while (subUnits < array6.Length)
@@ -1029,7 +1041,7 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 		}
 		UnitCreep unitCreep = this.target as UnitCreep;
-		if (unitCreep.skillField != null)
+		if (unitCreep.atkAi != null)
 		{
 			if (this.target.prioUnit != this.thisUnit)
 			{
@@ -1046,18 +1058,18 @@ public class UnitHeroAttack : MonoBehaviour
 							this.target.prioUnit = this.thisUnit;
 							return;
 						}
-						if (!unitCreep.Aggressive && unitCreep.skillField && (this.target as UnitCreep).skillField.target == null)
+						if (!unitCreep.Aggressive && unitCreep.atkAi && (this.target as UnitCreep).atkAi.target == null)
 						{
 							this.target.prioUnit = this.thisUnit;
-							(this.target as UnitCreep).skillField.target = this.thisUnit;
+							(this.target as UnitCreep).atkAi.target = this.thisUnit;
 						}
 					}
 				}
 			}
-			else if (this.thisUnit.TargetModeAvalible(unitCreep) && !unitCreep.Aggressive && unitCreep.skillField && (this.target as UnitCreep).skillField.target == null)
+			else if (this.thisUnit.TargetModeAvalible(unitCreep) && !unitCreep.Aggressive && unitCreep.atkAi && (this.target as UnitCreep).atkAi.target == null)
 			{
 				this.target.prioUnit = this.thisUnit;
-				unitCreep.skillField.target = this.thisUnit;
+				unitCreep.atkAi.target = this.thisUnit;
 			}
 		}
 	}
@@ -1077,7 +1089,7 @@ public class UnitHeroAttack : MonoBehaviour
 		if (this.target != null)
 		{
 			Gizmos.color = Color.red;
-			Gizmos.DrawLine(this.thisUnit.cacheTransform.position, this.target.cacheTransform.position);
+			Gizmos.DrawLine(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position);
 		}
 	}
 	
@@ -1117,7 +1129,7 @@ public class UnitHeroAttack : MonoBehaviour
 			RaycastHit raycastHit;
 			if (Physics.Raycast(ray, out raycastHit, 100f, 1 << LayerManager.LayerHeroUserControl()))
 			{
-				if (raycastHit.transform == this.thisUnit.cacheTransform)
+				if (raycastHit.transform == this.thisUnit.cachedTransform)
 				{
 					if (UnitHero.selectedHero != this.thisUnit)
 					{
@@ -1148,7 +1160,7 @@ public class UnitHeroAttack : MonoBehaviour
 	
 	public void SelectHeroByClickBt()
 	{
-		if (ScreenSkillManager.instance.messageShowing)
+		if (ScreenSkillManager.instance.isCasting)
 		{
 			return;
 		}
@@ -1189,9 +1201,9 @@ public class UnitHeroAttack : MonoBehaviour
 		{
 			if (this.forceMoveTarget)
 			{
-				Vector3 a = this.thisUnit.cacheTransform.position - raycastHit.transform.position;
+				Vector3 a = this.thisUnit.cachedTransform.position - raycastHit.transform.position;
 				a = a.normalized;
-				float num = Vector3.Distance(raycastHit.transform.position, this.thisUnit.cacheTransform.position);
+				float num = Vector3.Distance(raycastHit.transform.position, this.thisUnit.cachedTransform.position);
 				Vector3 vector;
 				if (num > this.meleeAttackRange)
 				{
@@ -1203,7 +1215,7 @@ public class UnitHeroAttack : MonoBehaviour
 					return;
 				}
 				this.forceMoveTarget.transform.position = vector;
-				GameMainUI2.instance.ShowArrow(mPos);
+				GameMainUI2.Instance.ShowArrow(mPos);
 				this.forceMoveTarget.gameObject.layer = LayerManager.LayerHeroMoveTarget();
 				this.target = this.forceMoveTarget;
 				this.thisUnit.StopAttack();
@@ -1227,7 +1239,7 @@ public class UnitHeroAttack : MonoBehaviour
 						if (this.forceMoveTarget)
 						{
 							this.forceMoveTarget.transform.position = raycastHit2.point;
-							GameMainUI2.instance.ShowArrow(raycastHit2.point);
+							GameMainUI2.Instance.ShowArrow(raycastHit2.point);
 							this.forceMoveTarget.gameObject.layer = LayerManager.LayerHeroMoveTarget();
 							this.target = this.forceMoveTarget;
 							this.thisUnit.StopAttack();
@@ -1240,7 +1252,7 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 			if (!flag)
 			{
-				GameMainUI2.instance.ShowCross(this.thisUnit.cacheTransform.position);
+				GameMainUI2.Instance.ShowCross(this.thisUnit.cachedTransform.position);
 				UI.DisplayMessage(ScreenSkillManager.instance.messageItems[7]);
 				this.thisUnit.selected = false;
 			}
@@ -1253,12 +1265,12 @@ public class UnitHeroAttack : MonoBehaviour
 	{
 		if (this.forceMoveTarget)
 		{
-			this.forceMoveTarget.transform.position = this.thisUnit.cacheTransform.position;
+			this.forceMoveTarget.transform.position = this.thisUnit.cachedTransform.position;
 			this.forceMoveTarget.gameObject.layer = LayerManager.LayerHeroMoveTarget();
 			this.target = this.forceMoveTarget;
 			this.thisUnit.StopAttack();
 			this.thisUnit.ForceMoving = true;
-			this.lastHoldPos = this.thisUnit.cacheTransform.position;
+			this.lastHoldPos = this.thisUnit.cachedTransform.position;
 		}
 		this.thisUnit.selected = false;
 		UnitHero.selectedHero = null;
@@ -1266,7 +1278,7 @@ public class UnitHeroAttack : MonoBehaviour
 	
 	private void HoldPosition()
 	{
-		if (Vector3.Distance(this.thisUnit.cacheTransform.position, this.lastHoldPos) >= this.holdRange && !this.thisUnit.ForceMoving)
+		if (Vector3.Distance(this.thisUnit.cachedTransform.position, this.lastHoldPos) >= this.holdRange && !this.thisUnit.ForceMoving)
 		{
 			if (this.forceMoveTarget == null)
 			{

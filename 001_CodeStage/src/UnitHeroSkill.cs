@@ -26,7 +26,7 @@ public class UnitHeroSkill : MonoBehaviour {
 	// Use this for initialization
 	void Start () {	
 		
-		ObscuredInt[] skill2level = PlayerData.Instance.heroSkillLevels[heroDataKey];
+		ObscuredInt[] skill2level = PlayerData.instance.plHero[heroDataKey];
 	
 		for (int i = 0; i < skills.Length; i++) {
 			if(skill2level[i] >= 1f) {
@@ -38,10 +38,10 @@ public class UnitHeroSkill : MonoBehaviour {
 		}
 		
 		foreach (SkillItem item in skills) {
-			item.unitSkill = this;
+			item.owner = this;
 			if(item.heroAnim != null) {
-				atk.animRoot.AddAnimClip(item.heroAnim, item.name, 10);
-				atk.animRoot.SetAnimSpeed(item.name, item.animSpeed);
+				atk.thisUnit.AddAnimClip(item.heroAnim, item.name, 10);
+				atk.thisUnit.SetAnimSpeed(item.name, item.animSpeed);
 			}
 			
 			if(item.effectPrefab != null) {
@@ -66,7 +66,7 @@ public class UnitHeroSkill : MonoBehaviour {
 			return;
 		}
 		
-		if(atk.animRoot.InUnNormalState() || atk.animRoot.ForceMoving || atk.animRoot.isDead) {
+		if(atk.thisUnit.InUnNormalState() || atk.thisUnit.ForceMoving || atk.thisUnit.IsDead()) {
 			return;
 		}
 		
@@ -147,22 +147,22 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator RestoreHP(SkillItem item) {
 		atk.FiringSkill = true;
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[9]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[9]);
 		
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 		}
 		if(item.effectSound != null) {
-			AudioManager.PlaySound(item.effectSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.effectSound, atk.thisUnit.cachedTransform.position);	
 		}
 		
 		yield return new WaitForSeconds(item.applyEffectTime);
@@ -187,22 +187,22 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator FlyerDown(SkillItem item) {
 		atk.FiringSkill = true;
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[10]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[10]);
 		
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 		}
 		if(item.effectSound != null) {
-			AudioManager.PlaySound(item.effectSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.effectSound, atk.thisUnit.cachedTransform.position);	
 		}
 		
 		yield return new WaitForSeconds(item.applyEffectTime);
@@ -239,24 +239,24 @@ public class UnitHeroSkill : MonoBehaviour {
 			yield break;
 		} else {
 			bossUnit = boss.GetComponent<UnitCreep>();	
-			atk.animRoot.rotateTrans.LookAt(bossUnit.rotateTrans);
+			atk.thisUnit.cachedTransform.LookAt(bossUnit.cachedTransform);
 		}
 		
 		atk.FiringSkill = true;
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 		
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab && bossUnit && bossUnit.gameObject.activeInHierarchy) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 		}
 		if(item.effectSound != null) {
-			AudioManager.PlaySound(item.effectSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.effectSound, atk.thisUnit.cachedTransform.position);	
 		}
 		
 		yield return new WaitForSeconds(item.applyEffectTime);
@@ -266,7 +266,7 @@ public class UnitHeroSkill : MonoBehaviour {
 			float[] eff = new float[] {1f, 2f, 3f, 5f};
 			if(Random.Range(0f, 1f) < 0.25f) {
 				bossUnit.ForceStun(eff[item.skillLevel]);
-				NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[11]);
+				NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[11]);
 			}
 		}
 		
@@ -290,38 +290,38 @@ public class UnitHeroSkill : MonoBehaviour {
 		}
 		
 		currUnit = atk.target;
-		position = currUnit.rotateTrans.position;
+		position = currUnit.cachedTransform.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[12]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[12]);
 		
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 		}
 		if(item.effectSound != null) {
-			AudioManager.PlaySound(item.effectSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.effectSound, atk.thisUnit.cachedTransform.position);	
 		}
 		
 		yield return new WaitForSeconds(item.applyEffectTime);
 		
 
 		// damage 
-		Collider[] hitColliders = Physics.OverlapSphere(atk.animRoot.rotateTrans.position, 3.0f, (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
+		Collider[] hitColliders = Physics.OverlapSphere(atk.thisUnit.cachedTransform.position, 3.0f, (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
 		if (hitColliders != null && hitColliders.Length > 0) {
             for (int i = 0; i < hitColliders.Length; i++) {
             	UnitCreep creep = hitColliders[i].GetComponent<UnitCreep>();
 				if(creep.transform.gameObject.tag != "EnemyBoss") {
 					// damn it's boss resist ALL
-					creep.ApplyDamage(10000f,  0, atk.animRoot);
+					creep.ApplyDamage(10000f,  0, atk.thisUnit);
 				}
              } 
         }
@@ -337,16 +337,16 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator DevilCry(SkillItem item) {
 		currUnit = atk.target;
-		position = currUnit.rotateTrans.position;
+		position = currUnit.cachedTransform.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[13]);
-		atk.animRoot.PlayAnim(item.name);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[13]);
+		atk.thisUnit.PlayAnim(item.name);
 		yield return new WaitForSeconds(0.3f);
 		
 		attachObjs[0].renderer.enabled = true;		
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
@@ -363,7 +363,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		Slow s = new Slow();
 		s.duration = 3;
 		s.slowFactor = slowDurs[item.skillLevel];
-		Collider[] hitColliders = Physics.OverlapSphere(atk.animRoot.rotateTrans.position, 3.0f, (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
+		Collider[] hitColliders = Physics.OverlapSphere(atk.thisUnit.cachedTransform.position, 3.0f, (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
 		if (hitColliders != null && hitColliders.Length > 0) {
             for (int i = 0; i < hitColliders.Length; i++) {
             	UnitCreep creep = hitColliders[i].GetComponent<UnitCreep>();
@@ -387,24 +387,24 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator Damage3Meter(SkillItem item) {
 		currUnit = atk.target;
-		position = currUnit.rotateTrans.position;
+		position = currUnit.cachedTransform.position;
 		atk.FiringSkill = true;
 		
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[14]);
-		atk.animRoot.PlayAnim(item.name);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[14]);
+		atk.thisUnit.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		if(item.effectSound != null) {
-			AudioManager.PlaySound(item.effectSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.effectSound, atk.thisUnit.cachedTransform.position);	
 		}
 		
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 		}
 		yield return new WaitForSeconds(item.applyEffectTime);
 		
@@ -412,11 +412,11 @@ public class UnitHeroSkill : MonoBehaviour {
 		int[] dmgs = new int[] {15, 35, 55, 100};
 		
 		// splash damage	
-		Collider[] hitColliders = Physics.OverlapSphere(atk.animRoot.rotateTrans.position, 3.0f, (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
+		Collider[] hitColliders = Physics.OverlapSphere(atk.thisUnit.cachedTransform.position, 3.0f, (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
 		if (hitColliders != null && hitColliders.Length > 0) {
             for (int i = 0; i < hitColliders.Length; i++) {
             	UnitCreep creep = hitColliders[i].GetComponent<UnitCreep>();
-				creep.ApplyDamage(dmgs[item.skillLevel],  atk.animRoot.damageType, atk.animRoot);
+				creep.ApplyDamage(dmgs[item.skillLevel],  atk.thisUnit.damageType, atk.thisUnit);
              } 
         }
 		
@@ -432,19 +432,19 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator ShieldUp(SkillItem item) {
 		atk.FiringSkill = true;
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 		yield return new WaitForSeconds(0.4f);
 		
 		attachObjs[0].renderer.enabled = true;
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 			if(item.effectSound != null) {
 				AudioManager.PlaySound(item.effectSound, inst.transform.position);	
 			}
@@ -452,7 +452,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		yield return new WaitForSeconds(item.applyEffectTime);
 		
 		float[] ranges = new float[] {1.5f, 2f, 3.5f, 4f};
-		Collider[] hitColliders = Physics.OverlapSphere(atk.animRoot.rotateTrans.position, ranges[item.skillLevel], (1 << LayerManager.LayerHero()) | (1 << LayerManager.LayerHeroUserControl()));
+		Collider[] hitColliders = Physics.OverlapSphere(atk.thisUnit.cachedTransform.position, ranges[item.skillLevel], (1 << LayerManager.LayerHero()) | (1 << LayerManager.LayerHeroUserControl()));
 		List<int> oldArmors = new List<int>();
 		List<Unit> shieldedUnits = new List<Unit>();
 		if (hitColliders != null && hitColliders.Length > 0) {
@@ -470,7 +470,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		}
 		if(shieldedUnits.Count > 0) {
 			StartCoroutine(ShieldRestore(shieldedUnits.ToArray(), oldArmors.ToArray()));
-			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[15]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[15]);
 		}
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
@@ -494,19 +494,19 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator DamageUpOnce(SkillItem item) {
 		atk.FiringSkill = true;
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 		yield return new WaitForSeconds(0.4f);
 		
 		attachObjs[0].renderer.enabled = true;
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 			if(item.effectSound != null) {
 				AudioManager.PlaySound(item.effectSound, inst.transform.position);	
 			}
@@ -515,9 +515,9 @@ public class UnitHeroSkill : MonoBehaviour {
 		
 		int[] dmgs = new int[] {5, 10, 25, 50};
 		atk.damage += dmgs[item.skillLevel];
-		atk.animRoot.transform.Find("dmgUp").renderer.enabled = true;
+		atk.thisUnit.transform.Find("dmgUp").renderer.enabled = true;
 		StartCoroutine(CheckDamageUpFinish(item));
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[16]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[16]);
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
 		if(ex > 0) {
@@ -531,31 +531,31 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator CheckDamageUpFinish(SkillItem item) {
 		// the bonus lasts for one attack
-		while(!atk.animRoot.attacking) {
+		while(!atk.thisUnit.attacking) {
 			yield return null;
 		}
-		while(atk.animRoot.attacking) {
+		while(atk.thisUnit.attacking) {
 			yield return null;
 		}
 		
 		int[] dmgs = new int[] {5, 10, 25, 50};
 		atk.damage -= dmgs[item.skillLevel];
-		atk.animRoot.transform.Find("dmgUp").renderer.enabled = false;
+		atk.thisUnit.transform.Find("dmgUp").renderer.enabled = false;
 	}
 	
 	IEnumerator ShieldDown(SkillItem item) {
 		atk.FiringSkill = true;
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 		
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 			if(item.effectSound != null) {
 				AudioManager.PlaySound(item.effectSound, inst.transform.position);	
 			}
@@ -563,7 +563,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		yield return new WaitForSeconds(item.applyEffectTime);
 		
 		float[] ranges = new float[] {1f, 2f, 3.5f, 5.5f};
-		Collider[] hitColliders = Physics.OverlapSphere(atk.animRoot.rotateTrans.position, ranges[item.skillLevel], (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
+		Collider[] hitColliders = Physics.OverlapSphere(atk.thisUnit.cachedTransform.position, ranges[item.skillLevel], (1 << LayerManager.LayerCreep()) | (1 << LayerManager.LayerCreepF()));
 		List<int> oldArmors = new List<int>();
 		List<Unit> weakenedUnits = new List<Unit>();
 		if (hitColliders != null && hitColliders.Length > 0) {
@@ -594,7 +594,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		if(weakenedUnits.Count > 0) {
 			StartCoroutine(ShieldRestore2(weakenedUnits.ToArray(), oldArmors.ToArray()));
 		}
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[17]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[17]);
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
 		if(ex > 0) {
@@ -617,17 +617,17 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator TowerDamageUp(SkillItem item) {
 		atk.FiringSkill = true;
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 		
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.animRoot.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.thisUnit.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 			if(item.effectSound != null) {
 				AudioManager.PlaySound(item.effectSound, inst.transform.position);	
 			}
@@ -637,7 +637,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		float[] archerDmgs = new float[] {1f, 3f, 5f, 7f};
 		float[] magicDmgs = new float[] {1f, 5f, 6f, 9f};
 		float[] cannonDmgs = new float[] {1f, 5f, 9f, 12f};
-		Collider[] hitColliders = Physics.OverlapSphere(atk.animRoot.rotateTrans.position, 10f, 1 << LayerManager.LayerTower());
+		Collider[] hitColliders = Physics.OverlapSphere(atk.thisUnit.cachedTransform.position, 10f, 1 << LayerManager.LayerTower());
 		List<float> oldDamages = new List<float>();
 		List<int> towerLevels = new List<int>();
 		List<UnitTower> towers = new List<UnitTower>();
@@ -661,7 +661,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		if(towers.Count > 0) {
 			StartCoroutine(TowerDmgRestore(towers.ToArray(), towerLevels.ToArray(), oldDamages.ToArray(), item.skillLevel));
 		}
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[18]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[18]);
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
 		if(ex > 0) {
@@ -696,14 +696,14 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator FireBlast(SkillItem item) {
 		currUnit = atk.target;
-		position = currUnit.rotateTrans.position;
+		position = currUnit.cachedTransform.position;
 		atk.FiringSkill = true;
 		
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[19]);
-		atk.animRoot.PlayAnim(item.name);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[19]);
+		atk.thisUnit.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		
 		float startTime = Time.realtimeSinceStartup;
@@ -725,7 +725,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		if (hitColliders != null && hitColliders.Length > 0) {
             for (int i = 0; i < hitColliders.Length; i++) {
             	UnitCreep creep = hitColliders[i].GetComponent<UnitCreep>();
-				creep.ApplyDamage(dmgs[item.skillLevel],  atk.animRoot.damageType, atk.animRoot);
+				creep.ApplyDamage(dmgs[item.skillLevel],  atk.thisUnit.damageType, atk.thisUnit);
              } 
         }
 		
@@ -740,29 +740,29 @@ public class UnitHeroSkill : MonoBehaviour {
 	}
 	
 	public void PassiveDamageDown() {
-		if(atk.animRoot.currentTarget != null && currAlly != atk.animRoot.currentTarget) {
-			currAlly = atk.animRoot.currentTarget;
+		if(atk.target != null && currAlly != atk.target) {
+			currAlly = atk.target;
 			SkillItem item = skills[3];
 			float[] eff = new float[] {0.95f, 0.9f, 0.85f, 0.8f};
 			UnitCreep tp = currAlly as UnitCreep;
 			if(tp != null) {
-				tp.DamageItem.SetDamgePercent(eff[item.skillLevel]);
-				tp.GetComponent<UnitHUDText>().SetRedText(ScreenSkillManager.Instance.messageItems[36] + (int)((1f - eff[item.skillLevel]) * 100) + "%");
+				tp.atkAi.SetDamgePercent(eff[item.skillLevel]);
+				tp.GetComponent<UnitHUDText>().SetRedText(ScreenSkillManager.instance.messageItems[36] + (int)((1f - eff[item.skillLevel]) * 100) + "%");
 			}
 		}
 	}
 	
 	IEnumerator ArrowRain(SkillItem item) {
 		currUnit = atk.target;
-		position = currUnit.rotateTrans.position;
+		position = currUnit.cachedTransform.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[20]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[20]);
 		
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
@@ -786,7 +786,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		if (hitColliders != null && hitColliders.Length > 0) {
             for (int i = 0; i < hitColliders.Length; i++) {
             	UnitCreep creep = hitColliders[i].GetComponent<UnitCreep>();
-				creep.ApplyDamage(dmgs[item.skillLevel],  atk.animRoot.damageType, atk.animRoot);
+				creep.ApplyDamage(dmgs[item.skillLevel],  atk.thisUnit.damageType, atk.thisUnit);
              } 
         }
 
@@ -801,15 +801,15 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator FallStone(SkillItem item) {
 		currUnit = atk.target;
-		position = currUnit.rotateTrans.position;
+		position = currUnit.cachedTransform.position;
 		
 		atk.FiringSkill = true;
-		NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[21]);
+		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[21]);
 		
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 						
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
@@ -826,7 +826,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		// damage here
 		if(currUnit != null && currUnit.gameObject.activeInHierarchy) {
 			int[] dmgs = new int[4] {45, 60, 100, 150};
-			currUnit.ApplyDamage(dmgs[item.skillLevel], atk.animRoot.damageType, atk.animRoot);
+			currUnit.ApplyDamage(dmgs[item.skillLevel], atk.thisUnit.damageType, atk.thisUnit);
 		}
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
 		if(ex > 0) {
@@ -847,17 +847,17 @@ public class UnitHeroSkill : MonoBehaviour {
 		}
 		
 		atk.FiringSkill = true;
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 		
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab && atk.target) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.target.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.target.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 			if(item.effectSound != null) {
 				AudioManager.PlaySound(item.effectSound, inst.transform.position);	
 			}
@@ -871,14 +871,14 @@ public class UnitHeroSkill : MonoBehaviour {
 				targetCreep.lifeCost = 0;
 				UnitHUDText unitHUD = atk.target.GetComponent<UnitHUDText>();
 				if(unitHUD) {
-					unitHUD.SetYellowText(ScreenSkillManager.Instance.messageItems[37]);
-					NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[22]);
+					unitHUD.SetYellowText(ScreenSkillManager.instance.messageItems[37]);
+					NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[22]);
 				}
 			} else {
-				NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[23]);
+				NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[23]);
 			}
 		} else {
-			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[23]);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[23]);
 		}
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
@@ -898,17 +898,17 @@ public class UnitHeroSkill : MonoBehaviour {
 			yield break;
 		}
 		atk.FiringSkill = true;
-		atk.animRoot.PlayAnim(item.name);
+		atk.thisUnit.PlayAnim(item.name);
 		
 		if(item.heroSound != null) {
-			AudioManager.PlaySound(item.heroSound, atk.animRoot.rotateTrans.position);	
+			AudioManager.PlaySound(item.heroSound, atk.thisUnit.cachedTransform.position);	
 		}
 		float startTime = Time.realtimeSinceStartup;
 		yield return new WaitForSeconds(item.magicAnimOffset * item.heroAnim.length / item.animSpeed);
 		
 		if(item.effectPrefab && atk.target) {
 			GameObject inst = ObjectPoolManager.Spawn(item.effectPrefab,
-				atk.target.rotateTrans.position + Vector3.up * 1.5f, Quaternion.identity);
+				atk.target.cachedTransform.position + Vector3.up * 1.5f, Quaternion.identity);
 			if(item.effectSound != null) {
 				AudioManager.PlaySound(item.effectSound, inst.transform.position);	
 			}
@@ -918,10 +918,10 @@ public class UnitHeroSkill : MonoBehaviour {
 		
 		// damage 
 		if(atk.target) {
-			atk.target.ApplyDamage(10000f, 0, atk.animRoot);
-			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[24]);
+			atk.target.ApplyDamage(10000f, 0, atk.thisUnit);
+			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[24]);
 		} else {
-			NGUINotify.instance.AddNotify(ScreenSkillManager.Instance.messageItems[25]);	
+			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[25]);	
 		}
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;

@@ -29,7 +29,7 @@ public class UnitHeroTower : UnitTower {
 	
 	private List<UnitCreep> notInAttackInCreeps = new List<UnitCreep>();
 	
-	private bool isShowIndicator;  // GameControl.Indicator
+	private bool isShowIndicator;  // GameControl.instance.PlayIndicatorAnim
 	
 	public float backToRallyTime = 0.5f;
 	public float spawnInterval = 3;
@@ -91,9 +91,9 @@ public class UnitHeroTower : UnitTower {
 					
 					GameObject heroSpawned = ObjectPoolManager.Spawn(wave.unitLevelPrefab[tempUpgradeLvl], wave.spawnPos.position, Quaternion.identity);
 					UnitHeroAttack hero = heroSpawned.GetComponent<UnitHeroAttack>();
-					hero.soldierBelongedTower = this;
+					hero.holdPosTarget = this;
 					allHeros.Add(hero);
-					hero.unit.SetFullHPTempByPercent(TechnicManager.Instance.AddWarriorHPPercent(this));
+					hero.thisUnit.SetFullHPTempByPercent(TechnicManager.instance.AddWarriorHPPercent(this));
 					currentSpawnNumber ++;
 					trueSpawnNumber ++;
 					
@@ -116,7 +116,7 @@ public class UnitHeroTower : UnitTower {
 		base.Update();
 		
 		if(isSettingRallyPoint && !isShowIndicator){
-			GameControl.Indicator.PlayIndicatorAnim(true);
+			GameControl.instance.PlayIndicatorAnim(true);
 			isShowIndicator = true;
 		}
 		
@@ -135,7 +135,7 @@ public class UnitHeroTower : UnitTower {
 	}
 
 	void DealWithTechnic (){
-		waves[0].spawnUnitInterval -= TechnicManager.Instance.ReduceWarriorSpawnTime(this);
+		waves[0].spawnUnitInterval -= TechnicManager.instance.ReduceWarriorSpawnTime(this);
 		StartCoroutine(CaculateUnion());
 	}
 	
@@ -143,7 +143,7 @@ public class UnitHeroTower : UnitTower {
 		
 		yield return null;
 		
-		if(TechnicManager.Instance.BarrackCanUnion(this)){
+		if(TechnicManager.instance.BarrackCanUnion(this)){
 			Collider[] allInRangesTowers = Physics.OverlapSphere(transform.position, 3, 1<<LayerManager.LayerTower());
 			if(allInRangesTowers != null && allInRangesTowers.Length > 1){
 				bool isUnion = false;
@@ -215,9 +215,9 @@ public class UnitHeroTower : UnitTower {
 						
 						GameObject heroSpawned = ObjectPoolManager.Spawn(wave.unitLevelPrefab[tempUpgradeLvl], wave.spawnPos.position, Quaternion.identity);
 						UnitHeroAttack hero = heroSpawned.GetComponent<UnitHeroAttack>();
-						hero.soldierBelongedTower = this;
+						hero.holdPosTarget = this;
 						allHeros.Add(hero);
-						hero.unit.SetFullHPTempByPercent(TechnicManager.Instance.AddWarriorHPPercent(this));
+						hero.thisUnit.SetFullHPTempByPercent(TechnicManager.instance.AddWarriorHPPercent(this));
 						currentSpawnNumber ++;
 						trueSpawnNumber ++;
 						
@@ -260,10 +260,10 @@ public class UnitHeroTower : UnitTower {
 			
 				if(i < allHeros.Count && allHeros[i].gameObject.activeInHierarchy
 				&& Vector3.Distance(transform.position, allHeros[i].transform.position) > GetRange()
-				&& !allHeros[i].unit.ForceMoving
-				&& !allHeros[i].unit.InUnNormalState()
+				&& !allHeros[i].thisUnit.ForceMoving
+				&& !allHeros[i].thisUnit.InUnNormalState()
 				){
-					Vector3 moveNormalTowardPos = (allHeros[i].unit.transform.position - transform.position).normalized;
+					Vector3 moveNormalTowardPos = (allHeros[i].thisUnit.transform.position - transform.position).normalized;
 					moveNormalTowardPos.y = 0;
 					Vector3 tempPos = transform.position;
 					tempPos.y = 0;
@@ -296,7 +296,7 @@ public class UnitHeroTower : UnitTower {
 					
 					UnitCreep creep = collider.GetComponent<UnitCreep>();
 					
-					if(currentSpawnNumber > 0 && creep.TargetModeAvalible(allHeros[0].unit))
+					if(currentSpawnNumber > 0 && creep.TargetModeAvalible(allHeros[0].thisUnit))
 					{
 						attackInCreeps.Add(creep);
 					}
@@ -333,11 +333,11 @@ public class UnitHeroTower : UnitTower {
 			
 			int i = 0;
 			while(i < currentSpawnNumber){
-				if(!allHeros[i].unit.ForceMoving || (allHeros[i].target.gameObject.layer != LayerManager.LayerHeroMoveTarget() && allHeros[i].unit.ForceMoving)){
+				if(!allHeros[i].thisUnit.ForceMoving || (allHeros[i].target.gameObject.layer != LayerManager.LayerHeroMoveTarget() && allHeros[i].thisUnit.ForceMoving)){
 					allHeros[i].target = autoSignTargets[i];
-					if(autoSignTargets[i]!=null && autoSignTargets[i].unit != null)
+					if(autoSignTargets[i]!=null && autoSignTargets[i].atkAi != null)
 					{
-						autoSignTargets[i].unit.SetTarget(allHeros[i].unit);
+						autoSignTargets[i].atkAi.SetTarget(allHeros[i].thisUnit);
 					}
 				}
 				i ++;
@@ -386,7 +386,7 @@ public class UnitHeroTower : UnitTower {
 	public void LostAttackingListTarget(){
 		for(int i = 0; i < autoSignTargets.Length; i ++){
 			if(autoSignTargets[i] != null){
-				autoSignTargets[i].unit.LoseTarget();
+				autoSignTargets[i].atkAi.LoseTarget();
 			}
 			autoSignTargets[i] = null;
 		}
@@ -477,7 +477,7 @@ public class UnitHeroTower : UnitTower {
 				GameMainUI2.Instance.ShowArrow(rallyPos);
 				
 				for(int i = 0; i < currentSpawnNumber; i ++){
-					if(i < allHeros.Count && allHeros[i].gameObject.activeInHierarchy && !allHeros[i].unit.InUnNormalState())
+					if(i < allHeros.Count && allHeros[i].gameObject.activeInHierarchy && !allHeros[i].thisUnit.InUnNormalState())
 					{
 						allHeros[i].MoveSoldierToRally(rallyPoses[i]);
 					}
@@ -487,14 +487,14 @@ public class UnitHeroTower : UnitTower {
 				
 				LostAttackingListTarget();
 				
-				UI.DisplayMessage(ScreenSkillManager.Instance.messageItems[8]);
+				UI.DisplayMessage(ScreenSkillManager.instance.messageItems[8]);
 				
 			}else if (Physics.Raycast(ray, out hit, 100, 1 << LayerManager.LayerGround())){
 				GameMainUI2.Instance.ShowCross(hit.point);
 			}
 			isSettingRallyPoint = false;
 			isShowIndicator = false;
-			GameControl.Indicator.PlayIndicatorAnim(false);
+			GameControl.instance.PlayIndicatorAnim(false);
 			
 		}
 	}
@@ -505,8 +505,8 @@ public class UnitHeroTower : UnitTower {
 		StopAllCoroutines();
 		
 		for(int i = 0; i < allHeros.Count; i ++){
-			if(allHeros[i].unit && allHeros[i].unit.gameObject.activeInHierarchy){
-				allHeros[i].unit.UnSpawnSimple();
+			if(allHeros[i].thisUnit && allHeros[i].thisUnit.gameObject.activeInHierarchy){
+				allHeros[i].thisUnit.UnSpawnSimple();
 			}
 			
 		}
@@ -522,8 +522,8 @@ public class UnitHeroTower : UnitTower {
 		int spawnedNumber = currentSpawnNumber;
 		Vector3 []posGotOld = new Vector3[allHeros.Count];
 		for(int i = 0; i < allHeros.Count; i ++){
-			posGotOld[i] = allHeros[i].unit.transform.position;
-			allHeros[i].unit.UnSpawnSimple();
+			posGotOld[i] = allHeros[i].thisUnit.transform.position;
+			allHeros[i].thisUnit.UnSpawnSimple();
 		}
 		
 		allHeros.Clear();
@@ -532,7 +532,7 @@ public class UnitHeroTower : UnitTower {
 			GameObject heroSpawned = ObjectPoolManager.Spawn(waves[0].unitLevelPrefab[tempUpgradeLvl], posGotOld[i], Quaternion.identity);
 			
 			UnitHeroAttack hero = heroSpawned.GetComponent<UnitHeroAttack>();
-			hero.soldierBelongedTower = this;
+			hero.holdPosTarget = this;
 			allHeros.Add(hero);
 		}
 		

@@ -3,6 +3,8 @@
  * range (ground creeps, flyers or both, as its target mode says) and fires its shoot object at it
  * every cooldown. Its damage, range and cooldown, the cost of building it and what selling it gives
  * back count the bonuses of the technics the player has learned for its class.
+ * Level 1 has baseStat, level n upgradeStat[n-2]; each level's stat names the levels it upgrades to
+ * (one for a plain upgrade, two where the tower branches, none at the top).
  */
 using UnityEngine;
 
@@ -12,6 +14,10 @@ public class TowerStat{
 	public float damage=5;
 	public float cooldown=1;
 	public float range=5;
+	public int[] nextLevels=new int[0];
+	//the looks of the buttons of the levels this one branches to, by their order
+	public Texture2D[] overrideLevelActiveTex=new Texture2D[0];
+	public Texture2D[] overrideLevelInActiveTex=new Texture2D[0];
 }
 
 public class UnitTower : Unit{
@@ -19,6 +25,14 @@ public class UnitTower : Unit{
 	public _TowerClass towerClass;
 	public _TargetMode targetMode;
 	public TowerStat baseStat=new TowerStat();
+	public TowerStat[] upgradeStat=new TowerStat[0];
+	
+	public Texture icon;
+	public Texture iconBW;
+	//barracks, whose soldiers fight for them
+	public bool humanTower;
+	//where the ring menu stands around the tower
+	public Transform towerPos;
 	
 	public Transform turretObject;
 	public Transform shootPoint;
@@ -29,6 +43,8 @@ public class UnitTower : Unit{
 	
 	private int towerID=-1;
 	private bool built;
+	private int level=1;
+	private float damageAdd;
 	private int[] spent=new int[0];
 	private Unit target;
 	private float shootReady;
@@ -41,16 +57,66 @@ public class UnitTower : Unit{
 	//readies a tower that stands on its spot; bought says it was paid for, so selling gives some back
 	public void InitTower(int ID, bool bought){
 		Init();
+		built=false;
 		towerID=ID;
+		level=1;
+		damageAdd=0;
 		spent=bought ? GetCost() : new int[baseStat.cost.Length];
 		built=true;
+	}
+	
+	public int GetLevel(){
+		return level;
+	}
+	
+	public TowerStat GetCurrentStat(){
+		return level==1 ? baseStat : upgradeStat[level-2];
+	}
+	
+	public bool IsLevelCapped(){
+		return GetCurrentStat().nextLevels.Length==0;
+	}
+	
+	//the cost of raising the tower to the given level, less the technic discount
+	public int[] GetSpeicfyLevelCost(int lev){
+		float discount=TechnicManager.instance.GetTowerUpgradeDiscountByTechnic(this);
+		int[] cost=new int[upgradeStat[lev-2].cost.Length];
+		for(int i=0; i<cost.Length; i++) cost[i]=(int)(upgradeStat[lev-2].cost[i]*discount);
+		return cost;
+	}
+	
+	//raises the tower to its next level when the player can pay for it
+	public bool Upgrade(){
+		if(IsLevelCapped())	return false;
+		int next=GetCurrentStat().nextLevels[0];
+		if(ResourceManager.GetMoney()<GetSpeicfyLevelCost(next)[0])	return false;
+		UpgradeToSpecifyLevel(next);
+		return true;
+	}
+	
+	public void UpgradeToSpecifyLevel(int lev){
+		int[] cost=GetSpeicfyLevelCost(lev);
+		GameControl.GainResource(-cost[0]);
+		for(int i=0; i<cost.Length && i<spent.Length; i++) spent[i]+=cost[i];
+		level=lev;
+	}
+	
+	//raises the tower for nothing, level by level, up to the given level
+	public void UpgradeToSpecifyLevelFree(int lev){
+		while(level<lev && !IsLevelCapped())	level=GetCurrentStat().nextLevels[0];
+	}
+	
+	public void AddDamage(float value){
+		damageAdd+=value;
 	}
 	
 	public bool IsBuilt(){
 		return built;
 	}
 	
+	//the cost of building the tower, or, once built, of its next level
 	public int[] GetCost(){
+		if(built)	return IsLevelCapped() ? new int[baseStat.cost.Length] : GetSpeicfyLevelCost(GetCurrentStat().nextLevels[0]);
 		float discount=TechnicManager.instance.GetTowerBuildDiscountByTechnic(this);
 		int[] cost=new int[baseStat.cost.Length];
 		for(int i=0; i<cost.Length; i++) cost[i]=(int)(baseStat.cost[i]*discount);
@@ -72,7 +138,7 @@ public class UnitTower : Unit{
 	}
 	
 	public float GetSimpleDamage(){
-		return baseStat.damage;
+		return GetCurrentStat().damage+damageAdd;
 	}
 	
 	public float GetDamage(){
@@ -80,11 +146,11 @@ public class UnitTower : Unit{
 	}
 	
 	public float GetRange(){
-		return baseStat.range+TechnicManager.instance.GetTowerRangeByTechnic(this);
+		return GetCurrentStat().range+TechnicManager.instance.GetTowerRangeByTechnic(this);
 	}
 	
 	public float GetCooldown(){
-		return baseStat.cooldown*(1-TechnicManager.instance.GetTowerCDTimeReduceByTechnic(this));
+		return GetCurrentStat().cooldown*(1-TechnicManager.instance.GetTowerCDTimeReduceByTechnic(this));
 	}
 	
 	public override void Update(){

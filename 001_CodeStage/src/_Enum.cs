@@ -7,6 +7,7 @@ public enum _OrientationD { TopLeft, TopRight, BottomLeft, BottomRight }
 public enum _ListState { Unassigned, Open, Close }
 public enum _GameState { Idle, Started, Ended, Story }
 public enum _GameMode { Classic, EAG, Boss }
+public enum _Difficulty { Easy, Hard }
 public enum _ItemState { Unavailable, Available, Unlocked }
 // Classification of Towers
 public enum _TowerClass { Arrow, Magic, Cannon, Barrack }

@@ -14,6 +14,10 @@ public class DA_AdMob : MonoBehaviour
     public static bool showNotification = true;
     public static int soundIndex = 1;
     /// <summary>
+    /// The number of world-map levels the player has unlocked; BigMapUI sets it when the map opens.
+    /// </summary>
+    public static int count;
+    /// <summary>
     /// PlayerData clears it when the save comes from another device; nothing else reads or sets it.
     /// </summary>
     public static bool m_init = false;

@@ -59,6 +59,11 @@ namespace UnityEngine
 		}
 
 		// Nothing has been drawn on the screen here, so the pixels read are the cleared screen's.
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+		{
+			ReadPixels(source, destX, destY);
+		}
+
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			for(int y = 0; y < (int)source.height && destY + y < height; y++)

@@ -102,6 +102,12 @@ namespace UnityEngine
 			Frame();
 		}
 
+		/// <summary>Turns the scroll wheel; Input.GetAxis("Mouse ScrollWheel") gives the amount in the next frame.</summary>
+		public static void Scroll(float delta)
+		{
+			Input.scrollQueued += delta;
+		}
+
 		public static void KeyDown(KeyCode key)
 		{
 			Input.keysQueued.Add(key);
@@ -110,13 +116,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears time, input, scenes and resources, for tests.</summary>
 		public static void Reset()
 		{
-			// The old world is dropped without messages, as if the engine had been restarted.
-			foreach(GameObject go in objects)
-			{
-				go.destroyed = true;
-				foreach(Component c in go.components)
-					c.destroyed = true;
-			}
+			// The old world is destroyed as a scene change destroys it (OnDisable, OnDestroy), so that
+			// what it subscribed to static events is given back.
+			foreach(GameObject go in objects.Where(g => g.transform.parent == null).ToList())
+				go.DestroyNow();
 			objects.Clear();
 			Physics.touching.Clear();
 			destroyQueue.Clear();
@@ -137,6 +140,7 @@ namespace UnityEngine
 			Screen.width = 1280;
 			Screen.height = 720;
 			PlayerPrefs.Reload();
+			BillingActivity.Reset();
 		}
 
 		static void RunStart(MonoBehaviour b)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's Input: the mouse, touches and keys that Host feeds in.
+// Stand-in for the Unity engine's Input: the mouse, touches, scroll wheel and keys that Host feeds in.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,6 +21,8 @@ namespace UnityEngine
 		static readonly bool[] down = new bool[3];
 		static readonly bool[] up = new bool[3];
 		static readonly List<KeyCode> keysDown = new List<KeyCode>();
+		internal static float scrollQueued;
+		static float scroll;
 
 		public static Vector3 mousePosition;
 
@@ -44,6 +47,8 @@ namespace UnityEngine
 				}
 			}
 			queued.Clear();
+			scroll = scrollQueued;
+			scrollQueued = 0f;
 			keysDown.Clear();
 			keysDown.AddRange(keysQueued);
 			keysQueued.Clear();
@@ -56,6 +61,7 @@ namespace UnityEngine
 			keysDown.Clear();
 			for(int i = 0; i < 3; i++)
 				held[i] = down[i] = up[i] = false;
+			scrollQueued = scroll = 0f;
 			mousePosition = Vector3.zero;
 		}
 
@@ -67,6 +73,19 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button)
 		{
 			return up[button];
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return held[button];
+		}
+
+		// Only the scroll wheel's axis is set up; the engine throws for an axis it does not know.
+		public static float GetAxis(string axisName)
+		{
+			if(axisName != "Mouse ScrollWheel")
+				throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+			return scroll;
 		}
 
 		public static bool GetKeyDown(KeyCode key)

@@ -712,6 +712,11 @@ namespace UnityEngine
 			this.height = height;
 		}
 
+		public bool Contains(Vector2 point)
+		{
+			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+		}
+
 		public static bool operator ==(Rect lhs, Rect rhs)
 		{
 			return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;

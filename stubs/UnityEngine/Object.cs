@@ -381,6 +381,13 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
+		// The engine's obsolete Component.active: its game object's active.
+		public bool active
+		{
+			get { return owner.active; }
+			set { owner.active = value; }
+		}
+
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }

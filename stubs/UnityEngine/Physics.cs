@@ -298,6 +298,10 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public int cullingMask = -1;
+		public RenderTexture targetTexture;
+
+		// The engine draws the scene into targetTexture (or the screen) here; this host draws nothing.
+		public void Render() { }
 
 		public static Camera main
 		{

@@ -128,6 +128,11 @@ namespace UnityEngine
 			get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); }
 		}
 
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+		}
+
 		public Vector3 localEulerAngles
 		{
 			get { return localRotation.eulerAngles; }
@@ -155,6 +160,11 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			return localToWorldMatrix.MultiplyPoint3x4(p);
+		}
+
+		public Vector3 TransformPoint(float x, float y, float z)
+		{
+			return TransformPoint(new Vector3(x, y, z));
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 p)
