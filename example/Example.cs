@@ -4,7 +4,7 @@
 using System;
 using UnityEngine;
 
-public static class Example
+public static partial class Example
 {
 	public static readonly string[] Hints = { "Upgrade towers between battles.", "Heroes can be moved by tapping them." };
 
