@@ -1,6 +1,6 @@
-// The start: plays the engine's part for the game's first screen. It builds the scenes' objects
-// with the game's own classes (as the engine would load them, inspector fields set), runs frames,
-// clicks, and prints the scene that was loaded and the hint shown on the way.
+// The start: plays the engine's part from the title through the menus into a battle. It builds the
+// scenes' objects with the game's own classes (as the engine would load them, inspector fields set),
+// runs frames, clicks, and prints each scene reached, the hint shown on the way and the battle's HUD.
 using System;
 using UnityEngine;
 
@@ -14,20 +14,33 @@ public static partial class Example
 		Application.LoadLevel("MainTitle");
 		Host.Run(1f);
 		Console.WriteLine("Scene: " + Application.loadedLevelName + ", gems: " + PlayerData.instance.gems + ", level: " + PlayerData.instance.currentLevel);
-		Host.Click(new Vector2(Screen.width / 2, Screen.height / 2));
-		Host.Run(1f);
-		Console.WriteLine("Scene: " + Application.loadedLevelName);
-		GameObject.Find("SkipButton").SendMessage("OnClick");
+		Press("BeginButton");
 		Host.Frame();
 		Console.WriteLine("Hint: " + string.Join(" | ", GUI.shown.FindAll(s => Array.IndexOf(Hints, s) >= 0)));
 		Host.Run(1f);
 		Console.WriteLine("Scene: " + Application.loadedLevelName + ", fading: " + FadeAnim.isFading);
-		Application.LoadLevel("Level1_1");
+		Go("Level1");
+		// The first region's sub-levels open once its intro has been seen (a save kept from an earlier run may have it).
+		if(GameObject.Find("FightButton") == null)
+		{
+			Go("Map0");
+			Go("SkipComic");
+		}
+		Press("Map2");
+		Press("FightButton");
 		Host.Run(31f);
 		PrintHud();
 		Host.Run(33f);
 		PrintHud();
 		Console.WriteLine("Won: " + GameMainUI2.Instance.winPanel.activeSelf);
+	}
+
+	// Clicks a button and prints the scene reached a second later.
+	static void Go(string button)
+	{
+		Press(button);
+		Host.Run(1f);
+		Console.WriteLine("Scene: " + Application.loadedLevelName);
 	}
 
 	static void PrintHud()
@@ -41,8 +54,18 @@ public static partial class Example
 	{
 		Host.AddScene("MainTitle", BuildTitle);
 		Host.AddScene("Story", BuildStory);
-		Host.AddScene("WorldMap", () => new GameObject("WorldMapRoot"));
+		Host.AddScene("WorldMap", BuildWorldMap);
+		Host.AddScene("LevelDetail", BuildLevelDetail);
+		Host.AddScene("Intro", BuildComic);
 		Host.AddScene("Level1_1", BuildBattle);
+		AddStoryScenes();
+		Host.AddScene("Hazards", BuildHazards);
+		Host.AddScene("Level5_1", BuildTimedBattle);
+		Host.AddScene("Shop", BuildShop);
+		Host.AddScene("Hero", BuildHero);
+		Host.AddScene("Technic", BuildTechnic);
+		Host.AddScene("Baike", BuildEncyclopedia);
+		Host.AddScene("Achievements", BuildAchievements);
 	}
 
 	// The prefabs of the battle scene, as its inspector holds them (inactive, spawned from the pool).
@@ -192,6 +215,10 @@ public static partial class Example
 		main.eleckLabel = Widget<UILabel>("Eleck", hud);
 		main.stormLabel = Widget<UILabel>("Storm", hud);
 		main.gemText = Widget<UILabel>("Gems", hud);
+		ScreenSkills(camera, hud, skills, main, spawn);
+		BuildBattleFlow(main);
+		Building(control.GetComponent<GameControl>(), hud, main, skills);
+		BuildDiscovery(hud);
 	}
 
 	static Wave Wave(int count, int gain)
@@ -243,6 +270,7 @@ public static partial class Example
 			BuildFade();
 		BuildPlayerData();
 		new GameObject("ClickToStart").AddComponent<ClickToScene>();
+		BuildTitleMenu();
 	}
 
 	/// <summary>The save: the default in the "PlayerData" data file, under the key "game-common-data",
@@ -265,6 +293,7 @@ public static partial class Example
 		skip.SetActive(false);
 		skip.AddComponent<GoToScene>().ToScene = "WorldMap";
 		skip.SetActive(true);
+		BuildStoryControl();
 	}
 
 	/// <summary>The fade object "SwitchControl": FadeAnim and its one-second "FadeAnim" clip, whose

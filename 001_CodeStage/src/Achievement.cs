@@ -1,7 +1,8 @@
 /*
  * One entry of the achievement list. AchievementsUIManager gives it its AchievementItem and calls
- * Refresh, which shows the item's name, description, progress and icon, and the lock mark while
- * the achievement is still locked.
+ * Refresh, which shows the item's name, description, progress and icon, the lock mark while
+ * the achievement is still locked, the claim button once it is earned and its reward not yet
+ * taken, and the taken mark after. The claim button sends Claim, which takes the reward.
  */
 using UnityEngine;
 
@@ -13,6 +14,8 @@ public class Achievement : MonoBehaviour {
 	public UILabel progressLabel;
 	public UISprite icon;
 	public UISprite lockMark;
+	public GameObject claimButton;
+	public UISprite rewardTakenMark;
 
 	public void Refresh() {
 		nameLabel.text = achievementitem.ࡵ;
@@ -20,5 +23,12 @@ public class Achievement : MonoBehaviour {
 		progressLabel.text = achievementitem.nf + "/" + achievementitem.ࠋ;
 		icon.spriteName = achievementitem.ng;
 		lockMark.enabled = achievementitem.ࡽ;
+		claimButton.SetActive(!achievementitem.ࡽ && !achievementitem.ne);
+		rewardTakenMark.enabled = achievementitem.ne;
+	}
+
+	void Claim() {
+		AchievementManager.instance.GotReward(achievementitem.ࡵ);
+		Refresh();
 	}
 }

@@ -155,8 +155,9 @@ public class AchievementManager : MonoBehaviour {
 	{
 		int achID  = GetAchievementByName(aRewardName);
 		AchievementItem aAchItem = GetAchievementByID(achID);
-		if (!aAchItem.ࡽ)
+		if (!aAchItem.ࡽ && !aAchItem.ne)
 		{
+			aAchItem.ne = true;
 			this.SaveAchievement(aAchItem, achID, "true");
 
 			String rewardName = aAchItem.ࣀ;

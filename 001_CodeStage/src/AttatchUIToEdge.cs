@@ -43,7 +43,7 @@ public class AttatchUIToEdge : MonoBehaviour
 			return;
 		}
 		//目标已挂
-		if (target.thisObj.activeInHierarchy == false)
+		if (target.gameObject.activeInHierarchy == false)
 		{
 			target = null;
 			s.enabled = false;
@@ -54,7 +54,7 @@ public class AttatchUIToEdge : MonoBehaviour
 		
 		if(Camera.main == null || UICamera.currentCamera == null) return;
 		
-		Vector3 v = Camera.main.WorldToViewportPoint(target.thisT.position + Vector3.up * 3);
+		Vector3 v = Camera.main.WorldToViewportPoint(target.cachedTransform.position + Vector3.up * 3);
 		Vector3 ret = UICamera.currentCamera.ViewportToScreenPoint(v);
 		
 		float scale = 1;

@@ -67,7 +67,7 @@ using UnityEngine;
 			if (baikeItemDictionary == null) {
 				baikeItemDictionary = new Dictionary<int, BaiKeItem >();	
 				data = OOFormArray.ReadFromFile(datapath);
-				for (int i=1; i<data.ctx; i++) {
+				for (int i=1; i<data.RowCount; i++) {
 					BaiKeItem newitem = new BaiKeItem();
 					data.SetCurrentRow(i);
 					newitem.id = i;

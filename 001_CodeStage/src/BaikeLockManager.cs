@@ -36,25 +36,25 @@ public class BaikeLockManager : MonoBehaviour
             {
                 BaiKeItem baikeitem = new BaiKeItem();
                 ooArray.SetCurrentRow(i);
-                baikeitem.ID = i;
-                baikeitem.img = ooArray.GetString(0);
-                baikeitem.imgOutside = ooArray.GetString(1);
-                baikeitem.introduction = ooArray.GetString(2);
-                baikeitem.name = ooArray.GetString(3);
-                baikeitem.hp = ooArray.GetInt("HP");
-                baikeitem.attack = ooArray.GetInt(5);
-                baikeitem.battak = ooArray.GetInt("attack");
-                baikeitem.arange = ooArray.GetInt(7);
-                baikeitem.lastRewardType = ooArray.GetString(8);
+                baikeitem.id = i;
+                baikeitem.name = ooArray.GetString(0);
+                baikeitem.picName = ooArray.GetString(1);
+                baikeitem.image = ooArray.GetString(2);
+                baikeitem.introduction = ooArray.GetString(3);
+                baikeitem.maxHp = ooArray.GetInt("HP");
+                baikeitem.attackType = ooArray.GetInt(5);
+                baikeitem.attackValue = ooArray.GetInt("attack");
+                baikeitem.armorValue = ooArray.GetInt(7);
+                baikeitem.armorDescription = ooArray.GetString(8);
                 baikeitem.moveSpeed = ooArray.GetFloat("moveSpeed");
                 baikeitem.locked = ooArray.GetBool("locked");
                 if (ooArray.GetString("remind1") != null)
                 {
-                    baikeitem.remind1 = ooArray.GetString("remind1");
+                    baikeitem.note = ooArray.GetString("remind1");
                 }
                 if (ooArray.GetString("remind2") != null)
                 {
-                    baikeitem.remind2 = ooArray.GetString("remind2");
+                    baikeitem.des = ooArray.GetString("remind2");
                 }
                 m_DB[i] = baikeitem;
             }
@@ -71,7 +71,7 @@ public class BaikeLockManager : MonoBehaviour
     {
         for (int i = 1; i <= m_DB.Count; i++)
         {
-            if (m_DB[i].img.Equals(id))
+            if (m_DB[i].name.Equals(id))
             {
                 return m_DB[i];
             }

@@ -39,6 +39,7 @@ public class BigMapUI : MonoBehaviour {
 	public UIInput input;
 	public UILabel wwwInfo;
 	public string[] msgInfo;
+	public string gcodeURL = "http://gemcode.example/gemcode.php";
 	
 	bool wwwbusy;
 
@@ -358,7 +359,7 @@ public class BigMapUI : MonoBehaviour {
 		
 		WWWForm form = new WWWForm();
 		form.AddField ("key", input.text.ToUpper());
-		WWW www = new WWW("http://gemcode.example/gemcode.php", form);
+		WWW www = new WWW(gcodeURL, form);
 		yield return www;
 		
 		if(!string.IsNullOrEmpty(www.text)){

@@ -51,7 +51,7 @@ public class ComicUI : MonoBehaviour {
 		        pageParent.transform.Find(is2[i1]+"").gameObject.SetActive(true);
 		    }
 		}else{
-		    BigMapUI.levelMapStr = "Level1";
+		    BigMapUI.CurrentLevel = "Level1";
 	        BigMapUI.version = 1;
 	        FadeAnim.Instance.FadeAnimToScene("LevelDetail");
 			return;
@@ -63,7 +63,7 @@ public class ComicUI : MonoBehaviour {
 
     }
     void SkipToGame(){
-		BigMapUI.levelMapStr = "Level1";
+		BigMapUI.CurrentLevel = "Level1";
 	    BigMapUI.version = 1;
 	    FadeAnim.Instance.FadeAnimToScene("LevelDetail");
 	}

@@ -126,6 +126,8 @@ public class CountDownTime : MonoBehaviour
         {
 			//Bắt đầu đếm timer với time đã lưu lại
             ScheduleTimer(remainTime);
+            //Before the game has started the countdown stays held, as Awake holds it
+            _handle.Paused = !isCountDownTimer;
         }
     }
 }

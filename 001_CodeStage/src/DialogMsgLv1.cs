@@ -18,6 +18,10 @@ public class DialogMsgLv1 : MonoBehaviour {
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveFinished;
 		}
 	}
+
+	void OnDisable(){
+		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveFinished;
+	}
 	
 	void OnSpawnWaveFinished(int index){
         // camera zoom
@@ -56,8 +60,8 @@ public class DialogMsgLv1 : MonoBehaviour {
 	        towers[i].AutoBuild();
 	    }
 	    
-	    fankuai.control.MoveHeroTo(initPos[1]);
-	    chenping.control.MoveHeroTo(initPos[0]);
+	    fankuai.PS.MoveHeroTo(initPos[1]);
+	    chenping.PS.MoveHeroTo(initPos[0]);
 
 	    GameMainUI2.Instance.ForceSpeedToNormal();
     }

@@ -16,6 +16,10 @@ public class DialogMsgLv2_4 : MonoBehaviour {
 		}
 	}
 
+	void OnDisable(){
+		SpawnManager.onWaveClearedE -= OnSpawnWaveFinished;
+	}
+
 	void OnSpawnWaveFinished(int index){
 		if(index == 0){
             GameMainUI2.Instance.ForceSpeedToNormal();
@@ -32,7 +36,7 @@ public class DialogMsgLv2_4 : MonoBehaviour {
         GameObject[] towers = GameObject.FindGameObjectsWithTag("Ally");
         foreach (GameObject tower in towers)
         {
-            tower.GetComponent<UnitTower>().ApplyDamage(10000, UnitTower.DamageType.SKILL, null);
+            tower.GetComponent<UnitTower>().ApplyDamage(10000, 0, null);
         }
 
         DialogUniversal.Instance.StartDialogByID(1);

@@ -17,6 +17,10 @@ public class DialogMsgLv2_xzShow : MonoBehaviour {
         }
     }
 
+    void OnDisable(){
+        SpawnManager.onWaveStartSpawnE -= OnSpawnWaveStart;
+    }
+
     void OnSpawnWaveStart(int index)
     {
         if (index == 7)

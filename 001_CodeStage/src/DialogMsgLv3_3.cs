@@ -14,6 +14,10 @@ public class DialogMsgLv3_3 : MonoBehaviour {
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveStart;
 		}
 	}
+
+	void OnDisable(){
+		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveStart;
+	}
 	
 	void OnSpawnWaveStart(int index){
         if (index == 3)

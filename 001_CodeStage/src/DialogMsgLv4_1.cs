@@ -15,6 +15,10 @@ public class DialogMsgLv4_1 : MonoBehaviour {
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveFinished;
 		}
 	}
+
+	void OnDisable(){
+		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveFinished;
+	}
 	
 	void OnSpawnWaveFinished(int index){
 		if(index == 13){

@@ -14,6 +14,10 @@ public class DialogMsgLv6_1 : MonoBehaviour {
 			SpawnManager.onWaveStartSpawnE += OnSpawnWaveFinished;
 		}
 	}
+
+	void OnDisable(){
+		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveFinished;
+	}
 	
 	void OnSpawnWaveFinished(int index){
 		if(index == 4){

@@ -26,7 +26,7 @@ public class DiscoveryUI : MonoBehaviour {
 	private float timeScale=1;
 	
 	void ShowInfo(GameObject sender){
-		if(FadeAnim.Instance.isFadeMoving){return;}
+		if(FadeAnim.isFading){return;}
 		if(Time.timeScale==0){return;}
 		if(GameControl.gameState==_GameState.Ended){return;}
 		if(DynamicMovieCameraManager.instance.PlayingMovie){return;}
@@ -44,11 +44,11 @@ public class DiscoveryUI : MonoBehaviour {
 		
 		if(bDict.ContainsKey(u)){
 			BaiKeItem e=bDict[u];
-			bigAvt.spriteName=e.bigAvatar;
+			bigAvt.spriteName=e.image;
 			bigAvt.MakePixelPerfect();
-			detailLabel.text=e.detail;
-			info1.text=e.info1;
-			info2.text=e.info2;
+			detailLabel.text=e.introduction;
+			info1.text=e.note;
+			info2.text=e.des;
 		}
 		
 		u.gameObject.SetActive(false);
@@ -85,7 +85,7 @@ public class DiscoveryUI : MonoBehaviour {
 	
 	IEnumerator Start(){
 		yield return null;
-		if(GameControl.gameState==_GameState.Started){
+		if(GameControl.gameState!=_GameState.Ended){
 			AddUnits();
 		}
 	}
@@ -133,11 +133,11 @@ public class DiscoveryUI : MonoBehaviour {
 	
 	void OnSpawnWave(int i){
 		if(LevelDetailUI.selectMode==1){
-			if(LevelDetailUI.difficulty!=2){
+			if(GameControl.difficulty!=_Difficulty.Hard){
 				return;
 			}
 		}else{
-			if(LevelDetailUI.difficulty!=1){
+			if(GameControl.difficulty!=_Difficulty.Easy){
 				return;
 			}
 		}
@@ -147,13 +147,13 @@ public class DiscoveryUI : MonoBehaviour {
 			if(levelEnemys.ContainsKey(a)){
 				foreach(BaiKeItem ee in levelEnemys[a]){
 					buttons[BS].gameObject.SetActive(true);
-					buttons[BS].transform.Find("avt").GetComponent<UISprite>().spriteName=ee.littleAvatar;
+					buttons[BS].transform.Find("avt").GetComponent<UISprite>().spriteName=ee.picName;
 					if(!bDict.ContainsKey(buttons[BS])){
 						bDict.Add(buttons[BS],ee);
 					}else{
 						bDict[buttons[BS]]=ee;	
 					}
-					BaikeLockManager.Instance.UnlockBaike(ee.body);
+					BaikeLockManager.Instance.UnlockBaike(ee.id);
 					SoundManager.PlaySFX(SoundManager.Load("clickItem"));
 					grid.Reposition();
 					BS++;
@@ -169,8 +169,6 @@ public class DiscoveryUI : MonoBehaviour {
 	void OnSpawnWaveMusicChange(int w){
 		
 		if(GameControl.gameState==_GameState.Started){
-			w=w-1;
-			
 			switch(BigMapUI.PressLevelId){
 			case 3:
 				if(w==SpawnManager.instance.waves.Length){

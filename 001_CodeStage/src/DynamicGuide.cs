@@ -46,11 +46,11 @@ public class DynamicGuide : MonoBehaviour {
 	bool skillDone2 = false;
 	 
 	/// <summary>
-	/// The tutorial continues only when Guide[0] is nonzero or BigMapUI.version is 1; otherwise it
-	/// yields break before any UI is touched or any progress is saved.
+	/// The tutorial runs only while Guide[0] is 0 (not yet finished) or just after the intro comic
+	/// (BigMapUI.version 1); otherwise it yields break before any UI is touched or any progress is saved.
 	/// </summary>
 	IEnumerator Start () {
-		if(PlayerData.instance.Guide[0]!=0){
+		if(PlayerData.instance.Guide[0]==0){
 			DialogUIManager.Instance.StartDialog();
 		}else if(BigMapUI.version==1){
 			DialogUIManager.Instance.StartDialog();

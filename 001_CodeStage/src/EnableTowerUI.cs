@@ -21,7 +21,7 @@ public class EnableTowerUI : MonoBehaviour {
 	/// runs, so none of the setup below happens then.
 	/// </summary>
 	void OnEnable () {
-		if(FadeAnim._fading)
+		if(FadeAnim.isFading)
 			return;
     
 	    if(Time.timeScale==0f)

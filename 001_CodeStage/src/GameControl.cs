@@ -1,9 +1,10 @@
 /*
  * Keeps a battle's score: the player's life, the game mode, difficulty and state, and the money
- * gained. The game ends once: lost when life falls to zero (or the player gives up the offer to
- * carry on), won when the spawn manager has seen every wave cleared; onGameOverE tells which, and
- * the state is then Ended. It also shows the range ring of a tower about to be built and the
- * indicator of a barracks' rally point, and clears the player's tower selection.
+ * gained. The game ends once: lost when life falls to zero (where the level offers to recover the
+ * life, once the player gives that offer up), won when the spawn manager has seen every wave
+ * cleared; onGameOverE tells which, and the state is then Ended. It also shows the range ring of a
+ * tower about to be built and the indicator of a barracks' rally point, and clears the player's
+ * tower selection.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -43,7 +44,11 @@ public class GameControl : MonoBehaviour {
 		if(gameState==_GameState.Ended) return;
 		
 		playerLife=Mathf.Max(0, playerLife-value);
-		if(playerLife==0) GameOver(false);
+		if(playerLife==0){
+			//the HUD offers to recover first where the level shows offers; giving it up is ContinueToDie
+			GameMainUI2.Instance.ShowExtraWin(2);
+			if(!GameMainUI2.Instance.recoverWin.activeSelf) GameOver(false);
+		}
 	}
 	
 	public static void OnGainLife(int value){

@@ -121,6 +121,7 @@ public class GameMainUI2 : MonoBehaviour
     {
         lifeOrign=GameControl.GetPlayerLife();
         GameControl.onGameOverE += GameOverUI;
+        Unit.onDeadE += OnCreepKilled;
         pv = speedLabel.transform.parent.Find("Cir");
 
         ReadSkillCount();
@@ -247,6 +248,10 @@ public class GameMainUI2 : MonoBehaviour
 
         pauseMenu.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
 
+        if (CountDownTime.c && CountDownTime.c.gameObject.activeInHierarchy)
+        {
+            CountDownTime.c.PausedTime(IsPause);
+        }
         UI.instance.TogglePause();
     }
 
@@ -677,7 +682,7 @@ public class GameMainUI2 : MonoBehaviour
             }
 
             LevelDetailUI.FinishCurrentLevel(starCount);
-            if ((int)DiaWinCount > 0)
+            if ((int)DiaWinCount + (int)LevelDetailUI.tempGemNo > 0)
             {
                 winBonusPanel.SetActive(true);
                 winBonusPanel.transform.Find("No").GetComponent<UILabel>().text = "x " + (DiaWinCount + LevelDetailUI.tempGemNo);
@@ -986,6 +991,13 @@ public class GameMainUI2 : MonoBehaviour
     void OnDisable()
     {
         GameControl.onGameOverE -= GameOverUI;
+        Unit.onDeadE -= OnCreepKilled;
+    }
+
+    // The win panel's kill count.
+    void OnCreepKilled(int unitID)
+    {
+        EnterCount++;
     }
 
     void ShowBossBonus()

@@ -217,8 +217,8 @@ public class HeroGuide : MonoBehaviour {
 	public IEnumerator Guide18 ()
 	{
 		GuideNo = 18;
-		arrow [4].SetActive (false);
-		click [4].gameObject.SetActive (false);
+		arrow [3].SetActive (false);
+		click [3].gameObject.SetActive (false);
 		arrow [5].SetActive (true);
 		click [5].gameObject.SetActive (true);
 		yield return null;

@@ -21,7 +21,7 @@ public class HeroUI : MonoBehaviour {
 	public AudioClip[] heroConfirm;
 	
 	/// <summary>
-	/// Indexed by hero id, the same index used for m_UnLockedHeroFlag, heroClick and heroConfirm.
+	/// Indexed by hero id, the same index used for unlocked_heros, heroClick and heroConfirm.
 	/// </summary>
 	public HeroItem[] heroPanel;
 	public UILabel heroskillpoint;
@@ -59,7 +59,7 @@ public class HeroUI : MonoBehaviour {
     /// </summary>
     private int selectHeroSkillId;
     /// <summary>
-    /// Working copy of skill levels, with one row per key of m_HeroSkillsLevel and five columns;
+    /// Working copy of skill levels, with one row per key of plHero and five columns;
     /// each level runs from 0 to 4.
     /// </summary>
     private int[,] saveheroskill;
@@ -87,7 +87,7 @@ public class HeroUI : MonoBehaviour {
 				transform.Find("Camera").Find("DragPanel").Find("Heros").Find("Item"+i).GetComponent<UIButtonMessage>().enabled=true;
 			}
 		}
-        // Rows are filled in the enumeration order of m_HeroSkillsLevel's keys, and
+        // Rows are filled in the enumeration order of plHero's keys, and
         // SaveHeroSkillLevel walks the keys in that same order to write them back. The other
         // methods index rows by selectHeroId, so this order is what ties a row to a hero.
         saveheroskill = new int[PlayerData.instance.plHero.Keys.Count, 5];
@@ -223,7 +223,7 @@ public class HeroUI : MonoBehaviour {
     }
     /// <summary>
     /// For an unlocked hero, toggles whether it is the active one: pressing on the active hero sets
-    /// m_SelectedHeroType to -1 and hides the marker. For a locked hero, 69 gems buy it and the
+    /// selectedHero to -1 and hides the marker. For a locked hero, 69 gems buy it and the
     /// purchase is saved at once; with fewer gems the scene fades to Shop.
     /// </summary>
     public void SetSelectedHero()
@@ -393,11 +393,11 @@ public class HeroUI : MonoBehaviour {
     }
     /// <summary>
     /// Copies the working levels and points back into PlayerData, saves, then fades to WorldMap.
-    /// When FadeAnim.dichildVisible is true, the save is skipped but the fade still runs.
+    /// When FadeAnim.isFading is true, the save is skipped but the fade still runs.
     /// </summary>
     public void SaveHeroSkillLevel()
     {
-		if (!FadeAnim.dichildVisible)
+		if (!FadeAnim.isFading)
 		{
 	        int index = 0;
 	        foreach (string key in PlayerData.instance.plHero.Keys)

@@ -55,7 +55,7 @@ public class HurricanLogic : MonoBehaviour
 	
 	bool filterCone(Collider collider)
 	{
-		if (angleCone == 0) return true;
+		if (this.angleCone == 0) return true;
 		
 		Quaternion rotationA = Quaternion.LookRotation(collider.transform.position - transform.position);
 		Quaternion rotationB = Quaternion.LookRotation(transform.forward);

@@ -535,22 +535,24 @@ public class LevelDetailUI : MonoBehaviour {
                 if (currentIndex != 1) return;
             }
 
-            if (currentLevel < 15 && (int)PlayerData.instance.currentLevel == currentLevel)
+            // The region played stays as the level page set it, for a restart to play it again.
+            int level = currentLevel;
+            if (level < 15 && (int)PlayerData.instance.currentLevel == level)
             {
-                currentLevel++;
+                level++;
                 if ((int)PlayerData.instance.currentLevel < 15)
                 {
                     PlayerData.instance.currentLevel++;
                 }
                 PlayerData.instance.lastLv = PlayerData.instance.currentLevel;
-                PlayerData.instance.plLevelItem["Level" + currentLevel][0] = 0;
+                PlayerData.instance.plLevelItem["Level" + level][0] = 0;
             }
 
-            if (currentLevel == 7) {
+            if (level == 7) {
                 PlayerData.instance.plTower["SGT"] = true;
             }
 
-            if (currentLevel == 12) {
+            if (level == 12) {
                 PlayerData.instance.plTower["SST"] = true;
             }
         }

@@ -2,11 +2,13 @@
  * A table read from tab-separated text: one row a line, its cells split by tabs, blank lines
  * skipped. Row 0 names the columns, so data rows run from 1 to RowCount - 1. A reader picks a row
  * with SetCurrentRow and then reads cells of it by column number or column name. A column the row
- * or the header lacks reads as null.
+ * or the header lacks reads as null. A table kept in a file (the encyclopedia's, which records
+ * what is unlocked) is read from it, changed with SetBool and saved back.
  */
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 public class OOFormArray
@@ -16,14 +18,35 @@ public class OOFormArray
 
 	public static OOFormArray ReadFromTextAsset(TextAsset asset)
 	{
+		return Parse(asset.text);
+	}
+
+	/// <summary>
+	/// Reads the table kept in a file, as SaveFormFile wrote it.
+	/// </summary>
+	public static OOFormArray ReadFromFile(string path)
+	{
+		return Parse(File.ReadAllText(path));
+	}
+
+	static OOFormArray Parse(string text)
+	{
 		OOFormArray form = new OOFormArray();
-		foreach (string line in asset.text.TrimStart('\uFEFF').Split('\n'))
+		foreach (string line in text.TrimStart('\uFEFF').Split('\n'))
 		{
 			string row = line.TrimEnd('\r');
 			if (row.Length > 0)
 				form.rows.Add(row.Split('\t'));
 		}
 		return form;
+	}
+
+	/// <summary>
+	/// Writes the table to a file, header row first, one row a line with its cells split by tabs.
+	/// </summary>
+	public void SaveFormFile(string path)
+	{
+		File.WriteAllLines(path, rows.ConvertAll(row => string.Join("\t", row)));
 	}
 
 	/// <summary>
@@ -93,5 +116,13 @@ public class OOFormArray
 	public bool GetBool(string column)
 	{
 		return bool.Parse(GetString(column));
+	}
+
+	/// <summary>
+	/// Sets the cell of a row in the column of that name to "true" or "false".
+	/// </summary>
+	public void SetBool(bool value, string column, int row)
+	{
+		rows[row][Array.IndexOf(rows[0], column)] = value ? "true" : "false";
 	}
 }

@@ -415,6 +415,7 @@ public class PlayerData : MonoBehaviour {
     public Dictionary<string, ObscuredInt> bvv { get { return plSkillItem; } }
     public Dictionary<string, TechnicAttr> bvx { get { return plTechnic; } }
     public Dictionary<string, bool> ࡩ { get { return plTower; } }
+    public _TutorialLevel ࢮ { get { return (_TutorialLevel)(int)currentLevel; } }
 	Tsvio plData;
 	string fileUrl;
 	TextAsset defaultData;

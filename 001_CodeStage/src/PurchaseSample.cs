@@ -5,7 +5,6 @@
  * events, and the handlers just write them to the log.
  */
 using UnityEngine;
-using iOSEasyPayConst;
 
 public class PurchaseSample : MonoBehaviour
 {
@@ -64,22 +63,22 @@ public class PurchaseSample : MonoBehaviour
         if (GUI.Button (new Rect ((Screen.width - 500) / 2, 5, 500, 90), "Item1")) {
             // The platform test comes first, so off iPhone the && stops before reading m_payPlug,
             // which Start never assigns there.
-            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.canPayment) {
+            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.CanPayment) {
                 m_payPlug.PurchaseAtIndex(0);
             }
         }
         if (GUI.Button (new Rect ((Screen.width - 500) / 2, 105, 500, 90), "Item2")) {
-            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.canPayment) {
+            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.CanPayment) {
                 m_payPlug.PurchaseAtIndex(1);
             }
         }
         if (GUI.Button (new Rect ((Screen.width - 500) / 2, 205, 500, 90), "Item3")) {
-            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.canPayment) {
+            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.CanPayment) {
                 m_payPlug.PurchaseAtIndex(2);
             }
         }
         if (GUI.Button (new Rect ((Screen.width - 500) / 2, 305, 500, 90), "Restore")) {
-            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.canPayment) {
+            if (Application.platform == RuntimePlatform.IPhonePlayer && m_payPlug.CanPayment) {
                 m_payPlug.RestorePurchasedHistory();
             }
         }

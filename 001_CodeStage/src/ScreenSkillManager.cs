@@ -62,7 +62,7 @@ public class ScreenSkillManager : MonoBehaviour {
 			if(items[i].buffPrefabs.Length>0)
 			{
 				for(int j= 0;j< items[i].buffPrefabs.Length;j++)
-					ObjectPoolManager.New(items[i].effectPrefab,1);
+					ObjectPoolManager.New(items[i].buffPrefabs[j],1);
 					
 			}
 			
@@ -95,7 +95,7 @@ public class ScreenSkillManager : MonoBehaviour {
 	            // skill's cast layer.
 	            if (Physics.SphereCast(ray, 1, out hit, 1000f,  items[castingID].castLayer ))
 	            {
-					// Nothing is cast unless the armed item has been released.
+					// Nothing is cast unless the armed item is still crossed by its slot.
 					if(items[castingID]._Crossed)
 					{
 						switch (castingID)

@@ -41,7 +41,8 @@ public class SpawnButton : MonoBehaviour
 	// Use this for initialization
 	IEnumerator Start () {
 		// Hidden first, then shown again once neither dialog instance reports being open; a
-		// missing instance counts as closed.
+		// missing instance counts as closed. With a dialog open, hiding stops this coroutine at its
+		// first wait, and the dialog shows every spawn button again as it closes.
 		gameObject.SetActive(false);
 		while (DialogUIManager.Instance && DialogUIManager.Instance.IsShowing)
 		{

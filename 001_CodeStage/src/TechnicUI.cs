@@ -1,6 +1,6 @@
 /*
  * Drives the star-spending upgrade grid, which has four rows and five columns: each row is one
- * attribute from PlayerData.instance.sAttrs and each column is one of its levels. Start caches the
+ * attribute from PlayerData.instance.plTechnic and each column is one of its levels. Start caches the
  * row titles and the cost of each level. After that, the fields i and j hold the selected row and
  * column; SetCurrentItem writes them and LevelUp reads them. After any change to stars or levels,
  * EnableItem restyles every cell, and a re-selection refreshes the detail labels, the cost label
@@ -59,7 +59,7 @@ public class TechnicUI : MonoBehaviour {
 	
         //For each technic attribute store its title and the star cost of each level (0~4); the index is the type of technic
         i = 0;
-        // Row order follows the enumeration order of the sAttrs keys. The arrays hold exactly four
+        // Row order follows the enumeration order of the plTechnic keys. The arrays hold exactly four
         // keys with five requirements each, so a fifth key would overflow currentTechnicTitle.
         foreach (string key in PlayerData.instance.plTechnic.Keys)
         {
@@ -119,7 +119,7 @@ public class TechnicUI : MonoBehaviour {
     {
         if (j == PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_index && currentCosts[i, j] <= PlayerData.instance.remainStar)
         {
-            // Charges the live Requirement value, while the check above compares against the
+            // Charges the live m_price value, while the check above compares against the
             // cached currentCosts.
             ObscuredInt targetCost = PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_price[j];
             PlayerData.instance.remainStar -= targetCost;
@@ -261,12 +261,12 @@ public class TechnicUI : MonoBehaviour {
     }
 	
     /// <summary>
-    /// Saves and plays the close sound unless FadeAnim.isCloseOperation is set; the fade to
+    /// Saves and plays the close sound unless FadeAnim.isFading is set; the fade to
     /// WorldMap runs either way.
     /// </summary>
     private void SaveAndQuit()
     {
-        if (!FadeAnim.isCloseOperation)
+        if (!FadeAnim.isFading)
         {
             PlayerData.instance.SavePlayerData();
             SoundManager.PlayCappedSFX(closeA, "clickMove");

@@ -55,11 +55,11 @@ public class TitleUI : MonoBehaviour {
 		
 		StartCoroutine(SoundCheck());
 		
-		DA_AdMob.noNetwork=false;
+		DA_AdMob.noInternet=false;
 		if(Application.internetReachability == NetworkReachability.NotReachable){
 			initLabel.SetActive(true);
 			initLabel.GetComponent<UILabel>().text="无网络连接,将无法拾取到掉落宝石!";
-			DA_AdMob.noNetwork=true;
+			DA_AdMob.noInternet=true;
 		}
 		
 		newGameBt.SetActive(true);
@@ -77,27 +77,27 @@ public class TitleUI : MonoBehaviour {
 		}else if(IsPaid){
 			yield break;	
 		}
-		DA_AdMob.adsHidden=false;
+		DA_AdMob.waitForAd=false;
 	}
 	
 	IEnumerator SoundCheck(){
 		yield return null;
 		
-		GameMainUI2.IsButtonSFXOn=false;
-		GameMainUI2.IsBackgroundMusicOn=false;
+		GameMainUI2.SFX_LOCK=false;
+		GameMainUI2.BGM_LOCK=false;
 		if(PlayerPrefs.HasKey("_DA_SFX_")){
-			GameMainUI2.IsButtonSFXOn=PlayerPrefs.GetInt("_DA_SFX_")==1;
+			GameMainUI2.SFX_LOCK=PlayerPrefs.GetInt("_DA_SFX_")==1;
 		}
 		
 		if(PlayerPrefs.HasKey("_DA_BGM_")){
-			GameMainUI2.IsBackgroundMusicOn=PlayerPrefs.GetInt("_DA_BGM_")==1;
+			GameMainUI2.BGM_LOCK=PlayerPrefs.GetInt("_DA_BGM_")==1;
 		}
 		
-		crossSFX.SetActive(GameMainUI2.IsButtonSFXOn);
-		crossBGM.SetActive(GameMainUI2.IsBackgroundMusicOn);
+		crossSFX.SetActive(GameMainUI2.SFX_LOCK);
+		crossBGM.SetActive(GameMainUI2.BGM_LOCK);
 		
-		SoundManager.MuteSFX(GameMainUI2.IsButtonSFXOn);
-		SoundManager.MuteMusic(GameMainUI2.IsBackgroundMusicOn);
+		SoundManager.MuteSFX(GameMainUI2.SFX_LOCK);
+		SoundManager.MuteMusic(GameMainUI2.BGM_LOCK);
 		
 	}
 	
@@ -139,25 +139,25 @@ public class TitleUI : MonoBehaviour {
 	}
 	
 	void PressMusicBt(){
-		GameMainUI2.IsBackgroundMusicOn=!GameMainUI2.IsBackgroundMusicOn;
-		if(GameMainUI2.IsBackgroundMusicOn){
+		GameMainUI2.BGM_LOCK=!GameMainUI2.BGM_LOCK;
+		if(GameMainUI2.BGM_LOCK){
 			PlayerPrefs.SetInt("_DA_BGM_",1);
 		}else{
 			PlayerPrefs.SetInt("_DA_BGM_",0);
 		}
-		SoundManager.MuteMusic(GameMainUI2.IsBackgroundMusicOn);
-		crossBGM.SetActive(GameMainUI2.IsBackgroundMusicOn);
+		SoundManager.MuteMusic(GameMainUI2.BGM_LOCK);
+		crossBGM.SetActive(GameMainUI2.BGM_LOCK);
 	}
 	
 	void PressSFXBt(){
-		GameMainUI2.IsButtonSFXOn=!GameMainUI2.IsButtonSFXOn;
-		if(GameMainUI2.IsButtonSFXOn){
+		GameMainUI2.SFX_LOCK=!GameMainUI2.SFX_LOCK;
+		if(GameMainUI2.SFX_LOCK){
 			PlayerPrefs.SetInt("_DA_SFX_",1);
 		}else{
 			PlayerPrefs.SetInt("_DA_SFX_",0);
 		}
-		SoundManager.MuteSFX(GameMainUI2.IsButtonSFXOn);
-		crossSFX.SetActive(GameMainUI2.IsButtonSFXOn);
+		SoundManager.MuteSFX(GameMainUI2.SFX_LOCK);
+		crossSFX.SetActive(GameMainUI2.SFX_LOCK);
 	}
 	
 	void PressResetBt(){

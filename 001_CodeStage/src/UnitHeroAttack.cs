@@ -454,6 +454,7 @@ public class UnitHeroAttack : MonoBehaviour
 			this.thisUnit.InitReset();
 			this.target = null;
 			this.forceMoveTarget = null;
+			this.thisUnit.ForceMoving = false;
 			this.holdPosTarget = null;
 			this.holdSupport = null;
 			if (this.moveTargetObj != null)

@@ -184,6 +184,8 @@ public class UnitHeroTower : UnitTower {
 	{
 		//Remove all soilier spawned regardless of buildingCompleted
 		RemoveUnitWhenSold();
+		//gives back the technic's cut of the spawn time, which the next OnEnable takes again
+		waves[0].spawnUnitInterval += TechnicManager.instance.ReduceWarriorSpawnTime(this);
 		
 		currentSpawnNumber = 0;
 		haveAllSpawned = false;
@@ -385,7 +387,7 @@ public class UnitHeroTower : UnitTower {
 	
 	public void LostAttackingListTarget(){
 		for(int i = 0; i < autoSignTargets.Length; i ++){
-			if(autoSignTargets[i] != null){
+			if(autoSignTargets[i] != null && autoSignTargets[i].atkAi != null){
 				autoSignTargets[i].atkAi.LoseTarget();
 			}
 			autoSignTargets[i] = null;

@@ -98,12 +98,13 @@ public class UnitTower : Unit{
 		int[] cost=GetSpeicfyLevelCost(lev);
 		GameControl.GainResource(-cost[0]);
 		for(int i=0; i<cost.Length && i<spent.Length; i++) spent[i]+=cost[i];
-		level=lev;
+		UpgradeToSpecifyLevelFree(lev);
 	}
 	
-	//raises the tower for nothing, level by level, up to the given level
+	//raises the tower to the given level for nothing; a barracks sends out the soldiers of that level
 	public void UpgradeToSpecifyLevelFree(int lev){
-		while(level<lev && !IsLevelCapped())	level=GetCurrentStat().nextLevels[0];
+		level=lev;
+		if(this is UnitHeroTower)	((UnitHeroTower)this).UpgradeSoidler(lev);
 	}
 	
 	public void AddDamage(float value){

@@ -65,6 +65,8 @@ public class WWWTexture : MonoBehaviour {
 		{
            	yield return null;
 		}
+		if(!string.IsNullOrEmpty(wwwTexture.error))
+			yield break;
 		GetComponent<UITexture>().enabled=true;
 		GetComponent<UITexture>().color = Color.white;
 		GetComponent<UITexture>().mainTexture=wwwTexture.texture;	

@@ -14,7 +14,8 @@ public class WebBrocast : MonoBehaviour {
 		if(Application.internetReachability != NetworkReachability.NotReachable){
 			WWW w = new WWW(url);
 			yield return w;	
-			GetComponent<UILabel>().text=w.text;
+			if(string.IsNullOrEmpty(w.error))
+				GetComponent<UILabel>().text=w.text;
 		}
 	}
 }
