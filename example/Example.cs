@@ -158,7 +158,7 @@ public static partial class Example
 		spawnButton.AddComponent<SpawnButton>();
 		spawnButton.AddComponent<AttatchUITo3D>();
 		Widget<UISprite>("bg", spawnButton);
-		Widget<UISprite>("Circle", spawnButton);
+		Widget<UISprite>("Circle", spawnButton).gameObject.AddComponent<TweenAlpha>().enabled = false;
 		Widget<UILabel>("Label", spawnButton);
 		GameObject button = Widget<UIButton>("Button", spawnButton).gameObject;
 		button.AddComponent<UIButtonMessage>().functionName = "OnButtonClick";
@@ -219,6 +219,7 @@ public static partial class Example
 		BuildBattleFlow(main);
 		Building(control.GetComponent<GameControl>(), hud, main, skills);
 		BuildDiscovery(hud);
+		Heroes(hud, main, skills);
 	}
 
 	static Wave Wave(int count, int gain)

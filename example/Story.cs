@@ -205,8 +205,7 @@ public static partial class Example
 	/// <summary>Gives the battle just loaded its first-battle tutorial (DynamicGuide), which opens the
 	/// level-start dialog itself: the guide's hints, the arrow at the first platform and the road
 	/// (its colour tween), the skill slots with their arrows and glows, the pause and speed buttons
-	/// with their hints, two towers to build (the tower tagged "Ally") and a fading circle on the spawn
-	/// button.</summary>
+	/// with their hints, and two towers to build (the tower tagged "Ally").</summary>
 	public static DynamicGuide AddTutorial()
 	{
 		BuildMovieCamera();
@@ -215,7 +214,6 @@ public static partial class Example
 		BuildDialogs("Level1_1", false, new string[0], null, hud);
 		BattleTower.gameObject.tag = "Ally";
 		BuildManager.instance.towers = new[] { BattleTower, BattleTower };
-		SpawnManager.instance.SpawnButtonPrefab.transform.Find("Circle").gameObject.AddComponent<TweenAlpha>().enabled = false;
 
 		GameObject go = new GameObject("DynamicGuide");
 		go.SetActive(false);
@@ -399,6 +397,7 @@ public static partial class Example
 		go.transform.position = position;
 		UnitHero hero = go.AddComponent<UnitHero>();
 		UnitHeroAttack attack = go.AddComponent<UnitHeroAttack>();
+		attack.animationAttacks = new AnimationClip[0];
 		GameObject target = Prefab(name + "Target");
 		target.AddComponent<Unit>();
 		attack.moveTargetPrefab = target;

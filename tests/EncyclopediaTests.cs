@@ -18,6 +18,7 @@ public class EncyclopediaTests : IDisposable
 		Example.AddScenes();
 		BigMapUI.PressLevelId = 1;
 		LevelDetailUI.selectMode = 0;
+		SoundManager.StopMusic();
 	}
 
 	public void Dispose()

@@ -64,13 +64,13 @@ public class ScreensTests : IDisposable
 		Host.Run(0.6f);
 	}
 
-	static GameObject Get(string path)
+	internal static GameObject Get(string path)
 	{
 		string[] parts = path.Split(new[] { '/' }, 2);
 		return GameObject.Find(parts[0]).transform.Find(parts[1]).gameObject;
 	}
 
-	static void Click(string path)
+	internal static void Click(string path)
 	{
 		Get(path).SendMessage("OnClick");
 		Host.Frame();

@@ -1,7 +1,7 @@
 /*
  * The base of every unit in battle (creeps, towers, heroes and soldiers): hit points, armour, move
- * speed and what slows it, the states that stop a unit (stunned, hit back, hit up into the air),
- * damage and its effects, and death. A subclass registers itself with SetSubClassInt so that the
+ * speed and what slows it, the states that stop a unit (stunned, hit back, hit up into the air,
+ * held in a hand), damage and its effects, and death. A subclass registers itself with SetSubClassInt so that the
  * base can hand on what only that kind of unit does, such as a creep's death and its reward, or a
  * hero's being hit, stunned, unstunned and killed, which it shows with its own clips and effects.
  * Timed states keep the game time at which they end, so a frame that runs Update twice (as the
@@ -48,6 +48,13 @@ public class Unit : MonoBehaviour{
 	public bool attacking;
 	public bool hitting;
 	public bool dashing;
+	//set while the unit is held in the hand of catchCaster, which drops it again; an immuneToCatched
+	//unit is never caught
+	public bool catched;
+	public Unit catchCaster;
+	public bool immuneToCatched;
+	//the bubble ShowBob pops up over the unit
+	public BobShow bob;
 	//the death clip played, -1 for one picked at random
 	public int deathAniID=-1;
 	
@@ -71,6 +78,7 @@ public class Unit : MonoBehaviour{
 	private float hitFlyStart;
 	private float hitFlyUntil;
 	private float hitFlyBaseY;
+	private float catchUntil;
 	
 	//speed of a hit back, and height of a hit up into the air
 	private const float hitMoveSpeed=4f;
@@ -89,6 +97,12 @@ public class Unit : MonoBehaviour{
 		if(stunned && Time.time>=stunnedUntil){
 			stunned=false;
 			if(unitH!=null && !dead) unitH.Unstunned();
+		}
+		
+		if(catchUntil>0 && Time.time>=catchUntil){
+			catched=false;
+			catchCaster=null;
+			catchUntil=0;
 		}
 		
 		if(Time.time<hitBackUntil){
@@ -116,12 +130,15 @@ public class Unit : MonoBehaviour{
 		dead=false;
 		scored=false;
 		stunned=false;
+		catched=false;
+		catchCaster=null;
 		stopMoving=false;
 		attacking=hitting=dashing=false;
 		prioUnit=null;
 		HPAttribute.current=HPAttribute.full;
-		stunnedUntil=slowUntil=hitBackUntil=hitFlyUntil=0;
+		stunnedUntil=slowUntil=hitBackUntil=hitFlyUntil=catchUntil=0;
 		WPCounter=0;
+		if(HPAttribute.bar!=null) HPAttribute.bar.ResetBarValue((int)HPAttribute.full);
 	}
 	
 	public void SetWPCounter(int i){
@@ -158,7 +175,7 @@ public class Unit : MonoBehaviour{
 	}
 	
 	public bool InUnNormalState(){
-		return stunned || Time.time<hitBackUntil || hitFlyUntil>0;
+		return stunned || catched || Time.time<hitBackUntil || hitFlyUntil>0;
 	}
 	
 	//the share of its move speed that the unit keeps under the slow in force, 1 when it is not slowed
@@ -195,6 +212,7 @@ public class Unit : MonoBehaviour{
 		if(dead) return;
 		
 		HPAttribute.current-=GetDamageTaken(dmg, dmgType);
+		if(HPAttribute.bar!=null) HPAttribute.bar.SetBarValue((int)HPAttribute.current);
 		if(HPAttribute.current<=0){
 			HPAttribute.current=0;
 			//a hero marks itself dead as it plays its death
@@ -268,6 +286,17 @@ public class Unit : MonoBehaviour{
 		hitFlyStart=Time.time;
 		hitFlyUntil=Time.time+duration;
 	}
+	
+	//the caster holds the unit for the duration: it can do nothing meanwhile and no other caster takes it
+	public void ApplyCatch(float duration, Unit caster){
+		catched=true;
+		catchCaster=caster;
+		catchUntil=Time.time+duration;
+	}
+	
+	public void ShowBob(int index){
+		if(bob!=null) bob.ShowBob(index);
+	}
 }
 
 [System.Serializable]
@@ -275,9 +304,12 @@ public class HPAttribute{
 	public float fullHPDefault=10;
 	public float full=10;
 	public float current=10;
+	//the bar over the unit that shows current out of full
+	public UnitBar bar;
 	
 	public void GainHP(float val){
 		current=Mathf.Min(full, current+val);
+		if(bar!=null) bar.SetBarValue((int)current);
 	}
 }
 

@@ -4,6 +4,7 @@
  * death, pays its value to the player (and the technic kill bonus when a tower killed it) and goes
  * back to the pool once the death has played. Bosses shrug off ordinary stuns; ForceStun stuns them.
  * A creep with a UnitCreepAttack (atkAi) also fights heroes and soldiers: it stands while it fights.
+ * Its skills and special attacks add their clips to its animation and play them over its walk.
  */
 using System.Collections;
 using UnityEngine;
@@ -22,6 +23,8 @@ public class UnitCreep : Unit{
 	public bool Aggressive;
 	//the creep's attack on heroes and soldiers, null for a creep that does not fight them
 	[HideInInspector] public UnitCreepAttack atkAi;
+	//set while the creep casts one of its skills (UnitEnemySkill)
+	[HideInInspector] public bool isFiring;
 	
 	private int unitID;
 	public int GetUnitID(){	return unitID;	}
@@ -109,6 +112,35 @@ public class UnitCreep : Unit{
 	
 	public void ForceStun(float duration){
 		base.ApplyStun(duration);
+	}
+	
+	//the clips of its skills and special attacks, each played once on its layer over the walk
+	public void AddAnimClip(AnimationClip clip, string name, int layer=0){
+		if(anim!=null){
+			anim.AddClip(clip, name);
+			anim[name].layer=layer;
+			anim[name].wrapMode=WrapMode.Once;
+		}
+	}
+	
+	public void SetAnimSpeed(string aniName, float v){
+		if(anim!=null)	anim[aniName].speed=v;
+	}
+	
+	public void PlayAnim(string name){
+		if(anim!=null)	anim.CrossFade(name);
+	}
+	
+	//a special attack is played only by a creep with an animation that is free to move
+	public bool PlaySpecialAtkAnim(AnimationClip clip, float speed){
+		if(anim==null || InUnNormalState())	return false;
+		anim[clip.name].speed=speed;
+		anim.CrossFade(clip.name);
+		return true;
+	}
+	
+	public void StopSpecialAtkAnim(AnimationClip clip){
+		if(anim!=null)	anim.Stop(clip.name);
 	}
 	
 	//whether the hero's attack reaches this creep: ground creeps, flyers or both, as its target mode says

@@ -4,7 +4,9 @@
  * hero that hits it), else the unit that last hit it, else, for an aggressive creep, the nearest
  * hero in range. While its target stands within reach the creep stops on its path, turns to it and
  * hits it every cooldown, and a hero it hits turns on it; once the target dies, goes away, moves
- * out of range or is lost, the creep walks on.
+ * out of range or is lost, the creep walks on. It drives the creep's other attacks: its skills
+ * (UnitEnemySkill), cast as their cooldowns allow, during which it does not hit, and its special
+ * attacks (UnitSpecialAttack), one of which may take the place of a hit, as its chance rolls.
  */
 using UnityEngine;
 
@@ -25,17 +27,25 @@ public class UnitCreepAttack : MonoBehaviour{
 	//how far the creep looks for a target and follows the one it has
 	public float range=5f;
 	
+	//set while the creep plays a special attack (UnitSpecialAttack), which takes the place of its hits
+	public bool bee;
+	
 	private float damageDefault;
 	private float attackReady;
+	private UnitSpecialAttack specialAttack;
+	private UnitEnemySkill enemySkill;
 	
 	void Awake(){
 		thisUnit=GetComponent<UnitCreep>();
+		specialAttack=GetComponent<UnitSpecialAttack>();
+		enemySkill=GetComponent<UnitEnemySkill>();
 		damageDefault=damage;
 	}
 	
 	//a creep from the pool starts with no target and its own damage
 	void OnEnable(){
 		target=null;
+		bee=false;
 		damage=damageDefault;
 		attackReady=0;
 	}
@@ -75,6 +85,8 @@ public class UnitCreepAttack : MonoBehaviour{
 		
 		if(target!=null && (!IsFightable(target) || FlatDistance(target)>range))	LoseTarget();
 		if(target==null)	target=FindTarget();
+		//a skill whose cooldown is over is cast, with or without a target, as the skill allows
+		if(enemySkill!=null)	enemySkill.FireMagic();
 		if(target==null)	return;
 		
 		if(FlatDistance(target)>Mathf.Max(meleeAttackRange, target.beenAttackedRadious)){
@@ -91,14 +103,25 @@ public class UnitCreepAttack : MonoBehaviour{
 		dir.y=0;
 		if(dir!=Vector3.zero)	thisUnit.cachedTransform.rotation=Quaternion.Slerp(thisUnit.cachedTransform.rotation, Quaternion.LookRotation(dir), thisUnit.turnSpeed*Time.deltaTime);
 		
-		if(Time.time>=attackReady){
+		if(Time.time>=attackReady && !thisUnit.isFiring && !bee){
 			Hit(target);
 			attackReady=Time.time+cooldown;
 		}
 	}
 	
-	//the hit hero turns on the creep, unless a unit of higher priority holds its attention
+	//a special attack may take the place of the hit; the hit hero turns on the creep, unless a unit of
+	//higher priority holds its attention
 	void Hit(Unit unit){
+		if(specialAttack!=null){
+			specialAttack.GetRandomAtkItem();
+			if(specialAttack._ATK!=null && specialAttack._ATK.isApplicable()){
+				bee=true;
+				specialAttack.StartCoroutine(specialAttack._ATK.DealWithSpecialAttack());
+				return;
+			}
+			specialAttack._ATK=null;
+		}
+		
 		unit.ApplyDamage(damage, thisUnit.damageType, thisUnit);
 		
 		UnitHero hero=unit as UnitHero;

@@ -29,7 +29,7 @@ public class UnitEnemySkill : MonoBehaviour
     {
         foreach (EnemySkillItem skill in this.skills)
         {
-            skill.owner = this;
+            skill.EnemySkill = this;
 
             #region AddAnimClip
             if (skill.heroAnims.Length > 0)
@@ -37,8 +37,8 @@ public class UnitEnemySkill : MonoBehaviour
                 int index = 0;
                 foreach (AnimationClip cameraAnimClip in skill.heroAnims)
                 {
-                    this.atk.mecanim.AddAnimClip(cameraAnimClip, cameraAnimClip.name, 10);
-                    this.atk.mecanim.SetAnimSpeed(cameraAnimClip.name, skill.animSpeed[index]);
+                    this.atk.thisUnit.AddAnimClip(cameraAnimClip, cameraAnimClip.name, 10);
+                    this.atk.thisUnit.SetAnimSpeed(cameraAnimClip.name, skill.animSpeed[index]);
                     index++;
                 }
             }
@@ -58,7 +58,7 @@ public class UnitEnemySkill : MonoBehaviour
         #region AnimatorState
         if (this.atk)
         {
-            this.atk.mecanim.isFiring = false;
+            this.atk.thisUnit.isFiring = false;
         }
         #endregion
 
@@ -73,12 +73,13 @@ public class UnitEnemySkill : MonoBehaviour
         if (Time.timeScale < 1)
             return;
 
-        if (atk.mecanim.InUnNormalState())
+        if (atk.thisUnit.InUnNormalState())
         {
             if (this.currentItem != null)
             {
                 StopCoroutine(this.currentItem.SkillFunc);
                 LeanTween.cancel(gameObject);
+                this.atk.thisUnit.isFiring = false;
             }
             return;
         }
@@ -103,7 +104,7 @@ public class UnitEnemySkill : MonoBehaviour
         #region AnimatorState
         if (this.atk)
         {
-            this.atk.mecanim.isFiring = false;
+            this.atk.thisUnit.isFiring = false;
         }
         #endregion
     }
@@ -113,7 +114,7 @@ public class UnitEnemySkill : MonoBehaviour
     /// </summary>
     public void FireMagic()
     {
-        if (this.currentItem != null && this.currentItem.canFireNow && !this.atk.mecanim.isFiring && !this.atk.mecanim.InUnNormalState())
+        if (this.currentItem != null && this.currentItem.canFireNow && !this.atk.thisUnit.isFiring && !this.atk.thisUnit.InUnNormalState())
         {
             if (this.currentItem.OnlyInBattle && this.atk.target == null)
             {
@@ -155,7 +156,7 @@ public class UnitEnemySkill : MonoBehaviour
     /// </summary>
     public bool IsFiring()
     {
-        return this.atk.mecanim.isFiring;
+        return this.atk.thisUnit.isFiring;
     }
 
     public void NullCurrentItem()
@@ -169,44 +170,44 @@ public class UnitEnemySkill : MonoBehaviour
 
     private IEnumerator XZDestroyTower(EnemySkillItem skill)
     {
-        this.targetPosition = this.atk.mecanim.cachedTransform.position;
-        this.atk.mecanim.isFiring = true;
-        Vector3 startPosition = this.atk.mecanim.cachedTransform.position;
+        this.targetPosition = this.atk.thisUnit.cachedTransform.position;
+        this.atk.thisUnit.isFiring = true;
+        Vector3 startPosition = this.atk.thisUnit.cachedTransform.position;
         GameObject[] objectsWithTag = GameObject.FindGameObjectsWithTag("Ally");
 
         if (objectsWithTag != null && objectsWithTag.Length > 0)
         {
-            this.atk.mecanim.attacking = true;
-            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
-            this.atk.mecanim.cachedTransform.LookAt(objectsWithTag[0].transform);
-            this.atk.mecanim.PlayAnim(skill.heroAnims[0].name);
+            this.atk.thisUnit.attacking = true;
+            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
+            this.atk.thisUnit.cachedTransform.LookAt(objectsWithTag[0].transform);
+            this.atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
             yield return new WaitForSeconds(0.6f);
 
             LeanTween.move(this.gameObject, objectsWithTag[0].transform.position + Vector3.right * 2f, 0.5f);
             yield return new WaitForSeconds(0.5f);
-            this.atk.mecanim.cachedTransform.LookAt(objectsWithTag[0].transform);
-            this.atk.mecanim.PlayAnim(skill.heroAnims[1].name);
+            this.atk.thisUnit.cachedTransform.LookAt(objectsWithTag[0].transform);
+            this.atk.thisUnit.PlayAnim(skill.heroAnims[1].name);
             float time = skill.heroAnims[1].length * skill.magicAnimOffset;
             yield return new WaitForSeconds(time);
             objectsWithTag[0].GetComponent<Unit>().ApplyDamage(80f, 0, null);
             yield return new WaitForSeconds(skill.heroAnims[1].length - time);
 
-            if (!this.atk.mecanim.interrupted && !this.atk.mecanim.IsDead())
+            if (!this.atk.thisUnit.InUnNormalState() && !this.atk.thisUnit.IsDead())
             {
-                this.atk.mecanim.cachedTransform.LookAt(startPosition);
-                this.atk.mecanim.PlayAnim(skill.heroAnims[0].name);
+                this.atk.thisUnit.cachedTransform.LookAt(startPosition);
+                this.atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
                 yield return new WaitForSeconds(0.6f);
                 LeanTween.move(this.gameObject, startPosition, 0.5f);
                 yield return new WaitForSeconds(0.5f);
-                this.atk.mecanim.attacking = false;
-                this.atk.mecanim.isFiring = false;
+                this.atk.thisUnit.attacking = false;
+                this.atk.thisUnit.isFiring = false;
                 this.currentItem = null;
                 skill.ResetCoolDown();
             }
         }
         else
         {
-            this.atk.mecanim.isFiring = false;
+            this.atk.thisUnit.isFiring = false;
             this.currentItem = null;
             skill.ResetCoolDown();
         }
@@ -216,10 +217,10 @@ public class UnitEnemySkill : MonoBehaviour
     {
         this.targetUnit = this.atk.target;
         this.targetPosition = this.targetUnit.cachedTransform.position;
-        this.atk.mecanim.isFiring = true;
-        this.atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
-        this.atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+        this.atk.thisUnit.isFiring = true;
+        this.atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
+        this.atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
         float fireDelay = skill.heroAnims[0].length / skill.animSpeed[0] * skill.magicAnimOffset;
         yield return new WaitForSeconds(fireDelay);
         ObjectPoolManager.Spawn(skill.effectPrefab, this.targetPosition, Quaternion.Euler(270, 0, 0));
@@ -228,16 +229,16 @@ public class UnitEnemySkill : MonoBehaviour
         if (this.targetUnit != null && this.targetUnit.gameObject.activeInHierarchy)
         {
 
-            this.targetUnit.ApplyDamage(150f, this.atk.mecanim.damageType, this.atk.mecanim);
+            this.targetUnit.ApplyDamage(150f, this.atk.thisUnit.damageType, this.atk.thisUnit);
             yield return new WaitForSeconds(skill.heroAnims[0].length / skill.animSpeed[0] - fireDelay + 0.1f);
-            this.atk.mecanim.isFiring = false;
+            this.atk.thisUnit.isFiring = false;
             this.currentItem = null;
             skill.ResetCoolDown();
         }
         else
         {
             yield return new WaitForSeconds(skill.heroAnims[0].length / skill.animSpeed[0] - fireDelay + 0.1f);
-            this.atk.mecanim.isFiring = false;
+            this.atk.thisUnit.isFiring = false;
             this.currentItem = null;
             skill.ResetCoolDown();
         }
@@ -250,43 +251,43 @@ public class UnitEnemySkill : MonoBehaviour
         {
             targetUnit = hits[0].GetComponent<Unit>();
             targetPosition = targetUnit.cachedTransform.position;
-            atk.mecanim.attacking = true;
-            Vector3 startPosition = atk.mecanim.cachedTransform.position;
-            this.atk.mecanim.cachedTransform.LookAt(hits[0].transform);
-            atk.mecanim.isFiring = true;
-            atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+            atk.thisUnit.attacking = true;
+            Vector3 startPosition = atk.thisUnit.cachedTransform.position;
+            this.atk.thisUnit.cachedTransform.LookAt(hits[0].transform);
+            atk.thisUnit.isFiring = true;
+            atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
             float delay = skill.heroAnims[0].length * skill.magicAnimOffset;
             yield return new WaitForSeconds(delay);
-            this.atk.mecanim.cachedTransform.LookAt(hits[0].transform);
+            this.atk.thisUnit.cachedTransform.LookAt(hits[0].transform);
             this.targetPosition = this.targetUnit.cachedTransform.position;
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, 0);
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, 0);
             Vector3 offset = hits[0].transform.position - base.transform.position;
             Vector3 destination = hits[0].transform.position - offset.normalized * 4;
             LeanTween.move(base.gameObject, destination, 0.2f);
             yield return new WaitForSeconds(0.2f);
             hits[0].gameObject.transform.Translate(-(hits[0].transform.position - base.transform.position).normalized);
 
-            if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.atk.mecanim.cachedTransform.position);
+            if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.atk.thisUnit.cachedTransform.position);
 
             if (this.targetUnit != null && this.targetUnit.gameObject.activeInHierarchy)
             {
-                targetUnit.ApplyDamage(150, atk.mecanim.damageType, atk.mecanim);
+                targetUnit.ApplyDamage(150, atk.thisUnit.damageType, atk.thisUnit);
             }
             yield return new WaitForSeconds(0.2f);
 
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, 1);
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, 1);
             atk.transform.LookAt(startPosition);
             LeanTween.move(gameObject, startPosition, 0.2f);
             yield return new WaitForSeconds(0.3f);
-            atk.mecanim.isFiring = false;
-            atk.mecanim.attacking = false;
+            atk.thisUnit.isFiring = false;
+            atk.thisUnit.attacking = false;
             this.currentItem = null;
             skill.ResetCoolDown();
             yield break;
         }
-        atk.mecanim.isFiring = false;
-        atk.mecanim.attacking = false;
+        atk.thisUnit.isFiring = false;
+        atk.thisUnit.attacking = false;
         this.currentItem = null;
         skill.ResetCoolDown();
     }
@@ -298,10 +299,10 @@ public class UnitEnemySkill : MonoBehaviour
         {
             targetUnit = hits[UnityEngine.Random.Range(0, hits.Length)].GetComponent<Unit>();
             targetPosition = targetUnit.cachedTransform.position;
-            atk.mecanim.isFiring = true;
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
-            atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+            atk.thisUnit.isFiring = true;
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
+            atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
             float fireDelay = skill.heroAnims[0].length / skill.animSpeed[0] * skill.magicAnimOffset;
             yield return new WaitForSeconds(fireDelay);
 
@@ -310,23 +311,23 @@ public class UnitEnemySkill : MonoBehaviour
 
             if (this.targetUnit != null && this.targetUnit.gameObject.activeInHierarchy)
             {
-                targetUnit.ApplyDamage(150f, atk.mecanim.damageType, atk.mecanim);
+                targetUnit.ApplyDamage(150f, atk.thisUnit.damageType, atk.thisUnit);
                 yield return new WaitForSeconds(skill.heroAnims[0].length / skill.animSpeed[0] - fireDelay + 0.1f);
-                atk.mecanim.isFiring = false;
+                atk.thisUnit.isFiring = false;
                 this.currentItem = null;
                 skill.ResetCoolDown();
             }
             else
             {
                 yield return new WaitForSeconds(skill.heroAnims[0].length / skill.animSpeed[0] - fireDelay + 0.1f);
-                atk.mecanim.isFiring = false;
+                atk.thisUnit.isFiring = false;
                 this.currentItem = null;
                 skill.ResetCoolDown();
             }
             yield break;
         }
 
-        atk.mecanim.isFiring = false;
+        atk.thisUnit.isFiring = false;
         this.currentItem = null;
         skill.ResetCoolDown();
     }
@@ -338,20 +339,20 @@ public class UnitEnemySkill : MonoBehaviour
         {
             targetUnit = hits[0].GetComponent<Unit>();
             targetPosition = targetUnit.cachedTransform.position;
-            atk.mecanim.attacking = true;
-            Vector3 position = atk.mecanim.cachedTransform.position;
+            atk.thisUnit.attacking = true;
+            Vector3 position = atk.thisUnit.cachedTransform.position;
             Vector3 heroStartPosition = this.targetPosition;
-            atk.mecanim.cachedTransform.LookAt(hits[0].transform);
-            atk.mecanim.isFiring = true;
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, 2f);
-            atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+            atk.thisUnit.cachedTransform.LookAt(hits[0].transform);
+            atk.thisUnit.isFiring = true;
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, 2f);
+            atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
             float skillAnimTime = skill.heroAnims[0].length * skill.magicAnimOffset;
             yield return new WaitForSeconds(0.2f);
             LeanTween.move(base.gameObject, hits[0].transform.position, 0.2f);
             yield return new WaitForSeconds(0.2f);
 
-            if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.atk.mecanim.cachedTransform.position);
+            if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.atk.thisUnit.cachedTransform.position);
 
             if (this.targetUnit != null && this.targetUnit.gameObject.activeInHierarchy)
             {
@@ -361,14 +362,14 @@ public class UnitEnemySkill : MonoBehaviour
                 this.targetUnit.transform.parent = attachObjs[0].transform;
                 this.targetUnit.transform.localPosition = Vector3.zero;
             }
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, 0f);
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, 0f);
             yield return new WaitForSeconds(0.5f);
 
             ObjectPoolManager.Spawn(skill.effectPrefab, attachObjs[0].transform.position, Quaternion.identity);
             this.targetUnit.ApplyDamage(150, 0, null);
             yield return new WaitForSeconds(0.5f);
 
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, 2f);
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, 2f);
             if (this.targetUnit != null && this.targetUnit.gameObject.activeInHierarchy)
             {
                 this.targetUnit.transform.parent = null;
@@ -379,14 +380,14 @@ public class UnitEnemySkill : MonoBehaviour
             LeanTween.move(base.gameObject, position, 0.2f);
             yield return new WaitForSeconds(0.3f);
 
-            atk.mecanim.isFiring = false;
-            atk.mecanim.attacking = false;
+            atk.thisUnit.isFiring = false;
+            atk.thisUnit.attacking = false;
             this.currentItem = null;
             skill.ResetCoolDown();
             yield break;
         }
-        atk.mecanim.isFiring = false;
-        atk.mecanim.attacking = false;
+        atk.thisUnit.isFiring = false;
+        atk.thisUnit.attacking = false;
         this.currentItem = null;
         skill.ResetCoolDown();
     }
@@ -396,9 +397,9 @@ public class UnitEnemySkill : MonoBehaviour
         Unit target = atk.target;
         targetUnit = target;
         targetPosition = target.cachedTransform.position;
-        atk.mecanim.isFiring = true;
-        atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, atk.mecanim.cachedTransform.position);
+        atk.thisUnit.isFiring = true;
+        atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, atk.thisUnit.cachedTransform.position);
         float fireDelay = skill.heroAnims[0].length / skill.animSpeed[0] * skill.magicAnimOffset;
         yield return new WaitForSeconds(fireDelay);
         Vector3 direction = (targetUnit.cachedTransform.position - transform.position).normalized;
@@ -408,7 +409,7 @@ public class UnitEnemySkill : MonoBehaviour
 
         LeanTween.move(effect, transform.position + direction * 10, 5f);
         yield return new WaitForSeconds(5f);
-        atk.mecanim.isFiring = false;
+        atk.thisUnit.isFiring = false;
         this.currentItem = null;
         skill.ResetCoolDown();
     }
@@ -419,10 +420,10 @@ public class UnitEnemySkill : MonoBehaviour
         if (hits != null && hits.Length > 0)
         {
             this.targetPosition = hits[0].transform.position;
-            atk.mecanim.isFiring = true;
+            atk.thisUnit.isFiring = true;
             transform.LookAt(this.targetPosition);
-            atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+            atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
             float fireDelay = skill.heroAnims[0].length * skill.magicAnimOffset;
             yield return new WaitForSeconds(fireDelay);
 
@@ -432,12 +433,12 @@ public class UnitEnemySkill : MonoBehaviour
             if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.targetPosition);
 
             yield return new WaitForSeconds(skill.heroAnims[0].length - fireDelay);
-            atk.mecanim.isFiring = false;
+            atk.thisUnit.isFiring = false;
             this.currentItem = null;
             skill.ResetCoolDown();
             yield break;
         }
-        atk.mecanim.isFiring = false;
+        atk.thisUnit.isFiring = false;
         this.currentItem = null;
         skill.ResetCoolDown();
     }
@@ -446,10 +447,10 @@ public class UnitEnemySkill : MonoBehaviour
     {
         this.targetUnit = this.atk.target;
         this.targetPosition = this.targetUnit.cachedTransform.position;
-        this.atk.mecanim.isFiring = true;
-        this.atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
-        this.atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+        this.atk.thisUnit.isFiring = true;
+        this.atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
+        this.atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
         float fireDelay = skill.heroAnims[0].length / skill.animSpeed[0] * skill.magicAnimOffset;
         yield return new WaitForSeconds(fireDelay);
 
@@ -467,8 +468,8 @@ public class UnitEnemySkill : MonoBehaviour
             }
         }
         yield return new WaitForSeconds(skill.heroAnims[0].length - fireDelay);
-        this.atk.mecanim.isFiring = false;
-        this.atk.mecanim.attacking = false;
+        this.atk.thisUnit.isFiring = false;
+        this.atk.thisUnit.attacking = false;
         this.currentItem = null;
         skill.ResetCoolDown();
     }
@@ -477,10 +478,10 @@ public class UnitEnemySkill : MonoBehaviour
     {
         this.targetUnit = this.atk.target;
         this.targetPosition = this.targetUnit.cachedTransform.position;
-        this.atk.mecanim.isFiring = true;
-        this.atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
-        this.atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+        this.atk.thisUnit.isFiring = true;
+        this.atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
+        this.atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+        if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
         float fireDelay = skill.heroAnims[0].length / skill.animSpeed[0] * skill.magicAnimOffset;
         yield return new WaitForSeconds(fireDelay);
         GameObject effect = ObjectPoolManager.Spawn(skill.effectPrefab, attachObjs[1].transform.position, transform.rotation);
@@ -489,8 +490,8 @@ public class UnitEnemySkill : MonoBehaviour
         if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.targetPosition);
 
         yield return new WaitForSeconds(skill.heroAnims[0].length / skill.animSpeed[0] - fireDelay);
-        this.atk.mecanim.isFiring = false;
-        this.atk.mecanim.attacking = false;
+        this.atk.thisUnit.isFiring = false;
+        this.atk.thisUnit.attacking = false;
         this.currentItem = null;
         skill.ResetCoolDown();
     }
@@ -502,42 +503,42 @@ public class UnitEnemySkill : MonoBehaviour
         {
             targetUnit = hits[0].GetComponent<Unit>();
             targetPosition = targetUnit.cachedTransform.position;
-            atk.mecanim.attacking = true;
-            Vector3 position = atk.mecanim.cachedTransform.position;
-            atk.mecanim.cachedTransform.LookAt(hits[0].transform);
-            atk.mecanim.isFiring = true;
-            atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+            atk.thisUnit.attacking = true;
+            Vector3 position = atk.thisUnit.cachedTransform.position;
+            atk.thisUnit.cachedTransform.LookAt(hits[0].transform);
+            atk.thisUnit.isFiring = true;
+            atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+            if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
             float delay = skill.heroAnims[0].length * skill.magicAnimOffset;
             yield return new WaitForSeconds(delay);
-            atk.mecanim.cachedTransform.LookAt(hits[0].transform);
+            atk.thisUnit.cachedTransform.LookAt(hits[0].transform);
             this.targetPosition = this.targetUnit.cachedTransform.position;
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, 0);
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, 0);
             Vector3 offset = hits[0].transform.position - base.transform.position;
             Vector3 destination = hits[0].transform.position - offset.normalized * 4;
             LeanTween.move(base.gameObject, destination, 0.2f);
             yield return new WaitForSeconds(0.2f);
 
-            if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.atk.mecanim.cachedTransform.position);
+            if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.atk.thisUnit.cachedTransform.position);
 
             if (this.targetUnit != null && this.targetUnit.gameObject.activeInHierarchy)
             {
-                targetUnit.ApplyDamage(15000, atk.mecanim.damageType, atk.mecanim);
+                targetUnit.ApplyDamage(15000, atk.thisUnit.damageType, atk.thisUnit);
             }
             yield return new WaitForSeconds(0.2f);
 
-            atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, 1f);
+            atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, 1f);
             atk.transform.LookAt(position);
             LeanTween.move(gameObject, position, 0.2f);
             yield return new WaitForSeconds(0.3f);
-            atk.mecanim.isFiring = false;
-            atk.mecanim.attacking = false;
+            atk.thisUnit.isFiring = false;
+            atk.thisUnit.attacking = false;
             this.currentItem = null;
             skill.ResetCoolDown();
             yield break;
         }
-        atk.mecanim.isFiring = false;
-        atk.mecanim.attacking = false;
+        atk.thisUnit.isFiring = false;
+        atk.thisUnit.attacking = false;
         this.currentItem = null;
         skill.ResetCoolDown();
         yield break;
@@ -552,28 +553,28 @@ public class UnitEnemySkill : MonoBehaviour
             this.targetPosition = tower.cachedTransform.position;
             if (tower != null && !tower.stunned)
             {
-                atk.mecanim.isFiring = true;
-                atk.mecanim.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
-                atk.mecanim.PlayAnim(skill.heroAnims[0].name);
-                if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.mecanim.cachedTransform.position);
+                atk.thisUnit.isFiring = true;
+                atk.thisUnit.SetAnimSpeed(skill.heroAnims[0].name, skill.animSpeed[0]);
+                atk.thisUnit.PlayAnim(skill.heroAnims[0].name);
+                if (skill.heroSound != null) AudioManager.PlaySound(skill.heroSound, this.atk.thisUnit.cachedTransform.position);
                 float delay = skill.heroAnims[0].length / skill.animSpeed[0] * skill.magicAnimOffset;
                 yield return new WaitForSeconds(delay);
                 GameObject effect = ObjectPoolManager.Spawn(skill.effectPrefab, this.targetPosition + Vector3.up * 2.5f, Quaternion.identity);
                 if (skill.effectSound != null) AudioManager.PlaySound(skill.effectSound, this.targetPosition);
                 effect.GetComponent<ForbiddenLogic>().StartLogic(tower);
                 yield return new WaitForSeconds(skill.heroAnims[0].length / skill.animSpeed[0] - delay + 0.1f);
-                atk.mecanim.isFiring = false;
+                atk.thisUnit.isFiring = false;
                 this.currentItem = null;
                 skill.ResetCoolDown();
                 yield break;
             }
-            atk.mecanim.isFiring = false;
+            atk.thisUnit.isFiring = false;
             this.currentItem = null;
             skill.ResetCoolDown();
         }
         else
         {
-            atk.mecanim.isFiring = false;
+            atk.thisUnit.isFiring = false;
             this.currentItem = null;
             skill.ResetCoolDown();
             yield break;

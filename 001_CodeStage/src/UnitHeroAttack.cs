@@ -563,7 +563,7 @@ public class UnitHeroAttack : MonoBehaviour
 		}
 		else if (this.targetMode == _TargetMode.Ground)
 		{
-			result = (1 << LayerManager.LayerHero() | LayerManager.LayerHeroUserControl());
+			result = (1 << LayerManager.LayerHero() | 1 << LayerManager.LayerHeroUserControl());
 		}
 		return result;
 	}

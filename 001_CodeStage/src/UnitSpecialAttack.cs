@@ -36,11 +36,11 @@ public class UnitSpecialAttack : MonoBehaviour {
 				// add all atkClips to the unit's animations.
 				
 				if (hatk) {
-				hatk._unit.AddAnimClip(atk.atkClip, atk.atkClip.name, 1);
+				hatk.thisUnit.AddAnimClip(atk.atkClip, atk.atkClip.name, 1);
 
 				}
 				if (catk) {
-				catk._unit.AddAnimClip(atk.atkClip, atk.atkClip.name, 1);
+				catk.thisUnit.AddAnimClip(atk.atkClip, atk.atkClip.name, 1);
 
 				}
 				
@@ -177,10 +177,10 @@ public class SpecialAttackItem {
 	
 	public Unit GetHostUnit() {
 		if (_hostSpecialAttack.catk != null) {
-			return _hostSpecialAttack.catk._unit;
+			return _hostSpecialAttack.catk.thisUnit;
 		}
 		if (_hostSpecialAttack.hatk != null) {
-			return _hostSpecialAttack.hatk._unit;
+			return _hostSpecialAttack.hatk.thisUnit;
 		}
 		return null;
 	}
@@ -188,7 +188,7 @@ public class SpecialAttackItem {
 	public void ResetHostTarget() {
 		if (_hostSpecialAttack.catk != null) {
 			_hostSpecialAttack.catk.target = null;
-			_hostSpecialAttack.catk._unit.StopSpecialAtkAnim(atkClip);
+			_hostSpecialAttack.catk.thisUnit.StopSpecialAtkAnim(atkClip);
 		}
 		if (_hostSpecialAttack.hatk != null) {
 			_hostSpecialAttack.hatk.target = null;
@@ -212,7 +212,7 @@ public class SpecialAttackItem {
 		for (int i = 0; i < atkSfxTime.Length; i++) {
 			yield return new WaitForSeconds(atkSfxTime[i]/animSpeed);
 			if (i < atkSfx.Length) {
-				AudioManager.PlaySound(atkSfx[i], GetHostUnit()._transform.position);
+				AudioManager.PlaySound(atkSfx[i], GetHostUnit().cachedTransform.position);
 			}
 		}
 		}
@@ -243,7 +243,7 @@ public class SpecialAttackItem {
 
 		if (_hostSpecialAttack.catk) {
 
-			if (_hostSpecialAttack.catk._unit.PlaySpecialAtkAnim(atkClip, animSpeed)==true) {
+			if (_hostSpecialAttack.catk.thisUnit.PlaySpecialAtkAnim(atkClip, animSpeed)==true) {
 
 				target = _hostSpecialAttack.catk.target;
 				mask = _hostSpecialAttack.catk.GetTargetMask();
@@ -324,7 +324,7 @@ public class SpecialAttackItem {
 			
 				if (aoeRadius > 0) {
 					
-					Collider[] objs = Physics.OverlapSphere(centerTarget._transform.position, aoeRadius, mask);
+					Collider[] objs = Physics.OverlapSphere(centerTarget.cachedTransform.position, aoeRadius, mask);
 					
 					foreach (Collider obj in objs) {
 						
@@ -334,17 +334,17 @@ public class SpecialAttackItem {
 							
 							_target.ApplyDamage(damage, damageType);
 							
-							if (_target.attacker != hostTarget) {
+							if (_target.prioUnit != hostTarget) {
 								
-								if (_target.attacker == null) {
+								if (_target.prioUnit == null) {
 									// target didn't has any attacker.
-									_target.attacker = hostTarget;
+									_target.prioUnit = hostTarget;
 								} else {
 									
 									// if attacker is newly attacking and has higher priority,
 									// reassign its attacker to the victim for action.
-									if (hostTarget.beenAttackedPrio > _target.attacker.beenAttackedPrio) {
-										_target.attacker = hostTarget;	
+									if (hostTarget.beenAttackedPrio > _target.prioUnit.beenAttackedPrio) {
+										_target.prioUnit = hostTarget;	
 									}
 									
 								}
@@ -358,17 +358,17 @@ public class SpecialAttackItem {
 						
 						target.ApplyDamage(damage, damageType);
 						
-						if (target.attacker != hostTarget) {
+						if (target.prioUnit != hostTarget) {
 								
-								if (target.attacker == null) {
+								if (target.prioUnit == null) {
 									// target didn't has any attacker.
-									target.attacker = hostTarget;
+									target.prioUnit = hostTarget;
 								} else {
 									
 									// if attacker is newly attacking and has higher priority,
 									// reassign its attacker to the victim for action.
-									if (hostTarget.beenAttackedPrio > target.attacker.beenAttackedPrio) {
-										target.attacker = hostTarget;	
+									if (hostTarget.beenAttackedPrio > target.prioUnit.beenAttackedPrio) {
+										target.prioUnit = hostTarget;	
 									}
 
 								}
@@ -390,7 +390,7 @@ public class SpecialAttackItem {
 						target.ApplyHitBack(hitBack.duration, hostTarget);
 					}
 				} else {
-					Collider[] objs = Physics.OverlapSphere(centerTarget._transform.position, hitBack.aoeRadius, mask);
+					Collider[] objs = Physics.OverlapSphere(centerTarget.cachedTransform.position, hitBack.aoeRadius, mask);
 					
 					foreach (Collider obj in objs) {
 						
@@ -407,7 +407,7 @@ public class SpecialAttackItem {
 				
 				if (aoeRadius > 0) {
 					
-					Collider[] objs = Physics.OverlapSphere(centerTarget._transform.position, aoeRadius, mask);
+					Collider[] objs = Physics.OverlapSphere(centerTarget.cachedTransform.position, aoeRadius, mask);
 					
 					foreach (Collider obj in objs) {
 						
@@ -437,7 +437,7 @@ public class SpecialAttackItem {
 						target.ApplyHitFly(hitFly.duration, hostTarget); 
 					}
 				} else {
-					Collider[] objs = Physics.OverlapSphere(centerTarget._transform.position, hitFly.aoeRadius, mask);
+					Collider[] objs = Physics.OverlapSphere(centerTarget.cachedTransform.position, hitFly.aoeRadius, mask);
 					
 					foreach (Collider obj in objs) {
 						
@@ -478,7 +478,7 @@ public class SpecialAttackCatch {
 	// Always check the catch caster after the catch time.
 	public IEnumerator DealWithCatch(Unit target, LayerMask mask, float atkTime) {
 		
-		AudioManager.PlaySound(_hostSpecialAttackItem.atkSfx[0], _hostSpecialAttackItem.GetHostUnit()._transform.position);
+		AudioManager.PlaySound(_hostSpecialAttackItem.atkSfx[0], _hostSpecialAttackItem.GetHostUnit().cachedTransform.position);
 		
 		
 		// the caster wind up to catch the enemies.
@@ -511,7 +511,7 @@ public class SpecialAttackCatch {
 				// start catch, waiting...
 				yield return new WaitForSeconds(dropTime - catchTime);
 				
-				AudioManager.PlaySound(_hostSpecialAttackItem.atkSfx[1], _hostSpecialAttackItem.GetHostUnit()._transform.position);
+				AudioManager.PlaySound(_hostSpecialAttackItem.atkSfx[1], _hostSpecialAttackItem.GetHostUnit().cachedTransform.position);
 					
 				target.transform.parent = null;
 				target.transform.position = new Vector3(target.transform.position.x, _pos.y, target.transform.position.z);
@@ -528,7 +528,7 @@ public class SpecialAttackCatch {
 
 			} else {
 				
-				Collider[] objs = Physics.OverlapSphere(target._transform.position, catchRadius, mask);
+				Collider[] objs = Physics.OverlapSphere(target.cachedTransform.position, catchRadius, mask);
 		
 				int targetCount = Mathf.Min(objs.Length, hands.Length);
 				
@@ -600,7 +600,7 @@ public class SpecialRotateHit {
 	public bool selfAsCenter = true; // hit themselves.
 
 	public IEnumerator DealWithRotate(float atkTime) {
-		AudioManager.PlaySound(_hostSpecialAttackItem.atkSfx[0], _hostSpecialAttackItem.GetHostUnit()._transform.position);
+		AudioManager.PlaySound(_hostSpecialAttackItem.atkSfx[0], _hostSpecialAttackItem.GetHostUnit().cachedTransform.position);
 			
 		yield return new WaitForSeconds(atkTime);
 	}

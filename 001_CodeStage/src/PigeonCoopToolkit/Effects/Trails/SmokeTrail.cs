@@ -44,12 +44,12 @@ namespace PigeonCoopToolkit.Effects.Trails
 		{
 			if (_hero != null)
 			{
-				Emit = _hero.attacking || _hero.caster.FiringSkill;
+				Emit = _hero.attacking || _hero.PS.FiringSkill;
 			}
 			if (_creep != null)
 			{
 				// If both references are set, this later check decides Emit.
-				Emit = _creep.HasTarget || _creep.unit.attacking;
+				Emit = _creep.HasTarget || _creep.thisUnit.attacking;
 			}
 			
 			if( Emit )
