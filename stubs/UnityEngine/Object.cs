@@ -336,11 +336,11 @@ namespace UnityEngine
 		{
 			if(destroyed)
 				return;
-			foreach(Transform child in transform.Cast<Transform>().ToArray())
-				child.gameObject.DestroyNow();
 			if(activeInHierarchy)
 				foreach(Component c in components.ToArray())
 					Lifecycle.Deactivate(c);
+			foreach(Transform child in transform.Cast<Transform>().ToArray())
+				child.gameObject.DestroyNow();
 			foreach(Component c in components.ToArray())
 				Lifecycle.Destroyed(c);
 			if(transform.parent != null)
