@@ -11,13 +11,14 @@ using Xunit;
 
 // A gem-code service on a free local port, as the game's server answers: a code it was given is
 // "done|gems" once and "checked" after; any other code is "null". A set reply answers every request
-// instead (an empty one with status 500). It keeps the keys posted.
+// instead (an empty one with status 500), as the shop tests use it. It keeps the keys posted.
 sealed class GemCodeServer : IDisposable
 {
 	readonly HttpListener listener = new HttpListener();
 	readonly HashSet<string> used = new HashSet<string>();
 	public readonly Dictionary<string, int> codes = new Dictionary<string, int>();
 	public readonly List<string> keys = new List<string>();
+	public readonly string root;
 	public readonly string url;
 	public string reply;
 
@@ -27,9 +28,10 @@ sealed class GemCodeServer : IDisposable
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		root = "http://127.0.0.1:" + port + "/";
+		url = root + "gemcode.php";
+		listener.Prefixes.Add(root);
 		listener.Start();
-		url = "http://127.0.0.1:" + port + "/gemcode.php";
 		new Thread(Serve) { IsBackground = true }.Start();
 	}
 

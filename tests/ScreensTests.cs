@@ -1,10 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -16,7 +12,7 @@ public class ScreensTests : IDisposable
 	readonly string folder = Path.Combine(Path.GetTempPath(), "screens-tests-" + Guid.NewGuid().ToString("N"));
 	readonly string oldFolder = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
 	readonly string oldServerRoot = Example.ServerRoot;
-	HttpListener listener;
+	GemCodeServer shop;
 
 	public ScreensTests()
 	{
@@ -26,8 +22,8 @@ public class ScreensTests : IDisposable
 
 	public void Dispose()
 	{
-		if(listener != null)
-			listener.Close();
+		if(shop != null)
+			shop.Dispose();
 		Example.ServerRoot = oldServerRoot;
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", oldFolder);
 		Host.Reset();
@@ -94,29 +90,8 @@ public class ScreensTests : IDisposable
 	// A shop server on this machine that answers every request with the reply.
 	void ServeShop(string reply)
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		listener = new HttpListener();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		listener.Start();
-		HttpListener l = listener;
-		new Thread(() =>
-		{
-			try
-			{
-				while(true)
-				{
-					HttpListenerContext c = l.GetContext();
-					byte[] body = Encoding.UTF8.GetBytes(reply);
-					c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			}
-			catch(Exception) { }
-		}) { IsBackground = true }.Start();
-		Example.ServerRoot = "http://127.0.0.1:" + port + "/";
+		shop = new GemCodeServer { reply = reply };
+		Example.ServerRoot = shop.root;
 	}
 
 	[Fact]
