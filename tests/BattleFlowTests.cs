@@ -629,17 +629,22 @@ public class BattleFlowTests : IDisposable
 	}
 
 	[Fact]
-	public void TheWinPanelCountsTheCreepsKilled()
+	public void TheWinPanelCountsTheCreepsKilledTheHeroesLostAndTheCreepsThatGotThrough()
 	{
+		Save(d => d.selectedHero = 0);
 		GameMainUI2 hud = Battle();
 		UnitTower tower = ObjectPoolManager.Spawn(Example.BattleTower.gameObject, Example.BattlePlatform.transform.position, Quaternion.identity).GetComponent<UnitTower>();
 		tower.InitTower(0, true);
 		SpawnManager.Spawn();
 		SpawnManager.Spawn();
+		Host.Run(0.2f);
+		((UnitHero)GameObject.FindObjectOfType(typeof(UnitHero))).ApplyDamage(10000);
 		Host.Run(26f);
 		Assert.True(hud.winPanel.activeSelf);
 		int escaped = 20 - GameControl.GetPlayerLife();
-		Assert.InRange(escaped, 0, 4);
+		Assert.InRange(escaped, 1, 4);
 		Assert.Equal((5 - escaped).ToString(), hud.killLabel.text);
+		Assert.Equal("1", hud.dieLabel.text);
+		Assert.Equal(escaped.ToString(), hud.escapeLabel.text);
 	}
 }

@@ -241,18 +241,18 @@ public class HeroTests : IDisposable
 		Assert.False(hero.transform.Find("dmgUp").renderer.enabled);
 	}
 
-	// Chenping, sent onto the path, takes a tenth off the damage of the foe he fights (passive), slows
+	// Chenping, sent onto the path, takes 15% off the damage of the foe he fights (passive), slows
 	// the foes around by a quarter, breaks their armour, makes his foe cost no life and drives it off.
 	// Learned past level 1, the last two of these would wait 100 and 50 s.
 	[Fact]
 	public void ChenpingWeakensSlowsDisarmsAndDrivesOffHisFoe()
 	{
-		UnitHero hero = Battle(2, 2, 2, 1, 2, 1);
+		UnitHero hero = Battle(2, 2, 2, 1, 3, 1);
 		hero.PS.MoveHeroTo(new Vector3(8, 0, -1.5f));
 		UnitCreep brute = Tough(Example.BattleBrute);
 		Assert.True(RunUntil(() => Texts(brute).Count > 0, 5));
-		Assert.Equal(9f, brute.atkAi.damage, 3);
-		Assert.Equal("Damage down 10%", LastText(brute).text);
+		Assert.Equal(8.5f, brute.atkAi.damage, 3);
+		Assert.Equal("Damage down 15%", LastText(brute).text);
 		Assert.True(RunUntil(() => brute.GetSlowModifier() == 0.75f, 10));
 		Assert.Equal("!!!", LastText(brute).text);
 		Assert.Equal(Color.red, LastText(brute).color);

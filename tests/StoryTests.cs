@@ -280,9 +280,8 @@ public class StoryTests : IDisposable
 	}
 
 	[Fact]
-	public void StorySceneRunsItsSequenceUntilItsStopEventAndItsDialogsLastLineFadesToTheLevelPage()
+	public void StorySceneRunsItsSequenceUntilItsStopEventAndItsDialogsLastLineFadesToTheFirstRegionsPage()
 	{
-		BigMapUI.PressLevelId = 1;
 		Load("Story");
 		USSequencer intro = GameObject.Find("Intro").GetComponent<USSequencer>();
 		Host.Run(0.5f);
@@ -298,6 +297,7 @@ public class StoryTests : IDisposable
 		Assert.True(FadeAnim.isFading);
 		Host.Run(1.5f);
 		Assert.Equal("LevelDetail", Application.loadedLevelName);
+		Assert.Equal("Region 1", Get("LevelDetailUI/Info").GetComponent<UILabel>().text);
 	}
 
 	[Fact]

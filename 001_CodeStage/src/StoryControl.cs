@@ -12,6 +12,8 @@ public class StoryControl : MonoBehaviour {
 	}
 	
 	void ToNextLevel(){
+		BigMapUI.CurrentLevel = "Level1";
+		BigMapUI.PressLevelId = 1;
 		FadeAnim.Instance.FadeAnimToScene("LevelDetail");
 	}
 	

@@ -86,6 +86,7 @@ public class UnitCreep : Unit{
 	void Score(){
 		scored=true;
 		GameControl.instance.OnDeductLife(lifeCost);
+		GameMainUI2.OperateCount++;
 		ObjectPoolManager.Unspawn(gameObject);
 	}
 	

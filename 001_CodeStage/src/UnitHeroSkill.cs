@@ -747,7 +747,7 @@ public class UnitHeroSkill : MonoBehaviour {
 			UnitCreep tp = currAlly as UnitCreep;
 			if(tp != null) {
 				tp.atkAi.SetDamgePercent(eff[item.skillLevel]);
-				tp.GetComponent<UnitHUDText>().SetRedText(ScreenSkillManager.instance.messageItems[36] + (int)((1f - eff[item.skillLevel]) * 100) + "%");
+				tp.GetComponent<UnitHUDText>().SetRedText(ScreenSkillManager.instance.messageItems[36] + (int)Mathf.Round((1f - eff[item.skillLevel]) * 100) + "%");
 			}
 		}
 	}
