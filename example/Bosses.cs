@@ -1,5 +1,6 @@
-// A boss of the battle scene, as its prefab would hold it: a creep that fights heroes, casts its
-// skills on their cooldowns, may strike with special attacks, and carries an HP bar under the HUD.
+// The boss of the boss level "Level6_1", as its prefab would hold it: a creep that fights heroes,
+// casts its skills on their cooldowns, may strike with special attacks, and carries an HP bar under
+// the HUD.
 using UnityEngine;
 
 public static partial class Example
@@ -10,7 +11,7 @@ public static partial class Example
 	/// one-second clip of its name (its effect half-way) every 5 s, those aimed at its target only
 	/// while it has one; a tower stun (HXStunTower) spawns a seal that stuns the tower for 5 s, the
 	/// others a spark. The special attacks catch into the hand.</summary>
-	public static UnitCreep BuildBoss(SpecialAttackItem[] attacks, params string[] skills)
+	static UnitCreep BuildBoss(SpecialAttackItem[] attacks, params string[] skills)
 	{
 		GameObject boss = Prefab("Boss");
 		boss.tag = "Enemy";
@@ -72,7 +73,7 @@ public static partial class Example
 
 	/// <summary>A special attack that is always rolled: a one-second clip of its name that lands at
 	/// 0.5 s, no damage, sounds or effects until the caller sets them.</summary>
-	public static SpecialAttackItem BossAttack(string name)
+	static SpecialAttackItem BossAttack(string name)
 	{
 		return new SpecialAttackItem
 		{

@@ -80,10 +80,10 @@ public static partial class Example
 		NewTowerPopup.page1 = Widget<UISprite>("Page1", popup).gameObject;
 		NewTowerPopup.page2 = Widget<UISprite>("Page2", popup).gameObject;
 		NewTowerPopup.page2.SetActive(false);
-		NewTowerPopup.nextBt = PopupButton("NextButton", popup, "NextPage");
-		NewTowerPopup.prevBt = PopupButton("PrevButton", popup, "PrevPage");
+		NewTowerPopup.nextBt = Button("NextButton", popup, popup, "NextPage");
+		NewTowerPopup.prevBt = Button("PrevButton", popup, popup, "PrevPage");
 		NewTowerPopup.prevBt.SetActive(false);
-		NewTowerPopup.clostBt = PopupButton("CloseButton", popup, "Close");
+		NewTowerPopup.clostBt = Button("CloseButton", popup, popup, "Close");
 		NewTowerPopup.clostBt.SetActive(false);
 	}
 
@@ -127,13 +127,5 @@ public static partial class Example
 		point.parent = parent.transform;
 		point.localPosition = new Vector3(x, 0, z);
 		return point;
-	}
-
-	static GameObject PopupButton(string name, GameObject popup, string function)
-	{
-		UIButtonMessage message = Widget<UIButton>(name, popup).gameObject.AddComponent<UIButtonMessage>();
-		message.target = popup;
-		message.functionName = function;
-		return message.gameObject;
 	}
 }

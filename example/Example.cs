@@ -28,11 +28,66 @@ public static partial class Example
 		}
 		Press("Map2");
 		Press("FightButton");
-		Host.Run(31f);
+		Host.Run(2.5f);
+		// The first battle's tutorial runs on a new save and just after the intro comic.
+		if(DialogUIManager.Instance.IsShowing)
+		{
+			Tutorial();
+			CallWave();
+		}
+		else
+			Host.Run(28.5f);
 		PrintHud();
 		Host.Run(33f);
 		PrintHud();
 		Console.WriteLine("Won: " + GameMainUI2.Instance.winPanel.activeSelf);
+	}
+
+	// Does each step the tutorial asks for: closes its dialog and the view's info, builds the arrow tower
+	// on the first platform from the ring, calls the first wave, arms the two skills it shows, doubles
+	// the speed and back, pauses and resumes (from then on the player calls each wave).
+	static void Tutorial()
+	{
+		DynamicGuide guide = (DynamicGuide)UnityEngine.Object.FindObjectOfType(typeof(DynamicGuide));
+		Press("DialogUIManager/Panel/CloseButton");
+		Host.Run(3f);
+		guide.infos[1].SetActive(false);
+		Host.Run(0.5f);
+		Camera camera = Camera.main;
+		Vector3 platform = camera.ViewportToScreenPoint(camera.WorldToViewportPoint(guide.firstPlatform.transform.position));
+		Host.Click(new Vector2(platform.x, platform.y));
+		Host.Run(0.5f);
+		Rect arrow = GameCircleMenu.instance.cat.buttonList[1].viewRectangle;
+		for(int i = 0; i < 2; i++)
+			Host.Click(new Vector2(arrow.x + arrow.width / 2, Screen.height - (arrow.y + arrow.height / 2)));
+		Host.Run(2.1f);
+		CallWave();
+		Host.Run(10.8f);
+		for(int i = 0; i < 2; i++)
+		{
+			guide.Skills[i].SendMessage("OnClick");
+			Host.Run(5f);
+		}
+		Host.Run(5f);
+		for(int i = 0; i < 2; i++)
+		{
+			guide.fastBt.SendMessage("OnClick");
+			Host.Frame();
+		}
+		guide.pauseBt.SendMessage("OnClick");
+		Host.Frame();
+		Press("ResumeButton");
+		Console.WriteLine("Tutorial done: " + (PlayerData.instance.Guide[0] == 1));
+	}
+
+	// Calls the next wave early: the first tap on its spawn button shows the bonus, the second calls it.
+	static void CallWave()
+	{
+		for(int i = 0; i < 2; i++)
+		{
+			SpawnManager.instance.AllSpawnButton[0].transform.Find("Button").SendMessage("OnClick");
+			Host.Frame();
+		}
 	}
 
 	// Clicks a button and prints the scene reached a second later.
@@ -57,7 +112,7 @@ public static partial class Example
 		Host.AddScene("WorldMap", BuildWorldMap);
 		Host.AddScene("LevelDetail", BuildLevelDetail);
 		Host.AddScene("Intro", BuildComic);
-		Host.AddScene("Level1_1", BuildBattle);
+		Host.AddScene("Level1_1", BuildFirstBattle);
 		AddStoryScenes();
 		Host.AddScene("Hazards", BuildHazards);
 		Host.AddScene("Level5_1", BuildTimedBattle);
@@ -272,6 +327,7 @@ public static partial class Example
 		BuildPlayerData();
 		new GameObject("ClickToStart").AddComponent<ClickToScene>();
 		BuildTitleMenu();
+		BuildOnline();
 	}
 
 	/// <summary>The save: the default in the "PlayerData" data file, under the key "game-common-data",

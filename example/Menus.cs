@@ -4,10 +4,6 @@ using UnityEngine;
 
 public static partial class Example
 {
-	/// <summary>Where the title and the world map post gift codes when set; unset, the game-server
-	/// stand-in's gemcode.php under ServerRoot.</summary>
-	public static string GemCodeURL;
-
 	/// <summary>The gift-code messages of the title and the world map, by the index their code shows them.</summary>
 	public static readonly string[] GemCodeMessages = { "Enter a gift code", "Please enter a code.", "A code has 18 characters.",
 		"Checking...", "No network connection.", "Too many tries: wait 30 seconds.", "No such code.", "This code has been used.",
@@ -30,7 +26,7 @@ public static partial class Example
 		TitleUI title = root.AddComponent<TitleUI>();
 		title.clickA = new AudioClip { name = "clickA" };
 		title.paidStr = "Paid";
-		title.gcodeURL = GemCodeURL ?? ServerRoot + "gemcode.php";
+		title.gcodeURL = ServerRoot + "gemcode.php";
 		title.msgInfo = GemCodeMessages;
 		Button("BeginButton", root, root, "TitleButtonClick");
 		title.newGameBt = Button("NewGame", root, root, "TitleButtonClick");
@@ -56,7 +52,7 @@ public static partial class Example
 	/// <summary>The world map: the save, and BigMapUI on "WorldMapUI" with its "MainPanel" of the
 	/// regions "Level1".."Level15" (each a button with its cloud, its points with the arrow, and its
 	/// stars with the flags), the shop, hero, technic and encyclopedia buttons with their hints, the
-	/// guides, the music and sound switches, and the gift-code dialog.</summary>
+	/// achievements button, the guides, the music and sound switches, and the gift-code dialog.</summary>
 	public static void BuildWorldMap()
 	{
 		BuildPlayerData();
@@ -78,6 +74,7 @@ public static partial class Example
 		map.heroBt = MenuButton("HeroButton", "Hero", root, out map.heroHint);
 		map.techBt = MenuButton("TechButton", "Technic", root, out map.techHint);
 		map.baikeBt = MenuButton("BaikeButton", "Baike", root, out map.bkHint);
+		Child("AchievementsButton", root, true).AddComponent<GoToScene>().ToScene = "Achievements";
 
 		map.guideParent = Child("Guides", root, true);
 		map.bigGuide = Button("BigGuide", map.guideParent, root, "CloseBigHint");
@@ -96,7 +93,7 @@ public static partial class Example
 		map.wwwInfo = Widget<UILabel>("CodeInfo", map.redeemDialog);
 		Button("SubmitCode", map.redeemDialog, root, "SubmitGemCode");
 		map.msgInfo = GemCodeMessages;
-		map.gcodeURL = GemCodeURL ?? ServerRoot + "gemcode.php";
+		map.gcodeURL = ServerRoot + "gemcode.php";
 	}
 
 	/// <summary>The region screen: the save, and LevelDetailUI on "LevelDetailUI" with the region's
@@ -166,10 +163,12 @@ public static partial class Example
 		detail.skillPartN = Widget<UILabel>("label", Child("Skill", detail.bonusNormalInfo, true)).transform.parent;
 	}
 
-	// An NGUI button that sends function(itself) to target when clicked.
+	// An NGUI button that sends function(itself) to target when clicked: the parent's child of that
+	// name, made when it has none.
 	static GameObject Button(string name, GameObject parent, GameObject target, string function)
 	{
-		UIButtonMessage message = Widget<UIButtonMessage>(name, parent);
+		Transform child = parent.transform.Find(name);
+		UIButtonMessage message = child == null ? Widget<UIButtonMessage>(name, parent) : child.gameObject.AddComponent<UIButtonMessage>();
 		message.target = target;
 		message.functionName = function;
 		return message.gameObject;

@@ -65,6 +65,7 @@ public static partial class Example
 	static void BuildHazards()
 	{
 		BuildBattle();
+		BuildDialogs(null, false, new string[0], null);
 
 		GameObject alert = new GameObject("AlertTrigger");
 		alert.transform.position = new Vector3(2, 0, 0);

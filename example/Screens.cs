@@ -79,7 +79,7 @@ public static partial class Example
 		guide.guide = Widget<UIPanel>("Guide", guideRoot).gameObject;
 		guide.hint = GuideParts("Hint", guide.guide, 5);
 		foreach(GameObject hint in guide.hint)
-			Tap(hint, guideRoot, "PlayNextGuide");
+			Button(hint.name, guide.guide, guideRoot, "PlayNextGuide");
 		guide.arrow = GuideParts("Arrow", guide.guide, 10);
 		guide.click = GuideClicks(guide.guide, guideRoot, Enumerable.Repeat("PlayNextGuide", 10).ToArray());
 		guide.guide.SetActive(false);
@@ -128,8 +128,8 @@ public static partial class Example
 		TechnicGuide guide = guideRoot.AddComponent<TechnicGuide>();
 		guide.guide = Widget<UIPanel>("Guide", guideRoot).gameObject;
 		guide.hint = GuideParts("Hint", guide.guide, 7);
-		Tap(guide.hint[0], guideRoot, "PlayNextGuide");
-		Tap(guide.hint[1], guideRoot, "PlayNextGuide");
+		Button("Hint0", guide.guide, guideRoot, "PlayNextGuide");
+		Button("Hint1", guide.guide, guideRoot, "PlayNextGuide");
 		guide.arrow = GuideParts("Arrow", guide.guide, 3);
 		guide.click = GuideClicks(guide.guide, guideRoot, "Guide6", "Guide7", null);
 		guide.black = Widget<UISprite>("Black", guide.guide).gameObject;
@@ -240,14 +240,6 @@ public static partial class Example
 		button.AddComponent<UIButton>();
 		Widget<UISprite>("Background", button);
 		return button;
-	}
-
-	// A tap on the object sends function(the object) to target.
-	static void Tap(GameObject go, GameObject target, string function)
-	{
-		UIButtonMessage message = go.AddComponent<UIButtonMessage>();
-		message.target = target;
-		message.functionName = function;
 	}
 
 	// A guide's hints or arrows, shut.

@@ -1,7 +1,7 @@
 // The story of the start: the intro comic (for the scene "Intro"), the story scene's StoryControl, the
 // battles whose level scripts play their scripted beats, a battle that opens with its level-start
-// dialog, and the builders that give a battle its dialog boxes, the first battle's tutorial and the
-// cinematic camera. The dialog tables are the data files under OOForm/Dialog.
+// dialog, the first battle with its tutorial, and the builders that give a battle its dialog boxes and
+// the cinematic camera. The dialog tables are the data files under OOForm/Dialog.
 using UnityEngine;
 
 public static partial class Example
@@ -49,8 +49,8 @@ public static partial class Example
 			page.AddComponent<TweenAlpha>().enabled = false;
 			page.SetActive(i < 2);
 		}
-		StoryButton("TapArea", go, go, "OnTapOnce");
-		StoryButton("SkipComic", go, go, "SkipToGame");
+		Button("TapArea", go, go, "OnTapOnce");
+		Button("SkipComic", go, go, "SkipToGame");
 	}
 
 	/// <summary>The story scene's StoryControl: its clip starts the intro sequence at 0.1 s and opens the
@@ -167,19 +167,28 @@ public static partial class Example
 	}
 
 	/// <summary>The bamboo (DialogMsgLv6_1): at the start of wave 4 the bamboo falls across the road.
-	/// Wave 5 is a boss (500 HP), whose entrance the cinematic camera shows (BossShowCamera); the
-	/// level opens with the boss guide, which holds the camera until its close button.</summary>
+	/// Wave 5 is the boss (BuildBoss): it casts lightning, a tower stun, a dash and a grab, and may
+	/// stomp (20 damage, hitting back and throwing up for 0.5 s, burning 5 each 0.5 s for 1 s) or grab
+	/// (20 damage, caught after 0.2 s, dropped 0.8 s on), each at 3 in 10; its entrance the cinematic
+	/// camera shows (BossShowCamera). The level opens with the boss guide, which holds the camera
+	/// until its close button.</summary>
 	static void BuildLevel6_1()
 	{
 		GameObject go = new GameObject("DialogMsgLv6_1");
 		StoryBattle(4, go);
 		GameObject guide = Widget<BossGuideUI>("BossGuide", GameMainUI2.Instance.gameObject).gameObject;
-		StoryButton("CloseButton", guide, guide, "Close");
-		GameObject boss = (GameObject)Object.Instantiate(BattleCreep.gameObject);
-		boss.name = "Boss";
-		UnitCreep unit = boss.GetComponent<UnitCreep>();
-		unit.isBoss = true;
-		unit.HPAttribute.fullHPDefault = 500;
+		Button("CloseButton", guide, guide, "Close");
+		SpecialAttackItem stomp = BossAttack("stomp");
+		stomp.damage = 20;
+		stomp.hitBack.duration = stomp.hitFly.duration = 0.5f;
+		stomp.dotEffect = new Dot { damage = 5, interval = 0.5f, duration = 1 };
+		SpecialAttackItem grab = BossAttack("grab");
+		grab.damage = 20;
+		grab.catchFX.useCatch = true;
+		grab.catchFX.catchTime = 0.2f;
+		grab.catchFX.dropTime = 0.8f;
+		stomp.chance = grab.chance = 0.3f;
+		GameObject boss = BuildBoss(new[] { stomp, grab }, "YBEleck", "HXStunTower", "YBCatchHero", "HXCatchHero").gameObject;
 		boss.AddComponent<Animation>().AddClip(new AnimationClip { name = "attack", length = 1f }, "attack");
 		boss.AddComponent<BossShowCamera>().sfx = new AudioClip { name = "roar" };
 		SpawnManager.instance.waves = new[] { Wave(1, 10), Wave(1, 10), Wave(1, 10), Wave(1, 10),
@@ -202,18 +211,19 @@ public static partial class Example
 		BuildDialogs("Level2_2", true, new string[0], null, StoryHud());
 	}
 
-	/// <summary>Gives the battle just loaded its first-battle tutorial (DynamicGuide), which opens the
-	/// level-start dialog itself: the guide's hints, the arrow at the first platform and the road
-	/// (its colour tween), the skill slots with their arrows and glows, the pause and speed buttons
-	/// with their hints, and two towers to build (the tower tagged "Ally").</summary>
-	public static DynamicGuide AddTutorial()
+	/// <summary>The first battle: the start's battle with its tutorial (DynamicGuide), which runs by
+	/// itself on a save that has not finished it (or just after the intro comic) and opens the
+	/// level-start dialog itself: the guide's hints, the arrow at the first platform and the road (its
+	/// colour tween), the skill slots with their arrows and glows, the pause and speed buttons with
+	/// their hints, and the arrow tower, tagged "Ally", to build.</summary>
+	static void BuildFirstBattle()
 	{
+		BuildBattle();
 		BuildMovieCamera();
 		GameMainUI2 main = GameMainUI2.Instance;
-		GameObject[] hud = StoryHud();
+		GameObject[] hud = StoryHud(true);
 		BuildDialogs("Level1_1", false, new string[0], null, hud);
 		BattleTower.gameObject.tag = "Ally";
-		BuildManager.instance.towers = new[] { BattleTower, BattleTower };
 
 		GameObject go = new GameObject("DynamicGuide");
 		go.SetActive(false);
@@ -246,7 +256,6 @@ public static partial class Example
 		guide.firstPlatform = BattlePlatform.gameObject;
 		guide.initHint = "Tap the flag to call the first wave.";
 		go.SetActive(true);
-		return guide;
 	}
 
 	/// <summary>The cinematic camera of a battle: the boss camera prefab of the battle's
@@ -330,8 +339,8 @@ public static partial class Example
 		right = new GameObject("Right").transform;
 		right.parent = panel.transform;
 		right.localPosition = new Vector3(400, 100, 0);
-		StoryButton("NextButton", panel.gameObject, box, "PlayNextDialogBT");
-		StoryButton("CloseButton", panel.gameObject, box, "CloseDialogBT");
+		Button("NextButton", panel.gameObject, box, "PlayNextDialogBT");
+		Button("CloseButton", panel.gameObject, box, "CloseDialogBT");
 		return panel;
 	}
 
@@ -348,16 +357,16 @@ public static partial class Example
 		return BuildDialogs(null, false, tables, script, StoryHud());
 	}
 
-	// The HUD the dialogs hide: the skill bar, whose magic slots get a hidden arrow each and stay
-	// hidden until a dialog's end shows them, and the top right bar holding the speed button (with two
-	// hidden hints) and the pause button (with its hidden circle and hint).
-	static GameObject[] StoryHud()
+	// The HUD the dialogs hide: the skill bar, whose magic slots get a hidden arrow each and, unless
+	// shown, stay hidden until a dialog's end shows them, and the top right bar holding the speed
+	// button (with two hidden hints) and the pause button (with its hidden circle and hint).
+	static GameObject[] StoryHud(bool slotsShown = false)
 	{
 		GameMainUI2 main = GameMainUI2.Instance;
 		foreach(Transform slot in main.skillPanel.transform.Find("MagicPanel"))
 		{
 			StoryHints(slot.gameObject, "Arrow");
-			slot.gameObject.SetActive(false);
+			slot.gameObject.SetActive(slotsShown);
 		}
 		GameObject topRight = Widget<UIPanel>("TopRightBar", main.transform.parent.gameObject).gameObject;
 		main.speedBt.transform.parent = topRight.transform;
@@ -373,13 +382,6 @@ public static partial class Example
 	{
 		foreach(string name in names)
 			Widget<UISprite>(name, control).gameObject.SetActive(false);
-	}
-
-	static void StoryButton(string name, GameObject parent, GameObject target, string function)
-	{
-		UIButtonMessage message = Widget<UIButton>(name, parent).gameObject.AddComponent<UIButtonMessage>();
-		message.target = target;
-		message.functionName = function;
 	}
 
 	// A guard tower standing inactive on its spot until the level script calls it.

@@ -18,6 +18,7 @@ public class BattleFlowTests : IDisposable
 		Host.Reset();
 		Sound(false);
 		Choose(0, 1, 2);
+		Save(d => d.Guide[0] = 1);
 	}
 
 	public void Dispose()

@@ -1,17 +1,26 @@
+using System;
 using UnityEngine;
 using Xunit;
 
 public class EnemySkillTests
 {
-	// The start's battle, one frame in, with a boss of these special attacks and skills standing at (10, 0, 0).
-	static UnitCreep Boss(SpecialAttackItem[] attacks, params string[] skills)
+	// The boss level "Level6_1", one frame in, with the boss of its last wave standing at (10, 0, 0)
+	// without its entrance, keeping only these special attacks (always rolled) and skills.
+	static UnitCreep Boss(string[] attacks, params string[] skills)
 	{
 		Host.Reset();
 		Example.AddScenes();
-		Application.LoadLevel("Level1_1");
+		Application.LoadLevel("Level6_1");
 		Host.Frame();
-		UnitCreep prefab = Example.BuildBoss(attacks, skills);
-		return ObjectPoolManager.Spawn(prefab.gameObject, new Vector3(10, 0, 0), Quaternion.identity).GetComponent<UnitCreep>();
+		GameObject prefab = SpawnManager.instance.waves[4].subWaves[0].unit;
+		prefab.GetComponent<BossShowCamera>().enabled = false;
+		UnitEnemySkill cast = prefab.GetComponent<UnitEnemySkill>();
+		cast.skills = Array.FindAll(cast.skills, s => Array.IndexOf(skills, s.name) >= 0);
+		UnitSpecialAttack special = prefab.GetComponent<UnitSpecialAttack>();
+		special.ATKs = Array.FindAll(special.ATKs, a => Array.IndexOf(attacks, a.atkName) >= 0);
+		foreach(SpecialAttackItem attack in special.ATKs)
+			attack.chance = 1;
+		return ObjectPoolManager.Spawn(prefab, new Vector3(10, 0, 0), Quaternion.identity).GetComponent<UnitCreep>();
 	}
 
 	static UnitTower Tower()
@@ -24,7 +33,7 @@ public class EnemySkillTests
 	[Fact]
 	public void BossCastsLightningOnItsTargetAndStunsATowerOnTheirCooldowns()
 	{
-		UnitCreep boss = Boss(new SpecialAttackItem[0], "YBEleck", "HXStunTower");
+		UnitCreep boss = Boss(new string[0], "YBEleck", "HXStunTower");
 		UnitHero hero = Example.BossFoe(new Vector3(10, 0, -4));
 		UnitTower tower = Tower();
 		Host.Run(5.4f);
@@ -33,7 +42,7 @@ public class EnemySkillTests
 		Assert.Equal(350f, hero.HPAttribute.current);
 		Host.Run(5f);
 		Assert.True(tower.stunned);
-		ForbiddenLogic seal = (ForbiddenLogic)Object.FindObjectOfType(typeof(ForbiddenLogic));
+		ForbiddenLogic seal = (ForbiddenLogic)UnityEngine.Object.FindObjectOfType(typeof(ForbiddenLogic));
 		Assert.Equal(tower.transform.position + Vector3.up * 2.5f, seal.transform.position);
 		Host.Run(5.1f);
 		Assert.False(tower.stunned);
@@ -44,7 +53,7 @@ public class EnemySkillTests
 	[Fact]
 	public void BossKnockedBackMidCastCastsAgainOnceItRecovers()
 	{
-		UnitCreep boss = Boss(new SpecialAttackItem[0], "YBEleck");
+		UnitCreep boss = Boss(new string[0], "YBEleck");
 		UnitHero hero = Example.BossFoe(new Vector3(10, 0, -4));
 		Host.Run(5.2f);
 		boss.ApplyHitBack(0.3f, hero);
@@ -55,7 +64,7 @@ public class EnemySkillTests
 	[Fact]
 	public void BossDashesAtAFarHeroAndGrabsAnotherIntoItsHand()
 	{
-		UnitCreep boss = Boss(new SpecialAttackItem[0], "YBCatchHero", "HXCatchHero");
+		UnitCreep boss = Boss(new string[0], "YBCatchHero", "HXCatchHero");
 		UnitHero far = Example.BossFoe(new Vector3(10, 0, -10));
 		UnitHero held = Example.BossFoe(new Vector3(30, 0, 0), false);
 		Host.Run(5.8f);
@@ -78,11 +87,7 @@ public class EnemySkillTests
 	[Fact]
 	public void SpecialAttackHitsBackThrowsUpAndBurnsTheHeroItStrikes()
 	{
-		SpecialAttackItem strike = Example.BossAttack("stomp");
-		strike.damage = 20;
-		strike.hitBack.duration = strike.hitFly.duration = 0.5f;
-		strike.dotEffect = new Dot { damage = 5, interval = 0.5f, duration = 1 };
-		UnitCreep boss = Boss(new[] { strike });
+		UnitCreep boss = Boss(new[] { "stomp" });
 		UnitHero hero = Example.BossFoe(new Vector3(10, 0, -1.5f));
 		Host.Run(0.8f);
 		Assert.Equal(480f, hero.HPAttribute.current);
@@ -96,12 +101,7 @@ public class EnemySkillTests
 	[Fact]
 	public void SpecialAttackGrabsTheHeroItStrikesAndDropsIt()
 	{
-		SpecialAttackItem grab = Example.BossAttack("grab");
-		grab.damage = 20;
-		grab.catchFX.useCatch = true;
-		grab.catchFX.catchTime = 0.2f;
-		grab.catchFX.dropTime = 0.8f;
-		UnitCreep boss = Boss(new[] { grab });
+		UnitCreep boss = Boss(new[] { "grab" });
 		UnitHero hero = Example.BossFoe(new Vector3(10, 0, -1.5f));
 		Host.Run(0.4f);
 		Assert.Same(boss.transform.Find("Hand"), hero.transform.parent);
@@ -116,7 +116,7 @@ public class EnemySkillTests
 	[Fact]
 	public void HPBarShowsTheHurtBossesHPAndHidesWhenItIsFull()
 	{
-		UnitCreep boss = Boss(new SpecialAttackItem[0]);
+		UnitCreep boss = Boss(new string[0]);
 		boss.Init(Example.BattlePath, 0);
 		UnitBar bar = boss.GetComponent<UnitBar>();
 		Assert.Same(GameObject.Find("UI Root").transform.Find("Center/UnitsBar"), bar.barObj.transform.parent);

@@ -10,8 +10,9 @@ using UnityEngine;
 using Xunit;
 
 // A gem-code service on a free local port, as the game's server answers: a code it was given is
-// "done|gems" once and "checked" after; any other code is "null". A set reply answers every request
-// instead (an empty one with status 500), as the shop tests use it. It keeps the keys posted.
+// "done|gems" once and "checked" after; any other code is "null"; it has no other page. A set reply
+// answers every request instead (an empty one with status 500), as the shop tests use it. It keeps
+// the keys posted.
 sealed class GemCodeServer : IDisposable
 {
 	readonly HttpListener listener = new HttpListener();
@@ -19,7 +20,6 @@ sealed class GemCodeServer : IDisposable
 	public readonly Dictionary<string, int> codes = new Dictionary<string, int>();
 	public readonly List<string> keys = new List<string>();
 	public readonly string root;
-	public readonly string url;
 	public string reply;
 
 	public GemCodeServer()
@@ -29,7 +29,6 @@ sealed class GemCodeServer : IDisposable
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		root = "http://127.0.0.1:" + port + "/";
-		url = root + "gemcode.php";
 		listener.Prefixes.Add(root);
 		listener.Start();
 		new Thread(Serve) { IsBackground = true }.Start();
@@ -49,11 +48,13 @@ sealed class GemCodeServer : IDisposable
 				return;
 			}
 			string key = System.Web.HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd())["key"];
-			keys.Add(key);
-			string text = reply ?? (!codes.ContainsKey(key) ? "null" : used.Add(key) ? "done|" + codes[key] : "checked");
-			if(text == "")
-				context.Response.StatusCode = 500;
-			byte[] body = Encoding.UTF8.GetBytes(text);
+			bool gemCode = context.Request.Url.AbsolutePath == "/gemcode.php";
+			if(gemCode)
+				keys.Add(key);
+			string text = reply ?? (!gemCode ? null : !codes.ContainsKey(key) ? "null" : used.Add(key) ? "done|" + codes[key] : "checked");
+			if(text == "" || text == null)
+				context.Response.StatusCode = text == null ? 404 : 500;
+			byte[] body = Encoding.UTF8.GetBytes(text ?? "");
 			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 		}
@@ -74,13 +75,14 @@ public class MenuTests : IDisposable
 	readonly string folder = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
 	readonly string oldFolder = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
 	readonly string device = SystemInfo.deviceUniqueIdentifier;
+	readonly string oldServerRoot = Example.ServerRoot;
 	readonly GemCodeServer server = new GemCodeServer();
 
 	public MenuTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", folder);
 		Host.Reset();
-		Example.GemCodeURL = server.url;
+		Example.ServerRoot = server.root;
 		SoundManager.played.Clear();
 		SoundManager.sfxMuted = SoundManager.musicMuted = false;
 		GameMainUI2.SFX_LOCK = GameMainUI2.BGM_LOCK = false;
@@ -97,7 +99,7 @@ public class MenuTests : IDisposable
 	public void Dispose()
 	{
 		server.Dispose();
-		Example.GemCodeURL = null;
+		Example.ServerRoot = oldServerRoot;
 		SystemInfo.deviceUniqueIdentifier = device;
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", oldFolder);
 		Host.Reset();

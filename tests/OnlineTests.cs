@@ -8,8 +8,9 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// The online services against the game-server stand-in, started here once (remote version 2, one gem
-// code), each test with a persistent folder of its own.
+// The online services of the title against the game-server stand-in, started here once (remote
+// version 2, one gem code, a broadcast and the banner's address), each test with a persistent folder
+// of its own.
 public class OnlineTests : IDisposable
 {
 	static readonly string Root = StartServer();
@@ -22,8 +23,9 @@ public class OnlineTests : IDisposable
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		GameServer.Start(new[] { port.ToString(), "--version", "2", "--code", "GIFT2026=50" });
-		return "http://127.0.0.1:" + port + "/";
+		string root = "http://127.0.0.1:" + port + "/";
+		GameServer.Start(new[] { port.ToString(), "--version", "2", "--code", "GIFT2026=50", "--broadcast", "Welcome!", "--serverinfo", "info|0#0#0#1#25#" + root + "banner.png" });
+		return root;
 	}
 
 	public OnlineTests()
@@ -31,7 +33,7 @@ public class OnlineTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", folder);
 		Host.Reset();
 		Example.ServerRoot = Root;
-		Host.AddScene("Online", Example.BuildOnline);
+		Example.AddScenes();
 	}
 
 	public void Dispose()
@@ -43,7 +45,7 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void FirstStartCreatesTheAccountLaterStartsLogInAndANewerVersionQuits()
 	{
-		Application.LoadLevel("Online");
+		Application.LoadLevel("MainTitle");
 		Host.Run(2.2f);
 		Assert.Equal(1, ObscuredPrefs.GetInt("_DAU_Created_"));
 		Assert.True(CBManager.instance.isUserLoggedIn);
@@ -52,7 +54,7 @@ public class OnlineTests : IDisposable
 		Assert.True(Application.quit);
 
 		Application.quit = false;
-		Application.LoadLevel("Online");
+		Application.LoadLevel("MainTitle");
 		AutoRegUser reg = (AutoRegUser)UnityEngine.Object.FindObjectOfType(typeof(AutoRegUser));
 		reg.vstr = 2;
 		Host.Run(5.5f);
@@ -63,7 +65,7 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void ServiceCallsReachTheirHandlersWithTheParsedResultOrTheError()
 	{
-		Application.LoadLevel("Online");
+		Application.LoadLevel("MainTitle");
 		CBManager cb = CBManager.instance;
 		Host.Run(2.2f);
 		Assert.True(cb.isUserLoggedIn);
@@ -96,15 +98,19 @@ public class OnlineTests : IDisposable
 		cb.AchievementProgress(new CBAchievement("{\"Id\":4}"), 30);
 		Host.Frame();
 		Assert.Equal("progress True", got);
-		cb.OnAchievementsLoaded += (a, e) => got = "achievements " + a.Single().Id + " " + a.Single().CurrentProgress;
+		cb.OnAchievementsLoaded += (a, e) => got = "achievements " + a.Single().Id + " " + a.Single().CurrentProgress + " " + a.Single().Title;
 		cb.LoadAchievements();
 		Host.Frame();
-		Assert.Equal("achievements 4 30", got);
+		Assert.Equal("achievements 4 30 ", got);
 
 		cb.OnInventoryLoaded += items => got = "inventory " + string.Join(",", items.Select(i => i.Name + ":" + i.CustomData.Count));
 		cb.RCBLogger.CustomData["2026-12-18 10:00:00"] = "19";
 		cb.RCBLogger.Update();
 		Host.Frame();
+		CBUser stranger = new CBUser("{\"Id\":" + (me + 100) + "}");
+		cb.LoadInventory(stranger);
+		Host.Frame();
+		Assert.Equal("inventory ", got);
 		CBInventory kept = null;
 		cb.OnInventoryLoaded += items => kept = items[0];
 		cb.LoadInventory(cb.user);
@@ -126,6 +132,9 @@ public class OnlineTests : IDisposable
 		cb.LoadUserFiles(cb.user);
 		Host.Frame();
 		Assert.Equal("files 1", got);
+		cb.LoadUserFiles(stranger);
+		Host.Frame();
+		Assert.Equal("files 0", got);
 
 		cb.OnFriendAdded += (ok, e) => got = "friend " + (ok ? "added" : e);
 		cb.AddFriend("stranger");
@@ -142,14 +151,14 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void BroadcastAndBannerComeFromTheServerAndStayWhenItIsDown()
 	{
-		Application.LoadLevel("Online");
+		Application.LoadLevel("MainTitle");
 		Host.Run(0.2f);
-		Assert.Equal("Welcome, commander!", GameObject.Find("Broadcast").GetComponent<UILabel>().text);
+		Assert.Equal("Welcome!", GameObject.Find("Broadcast").GetComponent<UILabel>().text);
 		UITexture banner = GameObject.Find("Banner").GetComponent<UITexture>();
 		Assert.Equal(Root + "banner.png", banner.mainTexture.name);
 
 		Example.ServerRoot = "http://127.0.0.1:1/";
-		Application.LoadLevel("Online");
+		Application.LoadLevel("MainTitle");
 		GameObject.Find("Broadcast").GetComponent<UILabel>().text = "old news";
 		Host.Run(0.2f);
 		Assert.Equal("old news", GameObject.Find("Broadcast").GetComponent<UILabel>().text);

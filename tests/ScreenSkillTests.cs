@@ -11,9 +11,11 @@ public class ScreenSkillTests : IDisposable
 	readonly string folder = Path.Combine(Path.GetTempPath(), "skill-tests-" + Guid.NewGuid().ToString("N"));
 	readonly string oldFolder = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
 
+	// A player past the first battle's tutorial, which would hide the skill bar.
 	public ScreenSkillTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", folder);
+		ScreensTests.Saved(d => d.Guide[0] = 1);
 		Host.Reset();
 	}
 

@@ -31,7 +31,7 @@ public class ScreensTests : IDisposable
 	}
 
 	// The save as an earlier run left it: the default one with the given changes.
-	static void Saved(Action<PlayerData> change)
+	internal static void Saved(Action<PlayerData> change)
 	{
 		PlayerData data = Reloaded();
 		change(data);

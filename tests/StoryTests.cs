@@ -305,7 +305,7 @@ public class StoryTests : IDisposable
 	{
 		BigMapUI.PressLevelId = 1;
 		Load("Level1_1");
-		DynamicGuide guide = Example.AddTutorial();
+		DynamicGuide guide = (DynamicGuide)UnityEngine.Object.FindObjectOfType(typeof(DynamicGuide));
 		GameObject spawn = SpawnManager.instance.AllSpawnButton[0];
 		Host.Run(1.5f);
 		Assert.True(Open("DialogUIManager"));
@@ -354,7 +354,6 @@ public class StoryTests : IDisposable
 
 		Assert.Equal(1, Saved().Guide[0]);
 		Load("Level1_1");
-		Example.AddTutorial();
 		Host.Run(1.5f);
 		Assert.False(Open("DialogUIManager"));
 	}

@@ -3,8 +3,9 @@
 // runs), the gem-code check of the title and world map, the text the shop reads its pack sizes
 // and the banner's address from, the remote version AutoRegUser compares with, the broadcast text
 // and the banner image. It listens on 127.0.0.1 on the port given first on its command line:
-//   GameServer <port> [--code KEY=GEMS]... [--version N] [--broadcast TEXT]
-// It knows no gem code unless one is given, and its version is 0 (never newer) unless one is given.
+//   GameServer <port> [--code KEY=GEMS]... [--version N] [--broadcast TEXT] [--serverinfo TEXT]
+// It knows no gem code unless one is given; the version, broadcast and server info are empty unless
+// given.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,8 +49,7 @@ public static class GameServer
 	static readonly List<Record> files = new List<Record>();
 	static readonly Dictionary<string, int> codes = new Dictionary<string, int>();
 	static readonly HashSet<string> usedCodes = new HashSet<string>();
-	static int version;
-	static string broadcast = "Welcome, commander!";
+	static string version = "", broadcast = "", serverInfo = "";
 	static long nextId = 1;
 	const int PageSize = 10;
 
@@ -69,9 +69,11 @@ public static class GameServer
 				codes[kv[0].ToUpper()] = int.Parse(kv[1]);
 			}
 			else if(args[i] == "--version")
-				version = int.Parse(args[++i]);
+				version = args[++i];
 			else if(args[i] == "--broadcast")
 				broadcast = args[++i];
+			else if(args[i] == "--serverinfo")
+				serverInfo = args[++i];
 		}
 		var builder = WebApplication.CreateSlimBuilder();
 		builder.WebHost.UseUrls("http://127.0.0.1:" + int.Parse(args[0]));
@@ -98,8 +100,8 @@ public static class GameServer
 			case "inventory.php": Reply(context, Records(inventory, field, me, null)); return;
 			case "user_files.php": Reply(context, Records(files, field, me, form?.Files["File"])); return;
 			case "gemcode.php": Text(context, GemCode(field("key"))); return;
-			case "serverinfo.txt": Text(context, "info|0#0#0#1#25#http://" + context.Request.Host + "/banner.png"); return;
-			case "version.txt": Text(context, version.ToString()); return;
+			case "serverinfo.txt": Text(context, serverInfo); return;
+			case "version.txt": Text(context, version); return;
 			case "broadcast.txt": Text(context, broadcast); return;
 			case "banner.png": context.Response.ContentType = "image/png"; context.Response.Body.WriteAsync(BlankPng).AsTask().Wait(); return;
 			}
@@ -142,7 +144,7 @@ public static class GameServer
 		switch(field("action"))
 		{
 		case "load":
-			return Ok(JsonSerializer.Serialize(new { Id = board, Title = "Leaderboard " + board, Description = "" }));
+			return Ok(JsonSerializer.Serialize(new { Id = board }));
 		case "score":
 			if(me == null)
 				return Fail("No user logged in");
@@ -168,7 +170,7 @@ public static class GameServer
 		switch(field("action"))
 		{
 		case "load":
-			return Results(progress.Where(p => p.Key.Item1 == me.Id).Select(p => (object)new Dictionary<string, object> { ["Id"] = p.Key.Item2, ["Title"] = "Achievement " + p.Key.Item2, ["Description"] = "", ["Progress"] = p.Value, ["Finished"] = 0 }));
+			return Results(progress.Where(p => p.Key.Item1 == me.Id).Select(p => (object)new Dictionary<string, object> { ["Id"] = p.Key.Item2, ["Progress"] = p.Value }));
 		case "progress":
 			progress[(me.Id, long.Parse(field("IdAchievement")))] = int.Parse(field("Progress"));
 			return Ok("");
@@ -199,7 +201,8 @@ public static class GameServer
 		return Fail("Unknown action");
 	}
 
-	// Inventory items and user files: a user's records, saved (new when Id is 0, else replaced) and deleted by Id.
+	// Inventory items and user files: a user's records, listed for the user whose Id is asked (the
+	// logged-in one when none is), saved (new when Id is 0, else replaced) and deleted by Id.
 	static object Records(List<Record> list, Func<string, string> field, User me, IFormFile file)
 	{
 		if(me == null)
@@ -209,7 +212,7 @@ public static class GameServer
 		switch(field("action"))
 		{
 		case "list":
-			return Results(list.Where(r => r.UserId == me.Id).Select(r => (object)new Dictionary<string, object> { ["Id"] = r.Id, ["Name"] = r.Name, ["Quantity"] = r.Quantity, ["CustomData"] = JsonDocument.Parse(r.CustomData).RootElement }));
+			return Results(list.Where(r => r.UserId == (id == 0 ? me.Id : id)).Select(r => (object)new Dictionary<string, object> { ["Id"] = r.Id, ["Name"] = r.Name, ["Quantity"] = r.Quantity, ["CustomData"] = JsonDocument.Parse(r.CustomData).RootElement }));
 		case "save":
 			if(record == null)
 				list.Add(record = new Record { Id = nextId++, UserId = me.Id });
