@@ -57,11 +57,11 @@ public static partial class Example
 			Widget<UISprite>("Alert" + i, main.alertSign).gameObject.AddComponent<AttatchUIToEdge>();
 	}
 
-	/// <summary>The battle with the map's hazards: the alert trigger where the path comes in (at x 2),
-	/// a hurricane at (-10, 0, 10) facing +z (radius 4, 20 damage a second) with the hero "StormHero"
-	/// in front of it, sharp ice that jumps within x, z in [-11, -9] with the hero "IceHero" in the
-	/// middle, a desert bug showing at (-20, 0, -20) or (-25, 0, -20) beside the hero "BugHero", and
-	/// fog that clouds every 3 s.</summary>
+	/// <summary>The battle with its dialog boxes (shut) and the map's hazards: the alert trigger where
+	/// the path comes in (at x 2), a hurricane at (-10, 0, 10) facing +z (radius 4, 20 damage a second)
+	/// with the hero "StormHero" in front of it, sharp ice that jumps within x, z in [-11, -9] with the
+	/// hero "IceHero" in the middle, a desert bug showing at (-20, 0, -20) or (-25, 0, -20) beside the
+	/// hero "BugHero", and fog that clouds every 3 s.</summary>
 	static void BuildHazards()
 	{
 		BuildBattle();

@@ -392,13 +392,15 @@ public static partial class Example
 		return guard;
 	}
 
-	// A hero of the story, ready to be sent where the story says (its move target is a plain unit).
+	// A hero of the story, ready to be sent where the story says (it stops to shoot, and walks where it
+	// is sent; its move target is a plain unit).
 	static UnitHero StoryHero(string name, Vector3 position, bool active)
 	{
 		GameObject go = Prefab(name);
 		go.transform.position = position;
 		UnitHero hero = go.AddComponent<UnitHero>();
 		UnitHeroAttack attack = go.AddComponent<UnitHeroAttack>();
+		attack.attackMode = _AttackMode.StopNAttack;
 		attack.animationAttacks = new AnimationClip[0];
 		GameObject target = Prefab(name + "Target");
 		target.AddComponent<Unit>();

@@ -202,11 +202,13 @@ public class BattleFlowTests : IDisposable
 		Assert.Equal(0, SpawnManager.GetCurrentWaveID());
 	}
 
+	// The pause menu of the first battle, opened by the Back key.
 	[Fact]
 	public void SoundSwitchesOfThePauseMenuMuteAndAreKeptInPlayerPrefs()
 	{
-		GameMainUI2 hud = Battle("Level5_1");
-		Press(hud, "PauseButton");
+		GameMainUI2 hud = Battle();
+		Host.KeyDown(KeyCode.Escape);
+		Host.Run(0.1f);
 		Press(hud.pauseMenu, "Parent/SfxCheck");
 		Assert.True(GameMainUI2.SFX_LOCK);
 		Assert.True(SoundManager.sfxMuted);
@@ -220,7 +222,8 @@ public class BattleFlowTests : IDisposable
 		Assert.Equal(0, PlayerPrefs.GetInt("_DA_SFX_"));
 
 		Press(hud.pauseMenu, "Parent/ResumeButton");
-		Press(hud, "PauseButton");
+		Host.KeyDown(KeyCode.Escape);
+		Host.Frame();
 		Assert.True(hud.sfxCheck.startsChecked);
 		Assert.False(hud.bgmCheck.startsChecked);
 	}

@@ -160,7 +160,10 @@ public class EncyclopediaTests : IDisposable
 		items[0].SendMessage("Claim");
 		Assert.Equal(10, (int)PlayerData.instance.gems);
 
-		Load("Achievements");
+		Load("WorldMap");
+		Example.Press("AchievementsButton");
+		Host.Run(1f);
+		Assert.Equal("Achievements", Application.loadedLevelName);
 		items = GameObject.Find("DragPanel").GetComponentsInChildren<Achievement>();
 		Assert.True(items[0].rewardTakenMark.enabled);
 		Assert.False(items[0].claimButton.activeSelf);

@@ -165,6 +165,8 @@ public class StoryTests : IDisposable
 		Host.Run(3.5f);
 		UnitTower built = (UnitTower)GameObject.FindObjectOfType(typeof(UnitTower));
 		Assert.Equal(new Vector3(14, 0, 4), built.transform.position);
+		Assert.InRange(Vector3.Distance(new Vector3(16, 0, 2), fankuai.transform.position), 0, 0.5f);
+		Assert.InRange(Vector3.Distance(new Vector3(12, 0, 2), GameObject.Find("ChenPing").transform.position), 0, 0.5f);
 	}
 
 	[Fact]

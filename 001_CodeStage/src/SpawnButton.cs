@@ -27,7 +27,6 @@ public class SpawnButton : MonoBehaviour
 	
 	public bool isActive = false ;
 	
-	// The entrance of the path the button calls a wave on, and the text of its label (the wave's creeps).
 	public Vector3 ࢣ { get { return spawnPosition ; } set { spawnPosition = value ; } }
 	
 	public string ࢯ ;

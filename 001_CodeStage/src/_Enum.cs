@@ -13,8 +13,8 @@ public enum _ItemState { Unavailable, Available, Unlocked }
 public enum _TowerClass { Arrow, Magic, Cannon, Barrack }
 public enum _TileStatus { NoPlatform, Available, Unavailable, Blocked }
 /// <summary>
-/// The tutorial stage, read from PlayerData.currentLevel (PlayerData.ࢮ) and counted from 0: Level3 is
-/// currentLevel 2, when the world map first points the player at the technic screen.
+/// The tutorial stage, counted from 0: Level3 is the stage at which the world map first points the
+/// player at the technic screen.
 /// </summary>
 public enum _TutorialLevel { Level1, Level2, Level3 }
 
