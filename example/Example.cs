@@ -1,6 +1,7 @@
 // The start: plays the engine's part from the title through the menus into a battle. It builds the
 // scenes' objects with the game's own classes (as the engine would load them, inspector fields set),
-// runs frames, clicks, and prints each scene reached, the hint shown on the way and the battle's HUD.
+// runs frames, clicks (through the first battle's tutorial where it runs), and prints each scene
+// reached, the hint shown on the way and the battle's HUD.
 using System;
 using UnityEngine;
 
