@@ -100,6 +100,7 @@ public class MenuTests : IDisposable
 	{
 		server.Dispose();
 		Example.ServerRoot = oldServerRoot;
+		BigMapUI.version = 0;
 		SystemInfo.deviceUniqueIdentifier = device;
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", oldFolder);
 		Host.Reset();

@@ -15,6 +15,7 @@ public class OnlineTests : IDisposable
 {
 	static readonly string Root = StartServer();
 	readonly string oldFolder = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
+	readonly string oldServerRoot = Example.ServerRoot;
 	readonly string folder = Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid().ToString("N"));
 
 	static string StartServer()
@@ -39,6 +40,7 @@ public class OnlineTests : IDisposable
 	public void Dispose()
 	{
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", oldFolder);
+		Example.ServerRoot = oldServerRoot;
 		Directory.Delete(folder, true);
 	}
 
