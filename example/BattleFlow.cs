@@ -1,8 +1,9 @@
 // The battle flow's part of a battle scene, as the HUD prefab holds it: the pause button and menu
 // (resume, quit, restart, the sound and music switches), the speed button, the win panel's buttons,
-// the boss win panels, the boss banners, the in-battle shops, the three paid offers with the payment
-// manager, and the texts these show. Also a timed battle (the scene "Level5_1", a later level) with
-// its dialog boxes shut and a one-minute countdown.
+// the boss win panels, the boss banners, the in-battle shops (the small shop holds the shop's screen
+// and a close button), the three paid offers with the payment manager, and the texts these show.
+// Also a timed battle (the scene "Level5_1", a later level) with its dialog boxes shut and a
+// one-minute countdown.
 using UnityEngine;
 
 public static partial class Example
@@ -81,6 +82,9 @@ public static partial class Example
 		Child("No", main.bossKill.transform.Find("Kill").gameObject, false).AddComponent<UILabel>();
 
 		main.smallShop = Panel("SmallShop", ui);
+		GameObject smallShop = ShopScreen(main.smallShop.transform.Find("Parent").gameObject).gameObject;
+		Button("CloseButton", smallShop, smallShop, "CloseSmallShop");
+		smallShop.SetActive(true);
 		main.heroSelector = Panel("HeroSelector", ui);
 		main.startGiftWin = Offer("StartGiftWin", ui, "BuyStartGift", "CloseGiftWin");
 		main.noCDWin = Offer("NoCDWin", ui, "BuyNoCD", "CloseNoCDWin");

@@ -87,9 +87,11 @@ public static partial class Example
 		NewTowerPopup.clostBt.SetActive(false);
 	}
 
-	// The tower's box, which taps and the search for towers find, its ring's place over it and its icons.
+	// The tower's tag "Ally" and box, by which the game, the taps and the search for towers find it, its
+	// ring's place over it and its icons.
 	static void TowerLooks(UnitTower tower, string name)
 	{
+		tower.gameObject.tag = "Ally";
 		BoxCollider box = tower.gameObject.AddComponent<BoxCollider>();
 		box.size = new Vector3(1.2f, 2, 1.2f);
 		box.center = new Vector3(0, 1, 0);

@@ -52,7 +52,7 @@ public static partial class Example
 		DynamicGuide guide = (DynamicGuide)UnityEngine.Object.FindObjectOfType(typeof(DynamicGuide));
 		Press("DialogUIManager/Panel/CloseButton");
 		Host.Run(3f);
-		guide.infos[1].SetActive(false);
+		Press("UI Root/GameMainUI2/InfoView/Parent/CloseButton");
 		Host.Run(0.5f);
 		Camera camera = Camera.main;
 		Vector3 platform = camera.ViewportToScreenPoint(camera.WorldToViewportPoint(guide.firstPlatform.transform.position));

@@ -1,7 +1,8 @@
 // The heroes' part of the start's battle, as its scene and prefabs hold them: the hero manager with
 // its three extra spawners, the four hero prefabs (ids 0-3: Liubang, Fankuai, Chenping, Zhangliang)
-// with their skills, the avatar slots of the HUD, the panel that sells an extra hero, the floating
-// texts over units, a creep that fights back and a drummer that cheers the heroes around it.
+// with their skills, the avatar slots of the HUD, the panel that sells an extra hero (with its close
+// button), the floating texts over units, a creep that fights back and a drummer that cheers the
+// heroes around it.
 using UnityEngine;
 
 public static partial class Example
@@ -82,6 +83,7 @@ public static partial class Example
 			selector.bts[i] = Button("Bt" + (i + 1), selector.grids[1].gameObject, main.heroSelector, "SelectHero").AddComponent<UIButton>();
 			selector.txts[i] = Widget<UILabel>("Text" + (i + 1), selector.grids[2].gameObject);
 		}
+		Button("CloseButton", parent, main.heroSelector, "CloseHeroSelector");
 		selector.Msgs = new[] { "A new hero joins the battle.", "Not enough gems." };
 
 		skills.messageItems[7] = "Heroes walk on the ground only.";

@@ -99,8 +99,9 @@ public static partial class Example
 	/// <summary>The region screen: the save, and LevelDetailUI on "LevelDetailUI" with the region's
 	/// icon and text, the sub-level grid ("Map0" the region-1 intro, "Map1".."Map6" each with its
 	/// frame, lock, three stars and bonus icon), "FightButton", the story and hard mode buttons
-	/// ("StoryBt", "StoryBt2"), and the bonus panels. Each region's sub-levels give gems (+5 on the
-	/// second, +10 on the fourth, +20 on the sixth) and skill points (1 on the first, 2 on the fifth).</summary>
+	/// ("StoryBt", "StoryBt2"), "BackButton" to the world map, and the bonus panels. Each region's
+	/// sub-levels give gems (+5 on the second, +10 on the fourth, +20 on the sixth) and skill points
+	/// (1 on the first, 2 on the fifth).</summary>
 	public static void BuildLevelDetail()
 	{
 		BuildPlayerData();
@@ -149,6 +150,7 @@ public static partial class Example
 		Widget<iTweenEvent>("Background", detail.fightBt).type = iTweenEvent.TweenType.ScaleTo;
 		Button("StoryBt", root, root, "SelectMode");
 		Button("StoryBt2", root, root, "SelectMode");
+		Child("BackButton", root, true).AddComponent<GoToScene>().ToScene = "WorldMap";
 
 		detail.bonusInfo = Child("BonusInfo", root, false);
 		detail.gemPart = Widget<UILabel>("label", Child("Gem", detail.bonusInfo, true)).transform.parent;

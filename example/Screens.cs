@@ -1,6 +1,7 @@
 // The hero, technic and shop screens of the start: the scenes "Hero" and "Technic" that the world
-// map's buttons load, and "Shop" (from the world map, the battle's shop button and the hero screen),
-// each with its one-time guide, built with the game's own classes as the engine would load them.
+// map's buttons load, and "Shop" (from the world map, the battle's shop button and the hero screen;
+// the battle's small shop holds the same shop screen), each with its one-time guide, built with the
+// game's own classes as the engine would load them.
 using System.Linq;
 using UnityEngine;
 
@@ -137,10 +138,7 @@ public static partial class Example
 		guideRoot.SetActive(true);
 	}
 
-	/// <summary>The shop "Shop": the tabs Hero, Jewelry, Tool and Unlocked (Jewelry first, as
-	/// ShopUI.defaultPanelIndex says), the heroes and skill points, six gem packs bought with money
-	/// (sizes from the game server's "serverinfo.txt"), the three screen-skill items and sixteen tower unlocks, the gem and
-	/// skill point labels, the "too few gems" and "buying" dialogs, the back button (which saves), the
+	/// <summary>The shop "Shop": the shop's screen (ShopScreen), the back button (which saves), the
 	/// payment manager that answers to the shop, the service log, and the shop guide. The shop is
 	/// shown one frame in, once the save is read (WaitActiveGroup).</summary>
 	public static void BuildShop()
@@ -151,12 +149,44 @@ public static partial class Example
 		CBManager cb = new GameObject("CB").AddComponent<CBManager>();
 		cb.urlRootProduction = ServerRoot;
 		cb.LogEnable = true;
-		GameObject root = new GameObject("ShopUI") { tag = "Shop" };
-		root.SetActive(false);
-		ShopUI shop = root.AddComponent<ShopUI>();
+		GameObject root = ShopScreen(null).gameObject;
 		PayManager pay = new GameObject("PayManager").AddComponent<PayManager>();
 		pay.sTag = "Shop";
 		pay.sFunc = "OnPBack";
+		GoToScene back = Widget<GoToScene>("Back", root);
+		back.ToScene = "WorldMap";
+		back.msgObj = root;
+		back.msgSend = "SaveBeforeExitShop";
+		GameObject show = new GameObject("ShowShop");
+		show.SetActive(false);
+		WaitActiveGroup wait = show.AddComponent<WaitActiveGroup>();
+		wait.objs = new[] { root };
+		wait.waitTime = 0;
+		show.SetActive(true);
+
+		GameObject guideRoot = new GameObject("ShopGuide");
+		guideRoot.SetActive(false);
+		ShopGuide guide = guideRoot.AddComponent<ShopGuide>();
+		guide.guide = Widget<UIPanel>("Guide", guideRoot).gameObject;
+		guide.hint = GuideParts("Hint", guide.guide, 5);
+		guide.arrow = GuideParts("Arrow", guide.guide, 3);
+		guide.click = GuideClicks(guide.guide, guideRoot, "Guide6", "Guide7", null);
+		guide.black = Widget<UISprite>("Black", guide.guide).gameObject;
+		guideRoot.SetActive(true);
+	}
+
+	/// <summary>The shop's screen "ShopUI" (shut; under parent when one is given), as the shop scene and
+	/// the battle's small shop hold it: the tabs Hero, Jewelry, Tool and Unlocked (the one
+	/// ShopUI.defaultPanelIndex names first), the heroes and skill points, six gem packs bought with
+	/// money (sizes from the game server's "serverinfo.txt"), the three screen-skill items and sixteen
+	/// tower unlocks, the gem and skill point labels, and the "too few gems" and "buying" dialogs.</summary>
+	static ShopUI ShopScreen(GameObject parent)
+	{
+		GameObject root = new GameObject("ShopUI") { tag = "Shop" };
+		root.SetActive(false);
+		if(parent != null)
+			root.transform.parent = parent.transform;
+		ShopUI shop = root.AddComponent<ShopUI>();
 		shop.shopSeverUrl = ServerRoot + "serverinfo.txt";
 		shop.clickA = new AudioClip { name = "click" };
 		shop.upgradeA = new AudioClip { name = "upgrade" };
@@ -211,26 +241,7 @@ public static partial class Example
 		shop.dialog.SetActive(false);
 		shop.buyDialog = Widget<UIPanel>("BuyDialog", root).gameObject;
 		shop.buyDialog.SetActive(false);
-		GoToScene back = Widget<GoToScene>("Back", root);
-		back.ToScene = "WorldMap";
-		back.msgObj = root;
-		back.msgSend = "SaveBeforeExitShop";
-		GameObject show = new GameObject("ShowShop");
-		show.SetActive(false);
-		WaitActiveGroup wait = show.AddComponent<WaitActiveGroup>();
-		wait.objs = new[] { root };
-		wait.waitTime = 0;
-		show.SetActive(true);
-
-		GameObject guideRoot = new GameObject("ShopGuide");
-		guideRoot.SetActive(false);
-		ShopGuide guide = guideRoot.AddComponent<ShopGuide>();
-		guide.guide = Widget<UIPanel>("Guide", guideRoot).gameObject;
-		guide.hint = GuideParts("Hint", guide.guide, 5);
-		guide.arrow = GuideParts("Arrow", guide.guide, 3);
-		guide.click = GuideClicks(guide.guide, guideRoot, "Guide6", "Guide7", null);
-		guide.black = Widget<UISprite>("Black", guide.guide).gameObject;
-		guideRoot.SetActive(true);
+		return shop;
 	}
 
 	// A button with its picture ("Background") that sends function(itself) to target when clicked.

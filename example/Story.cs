@@ -113,15 +113,19 @@ public static partial class Example
 		go.AddComponent<DialogMsgLv2>();
 	}
 
-	/// <summary>Xiang Zhuang's sword dance (DialogMsgLv2_4): clearing wave 0 plays his sequence; the
-	/// line of dialog 0 that sends DestroyAllTower fells the towers and opens dialog 1, whose
-	/// FinishStory plays the sequence again.</summary>
+	/// <summary>Xiang Zhuang's sword dance (DialogMsgLv2_4): clearing wave 0 plays his sequence (10 s),
+	/// whose event opens dialog 0 at 2 s; the line of dialog 0 that sends DestroyAllTower fells the
+	/// towers and opens dialog 1, whose FinishStory plays the sequence on.</summary>
 	static void BuildLevel2_4()
 	{
 		GameObject go = new GameObject("DialogMsgLv2_4");
-		StoryBattle(1, go, "Level2_4", "Level2_4_1");
-		go.AddComponent<DialogMsgLv2_4>().xzSeq = new GameObject("XiangZhuang").AddComponent<USSequencer>();
-		BattleTower.gameObject.tag = "Ally";
+		DialogUniversal beats = StoryBattle(1, go, "Level2_4", "Level2_4_1");
+		USSequencer dance = new GameObject("XiangZhuang").AddComponent<USSequencer>();
+		USSendMessageEvent talk = Widget<USSendMessageEvent>("OpenDialog", dance.gameObject);
+		talk.FireTime = 2f;
+		talk.receiver = beats.gameObject;
+		talk.action = "StartDialogByID";
+		go.AddComponent<DialogMsgLv2_4>().xzSeq = dance;
 	}
 
 	/// <summary>Xiang Zhuang comes back (DialogMsgLv2_xzShow): at the start of wave 7 his particles
@@ -215,7 +219,7 @@ public static partial class Example
 	/// itself on a save that has not finished it (or just after the intro comic) and opens the
 	/// level-start dialog itself: the guide's hints, the arrow at the first platform and the road (its
 	/// colour tween), the skill slots with their arrows and glows, the pause and speed buttons with
-	/// their hints, and the arrow tower, tagged "Ally", to build.</summary>
+	/// their hints, the view's info with its close button, and the arrow tower to build.</summary>
 	static void BuildFirstBattle()
 	{
 		BuildBattle();
@@ -223,7 +227,6 @@ public static partial class Example
 		GameMainUI2 main = GameMainUI2.Instance;
 		GameObject[] hud = StoryHud(true);
 		BuildDialogs("Level1_1", false, new string[0], null, hud);
-		BattleTower.gameObject.tag = "Ally";
 
 		GameObject go = new GameObject("DynamicGuide");
 		go.SetActive(false);
@@ -239,6 +242,9 @@ public static partial class Example
 		for(int i = 0; i < 5; i++)
 			guide.Skills[i] = hud[0].transform.Find("MagicPanel/" + slots[i]).gameObject;
 		guide.infos = new[] { Panel("InfoSpawn", main.gameObject), Panel("InfoView", main.gameObject) };
+		UIButtonActivate close = Widget<UIButtonActivate>("CloseButton", guide.infos[1].transform.Find("Parent").gameObject);
+		close.target = guide.infos[1];
+		close.state = false;
 		guide.arrowPoint = new GameObject("ArrowPoint");
 		guide.arrowPoint.SetActive(false);
 		guide.arrowRoad = new GameObject("ArrowRoad");

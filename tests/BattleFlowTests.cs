@@ -354,32 +354,39 @@ public class BattleFlowTests : IDisposable
 		Assert.True(hud.failPanel.activeSelf);
 	}
 
+	// The small shop holds the shop, opened on the page its caller names; what is bought there shows
+	// on the HUD, and its close button gives the battle its time back, as the hero panel's does.
 	[Fact]
-	public void InBattleShopsOpenWithTheGameStoppedAndCloseToResume()
+	public void InBattleShopsOpenWithTheGameStoppedSellAndCloseByTheirButtonsToResume()
 	{
-		Save(d => d.currentLevel = 3);
+		Save(d => { d.currentLevel = 3; d.gems = 100; });
 		GameMainUI2 hud = Battle("Level5_1");
+		ShopUI shop = hud.smallShop.transform.Find("Parent/ShopUI").GetComponent<ShopUI>();
 		hud.ShowSmallShop(true);
 		Assert.True(hud.smallShop.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(1, ShopUI.defaultPanelIndex);
+		Assert.True(shop.jewelryPanel.gameObject.activeSelf);
 		Assert.False(CircularMenu.instance.enabled);
-		hud.ShowSmallShop(false);
+		Press(shop, "CloseButton");
 		Assert.False(hud.smallShop.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 		hud.ShowToolShop(true);
-		Assert.True(hud.smallShop.activeSelf);
-		Assert.Equal(2, ShopUI.defaultPanelIndex);
-		hud.ShowToolShop(false);
+		Assert.True(shop.toolPanel.gameObject.activeSelf);
+		Assert.False(shop.jewelryPanel.gameObject.activeSelf);
+		string traps = hud.trapLabel.text;
+		Press(shop.toolPanel, "trap");
+		Assert.Equal("95", hud.gemText.text);
+		Assert.Equal(int.Parse(traps == "+" ? "0" : traps) + 1, int.Parse(hud.trapLabel.text));
+		Press(shop, "CloseButton");
 		hud.ShowUnlockShop(true);
-		Assert.Equal(3, ShopUI.defaultPanelIndex);
+		Assert.True(shop.unlockedPanel.gameObject.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
-		hud.ShowUnlockShop(false);
+		Press(shop, "CloseButton");
 		Assert.Equal(1f, Time.timeScale);
 		hud.ShowHeroSelector(true);
 		Assert.True(hud.heroSelector.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
-		hud.ShowHeroSelector(false);
+		Press(hud.heroSelector, "Parent/CloseButton");
 		Assert.False(hud.heroSelector.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
 

@@ -205,8 +205,8 @@ public class HeroTests : IDisposable
 		Assert.Equal(20f, fankuai.PS.damage);
 	}
 
-	// Liubang's skills learned at level 2, cast in turn on their 4 s cooldowns: allies healed by 65,
-	// heroes around shielded, towers around made stronger by 3.
+	// Liubang's skills learned at level 2, cast in turn on their 4 s cooldowns: allies healed by 65
+	// (towers too, up to their full HP), heroes around shielded, towers around made stronger by 3.
 	[Fact]
 	public void LiubangHealsShieldsAndStrengthensTheTowersAround()
 	{
@@ -214,7 +214,9 @@ public class HeroTests : IDisposable
 		UnitTower tower = Spawn<UnitTower>(Example.BattleTower, Example.BattlePlatform.transform.position);
 		tower.InitTower(0, true);
 		hero.ApplyDamage(100);
+		tower.HPAttribute.current = 1;
 		Assert.True(RunUntil(() => hero.HPAttribute.current == 265, 5));
+		Assert.Equal(tower.HPAttribute.full, tower.HPAttribute.current);
 		Assert.Equal("Allies healed.", Notified());
 		Assert.True(RunUntil(() => hero.armorType == 1, 5));
 		Assert.True(hero.transform.Find("shieldUp").renderer.enabled);

@@ -364,7 +364,7 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
-	public void WorldMapOpensAnUnlockedRegionOnly()
+	public void WorldMapOpensAnUnlockedRegionOnlyWhoseBackButtonLeadsBack()
 	{
 		Title();
 		WorldMap();
@@ -378,6 +378,9 @@ public class MenuTests : IDisposable
 		Assert.Equal("LevelDetail", Application.loadedLevelName);
 		Assert.Equal(1, BigMapUI.PressLevelId);
 		Assert.Equal("clickMove", SoundManager.played[0].Value);
+		Example.Press("BackButton");
+		Host.Run(1f);
+		Assert.Equal("WorldMap", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -81,11 +81,12 @@ public class StoryTests : IDisposable
 		Host.Run(0.5f);
 	}
 
-	// Taps the platform and builds the ring's arrow tower (select, then confirm).
-	static UnitTower BuildArrowTower()
+	// Taps the platform and builds the ring's tower of that button (1 the arrow tower, 0 the barracks;
+	// select, then confirm).
+	static UnitTower BuildTower(int button)
 	{
 		Tap(new Vector3(10, 0.5f, 4));
-		Rect r = GameCircleMenu.instance.cat.buttonList[1].viewRectangle;
+		Rect r = GameCircleMenu.instance.cat.buttonList[button].viewRectangle;
 		for(int i = 0; i < 2; i++)
 			Host.Click(new Vector2(r.x + r.width / 2, Screen.height - (r.y + r.height / 2)));
 		Host.Run(0.5f);
@@ -182,15 +183,17 @@ public class StoryTests : IDisposable
 		ReadThrough();
 		Assert.Equal(1f, Time.timeScale);
 
+		// His dance opens the first dialog part-way; its end does not open it again.
 		Load("Level2_4");
 		USSequencer dance = GameObject.Find("XiangZhuang").GetComponent<USSequencer>();
-		UnitTower tower = BuildArrowTower();
+		UnitTower tower = BuildTower(1);
 		ClearWave();
 		Assert.True(dance.IsPlaying);
 		Assert.Equal(new Vector3(3.7f, 0, 9.2f), CameraTarget());
-		dance.Stop();
-		// The end of his dance opens the first dialog.
-		DialogUniversal.Instance.StartDialogByID(0);
+		Assert.False(Open("DialogUniversal"));
+		Host.Run(1.6f);
+		Assert.True(Open("DialogUniversal"));
+		Assert.Equal(0, DialogUniversal.Instance.nowAsset);
 		Host.Run(1.1f);
 		Click("DialogUniversal/Panel/NextButton");
 		Click("DialogUniversal/Panel/NextButton");
@@ -198,10 +201,12 @@ public class StoryTests : IDisposable
 		Click("DialogUniversal/Panel/NextButton");
 		Assert.True(tower.dead);
 		Assert.Equal(1, DialogUniversal.Instance.nowAsset);
-		Assert.False(dance.IsPlaying);
 		Host.Run(1.1f);
 		ReadThrough();
 		Assert.True(dance.IsPlaying);
+		Host.Run(8f);
+		Assert.False(dance.IsPlaying);
+		Assert.False(Open("DialogUniversal"));
 	}
 
 	// One run through four levels: a level script left behind by an earlier level must not act in
@@ -316,10 +321,12 @@ public class StoryTests : IDisposable
 		Assert.False(guide.SkillBar.activeSelf || guide.TopRightBar.activeSelf || spawn.activeSelf);
 		Assert.False(guide.firstPlatform.GetComponent<Collider>().enabled);
 		Assert.True(guide.infos[1].activeSelf);
-		guide.infos[1].SetActive(false);
+		Click("UI Root/GameMainUI2/InfoView/Parent/CloseButton");
+		Assert.False(guide.infos[1].activeSelf);
 		Host.Run(0.5f);
 		Assert.True(guide.arrowPoint.activeSelf);
-		BuildArrowTower();
+		// The barracks, found by its tag as the arrow tower is, moves the tutorial on.
+		BuildTower(0);
 		Assert.False(guide.arrowPoint.activeSelf);
 		Assert.False(spawn.activeSelf);
 		Host.Run(1.6f);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's controls: UIButton, UIButtonMessage, UICheckbox, UISlider and UIInput.
+// Stand-in for NGUI's controls: UIButton, UIButtonMessage, UIButtonActivate, UICheckbox, UISlider and UIInput.
 // Clicks come as the message NGUI sends to the object under the finger (OnClick); the host sends
 // it with gameObject.SendMessage.
 using UnityEngine;
@@ -53,6 +53,19 @@ public class UIButtonMessage : MonoBehaviour
 			return;
 		GameObject receiver = target != null ? target : gameObject;
 		receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+/// <summary>Turns target on or off (state) when clicked.</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick()
+	{
+		if(target != null)
+			target.SetActive(state);
 	}
 }
 

@@ -1,7 +1,8 @@
 // Stand-in for the uSequencer cut-scene sequencer as the game calls it: a USSequencer plays the
 // USEventBase events below it on a timeline in game time. Each event fires once when the running
 // time reaches its FireTime and is then processed every frame until its Duration has passed.
-// Stop halts the sequence and winds it back to the start.
+// Stop halts the sequence and winds it back to the start. A USSendMessageEvent, as a scene's sequence
+// holds it, sends a message to an object when it fires.
 using System;
 using UnityEngine;
 
@@ -57,6 +58,23 @@ public abstract class USEventBase : MonoBehaviour
 	public abstract void FireEvent();
 
 	public abstract void ProcessEvent(float runningTime);
+}
+
+/// <summary>Sends action(parameter) to receiver when it fires.</summary>
+public class USSendMessageEvent : USEventBase
+{
+	public GameObject receiver;
+	public string action;
+	public int parameter;
+
+	public override void FireEvent()
+	{
+		receiver.SendMessage(action, parameter);
+	}
+
+	public override void ProcessEvent(float runningTime)
+	{
+	}
 }
 
 /// <summary>The name the sequencer's editor shows for an event type.</summary>
