@@ -66,6 +66,8 @@ public class Unit : MonoBehaviour{
 	public float beenAttackedRadious;
 	
 	public Transform cachedTransform;
+	//the animation a creep or hero plays its clips on, set up by that kind of unit
+	protected Animation anim;
 	
 	private UnitCreep unitC;
 	private UnitHero unitH;
@@ -296,6 +298,23 @@ public class Unit : MonoBehaviour{
 	
 	public void ShowBob(int index){
 		if(bob!=null) bob.ShowBob(index);
+	}
+	
+	//the clips of a unit's skills and special attacks, each played once on its layer over the walk
+	public void AddAnimClip(AnimationClip clip, string name, int layer=0){
+		if(anim!=null){
+			anim.AddClip( clip, name );
+			anim[name].layer=layer;
+			anim[name].wrapMode=WrapMode.Once;
+		}
+	}
+	
+	public void SetAnimSpeed(string aniName, float v){
+		if(anim!=null)	anim[aniName].speed=v;
+	}
+	
+	public void PlayAnim(string name){
+		if(anim!=null)	anim.CrossFade( name );
 	}
 }
 

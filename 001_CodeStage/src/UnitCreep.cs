@@ -32,7 +32,6 @@ public class UnitCreep : Unit{
 	public GameObject animationBody;
 	public AnimationClip animationMove;
 	public AnimationClip animationDead;
-	private Animation anim;
 	
 	public override void Awake(){
 		base.Awake();
@@ -113,23 +112,6 @@ public class UnitCreep : Unit{
 	
 	public void ForceStun(float duration){
 		base.ApplyStun(duration);
-	}
-	
-	//the clips of its skills and special attacks, each played once on its layer over the walk
-	public void AddAnimClip(AnimationClip clip, string name, int layer=0){
-		if(anim!=null){
-			anim.AddClip(clip, name);
-			anim[name].layer=layer;
-			anim[name].wrapMode=WrapMode.Once;
-		}
-	}
-	
-	public void SetAnimSpeed(string aniName, float v){
-		if(anim!=null)	anim[aniName].speed=v;
-	}
-	
-	public void PlayAnim(string name){
-		if(anim!=null)	anim.CrossFade(name);
 	}
 	
 	//a special attack is played only by a creep with an animation that is free to move

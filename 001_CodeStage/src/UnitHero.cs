@@ -533,7 +533,6 @@ public class UnitHero : Unit{
 	public Transform[] attackEftPosS;
 	
 	public GameObject animationBody;
-	private Animation anim;
 	public AnimationClip[] animationSpawn;
 	public AnimationClip[] animationMove;
 	public AnimationClip[] animationHit;
@@ -700,22 +699,6 @@ public class UnitHero : Unit{
 		if(anim!=null && aniIdle!=null && !stunned && !dead){
 			anim.CrossFade( aniIdle.name, 0.1f );
 		}
-	}
-	
-	public void AddAnimClip(AnimationClip clip, string name, int layer=0){
-		if(anim!=null){
-			anim.AddClip( clip, name );
-			anim[name].layer=layer;
-			anim[name].wrapMode=WrapMode.Once;
-		}
-	}
-	
-	public void SetAnimSpeed(string aniName, float v){
-		if(anim!=null)	anim[aniName].speed=v;
-	}
-	
-	public void PlayAnim(string name){
-		if(anim!=null)	anim.CrossFade( name );
 	}
 	
 	public bool IsPlayAnim(string name){
