@@ -90,7 +90,7 @@ public class StoryTests : IDisposable
 		for(int i = 0; i < 2; i++)
 			Host.Click(new Vector2(r.x + r.width / 2, Screen.height - (r.y + r.height / 2)));
 		Host.Run(0.5f);
-		return GameObject.FindGameObjectWithTag("Ally").GetComponent<UnitTower>();
+		return Array.Find(GameObject.FindGameObjectsWithTag("Ally"), g => g.GetComponent<UnitTower>() != null).GetComponent<UnitTower>();
 	}
 
 	// The save as the next run reads it.
@@ -183,10 +183,13 @@ public class StoryTests : IDisposable
 		ReadThrough();
 		Assert.Equal(1f, Time.timeScale);
 
-		// His dance opens the first dialog part-way; its end does not open it again.
+		// His dance opens the first dialog part-way; its end does not open it again. The towers
+		// fall, the picked hero stands.
+		ScreensTests.Saved(d => d.selectedHero = 0);
 		Load("Level2_4");
 		USSequencer dance = GameObject.Find("XiangZhuang").GetComponent<USSequencer>();
 		UnitTower tower = BuildTower(1);
+		UnitHero hero = (UnitHero)UnityEngine.Object.FindObjectOfType(typeof(UnitHero));
 		ClearWave();
 		Assert.True(dance.IsPlaying);
 		Assert.Equal(new Vector3(3.7f, 0, 9.2f), CameraTarget());
@@ -200,6 +203,7 @@ public class StoryTests : IDisposable
 		Assert.False(tower.dead);
 		Click("DialogUniversal/Panel/NextButton");
 		Assert.True(tower.dead);
+		Assert.False(hero.dead);
 		Assert.Equal(1, DialogUniversal.Instance.nowAsset);
 		Host.Run(1.1f);
 		ReadThrough();

@@ -36,7 +36,8 @@ public class DialogMsgLv2_4 : MonoBehaviour {
         GameObject[] towers = GameObject.FindGameObjectsWithTag("Ally");
         foreach (GameObject tower in towers)
         {
-            tower.GetComponent<UnitTower>().ApplyDamage(10000, 0, null);
+            if (tower.GetComponent<UnitTower>() != null)
+                tower.GetComponent<UnitTower>().ApplyDamage(10000, 0, null);
         }
 
         DialogUniversal.Instance.StartDialogByID(1);
