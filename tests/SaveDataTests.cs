@@ -106,6 +106,8 @@ public class SaveDataTests : IDisposable
 		ObscuredLong l = 9000000000L;
 		ObscuredDouble d = 2.5;
 		ObscuredString s = "Zhangliang";
+		ObscuredInt loaded = 5;
+		ObscuredLong loadedLong = 5L;
 		Assert.NotEqual(BitConverter.DoubleToInt64Bits(2.5), d.GetEncrypted());
 
 		ObscuredInt.SetNewCryptoKey(77);
@@ -128,6 +130,16 @@ public class SaveDataTests : IDisposable
 		Assert.Equal(8999999999L, (long)l2);
 		Assert.Equal("Zhangliang", (string)s);
 		Assert.True(s2 == "Liubang");
+		ObscuredInt i3 = 1234;
+		ObscuredLong l3 = 9000000000L;
+		Assert.True(i.Equals(i3) && i.Equals((object)i3) && !i.Equals((ObscuredInt)(1234 ^ 444444 ^ 77)));
+		Assert.True(l.Equals(l3) && l.Equals((object)l3));
+		loaded.SetEncrypted(i3.GetEncrypted());
+		loadedLong.SetEncrypted(l3.GetEncrypted());
+		Assert.Equal(1234, (int)loaded);
+		Assert.Equal(9000000000L, (long)loadedLong);
+		Assert.Equal(0, (int)new ObscuredInt());
+		Assert.Equal(0L, (long)new ObscuredLong());
 		ObscuredInt.SetNewCryptoKey(444444);
 		ObscuredLong.SetNewCryptoKey(444444);
 

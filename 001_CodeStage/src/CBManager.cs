@@ -155,7 +155,7 @@ public class CBManager : MonoBehaviour
     {
         string path = (useStage) ? urlRootStage : urlRootProduction;
 
-        return Path.Combine(path, script);
+        return path.EndsWith("/") ? path + script : path + "/" + script;
     }
 
     public byte[] CaptureScreenShot()

@@ -30,10 +30,12 @@ public class WWWTexture : MonoBehaviour {
 		{
 			WWW www = new WWW(webUrl);
 			yield return www;
+			string text = www.text;
+			www.Dispose();
 				
-			if(www.text!=string.Empty)
+			if(text!=string.Empty)
 			{			
-				string[] szSplit = www.text.Split( '|' );
+				string[] szSplit = text.Split( '|' );
 				if( szSplit.Length > 1 )
 				{
 			        string[] msgSplit = szSplit[1].Split('#');

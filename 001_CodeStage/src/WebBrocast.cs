@@ -16,6 +16,7 @@ public class WebBrocast : MonoBehaviour {
 			yield return w;	
 			if(string.IsNullOrEmpty(w.error))
 				GetComponent<UILabel>().text=w.text;
+			w.Dispose();
 		}
 	}
 }

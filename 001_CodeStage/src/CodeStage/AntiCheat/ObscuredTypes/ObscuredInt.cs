@@ -38,9 +38,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// </summary>
 		public void SetEncrypted(int encrypted)
 		{
-			// Only the scrambled field is replaced; hiddenValue keeps whatever key it already
-			// held, and later reads decode through that key.
+			// GetEncrypted hands out its form under the current key, so that key is recorded with it.
 			hiddenValue2 = encrypted;
+			hiddenValue = Key;
 		}
 		#endregion
 
@@ -107,7 +107,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			// recorded at that time.
 			if (hiddenValue != Key)
 				cryptoKey = hiddenValue;
-			return EncryptDecrypt(hiddenValue2, cryptoKey);
+			return hiddenValue2 ^ cryptoKey;
 		}
 
 		/// <summary>
@@ -119,17 +119,17 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!(obj is ObscuredInt))
 				return false;
 
-			// Unboxing gives a copy of the other struct so its scrambled field can be read.
+			// Unboxing gives a copy of the other struct so it can be decoded.
 			ObscuredInt casted = (ObscuredInt)obj;
-			// Compares the scrambled fields directly, without decoding either value.
-			return this.hiddenValue2 == casted.hiddenValue2;
+			// Compares the decoded values, as each may be scrambled under a different key.
+			return InternalEncryptDecrypt() == casted.InternalEncryptDecrypt();
 		}
 		/// <summary>
 		/// Determines whether the specified Obscured.Int is equal to the current Obscured.Int.
 		/// </summary>
 		public bool Equals(ObscuredInt other)
 		{
-			return this.hiddenValue2 == other.hiddenValue2;
+			return InternalEncryptDecrypt() == other.InternalEncryptDecrypt();
 		}
 		/// <summary>
 		/// Returns a hash code for the current Obscured.Int.

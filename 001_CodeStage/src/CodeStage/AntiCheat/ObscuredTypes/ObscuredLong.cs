@@ -38,9 +38,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// </summary>
         public void SetEncrypted(long encrypted)
         {
-            // Leaves hiddenValue untouched, so the saved form is decoded with the key this
-            // instance already recorded.
+            // GetEncrypted hands out its form under the current key, so that key is recorded with it.
             hiddenValue2 = encrypted;
+            hiddenValue = Key;
         }
         #endregion
 
@@ -108,7 +108,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             // stored 12 with recorded key 10 still gives 6 after Key becomes 7.
             if (hiddenValue != Key)
                 cryptoKey = hiddenValue;
-            return EncryptDecrypt(hiddenValue2, cryptoKey);
+            return hiddenValue2 ^ cryptoKey;
 		}
 
         /// <summary>
@@ -120,10 +120,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!(obj is ObscuredLong))
                 return false;
 
-			// Unboxing yields a copy whose scrambled field can be compared.
+			// Unboxing yields a copy that can be decoded.
 			ObscuredLong casted = (ObscuredLong)obj;
-            // Equality is decided on the scrambled fields alone; no decoding takes place.
-            return this.hiddenValue2 == casted.hiddenValue2;
+            // Compares the decoded values, as each may be scrambled under a different key.
+            return InternalEncryptDecrypt() == casted.InternalEncryptDecrypt();
         }
         /// <summary>
         /// Determines whether the specified Obscured.long is equal to the current Obscured.long.
@@ -131,7 +131,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public bool Equals(ObscuredLong other)
         {
             // Same comparison as Equals(object), without the type check and unboxing.
-            return this.hiddenValue2 == other.hiddenValue2;
+            return InternalEncryptDecrypt() == other.InternalEncryptDecrypt();
         }
         /// <summary>
         /// Returns a hash code for the current Obscured.long.

@@ -35,7 +35,8 @@ namespace CodeStage.AntiCheat.Signing
 
             bool valid = true;
 
-            valid = AreAssembliesValid();
+            // assembly fingerprints can't be taken on these players, so only the genuine check counts there
+            valid = Application.isWebPlayer || Application.platform == RuntimePlatform.WP8Player || Application.platform == RuntimePlatform.FlashPlayer || AreAssembliesValid();
 
             if (Application.genuineCheckAvailable)
                 return valid && Application.genuine;
