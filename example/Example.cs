@@ -246,6 +246,7 @@ public static partial class Example
 		main.heartLabel = Widget<UILabel>("Heart", hud);
 		main.moneyLabel = Widget<UILabel>("Money", hud);
 		main.waveLabel = Widget<UILabel>("Wave", hud);
+		main.waveSlider = Widget<UISlider>("WaveSlider", hud);
 		main.speedLabel = Widget<UILabel>("Speed", Widget<UISprite>("SpeedButton", hud).gameObject);
 		Widget<UISprite>("Cir", main.speedLabel.transform.parent.gameObject);
 		Widget<UISprite>("Background", main.speedLabel.transform.parent.gameObject);

@@ -287,6 +287,25 @@ public class BattleFlowTests : IDisposable
 	}
 
 	[Fact]
+	public void BossWinsGrantTheGemsTheirBonusPanelShows()
+	{
+		Save(d => d.plCountItem["Level1"][3] = 14);
+		Choose(3, 1, -1);
+		GameMainUI2 hud = Battle();
+		Win(20);
+		Assert.Equal("15", hud.winCountLabel.text);
+		Assert.Equal("x 45", Label(hud.winBossBonusPanel, "No"));
+		Assert.Equal(45, (int)PlayerData.instance.gems);
+
+		// Diamonds picked up in the battle (nothing in these scenes drops them).
+		hud = Battle();
+		GameMainUI2.DiaWinCount = 3;
+		Win(20);
+		Assert.Equal("x 3", Label(hud.winBossBonusPanel, "No"));
+		Assert.Equal(48, (int)Saved().gems);
+	}
+
+	[Fact]
 	public void LosingShowsTheFailPanelWithoutTheShopInTheEarlyLevels()
 	{
 		GameMainUI2 hud = Battle();
@@ -537,8 +556,8 @@ public class BattleFlowTests : IDisposable
 		Assert.Equal(7, (int)data.currentLevel);
 		Assert.Equal(7, (int)data.lastLv);
 		Assert.Equal(0, (int)data.plLevelItem["Level7"][0]);
-		Assert.True(data.plTower["SGT"]);
-		Assert.Equal("LevelDetail", GameMainUI2.LevelName);
+		Assert.False(data.plTower["SGT"]);
+		Assert.Equal("WorldMap", GameMainUI2.LevelName);
 		Assert.Equal(6, LevelDetailUI.currentLevel);
 
 		Choose(0, 6, 3);
@@ -546,18 +565,25 @@ public class BattleFlowTests : IDisposable
 		Assert.Equal(new[] { 3, 0, 2, 0, -1, -1 }, Array.ConvertAll(data.plLevelItem["Level6"], v => (int)v));
 		Assert.Equal(1, (int)data.plCountItem["Level6"][2]);
 		Assert.Equal(7, (int)data.currentLevel);
-		Assert.Equal("WorldMap", GameMainUI2.LevelName);
+		Assert.Equal("LevelDetail", GameMainUI2.LevelName);
+
+		Choose(0, 7, 1);
+		LevelDetailUI.FinishCurrentLevel(3);
+		Assert.True(data.plTower["SGT"]);
 
 		data.currentLevel = 11;
 		Choose(0, 11, 1);
 		LevelDetailUI.FinishCurrentLevel(2);
-		Assert.True(data.plTower["SST"]);
+		Assert.False(data.plTower["SST"]);
 		Assert.Equal(12, (int)data.currentLevel);
+		Choose(0, 12, 1);
+		LevelDetailUI.FinishCurrentLevel(2);
+		Assert.True(data.plTower["SST"]);
 
 		Choose(0, 1, 1);
 		LevelDetailUI.FinishCurrentLevel(2);
 		Assert.Equal("LevelDetail", GameMainUI2.LevelName);
-		Assert.Equal(12, (int)data.currentLevel);
+		Assert.Equal(13, (int)data.currentLevel);
 	}
 
 	[Fact]

@@ -107,4 +107,38 @@ public class CameraPathTests
 		Assert.Single(Regex.Matches(text, "Navigation did end: once"));
 		Assert.DoesNotMatch("loop", text);
 	}
+
+	// The boss entrance of "Level6_1" (after its five waves) films without the battle's overlays.
+	[Fact]
+	public void MovieCameraLeavesOutTheOverlayLayersAndGivesThemBack()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "camera-path-tests-" + Guid.NewGuid().ToString("N"));
+		string oldFolder = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", folder);
+		try
+		{
+			Host.Reset();
+			Example.AddScenes();
+			Application.LoadLevel("Level6_1");
+			Host.Frame();
+			for (int i = 0; i < 5; i++)
+				SpawnManager.Spawn();
+			Host.Run(1.4f);
+			Assert.True(DynamicMovieCameraManager.instance.PlayingMovie);
+			int mask = Camera.main.cullingMask;
+			Assert.Equal(0, mask & 1 << LayerManager.LayerMiscUIOverlay());
+			Assert.Equal(0, mask & 1 << LayerManager.LayerNGUI());
+			Assert.Equal(1 << 4 | 1 << 1, mask & (1 << 4 | 1 << 1));
+			Host.Run(3.5f);
+			Assert.False(DynamicMovieCameraManager.instance.PlayingMovie);
+			Assert.Equal(-1, Camera.main.cullingMask);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", oldFolder);
+			Host.Reset();
+			if (Directory.Exists(folder))
+				Directory.Delete(folder, true);
+		}
+	}
 }

@@ -169,4 +169,25 @@ public class EncyclopediaTests : IDisposable
 		Assert.False(items[0].claimButton.activeSelf);
 		Assert.Equal(10, (int)PlayerData.instance.gems);
 	}
+
+	[Fact]
+	public void AchievementsGainedByNameAreCountedAndKeptAcrossScenes()
+	{
+		Application.LoadLevel("Achievements");
+		AchievementManager.instance.AddProgressToAchievementByName("摘星者", 12);
+		AchievementManager.instance.AddProgressToAchievementByName("初次胜利", 1);
+		Assert.Equal(1, AchievementManager.instance.TotalReward);
+		AchievementManager.instance.SetProgressToAchievementByID(2, 20);
+		Assert.Equal(5, AchievementManager.instance.TotalItem);
+
+		Load("WorldMap");
+		Example.Press("AchievementsButton");
+		Host.Run(1f);
+		Achievement[] items = GameObject.Find("DragPanel").GetComponentsInChildren<Achievement>();
+		Assert.False(items[0].lockMark.enabled);
+		Assert.True(items[0].claimButton.activeSelf);
+		Assert.Equal("12/30", items[1].progressLabel.text);
+		Assert.True(items[1].lockMark.enabled);
+		Assert.False(items[2].lockMark.enabled);
+	}
 }

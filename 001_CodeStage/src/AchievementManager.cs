@@ -142,9 +142,9 @@ public class AchievementManager : MonoBehaviour {
 		}
 		if(achItem.AddProgress(aprogress)){
 			Debug.LogWarning("achievement earned");
-			SaveAchievement(achItem,achID);
+			SaveAchievement(achItem,achID, "false");
 			UpdateTotalReward();
-		}else if(!achItem.ࡽ){
+		}else if(achItem.ࡽ){
 			Debug.LogWarning("achievement UPDATED");
 			SaveAchievement(achItem,achID);
 		}
@@ -226,7 +226,7 @@ public class AchievementManager : MonoBehaviour {
 		}
 		if(achItem.SetProgress(aprogress)){
 			Debug.LogWarning("achievement earned");
-			SaveAchievement(achItem,aachID);
+			SaveAchievement(achItem,aachID, "false");
 		}
 		
 	}
@@ -260,7 +260,7 @@ public class AchievementManager : MonoBehaviour {
 		totalReward = 0;
 		totalItem = 0;
 		foreach (KeyValuePair<int, AchievementItem> k in achievements) {
-			if (k.Value.ࡽ) {
+			if (!k.Value.ࡽ) {
 				totalReward += 1;
 			}
 			totalItem += 1;

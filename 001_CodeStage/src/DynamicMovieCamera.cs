@@ -84,7 +84,7 @@ public class DynamicMovieCamera : MonoBehaviour {
         this.oldPosition = Camera.main.transform.position;
         this.oldRotation = Camera.main.transform.rotation;
         cullingMask = camera.cullingMask;
-        camera.cullingMask = ~(1 << LayerManager.LayerMisc() | 1 << LayerManager.LayerOverlay() | LayerManager.LayerMiscUIOverlay() | 1 << LayerManager.LayerNGUI());
+        camera.cullingMask = ~(1 << LayerManager.LayerMisc() | 1 << LayerManager.LayerOverlay() | 1 << LayerManager.LayerMiscUIOverlay() | 1 << LayerManager.LayerNGUI());
         // Adds layer 0 back to the mask after the exclusions above.
         camera.cullingMask = camera.cullingMask | 1 << 0;
         GameMainUI2.Instance.bossShowHideObjs[0].SetActive(false);

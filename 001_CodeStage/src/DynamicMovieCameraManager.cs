@@ -204,8 +204,7 @@ public class DynamicMovieCameraManager : MonoBehaviour {
             pathConfig.effectLength = effectLength;
             pathConfig.effectPeek = effectPeek;
             int index = UnityEngine.Random.Range(0,dynamicMovieCamera.pathGroup.Length);
-            // Always uses the first entry of pathGroup, whatever value the roll above gives.
-            dynamicMovieCamera.naviRoot.SetConfigedPath(dynamicMovieCamera.pathGroup[0].gameObject.GetComponent<ORPathConfig>());
+            dynamicMovieCamera.naviRoot.SetConfigedPath(dynamicMovieCamera.pathGroup[index].gameObject.GetComponent<ORPathConfig>());
         }
         
         dynamicMovieCamera.naviRoot.Play();
@@ -235,6 +234,7 @@ public class DynamicMovieCameraManager : MonoBehaviour {
         if (this.overlayClone)
         {
             ObjectPoolManager.Unspawn(this.overlayClone);
+            this.overlayClone = null;
         }
     }
     

@@ -173,6 +173,7 @@ public class GameMainUI2 : MonoBehaviour
         if (oldWaveSlider != ((float)SpawnManager.GetCurrentWaveID() / (float)SpawnManager.GetTotalWaveCount()))
         {
             oldWaveSlider = (float)SpawnManager.GetCurrentWaveID() / (float)SpawnManager.GetTotalWaveCount();
+            waveSlider.sliderValue = oldWaveSlider;
         }
         waveLabel.text = SpawnManager.GetCurrentWaveID() + divStr + SpawnManager.GetTotalWaveCount();
 
@@ -777,37 +778,37 @@ public class GameMainUI2 : MonoBehaviour
                     case 15:
                         PlayerData.instance.gems+=45;
                         bonusStr="gem";
-                        bonusNum=50;
+                        bonusNum=45;
                         break;
                     case 30:
                         PlayerData.instance.gems+=90;
                         bonusStr="gem";
-                        bonusNum=100;
+                        bonusNum=90;
                         break;
                     case 45:
                         PlayerData.instance.gems+=150;
                         bonusStr="gem";
-                        bonusNum=180;
+                        bonusNum=150;
                         break;
                     case 60:
                         PlayerData.instance.gems+=180;
                         bonusStr="gem";
-                        bonusNum=270;
+                        bonusNum=180;
                         break;
                     case 75:
                         PlayerData.instance.gems+=220;
                         bonusStr="gem";
-                        bonusNum=350;
+                        bonusNum=220;
                         break;
                     case 90:
                         PlayerData.instance.gems+=300;
                         bonusStr="gem";
-                        bonusNum=500;
+                        bonusNum=300;
                         break;
                     case 200:
                         PlayerData.instance.gems+=900;
                         bonusStr="gem";
-                        bonusNum=1000;
+                        bonusNum=900;
                         break;
                     default:
                         break;
@@ -841,27 +842,27 @@ public class GameMainUI2 : MonoBehaviour
                     case 30:
                         PlayerData.instance.gems+=90;
                         bonusStr="gem";
-                        bonusNum=100;
+                        bonusNum=90;
                         break;
                     case 45:
                         PlayerData.instance.gems+=160;
                         bonusStr="gem";
-                        bonusNum=180;
+                        bonusNum=160;
                         break;
                     case 60:
                         PlayerData.instance.gems+=200;
                         bonusStr="gem";
-                        bonusNum=270;
+                        bonusNum=200;
                         break;
                     case 75:
                         PlayerData.instance.gems+=300;
                         bonusStr="gem";
-                        bonusNum=350;
+                        bonusNum=300;
                         break;
                     case 90:
                         PlayerData.instance.gems+=400;
                         bonusStr="gem";
-                        bonusNum=500;
+                        bonusNum=400;
                         break;
                     case 200:
                         PlayerData.instance.gems+=1000;
@@ -938,6 +939,7 @@ public class GameMainUI2 : MonoBehaviour
         {
             bonusStr="gem";
             bonusNum+=(int)DiaWinCount;
+            PlayerData.instance.gems += DiaWinCount;
         }
 
         if(bonusStr!=string.Empty)

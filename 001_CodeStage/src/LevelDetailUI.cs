@@ -314,6 +314,8 @@ public class LevelDetailUI : MonoBehaviour {
             if (currentIndex < 6) {
                 if (levelBonus[currentLevel - 1].unlockStr[currentIndex - 1] != string.Empty) {
                     unLocklabel.text = levelBonus[currentLevel - 1].unlockStr[currentIndex - 1];
+                } else {
+                    unLocklabel.text = string.Empty;
                 }
             } else {
                 unLocklabel.text = finishInfo;
@@ -526,7 +528,7 @@ public class LevelDetailUI : MonoBehaviour {
             }
             else {
 
-                if (currentIndex == 3 || currentIndex == 6) {
+                if (currentIndex == 1 || currentIndex == 6) {
                     GameMainUI2.LevelName = "WorldMap";
                 } else {
                     GameMainUI2.LevelName = "LevelDetail";
@@ -548,11 +550,11 @@ public class LevelDetailUI : MonoBehaviour {
                 PlayerData.instance.plLevelItem["Level" + level][0] = 0;
             }
 
-            if (level == 7) {
+            if (currentLevel == 7) {
                 PlayerData.instance.plTower["SGT"] = true;
             }
 
-            if (level == 12) {
+            if (currentLevel == 12) {
                 PlayerData.instance.plTower["SST"] = true;
             }
         }

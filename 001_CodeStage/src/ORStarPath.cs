@@ -87,16 +87,16 @@ public class ORStarPath : ORPolygonPath
         float angle = 360.0f / arms;
         float angleIn = 0;
 
-        //create a polygon with points at angles from each other with distance m_radius;
+        //create a polygon with points at angles from each other with distance radius;
         Vector3 newPoint = Vector3.zero;
 
         for (int i = 0; i < arms; i++)
         {
 
-            AddPoint(new ORPoint(Quaternion.AngleAxis((angle * i), transform.up) * (transform.right * m_radius) + transform.position));
+            AddPoint(new ORPoint(Quaternion.AngleAxis((angle * i), transform.up) * (transform.right * radius) + transform.position));
 
             angleIn = angle * i + angle / 2;
-            newPoint = Quaternion.AngleAxis(angleIn, transform.up) * (transform.right * m_radius * m_innerRadiusRatio);
+            newPoint = Quaternion.AngleAxis(angleIn, transform.up) * (transform.right * radius * m_innerRadiusRatio);
             newPoint += transform.position;
             AddPoint(new ORPoint(newPoint));
 
