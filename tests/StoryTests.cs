@@ -258,6 +258,51 @@ public class StoryTests : IDisposable
 		Assert.False(Open("DialogUniversal"));
 	}
 
+	// The level scripts go with their level: after six levels left and a seventh played again from
+	// its pause menu, only that level's new script acts on its waves, and none on a left level's
+	// objects.
+	[Fact]
+	public void LevelScriptsOfLevelsLeftOrPlayedAgainDoNotActOnTheWaves()
+	{
+		Load("Level1_5");
+		foreach(string level in new[] { "Level2_4", "Level2_5", "Level3_3", "Level3_4", "Level6_1", "Level4_1" })
+		{
+			Application.LoadLevel(level);
+			Host.Frame();
+			Host.Frame();
+		}
+		GameObject oldFog = ((DialogMsgLv4_1)UnityEngine.Object.FindObjectOfType(typeof(DialogMsgLv4_1))).dFog;
+		Click("UI Root/TopRightBar/PauseButton");
+		Click("UI Root/PauseMenu/Parent/RestartButton");
+		Host.Frame();
+		Host.Frame();
+		Vector3 home = CameraTarget();
+		ClearWave();
+		Waves(11);
+		Assert.Equal(home, CameraTarget());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Open("DialogUniversal"));
+		Waves(1);
+		Assert.True(GameObject.Find("Fog").activeSelf);
+		Assert.False(oldFog.activeSelf);
+	}
+
+	// A dialog asked to play a line past its last one closes and gives the HUD back.
+	[Fact]
+	public void ADialogAskedForALinePastItsLastClosesAndGivesTheHudBack()
+	{
+		Load("Level3_3");
+		Waves(3);
+		Host.Run(5.5f);
+		Assert.Equal("han xin", Get("DialogUniversal/Panel/name").GetComponent<UILabel>().text);
+		Assert.False(Get("UI Root/SkillPanel").activeSelf);
+		DialogUniversal.Instance.PlayDialogByID(2);
+		Host.Frame();
+		Assert.False(Open("DialogUniversal"));
+		Assert.False(DialogUniversal.ShowingDialog());
+		Assert.True(Get("UI Root/SkillPanel").activeSelf);
+	}
+
 	[Fact]
 	public void IntroComicSpeedsUpOnATapStepsItsGroupsAndEndsOnTheFirstLevelsPage()
 	{

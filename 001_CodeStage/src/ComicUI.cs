@@ -57,7 +57,10 @@ public class ComicUI : MonoBehaviour {
 			return;
 		}
 		// Resetting finished makes the next tap speed through the newly shown group before
-		// advancing again.
+		// advancing again; a speed-up still running for the old group ends here, so it cannot set
+		// finished for the new one.
+		StopCoroutine("Fast");
+		Time.timeScale = 1;
 		finished = false;
 	  }
 

@@ -19,7 +19,7 @@ public class DialogMsgLv1 : MonoBehaviour {
 		}
 	}
 
-	void OnDisable(){
+	void OnDestroy(){
 		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveFinished;
 	}
 	

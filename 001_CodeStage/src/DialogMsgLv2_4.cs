@@ -16,7 +16,7 @@ public class DialogMsgLv2_4 : MonoBehaviour {
 		}
 	}
 
-	void OnDisable(){
+	void OnDestroy(){
 		SpawnManager.onWaveClearedE -= OnSpawnWaveFinished;
 	}
 

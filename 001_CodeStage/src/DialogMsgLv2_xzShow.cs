@@ -17,7 +17,7 @@ public class DialogMsgLv2_xzShow : MonoBehaviour {
         }
     }
 
-    void OnDisable(){
+    void OnDestroy(){
         SpawnManager.onWaveStartSpawnE -= OnSpawnWaveStart;
     }
 

@@ -15,7 +15,7 @@ public class DialogMsgLv3_3 : MonoBehaviour {
 		}
 	}
 
-	void OnDisable(){
+	void OnDestroy(){
 		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveStart;
 	}
 	

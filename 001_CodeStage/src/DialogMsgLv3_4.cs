@@ -15,7 +15,7 @@ public class DialogMsgLv3_4 : MonoBehaviour {
 		}
 	}
 
-	void OnDisable(){
+	void OnDestroy(){
 		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveStart;
 	}
 	

@@ -16,7 +16,7 @@ public class DialogMsgLv4_1 : MonoBehaviour {
 		}
 	}
 
-	void OnDisable(){
+	void OnDestroy(){
 		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveFinished;
 	}
 	

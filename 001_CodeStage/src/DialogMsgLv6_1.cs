@@ -15,7 +15,7 @@ public class DialogMsgLv6_1 : MonoBehaviour {
 		}
 	}
 
-	void OnDisable(){
+	void OnDestroy(){
 		SpawnManager.onWaveStartSpawnE -= OnSpawnWaveFinished;
 	}
 	

@@ -86,7 +86,9 @@ public class DialogUIManager : MonoBehaviour {
 			}
 			nowD = 1;
 			StartCoroutine("StartD");
-		}	
+		}else{
+			ClosePanelOnly();
+		}
 	}
 	
 	IEnumerator StartD(){
@@ -110,6 +112,7 @@ public class DialogUIManager : MonoBehaviour {
 		currentWord = 0;
 		//Check Dialog content data
 		if(!infos.ContainsKey(i)){
+			isTyping = false;
 			return;
 		}
 		if(infos[i]==null){
@@ -218,7 +221,7 @@ public class DialogUIManager : MonoBehaviour {
 		}
 		
 		if(nowD>infos.Count){
-			if(!ParseColor(infos[nowD].text).Equals(contentLable.text)){
+			if(infos.ContainsKey(nowD) && !ParseColor(infos[nowD].text).Equals(contentLable.text)){
 				contentLable.text=ParseColor(infos[nowD].text);
 				isTyping=false;
 			}

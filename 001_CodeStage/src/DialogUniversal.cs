@@ -108,7 +108,9 @@ public class DialogUniversal : MonoBehaviour {
 				}
 			nowD = 1;
 			StartCoroutine("StartD");
-		}	
+		}else{
+			CloseDialogPanel();
+		}
 	}
 	
 	public void StartDialogByID(int assetID)
@@ -152,7 +154,9 @@ public class DialogUniversal : MonoBehaviour {
 				}
 			nowD = 1;
 			StartCoroutine("StartD");
-		}	
+		}else{
+			CloseDialogPanel();
+		}
 	}
 	
 	IEnumerator StartD(){
@@ -175,6 +179,7 @@ public class DialogUniversal : MonoBehaviour {
 		nowD = i;
 		currentWord = 0;
 		if(!infos.ContainsKey(i)){
+			isTyping = false;
 			return;
 		}
 		if(infos[i]==null){
@@ -308,7 +313,7 @@ public class DialogUniversal : MonoBehaviour {
 		}
 		
 		if(nowD>infos.Count){
-			if(!ParseColor(infos[nowD].text).Equals(contentLable.text)){
+			if(infos.ContainsKey(nowD) && !ParseColor(infos[nowD].text).Equals(contentLable.text)){
 				contentLable.text=ParseColor(infos[nowD].text);
 				isTyping=false;
 			}

@@ -147,10 +147,11 @@ public class DynamicGuide : MonoBehaviour {
 	    StartCoroutine("WaitSkill1");
 	    yield return new WaitForSeconds(5f);
 		// If the skill was used, the helper may still be polling for SkillFx, so it is stopped;
-		// otherwise the road highlight is undone here instead.
+		// otherwise it is stopped from waiting for the skill and the road highlight is undone here.
 		if(skillDone){
 	       	StopCoroutine("WaitSkill1");
 		}else{
+	       StopCoroutine("WaitSkill1");
 	       road.renderer.material.color = orRoadColor;
 	       road.GetComponent<iTweenEvent>().Stop();
 		}
