@@ -289,6 +289,82 @@ public class HeroTests : IDisposable
 		Assert.Equal(LayerManager.LayerCreep(), bat.gameObject.layer);
 	}
 
+	// Liubang (id 0) bought in battle learns his skills: on the main avatar at level 1, as a hero not
+	// yet unlocked does, and on an extra avatar at the levels its spawner holds (heal 35, then 65).
+	[Fact]
+	public void LiubangBoughtInBattleHealsAtTheLevelOfHisSkills()
+	{
+		foreach(int slot in new[] { 0, 1 })
+		{
+			Battle(-1);
+			PlayerData.instance.gems = 100;
+			PlayerHeroManager.Instance.GetComponents<AutoHeroSpawner>()[0].skillLevel = new[] { 2, 0, 0, 0, 0 };
+			TapAvatar(slot);
+			GameMainUI2.Instance.heroSelector.transform.Find("Parent/Buttons/Bt3").gameObject.SendMessage("OnClick");
+			Host.Run(0.2f);
+			UnitHero hero = Heroes().Find(h => h.name == "Liubang(Clone)");
+			hero.ApplyDamage(100);
+			Assert.True(RunUntil(() => hero.HPAttribute.current == (slot == 0 ? 235 : 265), 6));
+		}
+	}
+
+	// Fankuai's deadly blow, learned at level 1, cuts the foes around down 3 times in 100: the tough
+	// brute outlasts his first tries.
+	[Fact]
+	public void FankuaisDeadlyBlowSeldomLandsAtItsFirstLevel()
+	{
+		Battle(1, 1);
+		UnitCreep brute = Tough(Example.BattleBrute);
+		Host.Run(15f);
+		Assert.InRange(brute.HPAttribute.current, 1, 999);
+	}
+
+	// Liubang's shield (level 2, within 2) wears off Chenping beside him after 5 s, though Liubang
+	// fell in the meantime.
+	[Fact]
+	public void LiubangsShieldWearsOffAfterHeFalls()
+	{
+		UnitHero hero = Battle(0, 0, 2);
+		UnitHero chenping = Spawn<UnitHero>(Example.BattleHeroes[2], new Vector3(9, 0, -3));
+		Assert.True(RunUntil(() => chenping.armorType == 1, 6));
+		hero.ApplyDamage(1000);
+		Host.Run(6f);
+		Assert.False(hero.gameObject.activeSelf);
+		Assert.Equal(0, chenping.armorType);
+		Assert.False(chenping.transform.Find("shieldUp").renderer.enabled);
+	}
+
+	// A hero under the player's control is on the layer of such heroes, and back on the heroes' one after.
+	[Fact]
+	public void AHeroUnderThePlayersControlGoesOntoItsLayerAndBack()
+	{
+		UnitHero hero = Battle(2);
+		hero.PS.SetUserControl(true);
+		Assert.Equal(LayerManager.LayerHeroUserControl(), hero.gameObject.layer);
+		hero.PS.SetUserControl(false);
+		Assert.Equal(LayerManager.LayerHero(), hero.gameObject.layer);
+	}
+
+	// Chenping sent to one place and then another walks to the second; with stunning arrows, one that
+	// lands on another brute than the one he fights stuns the brute it hit.
+	[Fact]
+	public void ChenpingWalksWhereHeIsSentLastAndHisArrowStunsTheBruteItHits()
+	{
+		UnitHero hero = Battle(2);
+		hero.PS.MoveHeroTo(new Vector3(8, 0, -6));
+		Host.Run(3f);
+		hero.PS.MoveHeroTo(new Vector3(4, 0, -6));
+		Host.Run(3f);
+		Assert.True(Vector3.Distance(hero.transform.position, new Vector3(4, 0, -6)) < 0.5f);
+
+		hero.PS.stun = 1;
+		UnitCreep fought = Tough(Example.BattleBrute);
+		Assert.True(RunUntil(() => hero.PS.target == fought, 10));
+		UnitCreep other = Tough(Example.BattleBrute);
+		Spawn<ShootObject>(hero.PS.shootObject.transform, hero.transform.position).Shoot(other, hero.PS, hero.transform);
+		Assert.True(RunUntil(() => other.stunned, 1));
+	}
+
 	// With no hero picked, the avatar opens the hero panel: 80 gems buy the hero of the button pressed,
 	// who joins on the avatar; the extra avatar then opens the panel without him, where too few gems
 	// call the small shop.

@@ -167,7 +167,7 @@ public class AutoHeroSpawner : MonoBehaviour
 	{
         yield return null;
         yield return null;
-		if(OrgHeroID > 0)
+		if(OrgHeroID >= 0)
 		{
 			if(PlayerData.instance.unlocked_heros[OrgHeroID] == 0)
 			{

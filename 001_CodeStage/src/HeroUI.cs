@@ -214,9 +214,9 @@ public class HeroUI : MonoBehaviour {
         heroselectskill.spriteName = heroPanel[selectHeroId].skillsspritename[0];
         saveheroselectid.spriteName = (int)PlayerData.instance.unlocked_heros[selectHeroId] == 0 ? "goumaitubiao" : ((int)PlayerData.instance.selectedHero == selectHeroId ? "general_unselect" : "general_select");
 
-        // Moves the marker to the viewed hero's slot; whether the marker is visible is left to
+        // Keeps the marker at the active hero's slot; whether the marker is visible is left to
         // Start and SetSelectedHero.
-        activeherofocus.transform.localPosition = new Vector3(-255 + 135 * selectHeroId, 0, 0);
+        activeherofocus.transform.localPosition = new Vector3(-255 + 135 * (int)PlayerData.instance.selectedHero, 0, 0);
         saveheroselectid.MakePixelPerfect();
         SetSkillDetail();
         ShowSkillItem();

@@ -242,7 +242,7 @@ public class PlayerHeroManager : MonoBehaviour
 		yield return null;
 		yield return null;
 		
-		if(newHeroID > 0)
+		if(newHeroID >= 0)
 		{
 			if(PlayerData.instance.unlocked_heros[newHeroID]==0)
 			{

@@ -632,7 +632,7 @@ public class UnitHero : Unit{
 				}
 			}
 			else{
-				i=UnityEngine.Random.Range(0, animationAttack.Length-1);
+				i=UnityEngine.Random.Range(0, animationAttack.Length);
 			}
 			anim.CrossFade( animationAttack[i].name, 0.2f);
 			
@@ -675,7 +675,7 @@ public class UnitHero : Unit{
 	
 	public void PlayMove(){
 		if(anim!=null && animationMove!=null && animationMove.Length>0){
-			anim.CrossFade( animationMove[ UnityEngine.Random.Range(0, animationMove.Length-1) ].name, 0.1f );
+			anim.CrossFade( animationMove[ UnityEngine.Random.Range(0, animationMove.Length) ].name, 0.1f );
 		}
 	}
 	
@@ -687,7 +687,7 @@ public class UnitHero : Unit{
 	
 	public void CheckAndMove(){
 		if(anim!=null && animationMove!=null && animationMove.Length>0 && !stunned){
-			int rng=UnityEngine.Random.Range(0, animationMove.Length-1);
+			int rng=UnityEngine.Random.Range(0, animationMove.Length);
 			if(!anim.IsPlaying( animationMove[rng].name )){
 				anim.CrossFade( animationMove[rng].name , 0.1f);
 			}
@@ -776,7 +776,7 @@ public class UnitHero : Unit{
 			
 			int i=0;
 			if(deathAniID>=0)	i=deathAniID;
-			else 				i=UnityEngine.Random.Range(0, animationDead.Length-1);
+			else 				i=UnityEngine.Random.Range(0, animationDead.Length);
 			
 			playingDeadAni=animationDead[i].name;
 			anim.CrossFade( playingDeadAni, 0.3f, PlayMode.StopAll);

@@ -494,7 +494,7 @@ public class UnitHeroAttack : MonoBehaviour
 	{
 		if (controlling)
 		{
-			this.thisUnit.gameObject.layer = 1 << LayerManager.LayerHeroUserControl();
+			this.thisUnit.gameObject.layer = LayerManager.LayerHeroUserControl();
 			if (this.forceMoveTarget == null)
 			{
 				this.SpawnTargetObj();
@@ -506,11 +506,11 @@ public class UnitHeroAttack : MonoBehaviour
 		{
 			if (!this.thisUnit.flying)
 			{
-				this.thisUnit.gameObject.layer = 1 << LayerManager.LayerHero();
+				this.thisUnit.gameObject.layer = LayerManager.LayerHero();
 			}
 			else
 			{
-				this.thisUnit.gameObject.layer = 1 << LayerManager.LayerHeroF();
+				this.thisUnit.gameObject.layer = LayerManager.LayerHeroF();
 			}
 			if (this.moveTargetObj != null)
 			{
@@ -889,17 +889,17 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 			if (this.stun > 0f)
 			{
-				this.target.ApplyStun(this.stun);
+				t.ApplyStun(this.stun);
 			}
 			if (this.hitBack.IsApplicable())
 			{
 				if (!this.hitBack.AOE)
 				{
-					this.target.ApplyHitBack(this.hitBack.duration, this.thisUnit, false);
+					t.ApplyHitBack(this.hitBack.duration, this.thisUnit, false);
 				}
 				else
 				{
-					Collider[] array5 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
+					Collider[] array5 = Physics.OverlapSphere(t.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
 					Collider[] array6 = array5;
 					int subUnits = 0;
 					while (subUnits < array6.Length)
@@ -915,11 +915,11 @@ public class UnitHeroAttack : MonoBehaviour
 			{
 				if (!this.hitFly.AOE)
 				{
-					this.target.ApplyHitFly(this.hitFly.duration, this.thisUnit);
+					t.ApplyHitFly(this.hitFly.duration, this.thisUnit);
 				}
 				else
 				{
-					Collider[] array7 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
+					Collider[] array7 = Physics.OverlapSphere(t.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
 					Collider[] array8 = array7;
 					int subUnits = 0;
 					while (subUnits < array8.Length)
@@ -931,35 +931,35 @@ public class UnitHeroAttack : MonoBehaviour
 					}
 				}
 			}
-			UnitCreep unitCreep = this.target as UnitCreep;
+			UnitCreep unitCreep = t as UnitCreep;
 			if (unitCreep.atkAi != null)
 			{
-				if (this.target.prioUnit != this.thisUnit)
+				if (t.prioUnit != this.thisUnit)
 				{
 					if (this.thisUnit.TargetModeAvalible(unitCreep))
 					{
-						if (this.target.prioUnit == null)
+						if (t.prioUnit == null)
 						{
-							this.target.prioUnit = this.thisUnit;
+							t.prioUnit = this.thisUnit;
 						}
 						else
 						{
-							if (this.thisUnit.beenAttackedPrio > this.target.prioUnit.beenAttackedPrio)
+							if (this.thisUnit.beenAttackedPrio > t.prioUnit.beenAttackedPrio)
 							{
-								this.target.prioUnit = this.thisUnit;
+								t.prioUnit = this.thisUnit;
 								return;
 							}
-							if (!unitCreep.Aggressive && unitCreep.atkAi && (this.target as UnitCreep).atkAi.target == null)
+							if (!unitCreep.Aggressive && unitCreep.atkAi && (t as UnitCreep).atkAi.target == null)
 							{
-								this.target.prioUnit = this.thisUnit;
-								(this.target as UnitCreep).atkAi.target = this.thisUnit;
+								t.prioUnit = this.thisUnit;
+								(t as UnitCreep).atkAi.target = this.thisUnit;
 							}
 						}
 					}
 				}
 				else if (this.thisUnit.TargetModeAvalible(unitCreep) && !unitCreep.Aggressive && unitCreep.atkAi && unitCreep.atkAi.target == null)
 				{
-					this.target.prioUnit = this.thisUnit;
+					t.prioUnit = this.thisUnit;
 					unitCreep.atkAi.target = this.thisUnit;
 				}
 			}
@@ -1306,6 +1306,7 @@ public class UnitHeroAttack : MonoBehaviour
 			this.forceMoveTarget.transform.position = this.lastHoldPos;
 			this.thisUnit.ApplyDash(this.forceMoveTarget);
 		}
+		this.forceMoveTarget.transform.position = this.lastHoldPos;
 		this.target = this.forceMoveTarget;
 		this.thisUnit.StopAttack();
 		this.thisUnit.ForceMoving = true;

@@ -281,7 +281,7 @@ public class UnitHeroSkill : MonoBehaviour {
 	
 	IEnumerator Kill3Meter(SkillItem item) {
 		float[] bossChance = new float[] {0.03f, 0.1f, 0.15f, 0.45f};
-		if(Random.Range(0f, 1f) <= bossChance[item.skillLevel]) {
+		if(Random.Range(0f, 1f) > bossChance[item.skillLevel]) {
 			atk.FiringSkill = false;
 			currItem = null;
 			item.ResetCoolDown();
@@ -469,7 +469,7 @@ public class UnitHeroSkill : MonoBehaviour {
 			}
 		}
 		if(shieldedUnits.Count > 0) {
-			StartCoroutine(ShieldRestore(shieldedUnits.ToArray(), oldArmors.ToArray()));
+			GameControl.instance.StartCoroutine(ShieldRestore(shieldedUnits.ToArray(), oldArmors.ToArray()));
 			NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[15]);
 		}
 		
@@ -516,7 +516,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		int[] dmgs = new int[] {5, 10, 25, 50};
 		atk.damage += dmgs[item.skillLevel];
 		atk.thisUnit.transform.Find("dmgUp").renderer.enabled = true;
-		StartCoroutine(CheckDamageUpFinish(item));
+		GameControl.instance.StartCoroutine(CheckDamageUpFinish(item));
 		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[16]);
 		
 		float ex = magicDur - (Time.realtimeSinceStartup - startTime) - 0.6f;
@@ -592,7 +592,7 @@ public class UnitHeroSkill : MonoBehaviour {
 			}
 		}
 		if(weakenedUnits.Count > 0) {
-			StartCoroutine(ShieldRestore2(weakenedUnits.ToArray(), oldArmors.ToArray()));
+			GameControl.instance.StartCoroutine(ShieldRestore2(weakenedUnits.ToArray(), oldArmors.ToArray()));
 		}
 		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[17]);
 		
@@ -659,7 +659,7 @@ public class UnitHeroSkill : MonoBehaviour {
 			}
 		}
 		if(towers.Count > 0) {
-			StartCoroutine(TowerDmgRestore(towers.ToArray(), towerLevels.ToArray(), oldDamages.ToArray(), item.skillLevel));
+			GameControl.instance.StartCoroutine(TowerDmgRestore(towers.ToArray(), towerLevels.ToArray(), oldDamages.ToArray(), item.skillLevel));
 		}
 		NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[18]);
 		
@@ -894,6 +894,7 @@ public class UnitHeroSkill : MonoBehaviour {
 		if(atk.target != null && atk.target.tag == "EnemyBoss") {
 			atk.FiringSkill = false;
 			currItem = null;
+			item.ResetCoolDown();
 			
 			yield break;
 		}
