@@ -85,6 +85,28 @@ public class EnemySkillTests
 	}
 
 	[Fact]
+	public void BossKnockedBackOrKilledWhileHoldingAHeroLetsItGo()
+	{
+		UnitCreep boss = Boss(new string[0], "HXCatchHero");
+		UnitHero held = Example.BossFoe(new Vector3(30, 0, 0), false);
+		Host.Run(5.6f);
+		Assert.Same(boss.transform.Find("Hand"), held.transform.parent);
+		boss.ApplyHitBack(0.3f, held);
+		Host.Frame();
+		Assert.Null(held.transform.parent);
+		Assert.False(held.catched);
+		Assert.Equal(0f, held.transform.position.y);
+
+		Host.Run(0.9f);
+		Assert.Same(boss.transform.Find("Hand"), held.transform.parent);
+		boss.ApplyDamage(2000);
+		Host.Run(0.2f);
+		Assert.Null(held.transform.parent);
+		Assert.True(held.gameObject.activeInHierarchy);
+		Assert.False(held.catched);
+	}
+
+	[Fact]
 	public void SpecialAttackHitsBackThrowsUpAndBurnsTheHeroItStrikes()
 	{
 		UnitCreep boss = Boss(new[] { "stomp" });
@@ -111,6 +133,24 @@ public class EnemySkillTests
 		Assert.Null(hero.transform.parent);
 		Assert.Equal(0f, hero.transform.position.y);
 		Assert.Equal(480f, hero.HPAttribute.current);
+	}
+
+	[Fact]
+	public void ATwoHandedGrabThatMeetsAHeroAnotherBossHoldsDropsTheOneItTook()
+	{
+		UnitCreep first = Boss(new[] { "grab" });
+		UnitHero taken = Example.BossFoe(new Vector3(20, 0, -1.5f));
+		UnitHero held = Example.BossFoe(new Vector3(10, 0, -1.5f));
+		GameObject prefab = SpawnManager.instance.waves[4].subWaves[0].unit;
+		SpecialAttackCatch grab = prefab.GetComponent<UnitSpecialAttack>().ATKs[0].catchFX;
+		grab.hands = new[] { prefab.transform.Find("Hand"), prefab.transform.Find("Mouth") };
+		grab.catchTime = 0.4f;
+		grab.catchRadius = 20;
+		ObjectPoolManager.Spawn(prefab, new Vector3(20, 0, 0), Quaternion.identity);
+		Host.Run(0.5f);
+		Assert.Same(first.transform.Find("Hand"), held.transform.parent);
+		Assert.Null(taken.transform.parent);
+		Assert.Equal(0f, taken.transform.position.y);
 	}
 
 	[Fact]

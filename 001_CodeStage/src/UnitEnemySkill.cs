@@ -73,13 +73,20 @@ public class UnitEnemySkill : MonoBehaviour
         if (Time.timeScale < 1)
             return;
 
-        if (atk.thisUnit.InUnNormalState())
+        if (atk.thisUnit.InUnNormalState() || atk.thisUnit.IsDead())
         {
             if (this.currentItem != null)
             {
                 StopCoroutine(this.currentItem.SkillFunc);
                 LeanTween.cancel(gameObject);
                 this.atk.thisUnit.isFiring = false;
+                this.atk.thisUnit.attacking = false;
+                if (this.targetUnit != null && this.attachObjs.Length > 0 && this.targetUnit.transform.parent == this.attachObjs[0].transform)
+                {
+                    this.targetUnit.transform.parent = null;
+                    this.targetUnit.transform.position = new Vector3(this.targetUnit.transform.position.x, this.targetPosition.y, this.targetUnit.transform.position.z);
+                    this.targetUnit.catched = false;
+                }
             }
             return;
         }

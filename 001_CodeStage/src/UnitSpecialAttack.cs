@@ -232,9 +232,6 @@ public class SpecialAttackItem {
 		
 		_hostSpecialAttack.StartCoroutine(AutoResetHostSPAtkState(_atkTime));
 		
-		// play the sfx at specific spawn time.
-		_hostSpecialAttack.StartCoroutine(AutoPlayAudioAtSetTime());
-		
 		catchFX._hostSpecialAttackItem = this;
 		rotateFX._hostSpecialAttackItem = this;
 		
@@ -253,6 +250,13 @@ public class SpecialAttackItem {
 				yield break;
 			}
 		}
+		if (_hostSpecialAttack.hatk) {
+			target = _hostSpecialAttack.hatk.target;
+			mask = _hostSpecialAttack.hatk.GetTargetMask();
+		}
+		
+		// play the sfx at specific spawn time.
+		_hostSpecialAttack.StartCoroutine(AutoPlayAudioAtSetTime());
 		
 		if (autoMovieCamera) {
 			
@@ -541,7 +545,12 @@ public class SpecialAttackCatch {
 
 					if (_target.catchCaster != null && _target.catchCaster != _hostSpecialAttackItem.GetHostUnit()) {
 						
-						// caster mis the target.
+						// caster mis the target; those it holds already are let go.
+						for (int j = 0; j < i; j++) {
+							objs[j].transform.parent = null;
+							objs[j].transform.position = new Vector3(objs[j].transform.position.x, orgPos[j].y, objs[j].transform.position.z);
+							objs[j].transform.rotation = orgRot[j];
+						}
 						_hostSpecialAttackItem.ResetHostSPATKState();
 						_hostSpecialAttackItem.ResetHostTarget();
 						yield break;
