@@ -211,6 +211,8 @@ public class ScreenSkillTests : IDisposable
 		boss.isBoss = true;
 		Example.BattleCreep.flying = true;
 		UnitCreep flyer = SpawnCreep();
+		UnitCreep flyingBoss = SpawnCreep();
+		flyingBoss.isBoss = true;
 		Host.Frame();
 		Assert.Equal(3f, flyer.transform.position.y, 3);
 
@@ -228,6 +230,7 @@ public class ScreenSkillTests : IDisposable
 		Assert.False(walker.stunned);
 		Assert.Equal(3f, flyer.transform.position.y, 3);
 		Assert.True(flyer.flying);
+		Assert.Equal(3f, flyingBoss.transform.position.y, 3);
 
 		Click("SMagic3");
 		Tap(new Vector3(30, 0, 30));

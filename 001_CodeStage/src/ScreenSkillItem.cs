@@ -122,6 +122,7 @@ public class ScreenSkillItem {
 		yield return new WaitForSeconds(impactDelay);
 		foreach(Collider col in colliders){
 			UnitCreep unit = col.gameObject.GetComponent(typeof(UnitCreep)) as UnitCreep;
+			if(unit.isBoss)continue;
 			if(unit.gameObject.layer == LayerManager.LayerCreepF()){
 				//restore the Y
 				unit.transform.position += Vector3.up * unit.flightHeightOffset;
