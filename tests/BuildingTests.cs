@@ -288,6 +288,27 @@ public class BuildingTests : IDisposable
 	}
 
 	[Fact]
+	public void ABarracksBuiltAgainAfterOneWasSoldSendsItsSoldiersToItsOwnRallyPoint()
+	{
+		Battle();
+		BuildOnPlatform(1);
+		Host.Run(2f);
+		Tap(platformTop);
+		Press(Named("R"));
+		Host.Click(OnScreen(new Vector3(12, 0, 6)));
+		Host.Run(2f);
+		Tap(platformTop);
+		Confirm(Named("S"));
+		Host.Run(0.3f);
+		BuildOnPlatform(1);
+		Host.Run(2f);
+		Assert.All(Soldiers(), s => Assert.InRange(s.transform.position.z, 0f, 0.5f));
+		UnitCreep creep = SpawnCreep();
+		Host.Run(4.5f);
+		Assert.Contains(Soldiers(), s => s.target == creep);
+	}
+
+	[Fact]
 	public void BarracksTechnicsGiveSoldiersMoreHitPointsAndBringTheDeadBackSoonerAlsoWhenRebuilt()
 	{
 		Battle();

@@ -112,7 +112,7 @@ public class UnitHeroTower : UnitTower {
 	}
 	
 	
-	public void LateUpdate () {
+	public override void Update () {
 		base.Update();
 		
 		if(isSettingRallyPoint && !isShowIndicator){
@@ -131,6 +131,7 @@ public class UnitHeroTower : UnitTower {
 	{
 		allHeros.Clear();
 		StopAllCoroutines();
+		rallyPos = waves[0].spawnPos.position;
 		DealWithTechnic();
 	}
 
@@ -189,6 +190,7 @@ public class UnitHeroTower : UnitTower {
 		
 		currentSpawnNumber = 0;
 		haveAllSpawned = false;
+		haveSaveRallyPoint = false;
 		
 		trueSpawnNumber = 0;
 		upgradeTemp = false;
@@ -465,7 +467,7 @@ public class UnitHeroTower : UnitTower {
 					dir.y = 0;
 				 	if(Vector3.Distance(rallyPoses[i], transform.position) > GetRange()){
 					 rallyPos = transform.position + dir * GetRange();
-					 if(Physics.OverlapSphere(rallyPos, 0.1f) != null){
+					 if(Physics.OverlapSphere(rallyPos, 0.1f).Length > 0){
 					 	rallyPoses[i] = rallyPos + new Vector3(-heroXDistance*spawnTotalNumber / 2 
 						 + i*heroXDistance, 0, 0);
 					 }else{
@@ -549,7 +551,7 @@ public class UnitHeroTower : UnitTower {
 		if(Vector3.Distance(c1.transform.position, rallyPoses[0]) < Vector3.Distance(c2.transform.position, rallyPoses[0]))
 		{
 			result = -1;
-		}else
+		}else if(Vector3.Distance(c1.transform.position, rallyPoses[0]) > Vector3.Distance(c2.transform.position, rallyPoses[0]))
 		{
 			result = 1;
 		}
