@@ -50,6 +50,19 @@ public class BattleCoreTests
 	}
 
 	[Fact]
+	public void AChildMadeFromATemplateComponentIsItsCopy()
+	{
+		Host.Reset();
+		Transform parent = new GameObject("Parent").transform;
+		BoxCollider template = new GameObject("Template").AddComponent<BoxCollider>();
+		template.size = new Vector3(1, 2, 3);
+		BoxCollider child = EnergyBarToolkit.MadTransform.CreateChild(parent, "Child", template);
+		Assert.Same(parent, child.transform.parent);
+		Assert.Equal(new Vector3(1, 2, 3), child.size);
+		Assert.Single(child.GetComponents<BoxCollider>());
+	}
+
+	[Fact]
 	public void CreepsWalkTheirPathAndCostLifeAtTheEnd()
 	{
 		Battle();

@@ -18,7 +18,7 @@ namespace EnergyBarToolkit {
 
 		public static T CreateChild<T>(Transform parent, string name, T component) where T : Component {
 			GameObject child = CreateChild(parent, name, component.gameObject);
-			return child.AddComponent<T>();
+			return child.GetComponent<T>();
 		}
 
 		public static GameObject CreateChild(Transform parent, string name, GameObject prefab) {
