@@ -75,13 +75,13 @@ public class ReinForcePoint : MonoBehaviour
 						if(spawnCurrentNumber<spawnTotalNumber)
 						{
 							GameObject CloneObj = ObjectPoolManager.Spawn(waves2[wave_index].unitLevelPrefab[currentLvl],
-																										reinForcePos[spawnIndex],
+																										reinForcePos[spawnCurrentNumber],
 																										Quaternion.identity);
 							
 							//keep all unit
 							UnitHeroAttack unitHA = CloneObj.GetComponent<UnitHeroAttack>();
 							unitHA.Reinit();
-							unitHA.ReinForcePos = reinForcePos[spawnIndex];
+							unitHA.ReinForcePos = reinForcePos[spawnCurrentNumber];
 							unitHA.holdSupport = this;
 							
 							spawnList.Add(unitHA);

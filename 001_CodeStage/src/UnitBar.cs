@@ -62,4 +62,7 @@ public class UnitBar : MonoBehaviour {
 	void OnDisable(){
 		if(barObj)barObj.SetActive(false);
 	}
+	void OnDestroy(){
+		if(barObj)Destroy(barObj);
+	}
 }
