@@ -146,12 +146,10 @@ public class DynamicGuide : MonoBehaviour {
 	    // StopCoroutine only stops coroutines that were started with a string.
 	    StartCoroutine("WaitSkill1");
 	    yield return new WaitForSeconds(5f);
-		// If the skill was used, the helper may still be polling for SkillFx, so it is stopped;
-		// otherwise it is stopped from waiting for the skill and the road highlight is undone here.
-		if(skillDone){
-	       	StopCoroutine("WaitSkill1");
-		}else{
-	       StopCoroutine("WaitSkill1");
+		// The helper is stopped either way: it may still be polling for SkillFx if the skill was
+		// used, or still waiting for the skill if not, and then the road highlight is undone here.
+		StopCoroutine("WaitSkill1");
+		if(!skillDone){
 	       road.renderer.material.color = orRoadColor;
 	       road.GetComponent<iTweenEvent>().Stop();
 		}

@@ -548,10 +548,12 @@ public class UnitHeroTower : UnitTower {
 	public int Compare(UnitCreep c1, UnitCreep c2)
 	{
 	    int result = 0;
-		if(Vector3.Distance(c1.transform.position, rallyPoses[0]) < Vector3.Distance(c2.transform.position, rallyPoses[0]))
+		float d1 = Vector3.Distance(c1.transform.position, rallyPoses[0]);
+		float d2 = Vector3.Distance(c2.transform.position, rallyPoses[0]);
+		if(d1 < d2)
 		{
 			result = -1;
-		}else if(Vector3.Distance(c1.transform.position, rallyPoses[0]) > Vector3.Distance(c2.transform.position, rallyPoses[0]))
+		}else if(d1 > d2)
 		{
 			result = 1;
 		}
