@@ -849,15 +849,14 @@ public class UnitHeroAttack : MonoBehaviour
 				{
 					if (this.aoeRadius > 0f)
 					{
-						Collider[] array = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
-						Collider[] array2 = array;
-						int subUnits = 0;
-						while (subUnits < array2.Length)
+						Collider[] colliders = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
+						int i = 0;
+						while (i < colliders.Length)
 						{
-							Collider collider = array2[subUnits];
-							Unit component = collider.gameObject.GetComponent<Unit>();
-							component.ApplyDamage(this.damage / dmgDivider, this.damageType, this.thisUnit);
-							subUnits++;
+							Collider collider = colliders[i];
+							Unit unit = collider.gameObject.GetComponent<Unit>();
+							unit.ApplyDamage(this.damage / dmgDivider, this.damageType, this.thisUnit);
+							i++;
 						}
 					}
 					else
@@ -867,15 +866,14 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else if (this.aoeRadius > 0f)
 				{
-					Collider[] array3 = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
-					Collider[] array4 = array3;
-					int subUnits = 0;
-					while (subUnits < array4.Length)
+					Collider[] colliders = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
+					int i = 0;
+					while (i < colliders.Length)
 					{
-						Collider collider2 = array4[subUnits];
-						Unit component2 = collider2.gameObject.GetComponent<Unit>();
-						component2.ApplyDamage(this.damage, this.damageType, this.thisUnit);
-						subUnits++;
+						Collider collider = colliders[i];
+						Unit unit = collider.gameObject.GetComponent<Unit>();
+						unit.ApplyDamage(this.damage, this.damageType, this.thisUnit);
+						i++;
 					}
 				}
 				else
@@ -899,15 +897,14 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else
 				{
-					Collider[] array5 = Physics.OverlapSphere(t.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
-					Collider[] array6 = array5;
-					int subUnits = 0;
-					while (subUnits < array6.Length)
+					Collider[] colliders = Physics.OverlapSphere(t.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
+					int i = 0;
+					while (i < colliders.Length)
 					{
-						Collider collider3 = array6[subUnits];
-						Unit component3 = collider3.gameObject.GetComponent<Unit>();
-						component3.ApplyHitBack(this.hitBack.duration, this.thisUnit, false);
-						subUnits++;
+						Collider collider = colliders[i];
+						Unit unit = collider.gameObject.GetComponent<Unit>();
+						unit.ApplyHitBack(this.hitBack.duration, this.thisUnit, false);
+						i++;
 					}
 				}
 			}
@@ -919,15 +916,14 @@ public class UnitHeroAttack : MonoBehaviour
 				}
 				else
 				{
-					Collider[] array7 = Physics.OverlapSphere(t.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
-					Collider[] array8 = array7;
-					int subUnits = 0;
-					while (subUnits < array8.Length)
+					Collider[] colliders = Physics.OverlapSphere(t.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
+					int i = 0;
+					while (i < colliders.Length)
 					{
-						Collider collider4 = array8[subUnits];
-						Unit component4 = collider4.gameObject.GetComponent<Unit>();
-						component4.ApplyHitFly(this.hitFly.duration, this.thisUnit);
-						subUnits++;
+						Collider collider = colliders[i];
+						Unit unit = collider.gameObject.GetComponent<Unit>();
+						unit.ApplyHitFly(this.hitFly.duration, this.thisUnit);
+						i++;
 					}
 				}
 			}
@@ -977,15 +973,14 @@ public class UnitHeroAttack : MonoBehaviour
 			this.damageType = this.thisUnit.damageType;
 			if (this.aoeRadius > 0f)
 			{
-				Collider[] array = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
-				Collider[] array2 = array;
-				int subUnits = 0;
-				while (subUnits < array2.Length)
+				Collider[] colliders = Physics.OverlapSphere(t.cachedTransform.position, this.aoeRadius, this.GetTargetMask());
+				int i = 0;
+				while (i < colliders.Length)
 				{
-					Collider collider = array2[subUnits];
-					Unit component = collider.gameObject.GetComponent<Unit>();
-					component.ApplyDamage(this.damage / (float)this.shootPos.Length, this.damageType, this.thisUnit);
-					subUnits++;
+					Collider collider = colliders[i];
+					Unit unit = collider.gameObject.GetComponent<Unit>();
+					unit.ApplyDamage(this.damage / (float)this.shootPos.Length, this.damageType, this.thisUnit);
+					i++;
 				}
 			}
 			else
@@ -1009,15 +1004,14 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 			else
 			{
-				Collider[] array3 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
-				Collider[] array4 = array3;
-				int subUnits = 0;
-				while (subUnits < array4.Length)
+				Collider[] colliders = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitBack.aoeRadius, this.GetTargetMask());
+				int i = 0;
+				while (i < colliders.Length)
 				{
-					Collider collider2 = array4[subUnits];
-					Unit component2 = collider2.gameObject.GetComponent<Unit>();
-					component2.ApplyHitBack(this.hitBack.duration, this.thisUnit, false);
-					subUnits++;
+					Collider collider = colliders[i];
+					Unit unit = collider.gameObject.GetComponent<Unit>();
+					unit.ApplyHitBack(this.hitBack.duration, this.thisUnit, false);
+					i++;
 				}
 			}
 		}
@@ -1029,15 +1023,14 @@ public class UnitHeroAttack : MonoBehaviour
 			}
 			else
 			{
-				Collider[] array5 = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
-				Collider[] array6 = array5;
-				int subUnits = 0;
-				while (subUnits < array6.Length)
+				Collider[] colliders = Physics.OverlapSphere(this.target.cachedTransform.position, this.hitFly.aoeRadius, this.GetTargetMask());
+				int i = 0;
+				while (i < colliders.Length)
 				{
-					Collider collider3 = array6[subUnits];
-					Unit component3 = collider3.gameObject.GetComponent<Unit>();
-					component3.ApplyHitFly(this.hitFly.duration, this.thisUnit);
-					subUnits++;
+					Collider collider = colliders[i];
+					Unit unit = collider.gameObject.GetComponent<Unit>();
+					unit.ApplyHitFly(this.hitFly.duration, this.thisUnit);
+					i++;
 				}
 			}
 		}
