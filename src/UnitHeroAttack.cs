@@ -219,19 +219,19 @@ public class UnitHeroAttack : MonoBehaviour
 				{
 					if (this.attackMode == _AttackMode.StopNAttack)
 					{
-						float a = Mathf.Max(this.meleeAttackRange, this.target.beenAttackedRadious);
-						bool flag = false;
+						float reach = Mathf.Max(this.meleeAttackRange, this.target.beenAttackedRadious);
+						bool tooFar = false;
 						this.target_POS = this.target.cachedTransform.position;
 						this.target_POS.y = this.thisUnit.cachedTransform.position.y;
 						if (this.thisUnit.ForceMoving)
 						{
-							flag = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target_POS) >= 0.5f);
+							tooFar = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target_POS) >= 0.5f);
 						}
 						else
 						{
-							flag = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target_POS) >= a);
+							tooFar = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target_POS) >= reach);
 						}
-						if (flag)
+						if (tooFar)
 						{
 							if (this.thisUnit.ForceMoving)
 							{
@@ -269,17 +269,17 @@ public class UnitHeroAttack : MonoBehaviour
 								return;
 							}
 							this.thisUnit.canAttack = true;
-							bool flag2 = false;
+							bool facingTarget = false;
 							if (!this.target.dashing)
 							{
 								Quaternion to = Quaternion.LookRotation(this.target.cachedTransform.position - this.thisUnit.cachedTransform.position);
 								to.eulerAngles = new Vector3(0f, to.eulerAngles.y, 0f);
 								this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, to, this.turnTargetSpeed * Time.deltaTime);
-								flag2 = (Quaternion.Angle(to, this.thisUnit.cachedTransform.rotation) <= 30f);
+								facingTarget = (Quaternion.Angle(to, this.thisUnit.cachedTransform.rotation) <= 30f);
 							}
 							this.thisUnit.StopMoving();
 							this.thisUnit.PlayIdle();
-							if (this.state != UnitHeroAttack._MeleeState.Attacking && flag2)
+							if (this.state != UnitHeroAttack._MeleeState.Attacking && facingTarget)
 							{
 								this.thisUnit.StopAnimation();
 								this.state = UnitHeroAttack._MeleeState.Attacking;
@@ -290,8 +290,8 @@ public class UnitHeroAttack : MonoBehaviour
 					else
 					{
 						LayerMask layerMask = this.GetTargetMask();
-						float num = Mathf.Max(this.meleeAttackRange, this.target.beenAttackedRadious);
-						if (Physics.Raycast(this.thisUnit.cachedTransform.position + new Vector3(0f, 1f, 0f), this.thisUnit.cachedTransform.forward, num, layerMask))
+						float reach = Mathf.Max(this.meleeAttackRange, this.target.beenAttackedRadious);
+						if (Physics.Raycast(this.thisUnit.cachedTransform.position + new Vector3(0f, 1f, 0f), this.thisUnit.cachedTransform.forward, reach, layerMask))
 						{
 							if (this.state != UnitHeroAttack._MeleeState.Attacking)
 							{
@@ -332,18 +332,18 @@ public class UnitHeroAttack : MonoBehaviour
 					else if (this.attackMode == _AttackMode.StopNAttack)
 					{
 						LayerMask layerMask = this.GetTargetMask();
-						float num = Mathf.Max(this.range, this.target.beenAttackedRadious);
-						bool flag3 = Physics.Raycast(this.thisUnit.cachedTransform.position + new Vector3(0f, 0.5f, 0f), this.thisUnit.cachedTransform.forward, num, layerMask);
-						bool flag4 = false;
+						float reach = Mathf.Max(this.range, this.target.beenAttackedRadious);
+						bool targetAhead = Physics.Raycast(this.thisUnit.cachedTransform.position + new Vector3(0f, 0.5f, 0f), this.thisUnit.cachedTransform.forward, reach, layerMask);
+						bool tooFar = false;
 						if (this.thisUnit.ForceMoving)
 						{
-							flag4 = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position) > 0.5f);
+							tooFar = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position) > 0.5f);
 						}
 						else
 						{
-							flag4 = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position) > num);
+							tooFar = (Vector3.Distance(this.thisUnit.cachedTransform.position, this.target.cachedTransform.position) > reach);
 						}
-						if (!flag3 && flag4)
+						if (!targetAhead && tooFar)
 						{
 							this.thisUnit.canAttack = false;
 							this.MoveToPoint(this.target.cachedTransform.position);
