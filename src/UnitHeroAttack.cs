@@ -420,15 +420,15 @@ public class UnitHeroAttack : MonoBehaviour
 		}
 		point += this.thisUnit.dynamicOffset * this.ignoreAxis;
 		point.y = this.thisUnit.cachedTransform.position.y;
-		float num = Vector3.Distance(point, this.thisUnit.cachedTransform.position);
-		if (num < 0.15f)
+		float distance = Vector3.Distance(point, this.thisUnit.cachedTransform.position);
+		if (distance < 0.15f)
 		{
 			return true;
 		}
 		Quaternion to = Quaternion.LookRotation(point - this.thisUnit.cachedTransform.position);
 		this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, to, this.turnTargetSpeed * Time.deltaTime);
 		Vector3 normalized = (point - this.thisUnit.cachedTransform.position).normalized;
-		this.thisUnit.cachedTransform.Translate(normalized * Mathf.Min(num, this.thisUnit.moveSpeed * Time.deltaTime * this.thisUnit.GetSlowModifier()), Space.World);
+		this.thisUnit.cachedTransform.Translate(normalized * Mathf.Min(distance, this.thisUnit.moveSpeed * Time.deltaTime * this.thisUnit.GetSlowModifier()), Space.World);
 		return false;
 	}
 	
@@ -1195,41 +1195,40 @@ public class UnitHeroAttack : MonoBehaviour
 		{
 			if (this.forceMoveTarget)
 			{
-				Vector3 a = this.thisUnit.cachedTransform.position - raycastHit.transform.position;
-				a = a.normalized;
-				float num = Vector3.Distance(raycastHit.transform.position, this.thisUnit.cachedTransform.position);
-				Vector3 vector;
-				if (num > this.meleeAttackRange)
+				Vector3 awayFromCreep = this.thisUnit.cachedTransform.position - raycastHit.transform.position;
+				awayFromCreep = awayFromCreep.normalized;
+				float distance = Vector3.Distance(raycastHit.transform.position, this.thisUnit.cachedTransform.position);
+				Vector3 standPos;
+				if (distance > this.meleeAttackRange)
 				{
-					vector = raycastHit.transform.position + a * this.meleeAttackRange;
+					standPos = raycastHit.transform.position + awayFromCreep * this.meleeAttackRange;
 				}
 				else
 				{
 					this.target = raycastHit.transform.GetComponent<UnitCreep>();
 					return;
 				}
-				this.forceMoveTarget.transform.position = vector;
+				this.forceMoveTarget.transform.position = standPos;
 				GameMainUI2.Instance.ShowArrow(mPos);
 				this.forceMoveTarget.gameObject.layer = LayerManager.LayerHeroMoveTarget();
 				this.target = this.forceMoveTarget;
 				this.thisUnit.StopAttack();
 				this.thisUnit.ForceMoving = true;
-				this.lastHoldPos = vector;
+				this.lastHoldPos = standPos;
 			}
 		}
 		else
 		{
-			bool flag = false;
-			RaycastHit[] array = Physics.SphereCastAll(ray, 1f, 1000f);
-			if (array != null)
+			bool hitTerrain = false;
+			RaycastHit[] hits = Physics.SphereCastAll(ray, 1f, 1000f);
+			if (hits != null)
 			{
-				RaycastHit[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				for (int i = 0; i < hits.Length; i++)
 				{
-					RaycastHit raycastHit2 = array2[i];
+					RaycastHit raycastHit2 = hits[i];
 					if (raycastHit2.transform.gameObject.layer == LayerManager.LayerTerrain())
 					{
-						flag = true;
+						hitTerrain = true;
 						if (this.forceMoveTarget)
 						{
 							this.forceMoveTarget.transform.position = raycastHit2.point;
@@ -1244,7 +1243,7 @@ public class UnitHeroAttack : MonoBehaviour
 					}
 				}
 			}
-			if (!flag)
+			if (!hitTerrain)
 			{
 				GameMainUI2.Instance.ShowCross(this.thisUnit.cachedTransform.position);
 				UI.DisplayMessage(ScreenSkillManager.instance.messageItems[7]);
