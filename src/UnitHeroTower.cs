@@ -292,11 +292,10 @@ public class UnitHeroTower : UnitTower {
 			
 			Collider[] allInRangeColliders = Physics.OverlapSphere(rallyPos, 2.5f, targetMask);
 			if(allInRangeColliders.Length > 0){
-				Collider[] tempColliders = allInRangeColliders;
 				
 				int loopCount = 0;
-				while(loopCount < tempColliders.Length){
-					Collider collider = tempColliders[loopCount];
+				while(loopCount < allInRangeColliders.Length){
+					Collider collider = allInRangeColliders[loopCount];
 					
 					UnitCreep creep = collider.GetComponent<UnitCreep>();
 					
