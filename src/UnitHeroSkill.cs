@@ -168,10 +168,10 @@ public class UnitHeroSkill : MonoBehaviour {
 		yield return new WaitForSeconds(item.applyEffectTime);
 		
 		int[] hpPoints = new int[4]{35, 65, 100, 135};
-		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Ally");
-		for (int i = 0; i < enemies.Length; i++) {
-			if(enemies[i].activeInHierarchy) {
-					currAlly = enemies[i].GetComponent<Unit>();
+		GameObject[] allies = GameObject.FindGameObjectsWithTag("Ally");
+		for (int i = 0; i < allies.Length; i++) {
+			if(allies[i].activeInHierarchy) {
+					currAlly = allies[i].GetComponent<Unit>();
 					currAlly.HPAttribute.GainHP(hpPoints[item.skillLevel]);
 			}	
 		}
