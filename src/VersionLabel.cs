@@ -20,6 +20,6 @@ public class VersionLabel : MonoBehaviour {
         GUI.depth = 0;
         // The label starts 105 pixels left of centre, so on an 800-pixel-wide screen it begins at
         // x 295.
-        GUI.Label(new Rect((int)Screen.width / 2 - 105, Screen.height - 24, 450, 25), "TDTK version2.2 Demo by R.Miller");
+        GUI.Label(new Rect(Screen.width / 2 - 105, Screen.height - 24, 450, 25), "TDTK version2.2 Demo by R.Miller");
     }
 }
