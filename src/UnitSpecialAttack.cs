@@ -310,12 +310,12 @@ public class SpecialAttackItem {
 		yield return null;
 	}
 	
-	void ApplyHitEffect(Unit target, LayerMask mask, bool centerAtFirstTarget = false) {
+	void ApplyHitEffect(Unit target, LayerMask mask, bool centerAtCaster = false) {
 	
 		if (target!=null) {
 	
 			Unit centerTarget = null;
-			if (centerAtFirstTarget) {
+			if (centerAtCaster) {
 				// as casters may be missing, so always get the host from SpecialAttackItems.
 				centerTarget = GetHostUnit();
 			} else {
