@@ -59,9 +59,8 @@ public class HurricanLogic : MonoBehaviour
 		
 		Quaternion rotationA = Quaternion.LookRotation(collider.transform.position - transform.position);
 		Quaternion rotationB = Quaternion.LookRotation(transform.forward);
-		// This local hides the field; the comparison below uses this.angleCone for the limit.
-		float angleCone = Quaternion.Angle(rotationB, rotationA);
-		if (angleCone < this.angleCone)
+		float angle = Quaternion.Angle(rotationB, rotationA);
+		if (angle < this.angleCone)
 		{
 			return true;
 		}
