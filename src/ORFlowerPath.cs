@@ -49,7 +49,7 @@ public class ORFlowerPath : ORPath
 		// The cosine runs 1/speedMod times per loop, so 0.2 gives five petal cycles. At t 0 the
 		// point moves the full petal radius toward the focus, and a centre lying on the focus
 		// gives no shift.
-		center += centerToFocus * m_flowerPetalRadius * Mathf.Cos((float)(angle/m_speedMod));
+		center += centerToFocus * m_flowerPetalRadius * Mathf.Cos(angle/m_speedMod);
 
 		return center;
 	}
