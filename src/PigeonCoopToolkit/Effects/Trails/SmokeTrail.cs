@@ -12,11 +12,11 @@ namespace PigeonCoopToolkit.Effects.Trails
 	{
 		public Vector3 Velocity;
 		
-		public override void Update( float lifetimeFraction )
+		public override void Update( float deltaTime )
 		{
-			base.Update( lifetimeFraction );
+			base.Update( deltaTime );
 			
-			Position += Velocity * lifetimeFraction;
+			Position += Velocity * deltaTime;
 		}
 	}
 	
