@@ -65,16 +65,15 @@ public class ReinForcePoint : MonoBehaviour
 		
 		if (spawnComplete==false && spawnCurrentNumber<spawnTotalNumber){
 			
-			UnitSpawnWave[] waves2 = waves;
-			for(int wave_index = 0;wave_index<waves2.Length;wave_index++){
+			for(int wave_index = 0;wave_index<waves.Length;wave_index++){
 				
-				if(waves2[wave_index].unitLevelPrefab[currentLvl]!=null)
+				if(waves[wave_index].unitLevelPrefab[currentLvl]!=null)
 				{
-					for(int spawnIndex=0;spawnIndex<waves2[wave_index].spawnNumber;spawnIndex++)
+					for(int spawnIndex=0;spawnIndex<waves[wave_index].spawnNumber;spawnIndex++)
 					{
 						if(spawnCurrentNumber<spawnTotalNumber)
 						{
-							GameObject CloneObj = ObjectPoolManager.Spawn(waves2[wave_index].unitLevelPrefab[currentLvl],
+							GameObject CloneObj = ObjectPoolManager.Spawn(waves[wave_index].unitLevelPrefab[currentLvl],
 																										reinForcePos[spawnCurrentNumber],
 																										Quaternion.identity);
 							
