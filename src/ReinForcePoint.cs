@@ -365,9 +365,9 @@ public class ReinForcePoint : MonoBehaviour
 	public LayerMask GetTargetMask()
 	{
 		LayerMask creep = 1<<LayerManager.LayerCreep();
-		LayerMask autoExp = 1<<LayerManager.LayerCreepF();
+		LayerMask flyingCreep = 1<<LayerManager.LayerCreepF();
 		
-		return creep | autoExp;
+		return creep | flyingCreep;
 	}
 	
 	public void MoveToInitRally(UnitHeroAttack unit, UnitSpawnWave wave, Vector3 pos)
