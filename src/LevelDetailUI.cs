@@ -458,12 +458,10 @@ public class LevelDetailUI : MonoBehaviour {
 
     private void SelectSubMapLevel(GameObject go)
     {
-        string GoName = go.name;
-        string temp = GoName.Remove(0, 3);
-        int num = System.Convert.ToInt32(temp);
+        int mapNo = System.Convert.ToInt32(go.name.Remove(0, 3));
 
         currentLevel = BigMapUI.PressLevelId;
-        if ((int)PlayerData.instance.plLevelItem["Level" + BigMapUI.PressLevelId][num - 1] < 0)
+        if ((int)PlayerData.instance.plLevelItem["Level" + BigMapUI.PressLevelId][mapNo - 1] < 0)
         {
             fightBt.SetActive(false);
         }
@@ -474,13 +472,13 @@ public class LevelDetailUI : MonoBehaviour {
 
         if (BigMapUI.PressLevelId == 1)
         {
-            currentIndex = num;
-            levelScene = "Level1_" + (num - 1);
+            currentIndex = mapNo;
+            levelScene = "Level1_" + (mapNo - 1);
         }
         else
         {
-            currentIndex = num;
-            levelScene = "Level" + BigMapUI.PressLevelId + "_" + num;
+            currentIndex = mapNo;
+            levelScene = "Level" + BigMapUI.PressLevelId + "_" + mapNo;
         }
 
         for (int i = 1; i < 7; i++)
