@@ -19,15 +19,12 @@ public class ORiTweenPath : ORSegmentedPath
         //take existing path, make a new one that has an extra entry at the start and end
         //so that an interpolation for a circle path wouldn't be cut off
 
-        Vector3[] suppliedPath;
         Vector3[] vector3s;
         int offset = 2;
 
-        suppliedPath = path;
-
         //create and store path points:
-        vector3s = new Vector3[suppliedPath.Length + offset];
-        System.Array.Copy(suppliedPath, 0, vector3s, 1, suppliedPath.Length);
+        vector3s = new Vector3[path.Length + offset];
+        System.Array.Copy(path, 0, vector3s, 1, path.Length);
 
         //populate start and end control points:
         vector3s[0] = vector3s[1] + (vector3s[1] - vector3s[2]);
@@ -133,9 +130,8 @@ public class ORiTweenPath : ORSegmentedPath
         }
 
         Vector3[] path = PathControlPointGenerator(pathPts);
-        Vector3 tmpPos = Interp(path, pct);
 
-        return tmpPos;
+        return Interp(path, pct);
     }
 
 }
