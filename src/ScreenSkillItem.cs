@@ -66,17 +66,17 @@ public class ScreenSkillItem {
 		LayerMask mask = 1<<LayerManager.LayerCreep() | 1<<LayerManager.LayerCreepF();			
 		int shakeTick = 0;
 		
-		float i = 0f;
+		float tickTimer = 0f;
 		while(elapsed < dur){			
 			elapsed += Time.deltaTime;
-			i+=Time.deltaTime;
-			if(i >= tickInterval){												
+			tickTimer+=Time.deltaTime;
+			if(tickTimer >= tickInterval){												
 				Collider[] colliders = Physics.OverlapSphere(pos, r, mask);							
 				foreach(Collider col in colliders){
 					Unit unit = col.gameObject.GetComponent(typeof(Unit)) as Unit;													
 					unit.ApplyDamage(dps, 0);					
 				}						
-				i = 0f;
+				tickTimer = 0f;
 				
 				shakeTick ++;
 				if(Random.Range(0f, 1f) < 0.7f)				
