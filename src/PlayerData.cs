@@ -127,48 +127,48 @@ public class PlayerData : MonoBehaviour {
         plTechnic = new Dictionary<string, TechnicAttr>(keys.Count);
         foreach (var key in keys)
         {
-            TechnicAttr sunTachnic = new TechnicAttr();
-            sunTachnic.m_index = int.Parse(plData.GetAttributes<string>("PlayerUserData > Technic > " + key + " > level")[0]);
+            TechnicAttr technic = new TechnicAttr();
+            technic.m_index = int.Parse(plData.GetAttributes<string>("PlayerUserData > Technic > " + key + " > level")[0]);
             string[] arr = plData.GetAttributes<string>("PlayerUserData > Technic > " + key + " > cost");
             List<ObscuredInt> subTempList = new List<ObscuredInt>();
             foreach (string item in arr)
             {
                 subTempList.Add(int.Parse(item));
             }
-            sunTachnic.m_price = subTempList.ToArray();
-            plTechnic.Add(key, sunTachnic);
+            technic.m_price = subTempList.ToArray();
+            plTechnic.Add(key, technic);
         }
 
         // The cost arrays just loaded are replaced by fixed price tables for four technic keys; if
         // any of those keys is absent from the save, the indexer throws KeyNotFoundException. For
         // example, "jianta" ends with prices 3, 12, 15, 20, 24.
         var tempInt = new List<ObscuredInt>();
-        int[] test = { 3, 12, 15, 20, 24 };
-        int[] zhuan = { 3, 6, 9, 20, 24 };
-        int[] wang = { 3, 10, 12, 20, 24 };
-        int[] wao = { 3, 6, 9, 20, 24 }; 
-        foreach (var item in test)
+        int[] jiantaPrices = { 3, 12, 15, 20, 24 };
+        int[] bingyingPrices = { 3, 6, 9, 20, 24 };
+        int[] mofataPrices = { 3, 10, 12, 20, 24 };
+        int[] paoPrices = { 3, 6, 9, 20, 24 }; 
+        foreach (var item in jiantaPrices)
         {
             tempInt.Add(item);
         }
         plTechnic["jianta"].m_price = tempInt.ToArray();
         tempInt.Clear();
 
-        foreach (var item in zhuan)
+        foreach (var item in bingyingPrices)
         {
             tempInt.Add(item);
         }
         plTechnic["bingying"].m_price = tempInt.ToArray();
         tempInt.Clear();
 
-        foreach (var item in wang)
+        foreach (var item in mofataPrices)
         {
             tempInt.Add(item);
         }
         plTechnic["mofata"].m_price = tempInt.ToArray();
         tempInt.Clear();
 
-        foreach (var item in wao)
+        foreach (var item in paoPrices)
         {
             tempInt.Add(item);
         }
