@@ -40,10 +40,10 @@ public class HeroSelector : MonoBehaviour {
         {
             // Needs at least three AutoHeroSpawner components on the manager; a heroID of -1 means
             // that spawner holds no hero.
-            int heroIDs = heroManager.gameObject.GetComponents<AutoHeroSpawner>()[i].heroID;
-            if ( heroIDs > -1)
+            int heroId = heroManager.gameObject.GetComponents<AutoHeroSpawner>()[i].heroID;
+            if ( heroId > -1)
             {
-                curps[getPanelID(heroIDs)] = -1;
+                curps[getPanelID(heroId)] = -1;
             }
         }
         for (int i = 0; i < 4; i++)
