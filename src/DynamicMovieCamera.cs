@@ -61,7 +61,7 @@ public class DynamicMovieCamera : MonoBehaviour {
     public List<int> GetRandomNumber()
     {
         List<int> allValus = new List<int>(pathGroup.Length);   
-        List<int> aa = new List<int>(pathGroup.Length);   
+        List<int> shuffled = new List<int>(pathGroup.Length);   
         System.Random r = new System.Random();
         for (int i = 0; i < allValus.Capacity; i++)
         {
@@ -69,14 +69,14 @@ public class DynamicMovieCamera : MonoBehaviour {
         }
         int index = 0;
         int now = 0;
-        for (int i = 0; i < aa.Capacity; i++)
+        for (int i = 0; i < shuffled.Capacity; i++)
         {
             index = r.Next(0, allValus.Count);
             now = allValus[index];
-            aa.Add(now);
+            shuffled.Add(now);
             allValus.RemoveAt(index);
         }
-        return aa;
+        return shuffled;
     }
     public void OnNavigationStart(ORNavigation navi)
     {
