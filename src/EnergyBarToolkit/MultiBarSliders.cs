@@ -16,15 +16,15 @@ namespace EnergyBarToolkit
                 foreach (Bar bar in this.bars)
                 {
                     GUILayout.Label(bar.label, new GUILayoutOption[0]);
-                    float num = 0f;
+                    float value = 0f;
                     if (bar.bar != null)
                     {
-                        num = bar.bar.CurrentBarValue;
+                        value = bar.bar.CurrentBarValue;
                     }
-                    num = GUILayout.HorizontalSlider(num, 0f, 1f, new GUILayoutOption[0]);
+                    value = GUILayout.HorizontalSlider(value, 0f, 1f, new GUILayoutOption[0]);
                     if (Application.isPlaying && bar.bar != null)
                     {
-                        bar.bar.CurrentBarValue = num;
+                        bar.bar.CurrentBarValue = value;
                     }
                 }
                 GUILayout.EndArea();
