@@ -65,8 +65,7 @@ public class DynamicGuide : MonoBehaviour {
 	
 		yield return new WaitForSeconds(2.3f);
 		//介绍view
-	    Collider[] ca = platformParent.GetComponentsInChildren<Collider>();
-		foreach (Collider c in ca)
+		foreach (Collider c in platformParent.GetComponentsInChildren<Collider>())
 		{
 	         c.enabled = false;
 	    }
@@ -120,8 +119,7 @@ public class DynamicGuide : MonoBehaviour {
 		yield return new WaitForSeconds(2f);		
 	    // Passing true includes inactive children, so this also re-enables colliders under
 	    // inactive platforms, which the earlier call without true never disabled.
-	    Collider[] c3 = platformParent.GetComponentsInChildren<Collider>(true);
-		foreach (Collider c in c3)
+		foreach (Collider c in platformParent.GetComponentsInChildren<Collider>(true))
 		{
 	         c.enabled = true;
 	    }
