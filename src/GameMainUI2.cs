@@ -594,7 +594,7 @@ public class GameMainUI2 : MonoBehaviour
                         winBossPanel.SetActive(true);
                         winBossPanel.transform.Find("Parent").GetComponent<iTweenEvent>().Play();
                         CaculateWinBossCount();
-                        if ((int)LevelDetailUI.currentLevel == 15)
+                        if (LevelDetailUI.currentLevel == 15)
                         {
                             winBossPanel.transform.Find("Parent/ContinueButton/Background").GetComponent<UISprite>().spriteName = "next2";
                         }
@@ -1007,15 +1007,15 @@ public class GameMainUI2 : MonoBehaviour
         if(GameControl.ࡡ==_GameMode.Boss)
         {
             speedBt.SetActive(false);
-            if((int)LevelDetailUI.currentLevel>=1 && (int)LevelDetailUI.currentLevel<6)
+            if(LevelDetailUI.currentLevel>=1 && LevelDetailUI.currentLevel<6)
             {
                 showBonus[0].SetActive(true);
             }
-            if((int)LevelDetailUI.currentLevel>=6 && (int)LevelDetailUI.currentLevel<=12)
+            if(LevelDetailUI.currentLevel>=6 && LevelDetailUI.currentLevel<=12)
             {
                 showBonus[1].SetActive(true);
             }
-            if((int)LevelDetailUI.currentLevel>=13 && (int)LevelDetailUI.currentLevel<=15)
+            if(LevelDetailUI.currentLevel>=13 && LevelDetailUI.currentLevel<=15)
             {
                 showBonus[2].SetActive(true);
             }
