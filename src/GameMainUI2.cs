@@ -956,7 +956,6 @@ public class GameMainUI2 : MonoBehaviour
         int countStar=0;
         for(int i=1;i<=15;i++)
         {
-            ObscuredInt[] intAray=PlayerData.instance.plLevelItem["Level"+i];
             for(int j=0;j<6;j++)
             {
                 int count=(int)PlayerData.instance.plLevelItem["Level"+i][j];
