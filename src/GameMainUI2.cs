@@ -75,7 +75,7 @@ public class GameMainUI2 : MonoBehaviour
     public GameObject[] bossShowHideObjs;
 
     public float startTime;
-    private Transform pv;
+    private Transform speedCircle;
 
     public static ObscuredInt DiaWinCount = 0;
     public static ObscuredInt GoldWinCount = 0;
@@ -122,7 +122,7 @@ public class GameMainUI2 : MonoBehaviour
         lifeOrign=GameControl.GetPlayerLife();
         GameControl.onGameOverE += GameOverUI;
         Unit.onDeadE += OnCreepKilled;
-        pv = speedLabel.transform.parent.Find("Cir");
+        speedCircle = speedLabel.transform.parent.Find("Cir");
 
         ReadSkillCount();
 
@@ -334,13 +334,13 @@ public class GameMainUI2 : MonoBehaviour
 
         if (Time.timeScale == 1f)
         {
-            pv.gameObject.SetActive(false);
-            pv.GetComponent<UISprite>().spriteName = "pauseEmpty";
+            speedCircle.gameObject.SetActive(false);
+            speedCircle.GetComponent<UISprite>().spriteName = "pauseEmpty";
         }
         if (Time.timeScale == 2f)
         {
-            pv.gameObject.SetActive(true);
-            pv.GetComponent<UISprite>().spriteName = "pauseEmptyR";
+            speedCircle.gameObject.SetActive(true);
+            speedCircle.GetComponent<UISprite>().spriteName = "pauseEmptyR";
         }
     }
 
