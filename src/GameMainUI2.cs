@@ -1133,14 +1133,14 @@ public class GameMainUI2 : MonoBehaviour
         SoundManager.MuteMusic(BGM_LOCK);
     }
 
-    void OnApplicationFocus(bool manyFocus)
+    void OnApplicationFocus(bool hasFocus)
     {
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
             return;
         }
 
-        if (!manyFocus)
+        if (!hasFocus)
         {
         }
         else
