@@ -15,7 +15,7 @@ public class DiscoveryUI : MonoBehaviour {
 	public UIGrid grid;
 	public UIButton[] buttons;
 	
-	private int BS;
+	private int nextSlot;
 	
 	public string[] levelNewUnits;
 	Dictionary<UIButton,BaiKeItem> bDict=new Dictionary<UIButton,BaiKeItem>();
@@ -146,17 +146,17 @@ public class DiscoveryUI : MonoBehaviour {
 			int a=i-1;
 			if(levelEnemys.ContainsKey(a)){
 				foreach(BaiKeItem ee in levelEnemys[a]){
-					buttons[BS].gameObject.SetActive(true);
-					buttons[BS].transform.Find("avt").GetComponent<UISprite>().spriteName=ee.picName;
-					if(!bDict.ContainsKey(buttons[BS])){
-						bDict.Add(buttons[BS],ee);
+					buttons[nextSlot].gameObject.SetActive(true);
+					buttons[nextSlot].transform.Find("avt").GetComponent<UISprite>().spriteName=ee.picName;
+					if(!bDict.ContainsKey(buttons[nextSlot])){
+						bDict.Add(buttons[nextSlot],ee);
 					}else{
-						bDict[buttons[BS]]=ee;	
+						bDict[buttons[nextSlot]]=ee;	
 					}
 					BaikeLockManager.Instance.UnlockBaike(ee.id);
 					SoundManager.PlaySFX(SoundManager.Load("clickItem"));
 					grid.Reposition();
-					BS++;
+					nextSlot++;
 				}
 			}
 		}
