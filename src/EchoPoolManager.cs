@@ -16,19 +16,19 @@ public class EchoPoolManager : MonoBehaviour {
 		pool = new EchoPoolList();//初始化池
 		for (int i = 0; i < NumberOfPoolObjects; i++)
 		{
-			GameObject v = Instantiate(GameObjectPrefab) as GameObject;//Instantiate方法代表创建预设物体,返回的类型是Object类
+			GameObject clone = Instantiate(GameObjectPrefab) as GameObject;//Instantiate方法代表创建预设物体,返回的类型是Object类
 			//隐藏创建出的物体，使其不在层级和检视面板中显示
-			v.hideFlags = HideFlags.HideInHierarchy | HideFlags.HideInInspector;
-			v.SetActive(true);
-			foreach(Transform L1 in v.transform)//遍历
+			clone.hideFlags = HideFlags.HideInHierarchy | HideFlags.HideInInspector;
+			clone.SetActive(true);
+			foreach(Transform child in clone.transform)//遍历
 			{
-				L1.gameObject.SetActive(true);
+				child.gameObject.SetActive(true);
 			}
 			//拷贝材质
-			v.renderer.sharedMaterial = GameObjectPrefab.renderer.sharedMaterial;
-			EchoGameObject vv = v.GetComponent<EchoGameObject>();
-			vv.EchoPoolInit(pool);
-			vv.EchoPoolObjectInit();
+			clone.renderer.sharedMaterial = GameObjectPrefab.renderer.sharedMaterial;
+			EchoGameObject echoObject = clone.GetComponent<EchoGameObject>();
+			echoObject.EchoPoolInit(pool);
+			echoObject.EchoPoolObjectInit();
 		}
 	}
 }
