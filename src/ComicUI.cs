@@ -30,25 +30,25 @@ public class ComicUI : MonoBehaviour {
 	    if(index<pageGroup.Length-1){
 		    // Example: an entry "3,4" parses to [3, 4]. Children "3" and "4" then get TweenColor
 		    // off, TweenScale off if they have one, and TweenAlpha on.
-		    int[] is1 = new int[pageGroup[index].Split(new char[]{','}).Length];
-		    for(int i0=0;i0<is1.Length;i0++){
-		        is1[i0] = int.Parse(pageGroup[index].Split(new char[]{','})[i0]);
-		        pageParent.transform.Find(is1[i0]+"").GetComponent<TweenColor>().enabled = false;
+		    int[] currentPages = new int[pageGroup[index].Split(new char[]{','}).Length];
+		    for(int i=0;i<currentPages.Length;i++){
+		        currentPages[i] = int.Parse(pageGroup[index].Split(new char[]{','})[i]);
+		        pageParent.transform.Find(currentPages[i]+"").GetComponent<TweenColor>().enabled = false;
 		        // A child without TweenScale makes GetComponent return null, and the resulting
 		        // exception is swallowed here so the loop goes on.
 		        try{
-	              pageParent.transform.Find(is1[i0]+"").GetComponent<TweenScale>().enabled = false;
+	              pageParent.transform.Find(currentPages[i]+"").GetComponent<TweenScale>().enabled = false;
 	            }catch{
 		    
 		        }
-		        pageParent.transform.Find(is1[i0]+"").GetComponent<TweenAlpha>().enabled = true;		
+		        pageParent.transform.Find(currentPages[i]+"").GetComponent<TweenAlpha>().enabled = true;		
 		    }
 			
 			index++;
-		    int[] is2 = new int[pageGroup[index].Split(new char[]{','}).Length];
-		    for(int i1=0;i1<is2.Length;i1++){
-		        is2[i1] = int.Parse(pageGroup[index].Split(new char[]{','})[i1]);
-		        pageParent.transform.Find(is2[i1]+"").gameObject.SetActive(true);
+		    int[] nextPages = new int[pageGroup[index].Split(new char[]{','}).Length];
+		    for(int i=0;i<nextPages.Length;i++){
+		        nextPages[i] = int.Parse(pageGroup[index].Split(new char[]{','})[i]);
+		        pageParent.transform.Find(nextPages[i]+"").gameObject.SetActive(true);
 		    }
 		}else{
 		    BigMapUI.CurrentLevel = "Level1";
