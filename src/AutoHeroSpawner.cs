@@ -22,7 +22,7 @@ public class AutoHeroSpawner : MonoBehaviour
     UnitHero myHero;
     int killnum;
 	
-	string obj="Hero";
+	string heroSlotName="Hero";
 	string[] m_heroName=new string[]{"Liubang","Fankuai","Chenping","Zhangliang"};
 	
 	bool blockHero=false;
@@ -37,7 +37,7 @@ public class AutoHeroSpawner : MonoBehaviour
         {
             blockHero = true;   //blocking switch by slot 
         }
-		obj+=(avtSlotID+1);
+		heroSlotName+=(avtSlotID+1);
     }
 	IEnumerator Start()
 	{
@@ -59,10 +59,10 @@ public class AutoHeroSpawner : MonoBehaviour
         if(OrgHeroID >= 0)
         {
             Avts[avtSlotID].SetActive(true);
-            Avts[avtSlotID].transform.Find(obj+"/Avt").GetComponent<UISprite>().spriteName = heroAvt[OrgHeroID];
+            Avts[avtSlotID].transform.Find(heroSlotName+"/Avt").GetComponent<UISprite>().spriteName = heroAvt[OrgHeroID];
             LifeBar = Avts[avtSlotID].transform.Find("Slider").GetComponent<UISlider>();
-            Reborn = Avts[avtSlotID].transform.Find(obj+"/Black").GetComponent<UISprite>();
-            SelecterHero = Avts[avtSlotID].transform.Find(obj+"/Select").gameObject;
+            Reborn = Avts[avtSlotID].transform.Find(heroSlotName+"/Black").GetComponent<UISprite>();
+            SelecterHero = Avts[avtSlotID].transform.Find(heroSlotName+"/Select").gameObject;
             SetHeroAvt(false);
         }
         else
@@ -150,11 +150,11 @@ public class AutoHeroSpawner : MonoBehaviour
         
 		if(isGhost== true)
 		{
-            Avts[avtSlotID].transform.Find(obj+"/Avt").GetComponent<UISprite>().color = Color.gray;
+            Avts[avtSlotID].transform.Find(heroSlotName+"/Avt").GetComponent<UISprite>().color = Color.gray;
         }
 		else
 		{
-            Avts[avtSlotID].transform.Find(obj+"/Avt").GetComponent<UISprite>().color = Color.white;
+            Avts[avtSlotID].transform.Find(heroSlotName+"/Avt").GetComponent<UISprite>().color = Color.white;
         }
 	}
 	public void AddHero(int id)
