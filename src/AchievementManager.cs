@@ -165,7 +165,7 @@ public class AchievementManager : MonoBehaviour {
 			if (rewardName != null)
 			{		
 				
-				int num;
+				int rewardType;
 				if (rewardTypes == null)
 				{
 					Dictionary<string, int> dictionary = new Dictionary<string, int>(5);
@@ -176,9 +176,9 @@ public class AchievementManager : MonoBehaviour {
 					dictionary.Add("skill5", 4);
 					rewardTypes = dictionary;
 				}
-				if (rewardTypes.TryGetValue(rewardName, out num))
+				if (rewardTypes.TryGetValue(rewardName, out rewardType))
 				{
-					switch (num)
+					switch (rewardType)
 					{
 						case 0:
 						{
@@ -189,8 +189,8 @@ public class AchievementManager : MonoBehaviour {
 						}
 						case 1:
 						{
-							PlayerData playerData1 = PlayerData.ࢽ;
-							playerData1.ࢆ = playerData1.ࢆ + aAchItem.nd;
+							PlayerData playerData = PlayerData.ࢽ;
+							playerData.ࢆ = playerData.ࢆ + aAchItem.nd;
 							PlayerData.ࢽ.SavePlayerData();
 							break;
 						}
@@ -239,17 +239,17 @@ public class AchievementManager : MonoBehaviour {
 		tdata.SaveTo(dataFile);
 	}
 
-	private void SaveAchievement(AchievementItem a, int aa, string aLock) {
+	private void SaveAchievement(AchievementItem a, int aAchievementId, string aLock) {
 		TsvElement root = tdata.rootElement;
 		
-		root [ "AchievementRecord > Achievement" + aa +" > currentProgress"].attr.array = new string[]{a.nf.ToString () };
+		root [ "AchievementRecord > Achievement" + aAchievementId +" > currentProgress"].attr.array = new string[]{a.nf.ToString () };
 		
 		if(aLock.ToString().Equals("false")) {
-			root[ "AchievementRecord > Achievement" + aa +" > locked"].attr.array = new string[]{"0" };
+			root[ "AchievementRecord > Achievement" + aAchievementId +" > locked"].attr.array = new string[]{"0" };
 	
 		}
 		if (aLock.ToString().Equals("true")){
-			root[ "AchievementRecord > Achievement" + aa +" > gotReward"].attr.array = new string[]{"1" };
+			root[ "AchievementRecord > Achievement" + aAchievementId +" > gotReward"].attr.array = new string[]{"1" };
 
 		}
 		tdata.SaveTo(dataFile);
