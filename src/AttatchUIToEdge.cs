@@ -12,12 +12,12 @@ public class AttatchUIToEdge : MonoBehaviour
 	float x;
 	float y;
 	
-	UISprite s;
+	UISprite sprite;
 	bool suc = true;
 
 
 	/// <summary>
-	/// Needs Start to have cached s first; a non-null target passed before then throws.
+	/// Needs Start to have cached sprite first; a non-null target passed before then throws.
 	/// </summary>
 	public void SetTarget(UnitCreep t)
 	{
@@ -25,13 +25,13 @@ public class AttatchUIToEdge : MonoBehaviour
 
 		if (t)
 		{
-			s.enabled = true;
+			sprite.enabled = true;
 		}
 	}
 
 	void Start()
 	{
-		s = GetComponent<UISprite>();
+		sprite = GetComponent<UISprite>();
 	}
 	
 	void Update()
@@ -39,18 +39,18 @@ public class AttatchUIToEdge : MonoBehaviour
 
 		if (target == null)
 		{
-			s.enabled = false;
+			sprite.enabled = false;
 			return;
 		}
 		//目标已挂
 		if (target.gameObject.activeInHierarchy == false)
 		{
 			target = null;
-			s.enabled = false;
+			sprite.enabled = false;
 			return;
 		}
 
-		s.enabled = true;
+		sprite.enabled = true;
 		
 		if(Camera.main == null || UICamera.currentCamera == null) return;
 		
