@@ -24,21 +24,21 @@ public class AutoRegUser : MonoBehaviour {
 	/// </summary>
 	public string smes;
 	
-	private int n;// length of user id
+	private int userIdLength;// length of user id
 	//strings are fixed - password=123, 
 	//username= deviceModel+deviceUniqueIdentifier	   
 	IEnumerator Start ()
 	{	
-		n = string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Length;
+		userIdLength = string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Length;
 		
-		n = Mathf.Clamp(n,1,50);
+		userIdLength = Mathf.Clamp(userIdLength,1,50);
 		
 		yield return new WaitForSeconds(2.00f);	
 		
 		if(!ObscuredPrefs.HasKey("_DAU_Created_"))
 		{//new device, no records, create account	     	
 			CBManager.instance.OnCreateUser+= OnCreateUser; //set callback - only needed once
-			CBManager.instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) , "123", "123", new Hashtable());
+			CBManager.instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,userIdLength) , "123", "123", new Hashtable());
 			//checks the remote app version
 			StartCoroutine("Check");
 		}
@@ -47,13 +47,13 @@ public class AutoRegUser : MonoBehaviour {
 			if(ObscuredPrefs.GetInt("_DAU_Created_")!=1)
 			{//new device, no records, create account			   
 			   CBManager.instance.OnCreateUser+= OnCreateUser; //set callback - only needed once
-			   CBManager.instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) , "123", "123", new Hashtable());
+			   CBManager.instance.CreateUser( string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,userIdLength) , "123", "123", new Hashtable());
 			   //checks the remote app version
 			   StartCoroutine("Check");
 			}
 			else
 			{// device already has played, login			    
-			   CBManager.instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n),"123");			 
+			   CBManager.instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,userIdLength),"123");			 
 			   //checks the remote app version
 			   StartCoroutine("Check");
 			   yield break;
@@ -94,7 +94,7 @@ public class AutoRegUser : MonoBehaviour {
 		ObscuredPrefs.SetInt("_DAU_Created_",1);		
 		
 		// Now log the user in.
-		CBManager.instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,n) ,"123");	
+		CBManager.instance.Login(string.Concat(SystemInfo.deviceModel,SystemInfo.deviceUniqueIdentifier).Substring(0,userIdLength) ,"123");	
 	}		
 
 	void OnDisable()
