@@ -101,7 +101,7 @@ public class BigMapUI : MonoBehaviour {
 	//calc remain stars
 	void CaculateRemainStars(){
 		//a、计算已经获取的星
-		int tempS=0;
+		int earnedStars=0;
 		for(int i=1;i<=15;i++){
 			ObscuredInt[] tempA=PlayerData.instance.plLevelItem["Level"+i];
 			for(int j=0;j<6;j++){
@@ -111,10 +111,10 @@ public class BigMapUI : MonoBehaviour {
 					s=0;
 				}
 				
-				tempS+=s;
+				earnedStars+=s;
 			}
 		}
-		tempS--;
+		earnedStars--;
 		
 		//b、计算用过的星
 		int used=0;
@@ -132,7 +132,7 @@ public class BigMapUI : MonoBehaviour {
 			}
 		}
 		
-		PlayerData.instance.remainStar=tempS-used;
+		PlayerData.instance.remainStar=earnedStars-used;
 		
 		PlayerData.instance.SavePlayerData();
 	}
@@ -221,42 +221,42 @@ public class BigMapUI : MonoBehaviour {
 	//显示已经解锁的关卡和星星
 	void ShowStars() {
 		for (int i = 1; i <= (int)PlayerData.instance.currentLevel; i++) {
-			Transform tt = transform.Find("MainPanel/Level" + i).Find("Points");;
-			tt.gameObject.SetActive(true);
+			Transform pointsNode = transform.Find("MainPanel/Level" + i).Find("Points");;
+			pointsNode.gameObject.SetActive(true);
 
 			ObscuredInt[] levelPoints = PlayerData.instance.plLevelItem["Level" + i];
 			int starCount =0;
 			foreach (var item in levelPoints)
 			{
-				int tempI=(int)item;
+				int point=(int)item;
 				
-				if(tempI<0){
+				if(point<0){
 					continue;
 				}
 				
-				starCount+=tempI;
+				starCount+=point;
 			}
 
 			starCount=Mathf.CeilToInt((float)starCount/6);
 
 			if (starCount > 0) {
-				Transform vv = transform.Find("MainPanel/Level" + i).Find("Stars");;
-				vv.gameObject.SetActive(true);
-				vv.Find("flag").gameObject.SetActive(true);
-				vv.Find("flag").GetComponent<UISprite>().spriteName="flag0"; //不管该关卡得几颗星都插小旗
+				Transform starsNode = transform.Find("MainPanel/Level" + i).Find("Stars");;
+				starsNode.gameObject.SetActive(true);
+				starsNode.Find("flag").gameObject.SetActive(true);
+				starsNode.Find("flag").GetComponent<UISprite>().spriteName="flag0"; //不管该关卡得几颗星都插小旗
 
 				if(starCount==2){
-					vv.Find("flag").GetComponent<UISprite>().spriteName="flag";
+					starsNode.Find("flag").GetComponent<UISprite>().spriteName="flag";
 				}else if(starCount==3){
-					vv.Find("flag").GetComponent<UISprite>().spriteName="flag2";
+					starsNode.Find("flag").GetComponent<UISprite>().spriteName="flag2";
 				}
 
-				for(int ss=1;ss<=starCount;ss++){
-					vv.Find("flag"+ss).gameObject.SetActive(true);
+				for(int star=1;star<=starCount;star++){
+					starsNode.Find("flag"+star).gameObject.SetActive(true);
 				}
 			} else {
 				if (i == (int)PlayerData.instance.currentLevel && !IsGuideShow()) {
-					tt.Find("arrow").gameObject.SetActive(true);
+					pointsNode.Find("arrow").gameObject.SetActive(true);
 				}
 			}
 		}
