@@ -103,7 +103,6 @@ public class BigMapUI : MonoBehaviour {
 		//a、计算已经获取的星
 		int earnedStars=0;
 		for(int i=1;i<=15;i++){
-			ObscuredInt[] tempA=PlayerData.instance.plLevelItem["Level"+i];
 			for(int j=0;j<6;j++){
 				
 				int s=(int)(PlayerData.instance.plLevelItem["Level"+i][j]);
