@@ -168,13 +168,12 @@ public class AchievementManager : MonoBehaviour {
 				int rewardType;
 				if (rewardTypes == null)
 				{
-					Dictionary<string, int> dictionary = new Dictionary<string, int>(5);
-					dictionary.Add("gem", 0);
-					dictionary.Add("skillpoint", 1);
-					dictionary.Add("skill3", 2);
-					dictionary.Add("skill4", 3);
-					dictionary.Add("skill5", 4);
-					rewardTypes = dictionary;
+					rewardTypes = new Dictionary<string, int>(5);
+					rewardTypes.Add("gem", 0);
+					rewardTypes.Add("skillpoint", 1);
+					rewardTypes.Add("skill3", 2);
+					rewardTypes.Add("skill4", 3);
+					rewardTypes.Add("skill5", 4);
 				}
 				if (rewardTypes.TryGetValue(rewardName, out rewardType))
 				{
