@@ -29,19 +29,16 @@ public class AutoLevelSpawner : MonoBehaviour
 	
 	public void AutoLevelWaves()
 	{
-		int k = 0;
 		if(SpawnManager.instance != null)
 		{
 			SpawnManager.instance.waves = new Wave[waveCount];
 			for(int i = 0; i < SpawnManager.instance.waves.Length; i++)
 			{
 				SpawnManager.instance.waves[i] = new Wave();
-				SpawnManager.instance.waves[i].waveIndex = k;
+				SpawnManager.instance.waves[i].waveIndex = i;
 				
 				//Random Generate SubWave
 				SpawnManager.instance.waves[i].subWaves = new SubWave[Random.Range(maxSubWaveCount[0],maxSubWaveCount[1])];
-				
-				int c = 0;
 				
 				for(int j = 0; j < SpawnManager.instance.waves[i].subWaves.Length; j++)
 				{
@@ -62,18 +59,16 @@ public class AutoLevelSpawner : MonoBehaviour
 					if(incrSBDelay == false)
 					{
 						//2. Random Generate intervalWaveSpawn
-						if(c != 0)
+						if(j != 0)
 							SpawnManager.instance.waves[i].subWaves[j].delay = Random.Range(subWaveDelay[0], subWaveDelay[1]);
 					}
 					else
 					{
 						//2. Incremental IntervalWaveSpawn
-						if(c != 0)
-							SpawnManager.instance.waves[i].subWaves[j].delay = subWaveDelay[0] + ((c+1)*subDelayIncr);
+						if(j != 0)
+							SpawnManager.instance.waves[i].subWaves[j].delay = subWaveDelay[0] + ((j+1)*subDelayIncr);
 					}
-					c++;
 				}
-				k++;
 			}
 		}
     }
