@@ -67,11 +67,11 @@ public class BaikeLockManager : MonoBehaviour
         ooArray.SaveFormFile(fileName);
     }
 
-    internal BaiKeItem ReturnEnemyid(string id)
+    internal BaiKeItem ReturnEnemyid(string enemyName)
     {
         for (int i = 1; i <= m_DB.Count; i++)
         {
-            if (m_DB[i].name.Equals(id))
+            if (m_DB[i].name.Equals(enemyName))
             {
                 return m_DB[i];
             }
