@@ -27,7 +27,7 @@ public class AutoHeroSpawner : MonoBehaviour
 	
 	bool blockHero=false;
 	bool RemoveHeroAfterKill =false;
-	float RebornTime;
+	float rebornTimeLeft;
 	public float rebornTime = 10.0f;
     void Init()//load playerData here
     {
@@ -94,7 +94,7 @@ public class AutoHeroSpawner : MonoBehaviour
 				spawnPoint.position=myHero.cachedTransform.position;
                 RemoveHeroAfterKill = true;
                 
-                RebornTime = rebornTime;
+                rebornTimeLeft = rebornTime;
                 Invoke("SpawnHero", rebornTime);
 				killnum++;
 				if(GameControl.ࡡ == _GameMode.Boss)
@@ -105,12 +105,12 @@ public class AutoHeroSpawner : MonoBehaviour
             LifeBar.sliderValue = myHero.HPAttribute.current / myHero.HPAttribute.full;
             SelecterGhost.SetActive(myHero.selected);
             SelecterHero.SetActive(myHero.selected);
-            if(RebornTime > 0)
+            if(rebornTimeLeft > 0)
             {
-                Reborn.fillAmount = 1.0f -((rebornTime - RebornTime) / rebornTime);
+                Reborn.fillAmount = 1.0f -((rebornTime - rebornTimeLeft) / rebornTime);
                 if(Reborn.fillAmount <= 0.01f)
                     Reborn.fillAmount = 0; 
-                RebornTime -= Time.deltaTime;
+                rebornTimeLeft -= Time.deltaTime;
 
             }
         }
