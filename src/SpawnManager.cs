@@ -39,28 +39,28 @@ public class SubWave
             unitComponent = (unit.GetComponent<Unit>());
     }
 
-    public void MatchValue(int a)
+    public void MatchValue(int length)
     {
         if (overrideValue.Length == 0)
         {
-            overrideValue = new int[a];
+            overrideValue = new int[length];
             return;
         }
 
-        int[] rect = new int[a];
+        int[] values = new int[length];
 
-        for (int i = 0; i < rect.Length; i++)
+        for (int i = 0; i < values.Length; i++)
         {
             if (i < overrideValue.Length)
             {
-                rect[i] = overrideValue[i];
+                values[i] = overrideValue[i];
             }
             else
             {
-                rect[i] = -1;
+                values[i] = -1;
             }
         }
-        overrideValue = rect;
+        overrideValue = values;
     }
 }
 
