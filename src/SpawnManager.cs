@@ -94,11 +94,11 @@ public class Wave
 
     public void GenerateSpawnButton()
     {
-        Dictionary<PathTD, List<Unit>> dictionary = new Dictionary<PathTD, List<Unit>>();
+        Dictionary<PathTD, List<Unit>> pathUnits = new Dictionary<PathTD, List<Unit>>();
 
         Dictionary<PathTD, string> pathLabels = new Dictionary<PathTD, string>();
 
-        List<PathTD> list = new List<PathTD>();
+        List<PathTD> paths = new List<PathTD>();
 
         foreach (SubWave sub in subWaves)
         {
@@ -106,14 +106,14 @@ public class Wave
             if (path == null)
                 path = (SpawnManager.instance.defaultPath);
 
-            if (!list.Contains(path))
+            if (!paths.Contains(path))
             {
-                list.Add(path);
-                dictionary.Add(path, new List<Unit>());
+                paths.Add(path);
+                pathUnits.Add(path, new List<Unit>());
                 pathLabels.Add(path, string.Empty);
             }
 
-            dictionary[path].Add(sub.unitComponent);
+            pathUnits[path].Add(sub.unitComponent);
 
             if (GameControl.ࡡ != _GameMode.Boss)
             {
@@ -127,30 +127,30 @@ public class Wave
 
         SpawnManager.instance.UnSpawnAllSpawnButton();
 
-        foreach (PathTD path in list)
+        foreach (PathTD path in paths)
         {
-            GameObject on = ObjectPoolManager.Spawn(SpawnManager.instance.SpawnButtonPrefab);
+            GameObject buttonObj = ObjectPoolManager.Spawn(SpawnManager.instance.SpawnButtonPrefab);
 
-            SpawnButton spawnButton = on.GetComponent<SpawnButton>();
+            SpawnButton spawnButton = buttonObj.GetComponent<SpawnButton>();
 
             spawnButton.ࢣ = path.ࡉ[0].position;
 
             spawnButton.ࢯ = pathLabels[path];
 
-            on.transform.Find("bg").gameObject.SetActive(false);
-            on.transform.Find("Circle").gameObject.SetActive(false);
-            on.transform.Find("Label").gameObject.SetActive(false);
-            on.transform.Find("Label").GetComponent<UILabel>().text = spawnButton.ࢯ;
+            buttonObj.transform.Find("bg").gameObject.SetActive(false);
+            buttonObj.transform.Find("Circle").gameObject.SetActive(false);
+            buttonObj.transform.Find("Label").gameObject.SetActive(false);
+            buttonObj.transform.Find("Label").GetComponent<UILabel>().text = spawnButton.ࢯ;
 
-            SpawnManager.instance.AllSpawnButton.Add(on);
+            SpawnManager.instance.AllSpawnButton.Add(buttonObj);
 
-            on.transform.parent = SpawnManager.instance.SpawnButtonParent;
+            buttonObj.transform.parent = SpawnManager.instance.SpawnButtonParent;
 
-            on.transform.localPosition = Vector3.zero;
-            on.transform.localRotation = Quaternion.identity;
-            on.transform.localScale = new Vector3(1, 1, 1);
+            buttonObj.transform.localPosition = Vector3.zero;
+            buttonObj.transform.localRotation = Quaternion.identity;
+            buttonObj.transform.localScale = new Vector3(1, 1, 1);
 
-            on.GetComponent<AttatchUITo3D>().target = path.ࡉ[0].position;
+            buttonObj.GetComponent<AttatchUITo3D>().target = path.ࡉ[0].position;
         }
     }
 
