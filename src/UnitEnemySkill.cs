@@ -35,10 +35,10 @@ public class UnitEnemySkill : MonoBehaviour
             if (skill.heroAnims.Length > 0)
             {
                 int index = 0;
-                foreach (AnimationClip cameraAnimClip in skill.heroAnims)
+                foreach (AnimationClip clip in skill.heroAnims)
                 {
-                    this.atk.thisUnit.AddAnimClip(cameraAnimClip, cameraAnimClip.name, 10);
-                    this.atk.thisUnit.SetAnimSpeed(cameraAnimClip.name, skill.animSpeed[index]);
+                    this.atk.thisUnit.AddAnimClip(clip, clip.name, 10);
+                    this.atk.thisUnit.SetAnimSpeed(clip.name, skill.animSpeed[index]);
                     index++;
                 }
             }
