@@ -268,7 +268,7 @@ public class UnitHero : Unit{
 		PlaySpawn();
 		PlayMove();
 	}
-	public void Init(PathTD i, int iD, int score){
+	public void Init(PathTD path, int iD, int score){
 		base.Init();
 		
 		SetWPCounter(0);
@@ -277,7 +277,7 @@ public class UnitHero : Unit{
 		
 		scoreValue=score;
 		
-		pathTD=i;
+		pathTD=path;
 		
 		usePath=false;
 		
