@@ -323,8 +323,7 @@ public class UnitHero : Unit{
 		}
 		else{
 			transform.position=wayPoints[0];
-			Quaternion _rotation=Quaternion.LookRotation(wayPoints[1]-wayPoints[0]);
-			transform.rotation=_rotation;
+			transform.rotation=Quaternion.LookRotation(wayPoints[1]-wayPoints[0]);
 		}
 		
 		if(flying)	transform.position+=new Vector3(0, flightHeightOffset, 0);
