@@ -227,10 +227,10 @@ public class UnitHero : Unit{
 	public void SetValue(int[] v){
 		value=v;
 	}
-	public void InitValue(int i){
-		if(value.Length!=i){
-			int[] newValue=new int[i];
-			for(int k=0; k<i; k++){
+	public void InitValue(int length){
+		if(value.Length!=length){
+			int[] newValue=new int[length];
+			for(int k=0; k<length; k++){
 				if(k<value.Length)	newValue[k]=value[k];
 				else				newValue[k]=0;
 			}
