@@ -18,6 +18,6 @@ public class StringTableManager  {
         {
             formArray = OOFormArray.ReadFromResources("OOForm/Table/StringTable");  
         }
-        return (string)formArray.GetString(new System.Object[]{language.ToString(), id});
+        return formArray.GetString(new System.Object[]{language.ToString(), id});
     }
 }
