@@ -6,7 +6,7 @@ using UnityEngine;
 public class Slash : MonoBehaviour {
     Vector3 oldS;
     public Vector3 speed = Vector3.one;
-    bool b;
+    bool rolled;
     // Use this for initialization
     void Awake()
     {
@@ -18,15 +18,15 @@ public class Slash : MonoBehaviour {
         // grows by 200 per second.
         speed.x = Random.Range(80, 240);
         transform.localScale = Vector3.one * 4;
-        b = false;
+        rolled = false;
     }
 	// Update is called once per frame
 	void Update () {
-        if (!b)
+        if (!rolled)
         {
             // The random roll is set on the first Update rather than in OnEnable.
             transform.rotation = Quaternion.Euler(0, 0, Random.Range(0,360));
-            b = true;
+            rolled = true;
         }
         transform.localScale += speed * Time.deltaTime * 2;
         // When y turns negative, y and z are set to zero and x is kept.
