@@ -113,11 +113,11 @@ public class SpawnButton : MonoBehaviour
 		
 		if ( !isActive )
 		{
-			foreach ( GameObject obj in SpawnManager.instance.AllSpawnButton )
+			foreach ( GameObject buttonObj in SpawnManager.instance.AllSpawnButton )
 			{
-				obj.GetComponent<SpawnButton>().isActive = false ;
-				obj.transform.Find("bg").gameObject.SetActive(false);
-				obj.transform.Find("Label").gameObject.SetActive(false);
+				buttonObj.GetComponent<SpawnButton>().isActive = false ;
+				buttonObj.transform.Find("bg").gameObject.SetActive(false);
+				buttonObj.transform.Find("Label").gameObject.SetActive(false);
 			}
 			isActive = true ;
 			transform.Find("bg").gameObject.SetActive(true);
@@ -133,10 +133,10 @@ public class SpawnButton : MonoBehaviour
 			{
 				// Integer Random.Range excludes its upper bound, so the bonus is 5 to 10; no bonus
 				// is given while waveCount is 1 or less.
-				int tempValue = Random.Range(5, 11);
+				int bonus = Random.Range(5, 11);
 			
-				GameControl.GainResource(tempValue);
-				NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[35] + "+" + tempValue);
+				GameControl.GainResource(bonus);
+				NGUINotify.instance.AddNotify(ScreenSkillManager.instance.messageItems[35] + "+" + bonus);
 			}
 
 			// Clears the selection, so the next press selects the button again instead of
