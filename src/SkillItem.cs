@@ -77,8 +77,8 @@ public class SkillItem{
 	 	}
 	 	//强化商业技能 GetMoney
 	 	if(name == "GetMoney" && skillLevel > 0){
-	 		float[] t = {0.1f, 0.33f, 0.45f, 1.0f};
-	 		if(Random.Range(0.0f, 1.0f) <= t[skillLevel]){
+	 		float[] chance = {0.1f, 0.33f, 0.45f, 1.0f};
+	 		if(Random.Range(0.0f, 1.0f) <= chance[skillLevel]){
 		 		Unit.onDeadE += GainMoneyPlus1;
 	 		}
 	 	}
@@ -117,8 +117,8 @@ public class SkillItem{
 	 	
 	 	//迅捷攻击 Fast Attack
 	 	if(name == "FastAttack" && skillLevel > 0){
-	 		float[] t = {0.1f, 0.3f, 0.5f, 1.0f};
-		 	owner.atk.cooldown -= t[skillLevel];
+	 		float[] cooldownCut = {0.1f, 0.3f, 0.5f, 1.0f};
+		 	owner.atk.cooldown -= cooldownCut[skillLevel];
 	 	}
 	 }
 	 
