@@ -180,13 +180,13 @@ public class ScreenSkillManager : MonoBehaviour {
 	
 	}
 	/// <summary>
-	/// After t seconds, shows the slot's "glow" sibling for 0.3 s; only meteor and freeze start it.
+	/// After delay seconds, shows the icon's "glow" sibling for 0.3 s; only meteor and freeze start it.
 	/// </summary>
-	IEnumerator FlashOnce(float t ,int slot){
-		yield return new WaitForSeconds(t);
-		icons[slot].transform.parent.Find("glow").gameObject.SetActive(true);
+	IEnumerator FlashOnce(float delay ,int iconIndex){
+		yield return new WaitForSeconds(delay);
+		icons[iconIndex].transform.parent.Find("glow").gameObject.SetActive(true);
 		yield return new WaitForSeconds(0.3f);
-		icons[slot].transform.parent.Find("glow").gameObject.SetActive(false);
+		icons[iconIndex].transform.parent.Find("glow").gameObject.SetActive(false);
 	}
 	/// <summary>
 	/// Subtracts one from the stock, stores it in PlayerData under the item's key, shows "+" on the
