@@ -193,9 +193,9 @@ public class ScreenSkillManager : MonoBehaviour {
 	/// label when none is left, and saves. The circle is refilled to 1 only while stock remains.
 	/// IDs 0 and 4 match no case and only save.
 	/// </summary>
-	void CostItem(int index )
+	void CostItem(int skillID )
 	{
-		switch(index)
+		switch(skillID)
 		{
 		case 2:
 			itemsCount[0] -=1 ;
