@@ -236,13 +236,13 @@ public class TechnicUI : MonoBehaviour {
 	/// Same selection logic as the GameObject overload, but driven by a name string, so code can
 	/// call it without a click. It builds the sprite name from the digits and plays no sound.
 	/// </summary>
-	private void SetCurrentItem(String s)
+	private void SetCurrentItem(String itemName)
     {
         remainstars.text = PlayerData.instance.remainStar.ToString();
-        currentTechnic.spriteName = "tg70"+s[4]+"0"+s[5];
+        currentTechnic.spriteName = "tg70"+itemName[4]+"0"+itemName[5];
 
-        i = Convert.ToInt16(s[4].ToString()) - 1;
-        j = Convert.ToInt16(s[5].ToString()) - 1;
+        i = Convert.ToInt16(itemName[4].ToString()) - 1;
+        j = Convert.ToInt16(itemName[5].ToString()) - 1;
 
         if (j == PlayerData.instance.plTechnic[currentTechnicTitle[i]].m_index && currentCosts[i, j] <= PlayerData.instance.remainStar)
         {
