@@ -945,10 +945,10 @@ public class UnitHeroAttack : MonoBehaviour
 								t.prioUnit = this.thisUnit;
 								return;
 							}
-							if (!unitCreep.Aggressive && unitCreep.atkAi && (t as UnitCreep).atkAi.target == null)
+							if (!unitCreep.Aggressive && unitCreep.atkAi && unitCreep.atkAi.target == null)
 							{
 								t.prioUnit = this.thisUnit;
-								(t as UnitCreep).atkAi.target = this.thisUnit;
+								unitCreep.atkAi.target = this.thisUnit;
 							}
 						}
 					}
@@ -1052,15 +1052,15 @@ public class UnitHeroAttack : MonoBehaviour
 							this.target.prioUnit = this.thisUnit;
 							return;
 						}
-						if (!unitCreep.Aggressive && unitCreep.atkAi && (this.target as UnitCreep).atkAi.target == null)
+						if (!unitCreep.Aggressive && unitCreep.atkAi && unitCreep.atkAi.target == null)
 						{
 							this.target.prioUnit = this.thisUnit;
-							(this.target as UnitCreep).atkAi.target = this.thisUnit;
+							unitCreep.atkAi.target = this.thisUnit;
 						}
 					}
 				}
 			}
-			else if (this.thisUnit.TargetModeAvalible(unitCreep) && !unitCreep.Aggressive && unitCreep.atkAi && (this.target as UnitCreep).atkAi.target == null)
+			else if (this.thisUnit.TargetModeAvalible(unitCreep) && !unitCreep.Aggressive && unitCreep.atkAi && unitCreep.atkAi.target == null)
 			{
 				this.target.prioUnit = this.thisUnit;
 				unitCreep.atkAi.target = this.thisUnit;
