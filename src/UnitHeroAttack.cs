@@ -613,26 +613,26 @@ public class UnitHeroAttack : MonoBehaviour
 							sorted.Add(col);
 						}
 						sorted.Sort(new Comparison<Collider>(this.Compare));
-						Unit unit2 = sorted[0].gameObject.GetComponent<Unit>();
-						if (unit2 != null && unit2.HPAttribute.current > 0f)
+						Unit unit = sorted[0].gameObject.GetComponent<Unit>();
+						if (unit != null && unit.HPAttribute.current > 0f)
 						{
-							this.target = unit2;
+							this.target = unit;
 							this.StopForAttack();
 						}
 					}
 				}
 				else if (this.targetArea == _TargetingA.FrontalCone)
 				{
-					Collider[] colliders2 = Physics.OverlapSphere(this.thisUnit.cachedTransform.position, this.range, layerMask);
-					foreach (Collider col2 in colliders2)
+					Collider[] colliders = Physics.OverlapSphere(this.thisUnit.cachedTransform.position, this.range, layerMask);
+					foreach (Collider col in colliders)
 					{
-						Quaternion rotation = Quaternion.LookRotation(col2.transform.position - this.thisUnit.cachedTransform.position);
+						Quaternion rotation = Quaternion.LookRotation(col.transform.position - this.thisUnit.cachedTransform.position);
 						if (Quaternion.Angle(rotation, this.thisUnit.cachedTransform.rotation) < this.frontalConeAngle)
 						{
-							Unit unit3 = col2.gameObject.GetComponent<Unit>();
-							if (unit3 != null && unit3.HPAttribute.current > 0f)
+							Unit unit = col.gameObject.GetComponent<Unit>();
+							if (unit != null && unit.HPAttribute.current > 0f)
 							{
-								this.target = unit3;
+								this.target = unit;
 								this.StopForAttack();
 								break;
 							}
@@ -644,10 +644,10 @@ public class UnitHeroAttack : MonoBehaviour
 					RaycastHit hit;
 					if (Physics.Raycast(this.thisUnit.cachedTransform.position, this.thisUnit.cachedTransform.forward, out hit, this.range, layerMask))
 					{
-						Unit unit4 = hit.collider.gameObject.GetComponent<Unit>();
-						if (unit4 != null && unit4.HPAttribute.current > 0f)
+						Unit unit = hit.collider.gameObject.GetComponent<Unit>();
+						if (unit != null && unit.HPAttribute.current > 0f)
 						{
-							this.target = unit4;
+							this.target = unit;
 							this.StopForAttack();
 						}
 					}
