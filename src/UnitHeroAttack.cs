@@ -364,11 +364,11 @@ public class UnitHeroAttack : MonoBehaviour
 						}
 						this.thisUnit.StopMoving();
 						this.thisUnit.PlayIdle();
-						Vector3 position2 = this.target.cachedTransform.position;
-						position2.y = this.thisUnit.cachedTransform.position.y;
-						Quaternion quaternion2 = Quaternion.LookRotation(position2 - this.thisUnit.cachedTransform.position);
-						this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, quaternion2, this.turnTargetSpeed * Time.deltaTime);
-						if (Quaternion.Angle(this.thisUnit.cachedTransform.rotation, quaternion2) <= 10f)
+						Vector3 position = this.target.cachedTransform.position;
+						position.y = this.thisUnit.cachedTransform.position.y;
+						Quaternion quaternion = Quaternion.LookRotation(position - this.thisUnit.cachedTransform.position);
+						this.thisUnit.cachedTransform.rotation = Quaternion.Slerp(this.thisUnit.cachedTransform.rotation, quaternion, this.turnTargetSpeed * Time.deltaTime);
+						if (Quaternion.Angle(this.thisUnit.cachedTransform.rotation, quaternion) <= 10f)
 						{
 							if (!this.inCooldown)
 							{
@@ -404,8 +404,8 @@ public class UnitHeroAttack : MonoBehaviour
 					this.thisUnit.PlayIdle();
 					if (this.turretObject != null)
 					{
-						Quaternion to2 = Quaternion.Euler(0f, 0f, 0f);
-						this.turretObject.localRotation = Quaternion.Slerp(this.turretObject.localRotation, to2, Time.deltaTime * 10f);
+						Quaternion to = Quaternion.Euler(0f, 0f, 0f);
+						this.turretObject.localRotation = Quaternion.Slerp(this.turretObject.localRotation, to, Time.deltaTime * 10f);
 					}
 				}
 			}
