@@ -1089,10 +1089,10 @@ public class UnitHeroAttack : MonoBehaviour
 	
 	public int Compare(Collider aOBJ, Collider bOBJ)
 	{
-		Unit component = aOBJ.GetComponent<Unit>();
-		Unit component2 = bOBJ.GetComponent<Unit>();
+		Unit unitA = aOBJ.GetComponent<Unit>();
+		Unit unitB = bOBJ.GetComponent<Unit>();
 		int result = 0;
-		if (component.GetDistanceMovedCreep() < component2.GetDistanceMovedCreep())
+		if (unitA.GetDistanceMovedCreep() < unitB.GetDistanceMovedCreep())
 		{
 			result = 1;
 		}
