@@ -1225,19 +1225,19 @@ public class UnitHeroAttack : MonoBehaviour
 			{
 				for (int i = 0; i < hits.Length; i++)
 				{
-					RaycastHit raycastHit2 = hits[i];
-					if (raycastHit2.transform.gameObject.layer == LayerManager.LayerTerrain())
+					RaycastHit hit = hits[i];
+					if (hit.transform.gameObject.layer == LayerManager.LayerTerrain())
 					{
 						hitTerrain = true;
 						if (this.forceMoveTarget)
 						{
-							this.forceMoveTarget.transform.position = raycastHit2.point;
-							GameMainUI2.Instance.ShowArrow(raycastHit2.point);
+							this.forceMoveTarget.transform.position = hit.point;
+							GameMainUI2.Instance.ShowArrow(hit.point);
 							this.forceMoveTarget.gameObject.layer = LayerManager.LayerHeroMoveTarget();
 							this.target = this.forceMoveTarget;
 							this.thisUnit.StopAttack();
 							this.thisUnit.ForceMoving = true;
-							this.lastHoldPos = raycastHit2.point;
+							this.lastHoldPos = hit.point;
 						}
 						break;
 					}
